@@ -1,0 +1,72 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Obledex.ESIPaser
+{
+    /// <summary>
+    /// Members take implicit values from declaration order, so reordering changes serialized
+    /// numbers.
+    /// </summary>
+    [Serializable]
+    public enum Access
+    {
+        Ro,
+
+        Rw,
+
+        Wo,
+    }
+
+    [Serializable]
+    public enum PdoMapping
+    {
+
+        /// <summary>
+        /// None is zero, the default value of an unassigned field.
+        /// </summary>
+        None,
+
+        TxPdo,
+
+        RxPdo,
+
+        TxOrRxPdo,
+    }
+
+    [Serializable]
+    public enum PdoType
+    {
+        /// <summary>
+        /// TxPdo is 0 here but 1 in PdoMapping.
+        /// </summary>
+        TxPdo,
+
+        RxPdo,
+    }
+
+    [Serializable]
+    public enum PortType
+    {
+
+        MII,
+
+        EBUS,
+
+        NONE,
+    }
+
+    [Serializable]
+    public enum Trans
+    {
+
+        IP,
+
+        PS,
+
+        SO,
+
+        SP,
+
+        OS,
+    }
+}

@@ -1,0 +1,90 @@
+namespace Obledex.PLC.Common.Interface.ProjectConverter
+{
+    using Define.Enum;
+
+    /// <summary>
+    ///     (程式轉換器)硬體設定基本資訊定義檔/裝置資訊定義
+    /// </summary>
+    public sealed class Device
+    {
+        /// <summary>
+        ///     取得或設定 裝置自編號
+        /// </summary>
+        public uint Number { get; set; }
+
+        /// <summary>
+        ///     取得或設定 RACK編號
+        /// </summary>
+        public ushort RackNo { get; set; }
+
+        /// <summary>
+        ///     取得或設定 槽位位置
+        /// </summary>
+        public ModulePosition PositionSide { get; set; }
+
+        /// <summary>
+        ///     取得或設定 槽位索引值
+        /// </summary>
+        public ushort SlotIndex { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組名稱
+        /// </summary>
+        public string ModuleName { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組ID
+        /// </summary>
+        public int ModuleId { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組版本
+        /// </summary>
+        public int ModuleVersion { get; set; }
+
+        /// <summary>
+        ///     取得或設定 SYNC ID
+        /// </summary>
+        public uint SyncId { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組接收資料類型
+        /// </summary>
+        public DataType InputDataType { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組接收位址
+        /// </summary>
+        public uint InputAddress { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組接收長度
+        /// </summary>
+        public uint InputLength { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組發送資料類型
+        /// </summary>
+        public DataType OutputDataType { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組發送位址
+        /// </summary>
+        public uint OutputAddress { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組發送長度
+        /// </summary>
+        public uint OutputLength { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組標籤
+        /// </summary>
+        public string ModuleLabel { get; set; }
+
+        /// <summary>
+        ///     取得或設定 模組註解
+        /// </summary>
+        public string Comment { get; set; }
+    }
+}

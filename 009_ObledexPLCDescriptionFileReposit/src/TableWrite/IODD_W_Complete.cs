@@ -1,0 +1,12 @@
+namespace Obledex.PLC.DescriptionFile.Repository.TableWrite
+{
+    /// <summary>
+    /// Per-device completion flag, deleted with its device by DeviceId.
+    /// </summary>
+    public class IODD_W_Complete
+    {
+        public int Id { get; set; }
+        public int DeviceId { get; set; }
+        public int IsComplete { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML
+{
+    /// <summary>
+    /// A row of the XML format; the sizes are whole numbers.
+    /// </summary>
+    internal sealed class DeviceRangeOutput
+    {
+        public long ItemId { get; set; }
+        public string Type { get; set; }
+        public long Size { get; set; }
+        public long FillSize { get; set; }
+    }
+}

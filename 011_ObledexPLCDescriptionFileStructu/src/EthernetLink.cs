@@ -1,0 +1,15 @@
+using Obledex.PLC.Common.Interface.DescriptionFile;
+
+namespace Obledex.PLC.DescriptionFile.Structure
+{
+    /// <inheritdoc />
+    internal sealed class EthernetLink : IEthernetLink
+    {
+        #region Properties
+
+        /// <inheritdoc />
+        public uint MaxInst { get; set; }
+
+        #endregion
+    }
+}

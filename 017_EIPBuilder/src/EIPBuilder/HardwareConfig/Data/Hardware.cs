@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+
+using Delta.Communication;
+using EIPBuilder.Communication;
+using EIPBuilder.Parameter;
+
+namespace EIPBuilder.HardwareConfig.Data
+{
+    /// <summary>
+    /// Holds no state; the constructor does nothing.
+    /// </summary>
+    class Hardware
+    {
+        public Hardware()
+        {
+        }
+    }
+}
