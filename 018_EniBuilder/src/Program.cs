@@ -1,6 +1,6 @@
 using System;
 using EcEniEngine;
-using EcResources;
+using EcResources.Logger;
 
 namespace EniBuilder
 {
@@ -51,7 +51,7 @@ namespace EniBuilder
             EniBuilder eniBuilder = EniBuilder.Instance;
 
             //Initialize gui and logging
-            eniBuilder.Init(settings.AppDataDirectory, this);
+            eniBuilder.Init(settings.AppDataDirectory, EcBaseDefaultSettings.IndentXmlFiles);
 
             //read configuration data
             Configuration config = ConfigParser.Instance.LoadConfiguration(settings.ConfigFileName);
@@ -74,16 +74,16 @@ namespace EniBuilder
         public void HandleEniEngineNotification(EcEniEngineCode code, params object[] args)
         {
             //dont log success
-            if (code == EcEniEngineCode.S_OK || (int)code < 200) return;
+            if (code == EcEniEngineCode.eENIENGINE_NO_ERROR || (int)code < 200) return;
 
             // Codes 200–299 are logged as information and 300–399 as warnings. Everything from 400
             // up is logged as an error, and anything under 200 was already dropped above.
             if ((int)code >= 200 && (int)code < 300)
-                EniBuilder.Instance.Logger.LogMsg(Logger.LogLevel.Information   ,"EniEngine: " + string.Format(EcEniEngineCodeHelper.GetName(code), args));
+                EniBuilder.Instance.Logger.LogMsg(LogLevel.Info   ,"EniEngine: " + string.Format(EcEniEngineCodeHelper.GetName(code), args));
            else if ((int)code >= 300 && (int)code < 400)
-                EniBuilder.Instance.Logger.LogMsg(Logger.LogLevel.Warning, "EniEngine: " + string.Format(EcEniEngineCodeHelper.GetName(code), args));
+                EniBuilder.Instance.Logger.LogMsg(LogLevel.Warn, "EniEngine: " + string.Format(EcEniEngineCodeHelper.GetName(code), args));
            else
-               EniBuilder.Instance.Logger.LogMsg(Logger.LogLevel.Error, "EniEngine: " + string.Format(EcEniEngineCodeHelper.GetName(code), args));
+               EniBuilder.Instance.Logger.LogMsg(LogLevel.Error, "EniEngine: " + string.Format(EcEniEngineCodeHelper.GetName(code), args));
 
         }
 

@@ -8,7 +8,7 @@ using System.Xml.Schema;
 using EcEniEngine;
 using EcResources.Logger;
 
-namespace EniBuilderCSharp
+namespace EniBuilder
 {
     /// <summary>
     /// This is the single builder instance. It passes itself to EcEniFile as the error handler, so
@@ -61,9 +61,9 @@ namespace EniBuilderCSharp
 
         public void HandleEniEngineNotification(EcEniEngineCode code, params object[] args)
         {
-            // Codes below 200 are dropped, except eENIENGINE_NO_ERROR. Codes 200–299 are logged as
+            // eENIENGINE_NO_ERROR and codes below 200 are dropped. Codes 200–299 are logged as
             // info, 300–399 as warnings, and everything else, including 400 and above, as errors.
-            if (code != EcEniEngineCode.eENIENGINE_NO_ERROR && (int)code < 200)
+            if (code == EcEniEngineCode.eENIENGINE_NO_ERROR || (int)code < 200)
                 return;
 
             if ((int)code >= 200 && (int)code < 300)
@@ -459,8 +459,8 @@ namespace EniBuilderCSharp
                     return false;
 
                 uint size;
-                // Size is read as hex like every numeric attribute and is stored as a bit length.
-                // For example, "10" gives BitLen 16 and "20" gives 32.
+                // Size is read as HexDec like every numeric attribute and is stored as a bit length.
+                // For example, "16" and "#x10" give BitLen 16.
                 if (!ReadValueAsHexInt(slaveNode, entry, "PdoEntry/Add", "Size", false, out size))
                     return false;
 
@@ -885,7 +885,7 @@ namespace EniBuilderCSharp
                     return false;
 
                 // The destination may be any slave on the device, including this one, and it is
-                // found by station address. The offsets are relative, and all values are hex.
+                // found by station address. The offsets are relative, and all values are HexDec.
                 var destSlave = slave.Device.Slaves.FirstOrDefault(s => s.Address == physAddr);
                 if (destSlave == null)
                 {
@@ -1240,7 +1240,7 @@ namespace EniBuilderCSharp
                 }
 
                 device.SettingsData.SyncWindowMonitoring = masterNode.DcInfo.SyncWindowMonitoring;
-                device.SettingsData.SystemTime64Bit = masterNode.DcInfo.SyncWindowMonitoring;
+                device.SettingsData.SystemTime64Bit = masterNode.DcInfo.SystemTime64Bit;
                 device.SettingsData.ContinuousRunTimeMeasuring = masterNode.DcInfo.ContinuousRunTimeMeasuring;
             }
 

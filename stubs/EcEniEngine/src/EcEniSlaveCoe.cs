@@ -1,0 +1,51 @@
+// Stand-in for the EtherCAT ENI engine (see README, "Stand-ins"): a slave's CoE init commands (SDO accesses run
+// in state transitions) and the object dictionary data type.
+using System.Collections.Generic;
+
+namespace EcEniEngine
+{
+    public class EcEniSlaveCoe
+    {
+        public class InitCmd : EcEniSlaveInitCmd
+        {
+            public uint Index { get; set; }
+            public uint SubIndex { get; set; }
+            public uint Ccs { get; set; }
+            public byte[] Data { get; set; }
+            public bool CompleteAccess { get; set; }
+        }
+
+        public class OdDataType
+        {
+            public string Name { get; set; }
+            public uint BitSize { get; set; }
+        }
+
+        private readonly List<InitCmd> _initCmds = new List<InitCmd>();
+
+        public IEnumerable<InitCmd> InitCmds
+        {
+            get { return _initCmds; }
+        }
+
+        public void AddInitCmd(InitCmd initCmd)
+        {
+            _initCmds.Add(initCmd);
+        }
+
+        public void RemoveInitCmd(InitCmd initCmd)
+        {
+            _initCmds.Remove(initCmd);
+        }
+
+        /// <summary>
+        /// Puts the command in place of the one with its Index, SubIndex and Ccs.
+        /// </summary>
+        public void EditInitCmd(InitCmd initCmd)
+        {
+            var i = _initCmds.FindIndex(c => c.Index == initCmd.Index && c.SubIndex == initCmd.SubIndex && c.Ccs == initCmd.Ccs);
+            if (i >= 0)
+                _initCmds[i] = initCmd;
+        }
+    }
+}
