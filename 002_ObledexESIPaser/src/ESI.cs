@@ -1,11 +1,8 @@
 namespace Obledex.ESIPaser
 {
-    using Obledex.DT;
+    using Delta.General;
+    using Delta.IO;
     using Obledex.ESIPaser.EntityController;
-    using Obledex.General;
-    using Obledex.General.Xml;
-    using Obledex.IO;
-    using Obledex.IO.File;
     using System;
     using System.Collections.Generic;
     using System.Data.Entity;

@@ -42,6 +42,24 @@ namespace Obledex.ESIPaser
         TxPdo,
 
         RxPdo,
+
+        /// <summary>
+        /// Other spellings used by the ECAT forms, by the PDO list they read (TxPdoSections or
+        /// RxPdoSections).
+        /// </summary>
+        TXPDO = TxPdo,
+        TxPDO = TxPdo,
+        Tx = TxPdo,
+        Input = TxPdo,
+        Inputs = TxPdo,
+        OutPut = TxPdo,
+
+        RXPDO = RxPdo,
+        RxPDO = RxPdo,
+        Rx = RxPdo,
+        Output = RxPdo,
+        Outputs = RxPdo,
+        InPut = RxPdo,
     }
 
     [Serializable]

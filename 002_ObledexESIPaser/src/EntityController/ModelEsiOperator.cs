@@ -388,19 +388,19 @@ namespace Obledex.ESIPaser.EntityController
             // ports fills only PortA and PortB, and ports past the fourth are ignored.
             if (infoType.InfoType_Port.Count() > 0)
             {
-                AssignInfoTypePort(result.PortA, infoType, 0);
+                AssignInfoTypePort(result.PortA = new InfoTypePortInfo(), infoType, 0);
             }
             if (infoType.InfoType_Port.Count() > 1)
             {
-                AssignInfoTypePort(result.PortB, infoType, 1);
+                AssignInfoTypePort(result.PortB = new InfoTypePortInfo(), infoType, 1);
             }
             if (infoType.InfoType_Port.Count() > 2)
             {
-                AssignInfoTypePort(result.PortC, infoType, 2);
+                AssignInfoTypePort(result.PortC = new InfoTypePortInfo(), infoType, 2);
             }
             if (infoType.InfoType_Port.Count() > 3)
             {
-                AssignInfoTypePort(result.PortD, infoType, 3);
+                AssignInfoTypePort(result.PortD = new InfoTypePortInfo(), infoType, 3);
             }
             return result;
         }

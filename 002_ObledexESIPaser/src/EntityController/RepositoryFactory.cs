@@ -8,7 +8,10 @@ namespace Obledex.ESIPaser.EntityController {
         private static string connectionString = string.Empty;
 
         public enum DbName {
-            ESI= 0
+            ESI= 0,
+            sqlite,
+            Base,
+            Backup
         }
 
         /// <summary>

@@ -28,6 +28,9 @@ namespace Obledex.ESIPaser.EntityDataModel
         public string MinValue { get; set; }
         public string MaxValue { get; set; }
         public string Name { get; set; }
+        public string Type { get; set; }
+        public string Flags_Access { get; set; }
+        public string Flags_PdoMapping { get; set; }
         public string InfoTypeInfo { get; set; }
         public string InfoType_MinData { get; set; }
         public string InfoType_MaxData { get; set; }

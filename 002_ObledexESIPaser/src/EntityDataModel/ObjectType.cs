@@ -21,6 +21,7 @@ namespace Obledex.ESIPaser.EntityDataModel
         /// Index and sub-index are text, so comparisons are string comparisons unless parsed.
         /// </summary>
         public string Index { get; set; }
+        public string Type { get; set; }
         public string SubIdx { get; set; }
         public string BitSize { get; set; }
         public string BitOffs { get; set; }
@@ -33,6 +34,7 @@ namespace Obledex.ESIPaser.EntityDataModel
         /// </summary>
         public string Flags_Category { get; set; }
         public string Flags_Access { get; set; }
+        public string Flags_PdoMapping { get; set; }
         public string Flags_Object2String { get; set; }
         public string InfoType_MinData { get; set; }
         public string InfoType_MaxData { get; set; }
