@@ -74,7 +74,7 @@ namespace TEConcept.IOLink.IODD
                 StandardDefinitionsParser_t.SetLanguage(language);
                 return new IOLinkDeviceDescription_t(_lastDevice, language);
             }
-            catch (Exception e) when (e is FormatException || e is OverflowException || e is KeyNotFoundException)
+            catch (Exception e) when (e is FormatException || e is OverflowException || e is KeyNotFoundException || e is ArgumentException)
             {
                 errorMessage = e.Message;
                 return null;

@@ -44,7 +44,7 @@ namespace TEConcept.IOLink.IODD
         internal Text_t TextOf(XElement owner, string childName)
         {
             XElement child = owner.Child(childName);
-            return child == null ? null : new Text_t(child.Attr("textId"), Text(child.Attr("textId")));
+            return child == null ? null : new Text_t(Text(child.Attr("textId")));
         }
 
         internal XElement Datatype(string datatypeId)

@@ -10,7 +10,7 @@ namespace TEConcept.IOLink.IODD.Datatypes
     /// count elements of one simple datatype; element 1 (subindex 1) takes the most significant
     /// bits. Shown in hex.
     /// </summary>
-    public sealed class Array_t : Datatype_t
+    internal sealed class Array_t : Datatype_t
     {
         internal Array_t(XElement datatype, IoddContext context) : base(datatype, context, 0)
         {
@@ -18,7 +18,7 @@ namespace TEConcept.IOLink.IODD.Datatypes
             BitLength = Elements.Sum(x => x.BitLength);
         }
 
-        public List<Datatype_t> Elements { get; }
+        internal List<Datatype_t> Elements { get; }
 
         public override byte[] GetRawValue()
         {

@@ -6,7 +6,7 @@ namespace TEConcept.IOLink.IODD.Datatypes
     /// <summary>
     /// One bit, held in one octet; shown as "True" or "False".
     /// </summary>
-    public sealed class Boolean_t : Datatype_t
+    internal sealed class Boolean_t : Datatype_t
     {
         internal Boolean_t(XElement datatype, IoddContext context) : base(datatype, context, 1)
         {

@@ -22,7 +22,7 @@ namespace TEConcept.IOLink.IODD.Datatypes
             BitLength = bitLength;
             Raw = new byte[GetLength()];
             SingleValues = datatype.Children("SingleValue").Select(x => new SingleValue_t(x, context)).ToList();
-            _valueRanges = datatype.Children("ValueRange").Select(x => new ValueRange_t(x, context)).ToList();
+            _valueRanges = datatype.Children("ValueRange").Select(x => new ValueRange_t(x)).ToList();
         }
 
         /// <summary>

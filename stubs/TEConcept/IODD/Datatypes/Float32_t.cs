@@ -8,7 +8,7 @@ namespace TEConcept.IOLink.IODD.Datatypes
     /// <summary>
     /// An IEEE 754 single, most significant octet first.
     /// </summary>
-    public sealed class Float32_t : Datatype_t
+    internal sealed class Float32_t : Datatype_t
     {
         internal Float32_t(XElement datatype, IoddContext context) : base(datatype, context, 32)
         {

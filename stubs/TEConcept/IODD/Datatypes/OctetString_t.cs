@@ -7,7 +7,7 @@ namespace TEConcept.IOLink.IODD.Datatypes
     /// <summary>
     /// A fixed number of octets, shown in hex ("01 A0 FF").
     /// </summary>
-    public sealed class OctetString_t : Datatype_t
+    internal sealed class OctetString_t : Datatype_t
     {
         internal OctetString_t(XElement datatype, IoddContext context, int length) : base(datatype, context, length * 8)
         {

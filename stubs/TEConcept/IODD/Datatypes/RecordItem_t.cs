@@ -15,7 +15,6 @@ namespace TEConcept.IOLink.IODD.Datatypes
             Subindex = (byte)recordItem.AttrLong("subindex", 0);
             BitOffset = (ushort)recordItem.AttrLong("bitOffset", 0);
             Name = context.TextOf(recordItem, "Name");
-            Description = context.TextOf(recordItem, "Description");
             Datatype = Datatype_t.Of(recordItem, context);
         }
 
@@ -23,11 +22,9 @@ namespace TEConcept.IOLink.IODD.Datatypes
 
         public ushort BitOffset { get; }
 
-        public Text_t Name { get; }
+        internal Text_t Name { get; }
 
-        public Text_t Description { get; }
-
-        public Datatype_t Datatype { get; }
+        internal Datatype_t Datatype { get; }
 
         public int GetBitLength()
         {

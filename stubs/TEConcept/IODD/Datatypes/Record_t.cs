@@ -10,14 +10,14 @@ namespace TEConcept.IOLink.IODD.Datatypes
     /// Items packed at their bit offsets into bitLength bits; the items hold the values, and the
     /// record's raw value is built from them. Shown in hex.
     /// </summary>
-    public sealed class Record_t : Datatype_t
+    internal sealed class Record_t : Datatype_t
     {
         internal Record_t(XElement datatype, IoddContext context) : base(datatype, context, (int)datatype.AttrLong("bitLength", 0))
         {
             Items = datatype.Children("RecordItem").Select(x => new RecordItem_t(x, context)).ToList();
         }
 
-        public List<RecordItem_t> Items { get; }
+        internal List<RecordItem_t> Items { get; }
 
         public override byte[] GetRawValue()
         {

@@ -4,7 +4,7 @@ using TEConcept.IOLink.IODD.Types;
 
 namespace TEConcept.IOLink.IODD.Datatypes
 {
-    public sealed class SingleValue_t
+    internal sealed class SingleValue_t
     {
         internal SingleValue_t(XElement singleValue, IoddContext context)
         {
@@ -12,9 +12,9 @@ namespace TEConcept.IOLink.IODD.Datatypes
             Name = context.TextOf(singleValue, "Name");
         }
 
-        public string Value { get; }
+        internal string Value { get; }
 
-        public Text_t Name { get; }
+        internal Text_t Name { get; }
 
         /// <summary>
         /// "Name (value)", as formatted values show a value that has a name.

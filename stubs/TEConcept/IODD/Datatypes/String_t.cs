@@ -9,7 +9,7 @@ namespace TEConcept.IOLink.IODD.Datatypes
     /// Text of at most fixedLength octets in its encoding (UTF-8 or US-ASCII), left-aligned and
     /// padded with zeros.
     /// </summary>
-    public sealed class String_t : Datatype_t
+    internal sealed class String_t : Datatype_t
     {
         private readonly Encoding _encoding;
 

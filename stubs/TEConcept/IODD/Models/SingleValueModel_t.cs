@@ -4,7 +4,7 @@ using TEConcept.IOLink.IODD.Datatypes;
 namespace TEConcept.IOLink.IODD.Models
 {
     /// <summary>
-    /// A single value and its name; shown as "Name (value)".
+    /// A single value and its name, shown as "Name (value)", the form TrySetFormattedValue takes.
     /// </summary>
     public sealed class SingleValueModel_t
     {
@@ -13,16 +13,6 @@ namespace TEConcept.IOLink.IODD.Models
         internal SingleValueModel_t(SingleValue_t singleValue)
         {
             _singleValue = singleValue;
-        }
-
-        public string Value
-        {
-            get { return _singleValue.Value; }
-        }
-
-        public string Name
-        {
-            get { return _singleValue.Name?.Value; }
         }
 
         public override string ToString()

@@ -15,9 +15,9 @@ namespace TEConcept.IOLink.IODD.Types
             Value = condition.Attr("value");
         }
 
-        public string VariableId { get; }
+        internal string VariableId { get; }
 
-        public byte Subindex { get; }
+        internal byte Subindex { get; }
 
         public string Value { get; }
     }

@@ -9,15 +9,12 @@ namespace TEConcept.IOLink.IODD.Types
         {
             Code = (ushort)element.AttrLong("code", 0);
             AdditionalCode = (ushort)element.AttrLong("additionalCode", 0);
-            Name = context.TextOf(element, "Name");
             Description = context.TextOf(element, "Description");
         }
 
         public ushort Code { get; }
 
         public ushort AdditionalCode { get; }
-
-        public Text_t Name { get; }
 
         public Text_t Description { get; }
     }

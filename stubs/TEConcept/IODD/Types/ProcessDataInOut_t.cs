@@ -15,14 +15,14 @@ namespace TEConcept.IOLink.IODD.Types
             Datatype = Datatype_t.Of(element, context);
         }
 
-        public string Id { get; }
+        internal string Id { get; }
 
-        public bool IsInput { get; }
+        internal bool IsInput { get; }
 
         public int BitLength { get; }
 
-        public Text_t Name { get; }
+        internal Text_t Name { get; }
 
-        public Datatype_t Datatype { get; }
+        internal Datatype_t Datatype { get; }
     }
 }

@@ -24,8 +24,8 @@ namespace TEConcept.IOLink.IODD.Types
 
         public Condition_t Condition { get; }
 
-        public ProcessDataInOut_t ProcessDataIn { get; }
+        internal ProcessDataInOut_t ProcessDataIn { get; }
 
-        public ProcessDataInOut_t ProcessDataOut { get; }
+        internal ProcessDataInOut_t ProcessDataOut { get; }
     }
 }

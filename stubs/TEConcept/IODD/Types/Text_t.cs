@@ -6,13 +6,10 @@ namespace TEConcept.IOLink.IODD.Types
     /// </summary>
     public sealed class Text_t
     {
-        internal Text_t(string textId, string value)
+        internal Text_t(string value)
         {
-            TextId = textId;
             Value = value;
         }
-
-        public string TextId { get; }
 
         public string Value { get; }
     }

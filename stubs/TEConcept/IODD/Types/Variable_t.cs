@@ -26,7 +26,6 @@ namespace TEConcept.IOLink.IODD.Types
             Index = (ushort)definition.AttrLong("index", 0);
             AccessRights = ToAccess(definition.Attr("accessRights"));
             Name = context.TextOf(definition, "Name");
-            Description = context.TextOf(definition, "Description");
             Datatype = Datatype_t.Of(definition, context);
             Datatype.DefaultValue = standardReference?.Attr("defaultValue") ?? definition.Attr("defaultValue");
             foreach (XElement info in definition.Children("RecordItemInfo"))
@@ -46,22 +45,15 @@ namespace TEConcept.IOLink.IODD.Types
             Datatype.Reset();
         }
 
-        public string Id { get; }
+        internal string Id { get; }
 
         public ushort Index { get; }
 
         public Text_t Name { get; }
 
-        public Text_t Description { get; }
+        internal Access AccessRights { get; }
 
-        public Access AccessRights { get; }
-
-        public string DefaultValue
-        {
-            get { return Datatype.DefaultValue; }
-        }
-
-        public Datatype_t Datatype { get; }
+        internal Datatype_t Datatype { get; }
 
         /// <summary>
         /// "ro", "wo" or "rw" (the default).
