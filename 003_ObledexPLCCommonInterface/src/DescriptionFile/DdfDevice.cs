@@ -1,7 +1,7 @@
 namespace Obledex.PLC.Common.Interface.DescriptionFile
 {
     using System;
-    using ProjectFile.V0003;
+    using Obledex.PLC.ProjectFile.V0003;
     using Define.Enum;
 
     /// <summary>

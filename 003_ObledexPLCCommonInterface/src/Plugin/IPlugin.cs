@@ -5,12 +5,8 @@ using Obledex.PLC.Common.Communication;
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Logger;
-using Obledex.PLC.Common.Utility.CommunicationHelper;
-using Obledex.PLC.Common.Utility.DescriptionFileHelper;
-using Obledex.PLC.Common.Utility.Enumerate;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Language;
-using Obledex.PLC.ProjectFile.V0003.GeneratorHub;
 using Obledex.PLC.ProjectFile.V0003;
 
 namespace Obledex.PLC.Common.Interface.Plugin {

@@ -1,9 +1,9 @@
 namespace Obledex.PLC.Common.Interface.ProjectConverter
 {
     using System.Collections.Generic;
-    using Communication.Protocol.AH;
-    using Communication.Protocol.AS;
-    using ProjectFile.V0003;
+    using Obledex.PLC.Common.Communication.Protocol.AH;
+    using Obledex.PLC.Common.Communication.Protocol.AS;
+    using Obledex.PLC.ProjectFile.V0003;
 
     /// <summary>
     ///     (程式轉換器)硬體設定基本資訊定義檔

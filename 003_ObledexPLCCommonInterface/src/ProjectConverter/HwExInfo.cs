@@ -1,7 +1,7 @@
 namespace Obledex.PLC.Common.Interface.ProjectConverter
 {
     using System.Collections.Generic;
-    using ProjectFile.V0003;
+    using Obledex.PLC.ProjectFile.V0003;
 
     /// <summary>
     ///     (程式轉換器)晶片Modbus參數檔區塊_參數檔區塊

@@ -1,6 +1,6 @@
 namespace Obledex.PLC.Common.Interface.ProjectConverter
 {
-    using ProjectFile.V0003;
+    using Obledex.PLC.ProjectFile.V0003;
 
     /// <summary>
     ///     (程式轉換器)晶片Modbus參數檔區塊_儲存體

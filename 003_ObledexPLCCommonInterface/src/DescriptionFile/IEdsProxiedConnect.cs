@@ -1,0 +1,9 @@
+namespace Obledex.PLC.Common.Interface.DescriptionFile
+{
+    /// <summary>
+    /// One ProxiedConnect entry of an EDS file's connection manager; it has the members of a connection.
+    /// </summary>
+    public interface IEdsProxiedConnect : IEdsConnect
+    {
+    }
+}

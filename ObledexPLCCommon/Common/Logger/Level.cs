@@ -1,0 +1,17 @@
+namespace Obledex.PLC.Common.Logger
+{
+    /// <summary>
+    /// Severity of a log line. The parts spell some levels differently; the aliases share one value.
+    /// </summary>
+    public enum Level
+    {
+        Debug,
+        MESSAGE,
+        Info = MESSAGE,
+        Warn,
+        Warning = Warn,
+        WARN = Warn,
+        Error,
+        ERROR = Error
+    }
+}

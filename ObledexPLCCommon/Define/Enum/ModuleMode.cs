@@ -1,0 +1,10 @@
+namespace Obledex.PLC.Define.Enum
+{
+    /// <summary>
+    /// Working mode of a module, from the DDF Mode name.
+    /// </summary>
+    public enum ModuleMode
+    {
+        CPU
+    }
+}

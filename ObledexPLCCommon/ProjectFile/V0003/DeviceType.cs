@@ -1,0 +1,22 @@
+namespace Obledex.PLC.ProjectFile.V0003
+{
+    /// <summary>
+    /// Product series of a device (DDF ProdSeries). Spellings of one series from other versions are aliases.
+    /// </summary>
+    public enum DeviceType
+    {
+        Unknown = 0,
+        UnknownDeviceType = Unknown,
+        AH,
+        AH500 = AH,
+        AS,
+        AS300 = AS,
+        DVPPLC_MC = AS,
+        IFD,
+        IFD9506 = IFD,
+        IFD_System = IFD,
+        DVP,
+        TP,
+        Others
+    }
+}
