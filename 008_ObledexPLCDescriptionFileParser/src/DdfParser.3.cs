@@ -2,13 +2,8 @@ using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
-using Obledex.PLC.Define.Object;
-using Obledex.PLC.DescriptionFile.Parser.ObjectDictionary;
-using Obledex.PLC.DescriptionFile.Parser.Profile.CommonModule;
 using Obledex.PLC.DescriptionFile.Structure;
 using Obledex.PLC.DescriptionFile.Structure.DDF;
-using Obledex.PLC.DescriptionFile.Structure.DDF.ObjectDictionary;
-using Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.Config;
 using Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.Mapping;
 using Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML;
 using Obledex.PLC.Language;
@@ -16,6 +11,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using Mode = Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML.Mode;
+using PhysicalPort = Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML.PhysicalPort;
 
 namespace Obledex.PLC.DescriptionFile.Parser
 {

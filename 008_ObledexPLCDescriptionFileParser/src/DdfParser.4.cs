@@ -8,6 +8,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using SupportProtocol = Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML.SupportProtocol;
+using FunctionCard = Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML.FunctionCard;
+using DataExchangeMenu = Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML.DataExchangeMenu;
+using ParamMenu = Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML.ParamMenu;
 
 namespace Obledex.PLC.DescriptionFile.Parser
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Obledex.PLC.Common.Interface.DescriptionFile;
-using Obledex.PLC.Common.src.DescriptionFile.Variable;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.DescriptionFile.Structure;

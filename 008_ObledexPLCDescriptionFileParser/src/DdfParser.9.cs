@@ -13,11 +13,6 @@ using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.DescriptionFile.Structure;
-using Obledex.PLC.DescriptionFile.Structure.DisplayGrid;
-using Obledex.PLC.DescriptionFile.Structure.SamrtLink;
-using Obledex.PLC.Language.ConfigureDevice;
-using Obledex.PLC.Language.ProgramDevice;
-using Obledex.PLC.Language.ProgramDevice.Sentence;
 using Obledex.PLC.ProjectFile.V0003;
 using Obledex.PLC.Define;
 
@@ -26,11 +21,6 @@ namespace Obledex.PLC.DescriptionFile.Parser
     internal sealed partial class DdfParser
     {
         #region 私有屬性
-
-        /// <summary>
-        ///   彙整 XML 的物件
-        /// </summary>
-        private static XElement _xmlElement = null;
 
         /// <summary>
         /// 快取已讀取的圖片，不重複讀取

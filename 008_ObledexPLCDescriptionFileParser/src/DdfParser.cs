@@ -4,17 +4,16 @@ using System.Linq;
 
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Interface.DescriptionFile;
-using Obledex.PLC.Common.Utility.DataConvert;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.DescriptionFile.Structure;
 using Obledex.PLC.Language;
 using Obledex.PLC.Define.Enum;
-using Obledex.PLC.Define.Error;
-using Obledex.PLC.Define.Constant;
 using Obledex.PLC.ProjectFile.V0003;
 using Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.Mapping;
 using Obledex.PLC.DescriptionFile.Structure.DDF.UserDefine.XML;
+using DataExchangeMenu = Obledex.PLC.DescriptionFile.Structure.DataExchangeMenu;
+using ParamMenu = Obledex.PLC.DescriptionFile.Structure.ParamMenu;
 
 namespace Obledex.PLC.DescriptionFile.Parser
 {

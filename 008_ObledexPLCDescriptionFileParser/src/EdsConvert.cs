@@ -236,7 +236,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
         /// <summary>
         ///  依照 Eds 的規格將字串轉換成 byte, 0 ~ 255
         /// </summary>
-        public static MyResult<byte> ToEdsUsint(string value, byte minValue = byte.MinValue, byte maxValue = byte.MaxValue)
+        public static MyResult<byte> ToEdsUsint(this string value, byte minValue = byte.MinValue, byte maxValue = byte.MaxValue)
         {
             value = value.Trim().ToLower();
             if (string.IsNullOrWhiteSpace(value))
@@ -276,7 +276,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
         /// <summary>
         ///  依照 Eds 的規格將字串轉換成 ushort, 0 ~ 65535
         /// </summary>
-        public static MyResult<ushort> ToEdsUint(string value, ushort minValue = ushort.MinValue, ushort maxValue = ushort.MaxValue)
+        public static MyResult<ushort> ToEdsUint(this string value, ushort minValue = ushort.MinValue, ushort maxValue = ushort.MaxValue)
         {
             value = value.Trim().ToLower();
             if (string.IsNullOrWhiteSpace(value))
@@ -649,7 +649,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
         /// <summary>
         /// 去掉頭尾雙引號，並回傳字串
         /// </summary>
-        public static MyResult<string> ToEdsString(string value)
+        public static MyResult<string> ToEdsString(this string value)
         {
             string sValue = value;
             // The value is not trimmed here, so surrounding spaces make the check fail. Only the

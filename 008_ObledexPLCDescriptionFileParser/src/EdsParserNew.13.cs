@@ -7,7 +7,6 @@ using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.IO;
 using Obledex.PLC.DescriptionFile.Structure;
 using Obledex.PLC.DescriptionFile.Structure.EDS;
-using Obledex.PLC.DescriptionFile.Structure.EIC;
 
 namespace Obledex.PLC.DescriptionFile.Parser
 {
@@ -19,7 +18,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
         /// carries no object; the parsed values live only on commonObject. entrys is the list of
         /// keys present in the section, so a key absent from it is never read.
         /// </summary>
-        private MyResult<T> GetCommonObjectClassEntry<T>(Ini edsFile, CommonObjectClassEntry commonObject, string section, IList<string> entrys) where T : CommonObjectClassEntry
+        private MyResult<T> GetCommonObjectClassEntry<T>(Ini edsFile, T commonObject, string section, IList<string> entrys) where T : CommonObjectClassEntry
         {
             // The members are reached through dynamic so each property's current value can be
             // compared with null at run time. A non-null value before parsing marks the field as

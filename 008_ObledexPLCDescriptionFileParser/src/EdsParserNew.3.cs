@@ -242,7 +242,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 								paramName = referenceText;
 							}
 							// Member size is not checked against the parameter at this point.
-							MyResult<ParamNBase> paramResult = FindParamEntry(paramName, ParamType.Param, edsInfoParams, checkMemberSize: false);
+							MyResult<ParamNBase> paramResult = FindParamEntry(paramName, ParamType.Param, edsInfoParams);
 							if (!paramResult.Result)
 							{
 								return MyResult<AssemNBase>.Failure($"Field {i + 2} - Member Reference ({referenceText}): {paramResult.ErrorMessage}");
@@ -272,7 +272,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 							{
 								proxyParamName = referenceText;
 							}
-							MyResult<ParamNBase> proxyParamResult = FindParamEntry(proxyParamName, ParamType.ProxyParam, edsInfoParams, checkMemberSize: false);
+							MyResult<ParamNBase> proxyParamResult = FindParamEntry(proxyParamName, ParamType.ProxyParam, edsInfoParams);
 							if (!proxyParamResult.Result)
 							{
 								return MyResult<AssemNBase>.Failure($"Field {i + 2} - Member Reference ({referenceText}): {proxyParamResult.ErrorMessage}");

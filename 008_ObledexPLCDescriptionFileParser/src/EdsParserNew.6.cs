@@ -81,7 +81,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             {
                 if (field.StartsWith("Param"))
                 {
-                    MyResult<ParamNBase> result = FindParamEntry(field, ParamType.ParamN, edsInfoParams, onlyInteger: false);
+                    MyResult<ParamNBase> result = FindParamEntry(field, ParamType.ParamN, edsInfoParams);
                     if (!result.Result)
                     {
                         return MyResult<BitStringVariantN>.Failure($"Field {fieldIndex + 1} - {result.ErrorMessage}");
@@ -192,7 +192,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             }
             else if (setEntryString.StartsWith("Param"))
             {
-                MyResult<ParamNBase> entryResult = FindParamEntry(setEntryString, ParamType.ParamN, edsInfoParams, onlyInteger: false);
+                MyResult<ParamNBase> entryResult = FindParamEntry(setEntryString, ParamType.ParamN, edsInfoParams);
                 if (!entryResult.Result)
                 {
                     return MyResult<BitStringVariantN>.Failure(entryResult.ErrorMessage ?? "");
@@ -244,7 +244,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             }
             else if (setEntryString.StartsWith("ConstructedParam"))
             {
-                MyResult<ParamNBase> entryResult = FindParamEntry(setEntryString, ParamType.ConstructedParamN, edsInfoParams, onlyInteger: false);
+                MyResult<ParamNBase> entryResult = FindParamEntry(setEntryString, ParamType.ConstructedParamN, edsInfoParams);
                 if (!entryResult.Result)
                 {
                     return MyResult<BitStringVariantN>.Failure(entryResult.ErrorMessage ?? "");
@@ -268,7 +268,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             }
             else if (resetEntryString.StartsWith("Param"))
             {
-                MyResult<ParamNBase> entryResult = FindParamEntry(resetEntryString, ParamType.ParamN, edsInfoParams, onlyInteger: false);
+                MyResult<ParamNBase> entryResult = FindParamEntry(resetEntryString, ParamType.ParamN, edsInfoParams);
                 if (!entryResult.Result)
                 {
                     return MyResult<BitStringVariantN>.Failure(entryResult.ErrorMessage ?? "");
@@ -320,7 +320,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             }
             else if (resetEntryString.StartsWith("ConstructedParam"))
             {
-                MyResult<ParamNBase> entryResult = FindParamEntry(resetEntryString, ParamType.ConstructedParamN, edsInfoParams, onlyInteger: false);
+                MyResult<ParamNBase> entryResult = FindParamEntry(resetEntryString, ParamType.ConstructedParamN, edsInfoParams);
                 if (!entryResult.Result)
                 {
                     return MyResult<BitStringVariantN>.Failure(entryResult.ErrorMessage ?? "");
@@ -515,7 +515,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 }
                 else if (field.StartsWith("ConstructedParam"))
                 {
-                    MyResult<ParamNBase> result = FindParamEntry(field, ParamType.ConstructedParam, edsInfoParams, onlyInteger: false);
+                    MyResult<ParamNBase> result = FindParamEntry(field, ParamType.ConstructedParam, edsInfoParams);
                     if (!result.Result)
                     {
                         return MyResult<ArrayN>.Failure(result.ErrorMessage ?? "");
@@ -528,7 +528,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 }
                 else if (field.StartsWith("Param"))
                 {
-                    MyResult<ParamNBase> result = FindParamEntry(field, ParamType.ParamN, edsInfoParams, onlyInteger: false);
+                    MyResult<ParamNBase> result = FindParamEntry(field, ParamType.ParamN, edsInfoParams);
                     if (!result.Result)
                     {
                         return MyResult<ArrayN>.Failure(result.ErrorMessage ?? "");

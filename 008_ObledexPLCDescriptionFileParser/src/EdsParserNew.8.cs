@@ -1,14 +1,8 @@
 using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.IO;
-using Obledex.PLC.Common.Utility.Msg;
 using Obledex.PLC.DescriptionFile.Structure.EDS;
 using Obledex.PLC.ProjectFile.V0003;
-using IOLinkSystem;
-using IOLinkSystem.Enum;
-using IOLinkSystem.Helper;
-using IOLinkSystem.Manager;
-using IOLinkSystem.Utility;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,7 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace Obledex.PLC.DescriptionFile.Parser
 {
-    public sealed class EdsParserNew
+    public sealed partial class EdsParserNew
     {
         /// <summary>
         /// Reads every ParamN entry of the section into a ParamN record and appends it to

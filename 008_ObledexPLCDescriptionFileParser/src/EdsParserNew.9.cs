@@ -13,12 +13,8 @@ namespace Obledex.PLC.DescriptionFile.Parser
     using Obledex.PLC.DescriptionFile.Structure;
     using Obledex.PLC.DescriptionFile.Structure.EDS;
 
-    using Array = Obledex.PLC.DescriptionFile.Structure.EDS.Array;
     using Enum = Obledex.PLC.DescriptionFile.Structure.EDS.Enum;
-    using Item = Obledex.PLC.DescriptionFile.Structure.EDS.Item;
-    using Param = Obledex.PLC.DescriptionFile.Structure.EDS.Param;
     using Params = Obledex.PLC.DescriptionFile.Structure.EDS.Params;
-    using Range = Obledex.PLC.DescriptionFile.Structure.EDS.Range;
 
     #endregion
 

@@ -20,6 +20,15 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		ProxiedAssemN,
 		[PrimaryKeyword("ProxiedAssemExa")]
 		ProxiedAssemExaN,
+		// Spellings of the parser's EDS model (same values).
+		Assem = AssemN,
+		AssemExa = AssemExaN,
+		AssemNExa = AssemExaN,
+		Assem_32Bit = AssemN,
+		ProxyAssem = ProxyAssemN,
+		ProxyAssemExa = ProxyAssemExaN,
+		ProxiedAssem = ProxiedAssemN,
+		ProxiedAssemExa = ProxiedAssemExaN,
 	}
 	
 	/// <summary>
@@ -39,6 +48,11 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		BitStringVariantN,
 		VariantExaN,
 		ConstructedParamN,
+		// Spellings of the parser's EDS model (same values).
+		None = Empty,
+		Param = ParamN,
+		AssemNExa = AssemExaN,
+		VariantNExa = VariantExaN,
 	}
 	
 	/// <summary>
@@ -61,6 +75,21 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		BitStringVariantN,
 		Array,
 		Additions,
+		// Spellings of the parser's EDS model (same values).
+		None = Empty,
+		Assem = AssemN,
+		AssemExa = AssemExaN,
+		ProxyAssem = ProxyAssemN,
+		ProxyAssemExa = ProxyAssemExaN,
+		Param = ParamN,
+		ProxyParam = ProxyParamN,
+		ConstructedParam = ConstructedParamN,
+		Other = UDINT,
+		String = PackedEPATH,
+		Variant = VariantN,
+		VariantExa = VariantExaN,
+		BitStringVariant = BitStringVariantN,
+		Keyword = Additions,
 	}
 	
 	/// <summary>
@@ -76,6 +105,15 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		UDINT,
 		PackedEPATH,
 		Additions,
+		// Spellings of the parser's EDS model (same values).
+		Undefined = Empty,
+		Assem = AssemN,
+		ProxyAssem = ProxyAssemN,
+		Param = ParamN,
+		ProxyParam = ProxyParamN,
+		Reserved = UDINT,
+		String = PackedEPATH,
+		SpecialList = Additions,
 	}
 	
 	/// <summary>
@@ -89,6 +127,9 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		AssemExaN,
 		ArrayN,
 		ConstructedParamN,
+		// Spellings of the parser's EDS model (same values).
+		None = Empty,
+		AssemNExa = AssemExaN,
 	}
 	
 	/// <summary>
@@ -100,6 +141,8 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		ParamN,
 		AssemN,
 		AssemExaN,
+		// Spellings of the parser's EDS model (same values).
+		AssemNExa = AssemExaN,
 	}
 	
 	/// <summary>
@@ -111,6 +154,11 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		AssemN,
 		AssemExaN,
 		ArrayN,
+		// Spellings of the parser's EDS model (same values).
+		Param = ParamN,
+		Aseem = AssemN,
+		AseemExa = AssemExaN,
+		Array = ArrayN,
 	}
 	
 	/// <summary>
@@ -132,6 +180,10 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		ParamN,
 		AssemN,
 		AssemExaN,
+		// Spellings of the parser's EDS model (same values).
+		Param = ParamN,
+		Aseem = AssemN,
+		AseemExa = AssemExaN,
 	}
 	
 	/// <summary>
@@ -141,6 +193,9 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 	{
 		ParamN,
 		AssemN,
+		// Spellings of the parser's EDS model (same values).
+		Param = ParamN,
+		Aseem = AssemN,
 	}
 	
 	public enum Capacity_TSpecN_TxRx
@@ -176,6 +231,8 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		IOLink,
 		[PrimaryKeyword("Vendor_Specific")]
 		Vendor_Specific,
+		// Spellings of the parser's EDS model (same values).
+		VendorSpecific = Vendor_Specific,
 	}
 	
 	/// <summary>
@@ -189,6 +246,8 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		ProxyAssemN,
 		AssemExaN,
 		ArrayN,
+		// Spellings of the parser's EDS model (same values).
+		Nothing = Empty,
 	}
 	
 	/// <summary>
@@ -210,6 +269,8 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		UINT,
 		ParamN,
 		ProxyParamN,
+		// Spellings of the parser's EDS model (same values).
+		Decimal = Empty,
 	}
 	
 	/// <summary>
@@ -242,7 +303,7 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		WORD = 210,
 		DWORD = 211,
 		LWORD = 212,
-		STRING2 = 213,
+		WORD_STRING = 213,
 		FTIME = 214,
 		LTIME = 215,
 		ITIME = 216,
@@ -282,6 +343,39 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		BYTE_OBSOLETE = 24,
 		DWORD_OBSOLETE = 25,
 		LWORD_OBSOLETE = 26,
+		// Spellings of the parser's EDS model: the *2 names are the second (obsolete) code of a type.
+		UNDEFINED = Empty,
+		Others = Empty,
+		BOOL2 = BOOL_OBSOLETE,
+		SINT2 = SINT_OBSOLETE,
+		INT2 = INT_OBSOLETE,
+		DINT2 = DINT_OBSOLETE,
+		LINT2 = LINT_OBSOLETE,
+		USINT2 = USINT_OBSOLETE,
+		UINT2 = UINT_OBSOLETE,
+		UDINT2 = UDINT_OBSOLETE,
+		ULINT2 = ULINT_OBSOLETE,
+		REAL2 = REAL_OBSOLETE,
+		LREAL2 = LREAL_OBSOLETE,
+		ITIME2 = ITIME_OBSOLETE,
+		TIME2 = TIME_OBSOLETE,
+		FTIME2 = FTIME_OBSOLETE,
+		LTIME2 = LTIME_OBSOLETE,
+		DATE2 = DATE_OBSOLETE,
+		TIME_OF_DAY2 = TIME_OF_DAY_OBSOLETE,
+		DATE_AND_TIME2 = DATE_AND_TIME_OBSOLETE,
+		STRING2 = STRING_OBSOLETE,
+		WORD_STRING2 = STRING2_OBSOLETE,
+		STRINGN2 = STRINGN_OBSOLETE,
+		SHORT_STRING2 = SHORT_STRING_OBSOLETE,
+		BYTE2 = BYTE_OBSOLETE,
+		WORD2 = WORD_OBSOLETE,
+		DWORD2 = DWORD_OBSOLETE,
+		LWORD2 = LWORD_OBSOLETE,
+		STIME2 = 27,
+		EPATH2 = 28,
+		ENGUNIT2 = 29,
+		STRINGI2 = 30,
 	}
 	
 	public enum File_Exclude
@@ -297,6 +391,9 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		ProxyN,
 		VariantN,
 		VariantExaN,
+		// Spellings of the parser's EDS model (same values).
+		ParamN = UINT,
+		ProxyParamN = ProxyN,
 	}
 	
 	public enum ModulerType
@@ -323,6 +420,12 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		ProxyConstructedParamN,
 		[PrimaryKeyword("ProxiedConstructedParam")]
 		ProxiedConstructedParamN,
+		// Spellings of the parser's EDS model (same values).
+		Param = ParamN,
+		Normal = ParamN,
+		ProxyParam = ProxyParamN,
+		ProxiedParam = ProxiedParamN,
+		ConstructedParam = ConstructedParamN,
 	}
 	
 	/// <summary>
@@ -342,6 +445,8 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		HART,
 		IO_Link,
 		OTHERS,
+		// A port type name that is none of the above.
+		None,
 	}
 	
 	public enum VariantType
@@ -350,5 +455,9 @@ namespace Obledex.PLC.DescriptionFile.Structure.EDS
 		VariantN,
 		[PrimaryKeyword("VariantExa")]
 		VariantExaN,
+		// Spellings of the parser's EDS model (same values).
+		Variant = VariantN,
+		VariantExa = VariantExaN,
+		VariantNExa = VariantExaN,
 	}
 }

@@ -69,5 +69,26 @@ namespace Obledex.PLC.Common.Utility.IO
         {
             return _sections.TryGetValue(section, out var entries) && entries.TryGetValue(key, out var value) ? value : defaultValue;
         }
+
+        /// <summary>
+        /// The entry as a whole number (decimal, or hex with 0x); a missing or other entry gives
+        /// defaultValue.
+        /// </summary>
+        public int ReadInteger(string section, string key, int defaultValue)
+        {
+            var text = ReadString(section, key, string.Empty).Trim();
+            if (text.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+            {
+                try
+                {
+                    return Convert.ToInt32(text.Substring(2), 16);
+                }
+                catch (FormatException)
+                {
+                    return defaultValue;
+                }
+            }
+            return int.TryParse(text, out var value) ? value : defaultValue;
+        }
     }
 }
