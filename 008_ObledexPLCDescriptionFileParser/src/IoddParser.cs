@@ -132,7 +132,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 			List<FileInfo> list = directoryInfo.GetFiles().ToList();
 			if (list != null && list.FirstOrDefault((FileInfo x) => x.Name.Equals(imageFileName)) != null)
 			{
-				return Image.FromFile(directoryName + "\\" + imageFileName);
+				return Image.FromFile(Path.Combine(directoryName, imageFileName));
 			}
 			return null;
 		}

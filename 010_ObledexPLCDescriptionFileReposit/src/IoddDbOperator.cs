@@ -4,7 +4,6 @@ using System.Linq;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.DescriptionFile.Parser;
 using Obledex.PLC.DescriptionFile.Repository.TableWrite;
-using Obledex.PLC.DescriptionFile.Repository.TableWrite.DB;
 using TEConcept.IOLink.IODD.Types;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Logger;
@@ -693,7 +692,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
                 return new MyResult<long> { Result = false, ErrorMessage = "Unknown Device." };
             }
 
-            var loopRow = DB.Database.IODD_W_Devices.FirstOrDefault(x => x.VendorId == ioddDevice.VendorId && x.DeviceId == ioddDevice.DeviceId && x.ProfileRevision == ioddDevice.Version.ToString());
+            var loopRow = DB.Database.IODD_W_Devices.FirstOrDefault(x => x.VendorId == ioddDevice.VendorId && x.DeviceId == ioddDevice.DeviceId && x.ProfileRevision == ioddDevice.Version.GetDisplayName());
 
             if (loopRow == null)
             {
@@ -742,7 +741,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
         public MyResult<long> IsIoLinkDeviceExisted(IoddVersion iODDVersion, uint vendorId, uint deviceId, string productId)
         {
             var deviceRow = DB.Database.IODD_W_Devices.FirstOrDefault(
-                x => x.ProfileRevision == iODDVersion.ToString() && x.VendorId == vendorId && x.DeviceId == deviceId);
+                x => x.ProfileRevision == iODDVersion.GetDisplayName() && x.VendorId == vendorId && x.DeviceId == deviceId);
             if (deviceRow == null)
             {
                 return new MyResult<long> { Result = false, ErrorMessage = "Is unknown device." };
@@ -785,7 +784,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
         /// </summary>
         public string GetIoddProductIdIfScanProductIdIsEmpty(IoddVersion ioddVersion, uint vendorId, uint deviceId)
         {
-            var deviceRow = DB.Database.IODD_W_Devices.FirstOrDefault(x => x.ProfileRevision == ioddVersion.ToString() && x.VendorId == vendorId && x.DeviceId == deviceId);
+            var deviceRow = DB.Database.IODD_W_Devices.FirstOrDefault(x => x.ProfileRevision == ioddVersion.GetDisplayName() && x.VendorId == vendorId && x.DeviceId == deviceId);
             if (deviceRow == null)
             {
                 return string.Empty;
@@ -850,7 +849,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
         public void RemoveRow(IIoddDevice ioddUnique)
         {
-            var device = DB.Database.IODD_W_Devices.FirstOrDefault(x => x.VendorId == ioddUnique.VendorId && x.DeviceId == ioddUnique.DeviceId && x.ProfileRevision == ioddUnique.Version.ToString());
+            var device = DB.Database.IODD_W_Devices.FirstOrDefault(x => x.VendorId == ioddUnique.VendorId && x.DeviceId == ioddUnique.DeviceId && x.ProfileRevision == ioddUnique.Version.GetDisplayName());
             if (device != null)
             {
                 DB.RemoveIodd(device.Id);

@@ -14,13 +14,16 @@ namespace Obledex.PLC.Common.Utility.Extension
             return JsonConvert.SerializeObject(value, Formatting.Indented);
         }
 
+        /// <summary>
+        /// Reads the text as T; a null value leaves the member at its default.
+        /// </summary>
         public static T DeserializeObject<T>(this string json)
         {
-            return JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings { MissingMemberHandling = MissingMemberHandling.Error });
+            return JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
         }
 
         /// <summary>
-        /// Reads the text even where it does not match T in full (unknown members are skipped).
+        /// Reads the text with the default settings (for dynamic, whatever shape it has).
         /// </summary>
         public static T DeserializeObjectByLoose<T>(this string json)
         {

@@ -10,7 +10,7 @@ namespace Obledex.PLC.Common.Utility.Properties {
         ///   Picture of a device that has none of its own: a blank (transparent) 32x32 placeholder,
         ///   made new on each call.
         /// </summary>
-        public static global::System.Drawing.Bitmap Unknown {
+        public static global::System.Drawing.Image Unknown {
             get {
                 return new global::System.Drawing.Bitmap(32, 32);
             }
