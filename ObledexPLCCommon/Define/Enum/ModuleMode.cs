@@ -5,6 +5,16 @@ namespace Obledex.PLC.Define.Enum
     /// </summary>
     public enum ModuleMode
     {
-        CPU
+        CPU,
+        MainModule,
+        ExpansionModule,
+        Function_Card,
+        ModularMode,
+        Master,
+        Slave,
+        GroupMaster,
+        PdpGroupMaster,
+        CCLinkRackMaster,
+        FlagEthernetNetworkIndex
     }
 }
