@@ -312,7 +312,7 @@ namespace Obledex.PLC.DescriptionFile.Manager
             // Out values are preset to -1 so callers can test against -1 whatever the operator
             // writes on failure.
             edsDeviceId = -1;
-            return _diaDbOperator.GetEdsDeviceId(diaDeviceId, ref edsDeviceId);
+            return _diaDbOperator.GetEdsDeviceId(diaDeviceId, out edsDeviceId);
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace Obledex.PLC.DescriptionFile.Manager
         {
             // Reports only whether an EDS mapping exists. The id itself is discarded.
             long edsDeviceId = -1;
-            return _diaDbOperator.GetEdsDeviceId(diaDeviceId, ref edsDeviceId);
+            return _diaDbOperator.GetEdsDeviceId(diaDeviceId, out edsDeviceId);
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace Obledex.PLC.DescriptionFile.Manager
 		/// 用於NodeCollectionInfo 顯示跳線而使用的
 		/// </summary>
 		/// <param name="parentId"></param>
-		public FileManagerInformation(int parentId)
+		public FileManagerInformation(int parentId = 0)
 		{
 			ParentID = parentId;
 			ID = _autoId++;

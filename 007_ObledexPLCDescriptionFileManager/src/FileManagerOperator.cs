@@ -347,7 +347,7 @@ namespace Obledex.PLC.DescriptionFile.Manager
                         foreach (var edsDeviceId in edsDeviceIdList)
                         {
                             var edsUnique = new EdsDevice();
-                            if (!_edsDbOperator.GetUniqueAttribute(edsDeviceId, ref edsUnique)) continue;
+                            if (!_edsDbOperator.GetUniqueAttribute(edsDeviceId, out edsUnique)) continue;
 
                             // An EDS device and a DDF entry count as the same product only when
                             // all five keys match: vendor, product type, product code, major and

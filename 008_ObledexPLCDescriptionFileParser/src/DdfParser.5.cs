@@ -14,7 +14,7 @@ using Obledex.PLC.Define.Project;
 using Obledex.PLC.DescriptionFile.Structure;
 using Obledex.PLC.Language;
 using Obledex.PLC.ProjectFile.V0003;
-//TEMP using TEConcept.IOLink;
+using TEConcept.IOLink;
 
 namespace Obledex.PLC.DescriptionFile.Parser
 {

@@ -9,7 +9,7 @@ using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.DescriptionFile.Structure;
-//TEMP using TEConcept.IOLink;
+using TEConcept.IOLink;
 
 namespace Obledex.PLC.DescriptionFile.Parser
 {

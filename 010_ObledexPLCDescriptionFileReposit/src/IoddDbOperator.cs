@@ -14,7 +14,6 @@ using Obledex.PLC.DescriptionFile.Repository.TableReadonly.IODD;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using System.IO;
-using Obledex.PLC.Common.Utility.Message;
 
 namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 {
