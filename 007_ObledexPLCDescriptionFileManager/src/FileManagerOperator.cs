@@ -425,9 +425,9 @@ namespace Obledex.PLC.DescriptionFile.Manager
                     destFileName = Path.GetFileName(filePath);
                     string destEDSIconName = Path.GetFileNameWithoutExtension(filePath) + ".bmp";
                     destPath = Path.Combine(ProjectInfo.DESCRIPTION_PATH_EIPEDS, destFileName);
-                    // The importer is given the library path rather than the source path. The file
-                    // itself is copied there only after registration succeeds, further down.
-                    var (edsImportResult, edsId) = _edsDbOperator.Import(destPath, destFileName, destEDSIconName, isDeveloper, out var edsDevice);
+                    // The importer reads the source file; the file is copied into the library only
+                    // after registration succeeds, further down.
+                    var (edsImportResult, edsId) = _edsDbOperator.Import(filePath, destFileName, destEDSIconName, isDeveloper, out var edsDevice);
                     if (!edsImportResult)
                     {
                         Log.Write(Level.Warn, "File fail !");
