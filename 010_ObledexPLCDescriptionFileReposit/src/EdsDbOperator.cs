@@ -560,6 +560,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             if (row is null)
                 return false;
 
+            edsDevice = GetEdsDevice(deviceId);
             return true;
         }
 
