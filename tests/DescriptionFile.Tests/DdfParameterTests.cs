@@ -1,0 +1,66 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Obledex.PLC.Define.Enum;
+using Obledex.PLC.DescriptionFile.DdfParameter;
+using Obledex.PLC.DescriptionFile.Manager;
+using Obledex.PLC.Language;
+using Xunit;
+
+namespace DescriptionFile.Tests
+{
+    [Collection("Library")]
+    public class DdfParameterTests
+    {
+        private readonly LibraryFixture _library;
+
+        public DdfParameterTests(LibraryFixture library)
+        {
+            _library = library;
+        }
+
+        [Fact]
+        public void ParametersOfAnInstalledDdf()
+        {
+            Assert.True(FileManagerOperator.Install(FileTypeCode.DDF, _library.File("Sample.ddf"), true));
+            var log = new StringWriter();
+            var listener = new TextWriterTraceListener(log);
+            Trace.Listeners.Add(listener);
+            try
+            {
+                var creator = new ParameterDataCreator(DiaReader.GetDiaDeviceIdByProdCode("0x1234").ReturnValue, false, false);
+                Assert.Equal("1.00", creator.CurrentDdfVersion);
+                var speed = creator.GetDdfParameterValuesList().Single(x => x.Param_N == 1);
+                var filter = creator.GetDdfParameterValuesList().Single(x => x.Param_N == 2);
+                Assert.Equal("5", speed.GetValue());
+
+                // Speed runs from 0 to 10; the value is given in hex.
+                Assert.True(speed.SetValue("A"));
+                Assert.Equal("10", speed.GetValue());
+                Assert.False(speed.SetValue("B"));
+                listener.Flush();
+                Assert.Contains(Message.OutOfRange, log.ToString());
+                Assert.Equal("10", speed.GetValue());
+
+                // The AssocPar rule hides Filter while Speed is 0.
+                Assert.True(filter.Visible);
+                Assert.True(speed.SetValue("0"));
+                Assert.False(filter.Visible);
+                Assert.True(speed.SetValue("1"));
+                Assert.True(filter.Visible);
+
+                // Firmware 1.10 widens the range of Filter.
+                Assert.Equal("100", filter.Max);
+                Assert.True(creator.ChangeDdfVersion("1.10"));
+                Assert.Equal("1.10", creator.CurrentDdfVersion);
+                Assert.Equal("200", creator.GetDdfParameterValuesList().Single(x => x.Param_N == 2).Max);
+                Assert.False(creator.ChangeDdfVersion("2.00"));
+            }
+            finally
+            {
+                Trace.Listeners.Remove(listener);
+                FileManagerOperator.Uninstall(FileManagerOperator.GetUninstalledList(FileTypeCode.DDF).Single().GetDeviceUnique);
+            }
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System.IO;
+using System.Linq;
+using Obledex.PLC.DescriptionFile.Parser;
+using Obledex.PLC.Language;
+using Obledex.PLC.ProjectFile.V0003;
+using TEConcept.IOLink.IODD.Types;
+using Xunit;
+
+namespace DescriptionFile.Tests
+{
+    [Collection("Library")]
+    public class ParserTests
+    {
+        private readonly LibraryFixture _library;
+
+        public ParserTests(LibraryFixture library)
+        {
+            _library = library;
+        }
+
+        [Fact]
+        public void EdsParserReadsDeviceParamsAssembliesAndConnections()
+        {
+            var result = new EdsParserNew(_library.File("Sample.eds")).GetEipEdsInfo();
+
+            Assert.True(result.Result, result.ErrorMessage);
+            var eds = result.ReturnValue;
+            Assert.Equal("Sample Adapter", eds.Device.ProdName);
+            Assert.Equal(4660u, (uint)eds.Device.ProdCode);
+            Assert.Equal("Speed", eds.Params.ParameterList.Single().ParameterName);
+            Assert.Equal(2, eds.Assembly.AssemList.Count);
+            var connection = eds.ConnectionManager.ConnectionList.Single();
+            Assert.Equal("Exclusive Owner", connection.ConnectionNameString);
+            Assert.Same(eds.Assembly.AssemList.Single(x => x.Number == 150), connection.OtoTFormat);
+        }
+
+        [Fact]
+        public void EdsConnectionToAMissingAssemblyIsRefused()
+        {
+            var path = _library.File("Broken.eds");
+            File.WriteAllText(path, File.ReadAllText(_library.File("Sample.eds")).Replace("10000,,Assem150,", "10000,,Assem7,"));
+
+            var result = new EdsParserNew(path).GetEipEdsInfo();
+
+            Assert.False(result.Result);
+            Assert.Contains("Assem7", result.ErrorMessage);
+        }
+
+        [Fact]
+        public void DdfParserReadsTheStoredEncoding()
+        {
+            var parser = new DdfParser(_library.File("Sample.ddf"), out var message);
+
+            Assert.Equal(string.Empty, message);
+            Assert.True(parser.CheckFileConfirm().Result);
+            Assert.True(parser.GetDdfInfo(out var ddfInfo, out message), message);
+            Assert.Equal("AS-SAMPLE", ddfInfo.Product.ProductInformation.ProdType);
+            Assert.Equal(DeviceType.AS, ddfInfo.Product.ProductInformation.ProdSeries);
+            Assert.Equal(new[] { "Speed", "Filter" }, ddfInfo.Parameter.ParameterList.Select(x => x.Name));
+            Assert.Equal(new[] { "1.00", "1.10" }, parser.GetVersionList());
+        }
+
+        [Fact]
+        public void DdfOfAnotherEncodingVersionIsRefused()
+        {
+            var path = _library.File("Version05.ddf");
+            var lines = File.ReadAllLines(_library.File("Sample.ddf"));
+            lines[0] = "0.5";
+            File.WriteAllLines(path, lines);
+
+            new DdfParser(path, out var message);
+
+            Assert.Equal(Message.FileNotMatch, message);
+        }
+
+        [Fact]
+        public void IoddParserReadsIdentityAndVariants()
+        {
+            var parser = new IoddParser(_library.File("Sample-SensorS1-20260101-IODD1.1.xml"), out var message);
+
+            Assert.Equal(string.Empty, message);
+            Assert.Equal(IODDVersion.VER_1_1, parser.Version);
+            Assert.Equal(888, parser.VendorId);
+            Assert.Equal("Sensor S1", parser.DeviceName);
+            Assert.Equal("S1-A", parser.DeviceVariantCollection.Single().ProductId);
+            Assert.Equal(Obledex.PLC.Define.Enum.IoddVersion.V11, parser.IoddDevice.Version);
+        }
+    }
+}
