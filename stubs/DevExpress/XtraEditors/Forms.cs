@@ -1,0 +1,127 @@
+// Stand-in for the DevExpress.XtraEditors forms, buttons, labels and containers (DevExpress WinForms),
+// written from how the parts call them: each is the matching standard control with the appearance
+// settings the code sets; XtraMessageBox shows a standard MessageBox.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+
+namespace DevExpress.XtraEditors
+{
+    public enum ImageLocation { Default, TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
+
+    public enum SplitCollapsePanel { None, Panel1, Panel2 }
+
+    public class XtraForm : Form
+    {
+        public XtraForm()
+        {
+            Font = AppearanceObject.DefaultFont;
+        }
+
+        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+
+    public static class XtraMessageBox
+    {
+        public static DialogResult Show(string text)
+        {
+            return MessageBox.Show(text);
+        }
+
+        public static DialogResult Show(string text, string caption)
+        {
+            return MessageBox.Show(text, caption);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
+        {
+            return MessageBox.Show(text, caption, buttons);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(text, caption, buttons, icon);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
+        {
+            return MessageBox.Show(text, caption, buttons, icon, defaultButton);
+        }
+
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(owner, text, caption, buttons, icon);
+        }
+    }
+
+    public class SimpleButton : Button
+    {
+        public SimpleButton()
+        {
+            Appearance.Changed += (s, e) => Appearance.ApplyTo(this);
+        }
+
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+
+    public class LabelControl : Label
+    {
+        public LabelControl()
+        {
+            AutoSize = true;
+            Appearance.Changed += (s, e) => Appearance.ApplyTo(this);
+        }
+
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+
+    public class GroupControl : GroupBox
+    {
+        public GroupControl()
+        {
+            AppearanceCaption.Changed += (s, e) => AppearanceCaption.ApplyTo(this);
+        }
+
+        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
+        public GroupStyle GroupStyle { get; set; }
+        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+    }
+
+    public class SplitContainerControl : SplitContainer
+    {
+        private SplitCollapsePanel collapsePanel;
+
+        public SplitContainerControl()
+        {
+            Orientation = Orientation.Vertical;
+        }
+
+        /// <summary>The splitter's distance from the fixed side.</summary>
+        public int SplitterPosition
+        {
+            get { return SplitterDistance; }
+            set
+            {
+                if (value > 0)
+                    SplitterDistance = value;
+            }
+        }
+
+        /// <summary>True lays the two panels side by side.</summary>
+        public bool Horizontal
+        {
+            get { return Orientation == Orientation.Vertical; }
+            set { Orientation = value ? Orientation.Vertical : Orientation.Horizontal; }
+        }
+
+        public SplitCollapsePanel CollapsePanel
+        {
+            get { return collapsePanel; }
+            set { collapsePanel = value; }
+        }
+    }
+}
