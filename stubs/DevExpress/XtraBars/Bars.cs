@@ -683,7 +683,7 @@ namespace DevExpress.XtraBars
                         container.Controls.Add(strip);
                     if (container != form)
                         strip.Dock = side == BarDockStyle.Left || side == BarDockStyle.Right ? DockStyle.Left : DockStyle.Top;
-                    if (strip.Visible)
+                    if (bars[i].Visible)
                         size += side == BarDockStyle.Left || side == BarDockStyle.Right ? strip.PreferredSize.Width : strip.PreferredSize.Height;
                 }
                 if (container != form)

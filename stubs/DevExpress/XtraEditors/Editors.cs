@@ -26,6 +26,9 @@ namespace DevExpress.XtraEditors
         protected readonly Control Inner;
         protected bool Updating;
 
+        /// <summary>Set while a TreeList loads a cell value into its in-place editor: no events are raised.</summary>
+        protected bool Silent;
+
         protected BaseEdit(RepositoryItem properties, Control inner)
         {
             this.properties = properties;
@@ -40,8 +43,20 @@ namespace DevExpress.XtraEditors
             Inner.MouseDown += (s, e) => OnMouseDown(e);
             Inner.MouseUp += (s, e) => OnMouseUp(e);
             Inner.TextChanged += (s, e) => OnTextChanged(e);
-            properties.Changed += (s, e) => ApplyProperties();
+            properties.Changed += Properties_Changed;
             Size = new Size(100, 20);
+        }
+
+        private void Properties_Changed(object sender, EventArgs e)
+        {
+            ApplyProperties();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                properties.Changed -= Properties_Changed;
+            base.Dispose(disposing);
         }
 
         public RepositoryItem Properties => properties;
@@ -87,8 +102,24 @@ namespace DevExpress.XtraEditors
             OnEditValueChanged();
         }
 
+        /// <summary>Shows a value without raising events, as an in-place editor starts.</summary>
+        internal void LoadValue(object value)
+        {
+            Silent = true;
+            try
+            {
+                EditValue = value;
+            }
+            finally
+            {
+                Silent = false;
+            }
+        }
+
         protected virtual void OnEditValueChanged()
         {
+            if (Silent)
+                return;
             EditValueChanged?.Invoke(this, EventArgs.Empty);
             properties.RaiseEditValueChanged(this);
         }
@@ -201,7 +232,7 @@ namespace DevExpress.XtraEditors
         private void BuildButtons()
         {
             buttonPanel.Controls.Clear();
-            foreach (var button in Properties.Buttons.Where(b => b.Visible))
+            foreach (var button in Properties.ShownButtons.Where(b => b.Visible))
             {
                 var b = new Button
                 {
@@ -232,6 +263,8 @@ namespace DevExpress.XtraEditors
             {
                 if (!Updating)
                     SetValueFromUser(Combo.SelectedItem ?? Combo.Text);
+                if (Silent)
+                    return;
                 SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
                 SelectedValueChanged?.Invoke(this, EventArgs.Empty);
                 Properties.RaiseSelectedIndexChanged(this);
@@ -322,6 +355,8 @@ namespace DevExpress.XtraEditors
             {
                 if (!Updating)
                     SetValueFromUser(ValueOf(Box.CheckState));
+                if (Silent)
+                    return;
                 CheckedChanged?.Invoke(this, EventArgs.Empty);
                 CheckStateChanged?.Invoke(this, EventArgs.Empty);
                 Properties.RaiseCheckedChanged(this);
@@ -412,7 +447,8 @@ namespace DevExpress.XtraEditors
             selectedIndex = index;
             for (int i = 0; i < Panel.Controls.Count; i++)
                 ((RadioButton)Panel.Controls[i]).Checked = i == index;
-            SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+            if (!Silent)
+                SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
         }
 
         protected override void ApplyProperties()

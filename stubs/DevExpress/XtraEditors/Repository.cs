@@ -3,6 +3,7 @@
 // TreeList cell) read their settings from it and raise its events.
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
@@ -98,8 +99,10 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemButtonEdit()
         {
             Buttons.CollectionChanged += (s, e) => OnChanged();
-            Buttons.Add(new EditorButton());
         }
+
+        /// <summary>The buttons shown: those set, or one ellipsis button when none is set.</summary>
+        internal virtual EditorButton[] ShownButtons => Buttons.Count > 0 ? Buttons.ToArray() : new[] { new EditorButton() };
 
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
         public BorderStyles ButtonsStyle { get; set; }
@@ -133,8 +136,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public RepositoryItemComboBox()
         {
-            Buttons.Clear();
-            Buttons.Add(new EditorButton(ButtonPredefines.Combo));
             Items.CollectionChanged += (s, e) => OnChanged();
         }
 
@@ -242,10 +243,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemSearchControl : RepositoryItemButtonEdit
     {
-        public RepositoryItemSearchControl()
-        {
-            Buttons.Clear();
-        }
+        internal override EditorButton[] ShownButtons => Buttons.ToArray();
 
         public ISearchControlClient Client { get; set; }
     }

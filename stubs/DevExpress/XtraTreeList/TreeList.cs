@@ -324,7 +324,7 @@ namespace DevExpress.XtraTreeList
             var editor = item.CreateEditor();
             editNode = focusedNode;
             editColumn = focusedColumn;
-            editor.EditValue = focusedNode.GetValue(focusedColumn);
+            editor.LoadValue(focusedNode.GetValue(focusedColumn));
             editor.Bounds = bounds;
             editor.KeyDown += Editor_KeyDown;
             editor.Leave += (s, e) => BeginInvoke(new Action(() => { if (ActiveEditor == s) CloseEditor(true); }));
@@ -414,10 +414,11 @@ namespace DevExpress.XtraTreeList
             var state = item.GetCheckState(node.GetValue(column));
             var value = state == CheckState.Checked ? item.ValueUnchecked : item.ValueChecked;
             node.SetValue(column, value);
-            var editor = item.CreateEditor();
-            editor.EditValue = value;
-            item.RaiseCheckedChanged(editor);
-            editor.Dispose();
+            using (var editor = item.CreateEditor())
+            {
+                editor.LoadValue(value);
+                item.RaiseCheckedChanged(editor);
+            }
             CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(column, node, value));
         }
 
@@ -633,10 +634,17 @@ namespace DevExpress.XtraTreeList
             }
         }
 
+        /// <summary>The user moved the grid's current cell; a move the grid makes by itself is undone.</summary>
         private void SyncFocusFromGrid()
         {
             if (syncingFocus || rowsDirty)
                 return;
+            if (!grid.Focused)
+            {
+                if (IsHandleCreated)
+                    BeginInvoke(new Action(ShowFocusInGrid));
+                return;
+            }
             var cell = grid.CurrentCell;
             if (cell == null || cell.RowIndex >= visibleNodes.Count || cell.ColumnIndex >= shownColumns.Count)
                 return;
@@ -689,10 +697,13 @@ namespace DevExpress.XtraTreeList
         {
             var focusedBefore = focusedNode;
             var columnBefore = focusedColumn;
-            if (!Raise(() => OnMouseDown(e)) || e.Button != MouseButtons.Left)
-                return;
             var hit = CalcHitInfo(e.Location);
-            if (hit.Node == null)
+            if (hit.Node != null)
+            {
+                SetFocus(hit.Node, hit.Column ?? focusedColumn);
+                ShowFocusInGrid();
+            }
+            if (!Raise(() => OnMouseDown(e)) || e.Button != MouseButtons.Left || hit.Node == null)
                 return;
             if (hit.HitInfoType == HitInfoType.Button)
                 hit.Node.Expanded = !hit.Node.Expanded;
@@ -700,7 +711,6 @@ namespace DevExpress.XtraTreeList
                 ToggleNodeCheck(hit.Node);
             else if (hit.HitInfoType == HitInfoType.Cell && CanEdit(hit.Column))
             {
-                SetFocus(hit.Node, hit.Column);
                 var item = GetColumnEdit(hit.Node, hit.Column) as RepositoryItemCheckEdit;
                 if (item != null)
                     ToggleCheckCell(hit.Node, hit.Column, item);
@@ -951,7 +961,7 @@ namespace DevExpress.XtraTreeList
             var text = e.CellText ?? "";
             var buttonItem = item as RepositoryItemButtonEdit;
             if (buttonItem != null && !(item is RepositoryItemComboBox) && buttonItem.TextEditStyle == DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor)
-                text = string.Join(" ", buttonItem.Buttons.Where(b => b.Visible).Select(b => b.DisplayText));
+                text = string.Join(" ", buttonItem.ShownButtons.Where(b => b.Visible).Select(b => b.DisplayText));
             var align = e.Appearance.TextOptions.HAlignment == HorzAlignment.Center ? TextFormatFlags.HorizontalCenter
                 : e.Appearance.TextOptions.HAlignment == HorzAlignment.Far ? TextFormatFlags.Right : TextFormatFlags.Left;
             TextRenderer.DrawText(e.Graphics, text, e.Appearance.Font, Rectangle.Inflate(bounds, -2, 0), e.Appearance.ForeColor,
