@@ -19,7 +19,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
     /// Parses one EDS file. Static members take a path per call; instance members use the path
     /// given to the constructor, and every call rereads the file from disk.
     /// </summary>
-    internal sealed class EdsParser
+    public sealed partial class EdsParser
     {
         // Tag定義
         private const string _MVP_TAG = ";";

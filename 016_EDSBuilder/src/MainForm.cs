@@ -7,7 +7,7 @@ using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using DevExpress.XtraEditors;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EDS_Builder.Format;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList.Nodes;

@@ -17,7 +17,7 @@ namespace EIPBuilder
     {
         public bool IsRTU(string edsName)
         {
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             System.Collections.Generic.List<string> AllKeyList = new System.Collections.Generic.List<string>();
             edsParser.ReadAllKeys(edsName, "Connection Manager",
                 ref AllKeyList);
@@ -41,7 +41,7 @@ namespace EIPBuilder
         /// </summary>
         public void GetAllConnectionKey(string edsName, ref System.Collections.Generic.List<string> allConnectionKey, bool isRTUConn)
         {
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadAllKeys(edsName, "Connection Manager",
                 ref allConnectionKey);
             if (isRTUConn)
@@ -105,7 +105,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int count = connectionFormat.Count;
                 // The connection name is taken as the third field from the end. A list with fewer
@@ -121,7 +121,7 @@ namespace EIPBuilder
         public ushort GetO2T_RunIdle(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string o2t_runIdle = connectionFormat[1];
@@ -132,7 +132,7 @@ namespace EIPBuilder
         public ushort GetO2T_RunIdle(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             // A "ProxiedConnect" key is rewritten as "ProxyConnect" plus the remaining text and
             // looked up in ownerEDSPath instead. For example, "ProxiedConnect3" becomes
             // "ProxyConnect3". The same mapping appears in every overload that takes ownerEDSPath.
@@ -155,7 +155,7 @@ namespace EIPBuilder
         public ushort GetT2O_RunIdle(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -174,7 +174,7 @@ namespace EIPBuilder
         public ushort GetT2O_RunIdle(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string t2o_runIdle = connectionFormat[1];
@@ -189,7 +189,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int count = connectionFormat.Count;
                 // The last field holds either the symbol text or the connection path.
@@ -234,7 +234,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 if (connectionKey.Contains("ProxiedConnect"))
                 {
                     connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -287,7 +287,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int count = connectionFormat.Count;
                 string symbol = connectionFormat[count - 1];
@@ -328,7 +328,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 if (connectionKey.Contains("ProxiedConnect"))
                 {
                     connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -374,7 +374,7 @@ namespace EIPBuilder
         public bool GetO2T_Priority(string edsName, string connectionKey, ref ushort correspondVal)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string o2t_runIdle = connectionFormat[1];
@@ -402,7 +402,7 @@ namespace EIPBuilder
         public bool GetO2T_Priority(string edsName, string connectionKey, ref ushort correspondVal, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -440,7 +440,7 @@ namespace EIPBuilder
         public bool GetT2O_Priority(string edsName, string connectionKey, ref ushort correspondVal)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string t2o_runIdle = connectionFormat[1];
@@ -468,7 +468,7 @@ namespace EIPBuilder
         public bool GetT2O_Priority(string edsName, string connectionKey, ref ushort correspondVal, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -507,7 +507,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int count = connectionFormat.Count;
                 string o2t_runIdle = connectionFormat[0];
@@ -545,7 +545,7 @@ namespace EIPBuilder
         public bool GetOwner(string edsName, string connectionKey, ref ushort correspondVal, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -680,7 +680,7 @@ namespace EIPBuilder
         public bool GetVendor(string edsName, ref ushort vendor)
         {
             string vendorCodeStr;
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadString(edsName, "Device", "VendCode", "", out vendorCodeStr);
             if (vendorCodeStr == "")
                 return false;
@@ -695,7 +695,7 @@ namespace EIPBuilder
         public bool GetDevType(string edsName, ref ushort devType)
         {
             string deviceTypeStr;
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadString(edsName, "Device", "ProdType", "", out deviceTypeStr);
             if (deviceTypeStr == "")
                 return false;
@@ -708,7 +708,7 @@ namespace EIPBuilder
         public static bool GetMaxConnCount(string edsName, ref ushort max)
         {
             string str = "";
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             // MaxCIPConnections is preferred, and MaxIOConnections is used only when the first key
             // is empty or missing.
             edsParser.ReadString(edsName, "Capacity", "MaxCIPConnections", "", out str);
@@ -740,7 +740,7 @@ namespace EIPBuilder
         public bool GetCode(string edsName, ref ushort code)
         {
             string productCode = "";
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadString(edsName, "Device", "ProdCode", "", out productCode);
             if (productCode == "")
                 return false;
@@ -763,7 +763,7 @@ namespace EIPBuilder
         public bool GetMinor(string edsName, ref ushort minor)
         {
             string minorStr = "";
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadString(edsName, "Device", "MinRev", "", out minorStr);
             if (minorStr == "")
                 return false;
@@ -780,7 +780,7 @@ namespace EIPBuilder
 
             ushort elecNum;
             ushort majorNum = 0;
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadString(edsName, "Device", "MajRev", "", out majorStr);
             if (majorStr == "")
                 return false;
@@ -805,7 +805,7 @@ namespace EIPBuilder
         {
             string majorStr = "";
 
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadString(edsName, "Device", "MajRev", "", out majorStr);
 
             if (majorStr == "")
@@ -816,7 +816,7 @@ namespace EIPBuilder
         public uint GetSupportMulticast(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string connectionCharacters = connectionFormat[1];
@@ -827,7 +827,7 @@ namespace EIPBuilder
         public uint GetSupportMulticast(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
 
             if (connectionKey.Contains("ProxiedConnect"))
             {
@@ -847,7 +847,7 @@ namespace EIPBuilder
         public bool GetConnIsListenOnly(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string connectionCharacters = connectionFormat[0];
@@ -861,7 +861,7 @@ namespace EIPBuilder
         public uint GetSupportTriggerMode(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string connectionCharacters = connectionFormat[0];
@@ -874,7 +874,7 @@ namespace EIPBuilder
         public uint GetSupportTriggerMode(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -894,7 +894,7 @@ namespace EIPBuilder
         public ushort GetTriggerModeValue(string edsName, string connectionKey, ushort userTrigger)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string connectionCharacters = connectionFormat[0];
@@ -910,7 +910,7 @@ namespace EIPBuilder
         public ushort GetTriggerModeValue(string edsName, string connectionKey, ushort userTrigger, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -932,7 +932,7 @@ namespace EIPBuilder
         public ushort GetConfigInst(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -973,7 +973,7 @@ namespace EIPBuilder
         public ushort GetConfigInst(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
 
             int count = connectionFormat.Count;
@@ -1006,7 +1006,7 @@ namespace EIPBuilder
         public ushort GetAssemValue(string edsName, string assemKey)
         {
             System.Collections.Generic.List<string> assemblyKeyList = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Assembly", assemKey, ref assemblyKeyList);
             int count = assemblyKeyList.Count;
             ushort assemValue = 0;
@@ -1037,7 +1037,7 @@ namespace EIPBuilder
         public ushort GetAssemValue(string edsName, string assemKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> assemblyKeyList = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(ownerEDSPath, "Assembly", assemKey, ref assemblyKeyList);
             int count = assemblyKeyList.Count;
             ushort assemValue = 0;
@@ -1103,7 +1103,7 @@ namespace EIPBuilder
 
         private uint FindProxtAssem(string edsName, string proxyAssem, int posotion)
         {
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             System.Collections.Generic.List<string> assemblyKeyList = new System.Collections.Generic.List<string>();
             if (proxyAssem.Contains("Proxy"))
             {
@@ -1147,7 +1147,7 @@ namespace EIPBuilder
             ref string maxVal, ref int defaultVal, ref string paraName, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> SomeStirngs = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(ownerEDSPath, "Params", paramKey, ref SomeStirngs);
 
             int count = SomeStirngs.Count;
@@ -1234,7 +1234,7 @@ namespace EIPBuilder
             paramKey = paramKey.Replace("Proxy", "");
             paramKey = "Proxied" + paramKey;
 
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
             edsParser.ReadStringList(moduleEDSPath, "Params", paramKey, ref connectionFormat);
             // Exactly one "Proxy" prefix is expected. Replace removes every occurrence before
@@ -1246,7 +1246,7 @@ namespace EIPBuilder
             paramKey = paramKey.Replace("Proxy", "");
             paramKey = "Proxied" + paramKey;
 
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
             edsParser.ReadStringList(moduleEDSPath, "Connection Manager", paramKey, ref connectionFormat);
 
@@ -1260,7 +1260,7 @@ namespace EIPBuilder
             ref string maxVal, ref int defaultVal, ref string paraName)
         {
             System.Collections.Generic.List<string> SomeStirngs = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Params", paramKey, ref SomeStirngs);
 
             int count = SomeStirngs.Count;
@@ -1327,7 +1327,7 @@ namespace EIPBuilder
         {
             uint uDataSize = 0;
             System.Collections.Generic.List<string> SomeStirngs = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Params", paramKey, ref SomeStirngs);
 
             int count = SomeStirngs.Count;
@@ -1343,7 +1343,7 @@ namespace EIPBuilder
         {
             enumMapping.Clear();
             System.Collections.Generic.List<string> SomeStirngs = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Params", enumKey, ref SomeStirngs);
             if (SomeStirngs.Count == 0)
                 return false;
@@ -1364,7 +1364,7 @@ namespace EIPBuilder
             {
                 formatInfo.Clear();
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int count = connectionFormat.Count;
 
@@ -1417,7 +1417,7 @@ namespace EIPBuilder
             {
                 formatInfo.Clear();
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int count = connectionFormat.Count;
 
@@ -1465,7 +1465,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int i = connectionFormat.Count;
                 string strSymbol = connectionFormat[connectionFormat.Count - 1];
@@ -1519,7 +1519,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 if (connectionKey.Contains("ProxiedConnect"))
                 {
                     connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -1607,7 +1607,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 if (connectionKey.Contains("ProxiedConnect"))
                 {
                     connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -1693,7 +1693,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
                 int i = connectionFormat.Count;
                 string strSymbol = connectionFormat[connectionFormat.Count - 1];
@@ -1738,7 +1738,7 @@ namespace EIPBuilder
         public bool GetPLCAdapterDefaultAddress(string edsName, string connectionKey, ref string t2oAddr, ref string o2tAddr)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             // Field 11 names the configuration assembly. Only a name starting with "Assem" is
@@ -1755,7 +1755,7 @@ namespace EIPBuilder
         private bool GetAdapterDefaultAddress(string edsName, string configFormat, string connectionKey, ref string resT2oAddr, ref string resO2tAddr)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Assembly", configFormat, ref connectionFormat);
             int count = connectionFormat.Count;
             string strAryAddrT = "";
@@ -1795,7 +1795,7 @@ namespace EIPBuilder
         private ushort GetO2AdapterDefaultAddress(string edsName, string configFormat)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Assembly", configFormat, ref connectionFormat);
             int count = connectionFormat.Count;
 
@@ -1808,7 +1808,7 @@ namespace EIPBuilder
         public bool GetRPI(string edsName, string connectionKey, ref uint defRpi, ref string min, ref string max)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string strRPI = connectionFormat[2];
@@ -1856,7 +1856,7 @@ namespace EIPBuilder
         public bool GetRPI(string edsName, string connectionKey, ref uint defRpi, ref string min, ref string max, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
 
             if (connectionKey.Contains("ProxiedConnect"))
             {
@@ -1929,7 +1929,7 @@ namespace EIPBuilder
         public ushort GetConfigQuan(string edsName, string connectionKey, bool isT2O)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string configFormat = connectionFormat[10];
@@ -1956,7 +1956,7 @@ namespace EIPBuilder
         private ushort GetT2OQuan(string edsName, string configFormat)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Assembly", configFormat, ref connectionFormat);
             int count = connectionFormat.Count;
 
@@ -1972,7 +1972,7 @@ namespace EIPBuilder
         {
 
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Assembly", configFormat, ref connectionFormat);
             int count = connectionFormat.Count;
 
@@ -1985,7 +1985,7 @@ namespace EIPBuilder
         public ushort GetConfigSize(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
 
@@ -2031,7 +2031,7 @@ namespace EIPBuilder
         public ushort GetConfigSize(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
 
             if (connectionKey.Contains("ProxiedConnect"))
             {
@@ -2111,7 +2111,7 @@ namespace EIPBuilder
 
         public bool GetAllInParams(string edsName, ref System.Collections.Generic.Dictionary<string, ParamInfo> allInParams)
         {
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             System.Collections.Generic.List<string> allKeyList = new System.Collections.Generic.List<string>();
             allKeyList.Clear();
 
@@ -2173,7 +2173,7 @@ namespace EIPBuilder
         }
         public bool GetAllOutParams(string edsName, ref System.Collections.Generic.Dictionary<string, ParamInfo> allOutParams)
         {
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             System.Collections.Generic.List<string> allKeyList = new System.Collections.Generic.List<string>();
             allKeyList.Clear();
 
@@ -2240,7 +2240,7 @@ namespace EIPBuilder
         {
             descriptor = 0;
             System.Collections.Generic.List<string> SomeStirngs = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Params", paramKey, ref SomeStirngs);
 
             int count = SomeStirngs.Count;
@@ -2257,7 +2257,7 @@ namespace EIPBuilder
         public string GetParaName(string edsName, string paramKey)
         {
             System.Collections.Generic.List<string> SomeStirngs = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Params", paramKey, ref SomeStirngs);
 
             int count = SomeStirngs.Count;
@@ -2270,7 +2270,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
 
                 string assem_T_O_Format = "";
@@ -2464,7 +2464,7 @@ namespace EIPBuilder
             try
             {
                 System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 if (connectionKey.Contains("ProxiedConnect"))
                 {
                     connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -2665,7 +2665,7 @@ namespace EIPBuilder
 
                                 if (proxyStrAssem.Contains("ModuleMemberList"))
                                 {
-                                    edsParser = Delta.General.IO.EdsParser.GetInstance();
+                                    edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                                     System.Collections.Generic.List<string> connectionFormat2 = new System.Collections.Generic.List<string>();
 
                                     if (proxyKey.Contains("Proxy"))
@@ -3120,7 +3120,7 @@ namespace EIPBuilder
         string inDevType, string outDevType, ref ushort inDevTypeValue, ref ushort outDevTypeValue)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string configFormat = connectionFormat[10];
@@ -3145,7 +3145,7 @@ namespace EIPBuilder
             string inDevType, string outDevType, ref ushort inDevTypeValue, ref ushort outDevTypeValue)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Assembly", assemKey, ref connectionFormat);
             int count = connectionFormat.Count;
 
@@ -3216,7 +3216,7 @@ namespace EIPBuilder
         ref string inDevType, ref string outDevType, ushort inDevTypeValue, ushort outDevTypeValue)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             int count = connectionFormat.Count;
             string configFormat = connectionFormat[10];
@@ -3239,7 +3239,7 @@ namespace EIPBuilder
             ref string inDevType, ref string outDevType, ushort inDevTypeValue, ushort outDevTypeValue)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Assembly", assemKey, ref connectionFormat);
             int count = connectionFormat.Count;
 
@@ -3298,13 +3298,13 @@ namespace EIPBuilder
         public bool PortUsed(string edsName)
         {
             System.Collections.Generic.List<string> allKeyList = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadAllKeys(edsName, "Port", ref allKeyList);
             if (allKeyList.Count != 0)
             {
                 foreach (string s in allKeyList)
                 {
-                    Delta.General.IO.EdsParser edsParser2 = Delta.General.IO.EdsParser.GetInstance();
+                    Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser2 = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                     System.Collections.Generic.List<string> portlist = new System.Collections.Generic.List<string>();
                     edsParser2.ReadStringList(edsName, "Port", s, ref portlist);
                     if (portlist.Contains("Backplane"))
@@ -3319,7 +3319,7 @@ namespace EIPBuilder
         public bool RTUPortUsed(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
 
             // The connection counts as using the port when the first token of field 14 is "01".
@@ -3332,7 +3332,7 @@ namespace EIPBuilder
         public bool RTUPortUsed(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -3352,11 +3352,11 @@ namespace EIPBuilder
         {
             ushort returnPort = 0;
             System.Collections.Generic.List<string> allKeyList = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadAllKeys(edsName, "Port", ref allKeyList);
             foreach (string s in allKeyList)
             {
-                Delta.General.IO.EdsParser edsParser2 = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser2 = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 System.Collections.Generic.List<string> portlist = new System.Collections.Generic.List<string>();
                 edsParser2.ReadStringList(edsName, "Port", s, ref portlist);
                 // When more than one Backplane entry exists, the last one wins. The port number is
@@ -3369,7 +3369,7 @@ namespace EIPBuilder
         public bool isRTUModular(string edsName)
         {
             System.Collections.Generic.List<string> allKeyList = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadAllKeys(edsName, "Modular", ref allKeyList);
             if (allKeyList.Count != 0)
             {
@@ -3394,7 +3394,7 @@ namespace EIPBuilder
                 else
                     return false;
                 System.Collections.Generic.List<string> allKeyList2 = new System.Collections.Generic.List<string>();
-                Delta.General.IO.EdsParser edsParser2 = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser2 = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser2.ReadAllKeys(edsName, "Device Classification", ref allKeyList2);
                 if (allKeyList2.Count != 0)
                 {
@@ -3419,7 +3419,7 @@ namespace EIPBuilder
         public bool GetConfigData(string edsName, ref byte[] configDataArray, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
 
             if (connectionKey.Contains("ProxiedConnect"))
             {
@@ -3444,7 +3444,7 @@ namespace EIPBuilder
         public bool PortAddrMinusOne(string edsName, string connectionKey, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             if (connectionKey.Contains("ProxiedConnect"))
             {
                 connectionKey = connectionKey.Replace("ProxiedConnect", "");
@@ -3463,7 +3463,7 @@ namespace EIPBuilder
         public bool PortAddrMinusOne(string edsName, string connectionKey)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsName, "Connection Manager", connectionKey, ref connectionFormat);
             string[] str_Check_Function = connectionFormat[14].Split(' ');
             if (str_Check_Function[1] == "SLOT_MINUS_ONE")
@@ -3723,7 +3723,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             int tmpInt = 0;
             if (System.IO.File.Exists(RTUEDSPath))
             {
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 ushort uvendor = 0;
 
                 GetVendor(RTUEDSPath, ref uvendor);
@@ -3759,7 +3759,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             LengthMax = 0;
             bool Adjust = true;
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
 
             if (connectionKey.Contains("ProxiedConnect"))
             {
@@ -3803,7 +3803,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             LengthMax = 0;
             bool Adjust = true;
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsPath, "Connection Manager", connectionKey, ref connectionFormat);
 
             string exitAddress;
@@ -3837,7 +3837,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             , ref System.Collections.Generic.List<string> enumStringList)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsPath, "Connection Manager", connectionKey, ref connectionFormat);
 
             string exitAddress;
@@ -3873,7 +3873,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             , ref System.Collections.Generic.List<string> enumStringList, string ownerEDSPath)
         {
             System.Collections.Generic.List<string> connectionFormat = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
 
             if (connectionKey.Contains("ProxiedConnect"))
             {
@@ -3918,7 +3918,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
         public string GetDeviceProName(string edsPath)
         {
             System.Collections.Generic.List<string> node = new System.Collections.Generic.List<string>();
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             edsParser.ReadStringList(edsPath, "Device", "Catalog", ref node);
             return node[0];
         }
@@ -3934,7 +3934,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             {
                 System.Collections.Generic.List<string> someStrings = new System.Collections.Generic.List<string>();
 
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 edsParser.ReadStringList(edsFilePath, "Connection Manager", connectionKey, ref someStrings);
                 string strSymbol = someStrings[someStrings.Count - 1];
 
@@ -3983,7 +3983,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(EIPBuilder.Utility.ProjectInfo.ProjectPath + "\\RtuProperties.xml"))
             {
                 writer.WriteStartElement("Modules");
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 string rtuName;
                 edsParser.ReadString(rtuEdsPath, "Device", "ProdName", "", out rtuName);
                 PropertiesInfoToXml(rtuName, rtuEdsPath, rtuEdsPath, writer, true);

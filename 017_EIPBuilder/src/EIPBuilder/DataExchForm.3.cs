@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using EIPBuilder.NetworkNode;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using Delta.IO;
 using System.Collections.Generic;
 using EIPBuilder.Utility;

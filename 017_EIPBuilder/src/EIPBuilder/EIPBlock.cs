@@ -9,7 +9,7 @@ using Delta.Communication.Channels.Ethernet;
 using EIPBuilder.Utility;
 using Obledex.ESIPaser;
 using HWConfig;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using System.Data;
 using System.IO;
 

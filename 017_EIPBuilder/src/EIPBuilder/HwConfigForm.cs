@@ -759,7 +759,7 @@ namespace EIPBuilder
         }
         public void Example_ParseEDS()
         {
-            Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+            Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
             List<string> allKeys = new List<string>();
             edsParser.ReadAllKeys("completely EDS Path", "The name of the section", ref allKeys);
 

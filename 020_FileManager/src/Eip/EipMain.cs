@@ -14,7 +14,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Columns;
 using FileManager;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 namespace FileManager.Eip
 {
     public class EipMain : Base, IInstall, IUninstall, IImgChange

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using Resource.Resx;
 using DevExpress.XtraEditors;
 using System.Windows.Forms;

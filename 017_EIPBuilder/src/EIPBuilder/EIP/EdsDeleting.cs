@@ -5,7 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EIPBuilder.Utility;
 using DevExpress.XtraEditors;
 using Resource.Resx;

@@ -1,7 +1,7 @@
 namespace EIPBuilder.EIP
 {
 	using DevExpress.XtraEditors;
-	using Delta.General.IO;
+	using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 	using Delta.IO;
 	using EIPBuilder.Utility;
 	using System;

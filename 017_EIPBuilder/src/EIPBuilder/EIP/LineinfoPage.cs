@@ -12,7 +12,7 @@ using Resource.Resx;
 using DevExpress.XtraTreeList;
 using System.IO;
 using DevExpress.XtraEditors.Repository;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 
 namespace EIPBuilder.EIP
 {

@@ -349,7 +349,7 @@ namespace EIPBuilder.EIP
 
                 Operator.SetNodeMaster(nodeId, IsMasterByEDS(edsFilePath));       
                 
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 String edsProdName = "";
                 edsParser.ReadString(edsFilePath, "Device", "ProdName", "", out edsProdName);
                 this.Operator.SetNodeName(nodeId, edsProdName);
@@ -504,7 +504,7 @@ namespace EIPBuilder.EIP
                 String edsFilePath = filePath;
                 String strImportESPFileName = Path.GetFileNameWithoutExtension(edsFilePath).ToUpper();
                 Operator.SetNodeMaster(nodeId, IsMasterByEDS(edsFilePath));
-                Delta.General.IO.EdsParser edsParser = Delta.General.IO.EdsParser.GetInstance();
+                Obledex.PLC.DescriptionFile.Parser.EdsParser edsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser.GetInstance();
                 String edsProdName = "";
 
                 edsParser.ReadString(edsFilePath, "Device", "ProdName", "", out edsProdName);

@@ -18,7 +18,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Resource.Resx;
 using Delta.IO;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EIPBuilder.IpManager;
 using EIPBuilder.MessageWindow;
 using EIPBuilder.Utility;

@@ -5,7 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using Infralution.Localization;
 using EIPBuilder.NetworkNode;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using System.IO;
 using DevExpress.XtraEditors;
 

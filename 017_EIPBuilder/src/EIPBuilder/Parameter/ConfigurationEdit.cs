@@ -15,7 +15,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Delta.General;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using Delta.IO;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;

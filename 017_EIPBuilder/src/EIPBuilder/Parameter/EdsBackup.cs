@@ -16,7 +16,7 @@ using EIPBuilder.Callback;
 using Resource;
 using Resource.Resx;
 using Delta.IO;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EIPBuilder.MessageWindow;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;

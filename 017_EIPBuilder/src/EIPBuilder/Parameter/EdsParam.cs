@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.IO;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EIPBuilder.EIP;
 using Delta.IO;
 using EIPBuilder.MessageWindow;

@@ -10,7 +10,7 @@ using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using Resource.Resx;
 using DevExpress.XtraEditors;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EIPBuilder.Callback;
 
 

@@ -5,7 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 
 using MergeCellTreeList;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 
 using DevExpress.LookAndFeel;
 using DevExpress.Skins;

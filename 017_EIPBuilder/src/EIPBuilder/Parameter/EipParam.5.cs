@@ -21,7 +21,7 @@ using EIPBuilder.Utility;
 using Resource.Resx;
 using Delta.Communication.Protocol;
 using Delta.Communication.Protocol.QIP;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 
 #endregion
 

@@ -10,7 +10,7 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using MergeCellTreeList;
 using Obledex.ESIPaser;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using Resource.Resx;
 using Resource;
 

@@ -18,7 +18,7 @@ using MergeCellTreeList;
 using DevExpress.XtraSplashScreen;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using Delta.Communication.Helper;
 
 #endregion

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Delta.General.IO;
+using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using System.IO;
 
 namespace EIPBuilder.UpDown.Items
