@@ -179,6 +179,9 @@ namespace DevExpress.XtraTreeList
             node.SetValues(nodeData);
             (parentNode == null ? Nodes : parentNode.Nodes).AddNode(node);
             OnStructureChanged();
+            // The first node of an empty tree takes the focus.
+            if (focusedNode == null && parentNode == null && Nodes.Count == 1)
+                SetFocus(node, focusedColumn ?? Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).FirstOrDefault());
             return node;
         }
 
@@ -198,10 +201,13 @@ namespace DevExpress.XtraTreeList
         {
             if (node == null || node.TreeList != this)
                 return;
-            (node.ParentNode == null ? Nodes : node.ParentNode.Nodes).RemoveNode(node);
+            var siblings = node.ParentNode == null ? Nodes : node.ParentNode.Nodes;
+            int index = siblings.IndexOf(node);
+            siblings.RemoveNode(node);
             node.TreeList = null;
+            // The focus moves from a deleted node to its next sibling, else the one before, else its parent.
             if (focusedNode != null && (focusedNode == node || IsDescendant(focusedNode, node)))
-                SetFocus(null, focusedColumn);
+                SetFocus(index < siblings.Count ? siblings[index] : index > 0 ? siblings[index - 1] : node.ParentNode, focusedColumn);
             OnStructureChanged();
         }
 
@@ -558,8 +564,14 @@ namespace DevExpress.XtraTreeList
             {
                 syncingFocus = false;
             }
+            // A focused node hidden under a collapsed parent passes the focus to that parent.
             if (focusedNode != null && !visibleNodes.Contains(focusedNode))
-                SetFocus(null, focusedColumn);
+            {
+                var shown = focusedNode.TreeList == this ? focusedNode.ParentNode : null;
+                while (shown != null && !visibleNodes.Contains(shown))
+                    shown = shown.ParentNode;
+                SetFocus(shown, focusedColumn);
+            }
             ShowFocusInGrid();
             grid.Invalidate();
         }
@@ -891,9 +903,15 @@ namespace DevExpress.XtraTreeList
             }
             var args = new CustomDrawNodeCellEventArgs(node, column, e.Graphics, bounds, appearance, node.GetDisplayText(column),
                 node == focusedNode && column == focusedColumn);
+            var filled = appearance.BackColor;
             CustomDrawNodeCell?.Invoke(this, args);
             if (!args.Handled)
+            {
+                if (appearance.BackColor != filled)
+                    using (var back = new SolidBrush(appearance.BackColor))
+                        e.Graphics.FillRectangle(back, bounds);
                 DrawCellContent(args);
+            }
             using (var pen = new Pen(grid.GridColor))
             {
                 e.Graphics.DrawLine(pen, e.CellBounds.Left, e.CellBounds.Bottom - 1, e.CellBounds.Right - 1, e.CellBounds.Bottom - 1);
@@ -931,7 +949,7 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        /// <summary>The default drawing of a cell's content: its check box, image or text.</summary>
+        /// <summary>The default drawing of a cell's content over its background: its check box, image or text.</summary>
         internal void DrawCellContent(CustomDrawNodeCellEventArgs e)
         {
             var item = GetColumnEdit(e.Node, e.Column);
@@ -955,9 +973,6 @@ namespace DevExpress.XtraTreeList
                 e.Graphics.DrawImage(image, new Rectangle(bounds.X + (bounds.Width - size.Width) / 2, bounds.Y + (bounds.Height - size.Height) / 2, size.Width, size.Height));
                 return;
             }
-            if (e.Appearance.Options.UseBackColor && !e.Appearance.BackColor.IsEmpty)
-                using (var back = new SolidBrush(e.Appearance.BackColor))
-                    e.Graphics.FillRectangle(back, bounds);
             var text = e.CellText ?? "";
             var buttonItem = item as RepositoryItemButtonEdit;
             if (buttonItem != null && !(item is RepositoryItemComboBox) && buttonItem.TextEditStyle == DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor)
