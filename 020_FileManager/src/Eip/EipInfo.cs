@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.IO;
-using Delta.ESIParser;
+using Obledex.ESIPaser;
 using System.Drawing;
 using System.Windows.Forms;
 
