@@ -119,9 +119,11 @@ namespace DevExpress.XtraTreeList.Columns
                 Add(column);
         }
 
+        /// <summary>The column with this FieldName; a column added with no FieldName answers to its Caption.</summary>
         public TreeListColumn ColumnByFieldName(string fieldName)
         {
-            return this.FirstOrDefault(c => c.FieldName == fieldName);
+            return this.FirstOrDefault(c => c.FieldName == fieldName)
+                ?? this.FirstOrDefault(c => string.IsNullOrEmpty(c.FieldName) && c.Caption == fieldName);
         }
 
         public TreeListColumn ColumnByName(string name)
