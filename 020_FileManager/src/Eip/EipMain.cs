@@ -471,7 +471,8 @@ namespace FileManager.Eip
                                 Byte[] b = System.Convert.FromBase64String(EIP.IconContent);
                                 MemoryStream ms = new MemoryStream(b);
                                 System.Drawing.Image im = Image.FromStream(ms);
-                                im.Save(fileRoot + "\\EIP_EDS\\Image\\ProdIcon\\" + EIP.EdsFileName + ".ico");
+                                // No encoder writes the icon format, so the icon is saved as PNG.
+                                im.Save(fileRoot + "\\EIP_EDS\\Image\\ProdIcon\\" + EIP.EdsFileName + ".ico", System.Drawing.Imaging.ImageFormat.Png);
                             }
                             else
                             {
