@@ -480,7 +480,7 @@ namespace FileManager.Ecat
                         File.SetAttributes(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\EtherCATImage\" + index + ".png", FileAttributes.Normal);
                         File.Delete(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\EtherCATImage\" + index + ".png");
                     }
-                    info.Value.DeviceImage.Save(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\EtherCATImage\" + index + ".png");
+                    info.Value.DeviceImage.Save(Path.Combine(Utility.DescrFilePath["ECAT"], "ENIBuilder", "EtherCATImage", index + ".png"));
                 }
             }
         }

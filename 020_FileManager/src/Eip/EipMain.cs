@@ -458,7 +458,7 @@ namespace FileManager.Eip
                             {
                                 File.Delete(fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + EIP.EdsFileName + ".png");
                             }
-                            EIP.NWimage.Save(fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + EIP.EdsFileName + ".png");
+                            EIP.NWimage.Save(Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdNetIcon", EIP.EdsFileName + ".png"));
 
                             if (EIP.IconContent != "")
                             {
@@ -472,11 +472,11 @@ namespace FileManager.Eip
                                 MemoryStream ms = new MemoryStream(b);
                                 System.Drawing.Image im = Image.FromStream(ms);
                                 // No encoder writes the icon format, so the icon is saved as PNG.
-                                im.Save(fileRoot + "\\EIP_EDS\\Image\\ProdIcon\\" + EIP.EdsFileName + ".ico", System.Drawing.Imaging.ImageFormat.Png);
+                                im.Save(Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdIcon", EIP.EdsFileName + ".ico"), System.Drawing.Imaging.ImageFormat.Png);
                             }
                             else
                             {
-                                EIP.CreateIconImage().Save(fileRoot + "\\EIP_EDS\\Image\\ProdIcon\\" + EIP.EdsFileName + ".ico");
+                                EIP.CreateIconImage().Save(Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdIcon", EIP.EdsFileName + ".ico"));
 
                             }
 
@@ -864,7 +864,7 @@ namespace FileManager.Eip
                 // Only images the user replaced are written; the others stay as they are on disk.
                 if (it.NWimage != null && it.ImgChanged)
                 {
-                    string fileProdNetIcon = fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + it.EdsFileName + ".png";
+                    string fileProdNetIcon = Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdNetIcon", it.EdsFileName + ".png");
                     if (File.Exists(fileProdNetIcon))
                     {
                         File.Delete(fileProdNetIcon);
