@@ -4,10 +4,11 @@ using Obledex.PLC.Common.Interface.ProjectConverter;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.ProjectFile.V0003;
-using Language = Obledex.PLC.Language.Message;
 
 namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG
 {
+    using Language = Obledex.PLC.Language.Message;
+
     /// <summary>
     /// HwPara.para 檔案相關操作 Class
     /// </summary>
@@ -206,10 +207,10 @@ namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG
                     writer.Write(hwParaInfo.EthernetDataExchangeLength);
                     writer.Write(hwParaInfo.EthernetDataExchangeStartNumber);
                     // The marker is always written from this literal, whatever was in the loaded
-                    // file. The loader assumes 10 bytes, so changing the text's length shifts
-                    // every field after it.
+                    // file. Its field is 10 bytes (PlcSetup starts at 0x136), the loader skips 10
+                    // bytes, so only the first 10 bytes of the text are written.
                     byte[] dataAry = Encoding.ASCII.GetBytes("OBLEDEX-IABG"); // NEW DIADEM   CPU會檢查Hwpara檔案內的"OBLEDEX-IABG"ASCII code是否為44 45 4C 54 41 2D 49 41 42 47
-                    writer.Write(dataAry);
+                    writer.Write(dataAry, 0, 10);
                     writer.Write(hwParaInfo.Version);
                     writer.Write(hwParaInfo.PlcSetupLength);
                     writer.Write(hwParaInfo.PlcSetupStartNumber);
