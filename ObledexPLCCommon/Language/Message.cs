@@ -33,6 +33,30 @@ namespace Obledex.PLC.Language {
             }
         }
 
+        public static string FailedToCreateFile {
+            get {
+                return ResourceManager.GetString("FailedToCreateFile", resourceCulture);
+            }
+        }
+
+        public static string FailedToLoadFile {
+            get {
+                return ResourceManager.GetString("FailedToLoadFile", resourceCulture);
+            }
+        }
+
+        public static string FailedToSaveFile {
+            get {
+                return ResourceManager.GetString("FailedToSaveFile", resourceCulture);
+            }
+        }
+
+        public static string FileFail {
+            get {
+                return ResourceManager.GetString("FileFail", resourceCulture);
+            }
+        }
+
         public static string FileIsError {
             get {
                 return ResourceManager.GetString("FileIsError", resourceCulture);
@@ -48,6 +72,12 @@ namespace Obledex.PLC.Language {
         public static string FileNotMatch {
             get {
                 return ResourceManager.GetString("FileNotMatch", resourceCulture);
+            }
+        }
+
+        public static string FilePathDoesNotExist {
+            get {
+                return ResourceManager.GetString("FilePathDoesNotExist", resourceCulture);
             }
         }
 
@@ -72,6 +102,18 @@ namespace Obledex.PLC.Language {
         public static string SizeOutOfRange {
             get {
                 return ResourceManager.GetString("SizeOutOfRange", resourceCulture);
+            }
+        }
+
+        public static string WrongCpuValue {
+            get {
+                return ResourceManager.GetString("WrongCpuValue", resourceCulture);
+            }
+        }
+
+        public static string WrongFileFormat {
+            get {
+                return ResourceManager.GetString("WrongFileFormat", resourceCulture);
             }
         }
     }

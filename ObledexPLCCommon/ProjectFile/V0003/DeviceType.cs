@@ -9,6 +9,7 @@ namespace Obledex.PLC.ProjectFile.V0003
         UnknownDeviceType = Unknown,
         AH,
         AH500 = AH,
+        Ah = AH,
         AS,
         AS300 = AS,
         DVPPLC_MC = AS,

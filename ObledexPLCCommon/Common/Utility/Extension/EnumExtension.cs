@@ -80,6 +80,11 @@ namespace Obledex.PLC.Common.Utility.Extension
             {
                 return (T)System.Enum.ToObject(typeof(T), Convert.ToInt64(value));
             }
+            // A number that does not fit T's underlying type throws OverflowException.
+            if (long.TryParse(text.Trim(), out var number))
+            {
+                return (T)System.Enum.ToObject(typeof(T), Convert.ChangeType(number, System.Enum.GetUnderlyingType(typeof(T))));
+            }
             if (System.Enum.TryParse(text.Trim(), true, out T result))
             {
                 return result;
@@ -96,6 +101,14 @@ namespace Obledex.PLC.Common.Utility.Extension
                 }
             }
             throw new ArgumentException($"\"{text}\" is no value of {typeof(T).Name}.");
+        }
+
+        /// <summary>
+        /// The value's number as a short.
+        /// </summary>
+        public static short ToInt16(this System.Enum value)
+        {
+            return Convert.ToInt16(value);
         }
 
         private static IEnumerable<FieldInfo> GetFields(System.Enum value)
