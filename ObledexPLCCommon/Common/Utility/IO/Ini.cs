@@ -112,7 +112,8 @@ namespace Obledex.PLC.Common.Utility.IO
         }
 
         /// <summary>
-        /// A number in decimal or, with a 0x prefix, in hex; other text gives the default.
+        /// The entry as a whole number (decimal, or hex with 0x); a missing or other entry gives
+        /// defaultValue.
         /// </summary>
         public int ReadInteger(string section, string key, int defaultValue)
         {
@@ -123,7 +124,7 @@ namespace Obledex.PLC.Common.Utility.IO
                 {
                     return Convert.ToInt32(text.Substring(2), 16);
                 }
-                catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+                catch (FormatException)
                 {
                     return defaultValue;
                 }
