@@ -6,5 +6,7 @@ namespace Obledex.PLC.Define.Enum
     /// </summary>
     public enum AhModuleStatus
     {
+        Stop = 0,
+        Run = 1
     }
 }

@@ -9,6 +9,9 @@ namespace Obledex.PLC.ProjectFile.V0003
         EtherNet_IP,
         Modbus_RTU,
         CANopen,
-        IO_Link
+        IO_Link,
+        Modbus,
+        ModbusTcp,
+        TCP = ModbusTcp
     }
 }

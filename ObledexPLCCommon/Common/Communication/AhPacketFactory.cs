@@ -1,0 +1,260 @@
+using System.IO;
+using Obledex.PLC.Define.Enum;
+
+namespace Obledex.PLC.Common.Communication
+{
+    /// <summary>
+    /// Requests of the AH series CPU. Reads and writes name an area code and a word address
+    /// within it; module requests name the rack (BID) and slot (SID).
+    /// </summary>
+    public class AhPacketFactory : PacketFactory
+    {
+        /// <summary>Multiple non-continuous register read; the payload lists address and length pairs.</summary>
+        public void Set4202FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4202, 0);
+        }
+
+        /// <summary>Program read of the tag area (program type 0x0404), by byte offset and length.</summary>
+        public void Set4211FuncParamsProgramType0404(int slaveId, int beginByte, int byteLength)
+        {
+            SetRequest(slaveId, 0x4211, 0, W(0x0404), L(beginByte), W(byteLength));
+        }
+
+        /// <summary>Program write; the payload is written from beginByte on.</summary>
+        public void Set4212FuncParams(int slaveId, int accessCode, int programType, int beginByte)
+        {
+            SetRequest(slaveId, 0x4212, 0, W(accessCode), W(programType), L(beginByte));
+        }
+
+        public void Set4221FuncParams(int slaveId, int areaCode, int beginAddress, int wordCount)
+        {
+            SetRequest(slaveId, 0x4221, wordCount, W(areaCode), L(beginAddress), W(wordCount));
+        }
+
+        public void Set4222FuncParams(int slaveId, int accessCode, int areaCode, int beginAddress, int wordCount)
+        {
+            SetRequest(slaveId, 0x4222, wordCount, W(accessCode), W(areaCode), L(beginAddress), W(wordCount));
+        }
+
+        /// <summary>Closes a download: the CPU takes over what was written under the access code.</summary>
+        public void Set4222FuncParamsAreaCode0003(int slaveId, int accessCode)
+        {
+            SetRequest(slaveId, 0x4222, 0, W(accessCode), W(0x0003), L(0), W(0));
+        }
+
+        public void Set4224FuncParams(int slaveId, OperationStatus status, int bid, int sid)
+        {
+            SetRequest(slaveId, 0x4224, 0, W((int)status), W(bid), W(sid));
+        }
+
+        /// <summary>Asks for an access code.</summary>
+        public void Set4228FuncParamsActionType0000(int slaveId)
+        {
+            SetRequest(slaveId, 0x4228, 0, W(0x0000));
+        }
+
+        /// <summary>Gives an access code back.</summary>
+        public void Set4228FuncParamsActionType0001(int slaveId, ushort accessCode)
+        {
+            SetRequest(slaveId, 0x4228, 0, W(0x0001), W(accessCode));
+        }
+
+        /// <summary>System data of the CPU.</summary>
+        public void Set4229FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4229, 0);
+        }
+
+        public void Set422AFuncParams(int slaveId, int requestCount)
+        {
+            SetRequest(slaveId, 0x422A, 0, W(requestCount));
+        }
+
+        /// <summary>Forces one coil; the payload holds its address and the command.</summary>
+        public void Set4241FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4241, 0);
+        }
+
+        /// <summary>Cancels every forced coil.</summary>
+        public void Set4242FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4242, 0);
+        }
+
+        /// <summary>Reads the forced coils from beginIndex on.</summary>
+        public void Set4243FuncParams(int slaveId, int beginIndex, int amount)
+        {
+            SetRequest(slaveId, 0x4243, 0, W(beginIndex), W(amount));
+        }
+
+        /// <summary>Passes the payload, a complete request frame, on to a module.</summary>
+        public void Set4251FuncParams(int slaveId, int bid, int sid, int port)
+        {
+            SetRequest(slaveId, 0x4251, 0, W(bid), W(sid), W(port));
+        }
+
+        /// <summary>Module auto-detection: 0 starts it, 1 polls it and returns the rack table.</summary>
+        public void Set4252FuncParams(int slaveId, int requestType)
+        {
+            SetRequest(slaveId, 0x4252, 0, W(requestType));
+        }
+
+        public void Set4254FuncParams(int slaveId, int bid, int sid, int requestValue, int beginAddress, int wordCount)
+        {
+            SetRequest(slaveId, 0x4254, wordCount, W(bid), W(sid), W(requestValue), L(beginAddress), W(wordCount));
+        }
+
+        /// <summary>Rack status (0x0000) or network port status (0x0001); 0x8000 asks the partner CPU.</summary>
+        public void Set4255FuncParams(int slaveId, int requestValue)
+        {
+            SetRequest(slaveId, 0x4255, 0, W(requestValue));
+        }
+
+        /// <summary>Starts the I/O table download.</summary>
+        public void Set4257FuncParamsAreaCode0000(int slaveId, int ioTableChecksum, int rackCount, int ioTableCode)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0000), W(ioTableChecksum), W(rackCount), L(ioTableCode));
+        }
+
+        /// <summary>One rack; the payload holds its 22-byte slot records.</summary>
+        public void Set4257FuncParamsAreaCode0001(int slaveId, int rackNo, int rackId, int powerId)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0001), W(rackNo), W(rackId), W(powerId));
+        }
+
+        public void Set4257FuncParamsAreaCode0002(int slaveId, int ioConfigChecksum, int ioConfigQuantity)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0002), W(ioConfigChecksum), W(ioConfigQuantity));
+        }
+
+        /// <summary>One module's configuration; the payload holds its words.</summary>
+        public void Set4257FuncParamsAreaCode0003(int slaveId, int bid, int sid, int configDataLength, int configDataChecksum)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0003), W(bid), W(sid), W(configDataLength), W(configDataChecksum));
+        }
+
+        public void Set4257FuncParamsAreaCode0004(int slaveId, int ioMStoDChecksum, int ioMStoDQuantity)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0004), W(ioMStoDChecksum), W(ioMStoDQuantity));
+        }
+
+        /// <summary>One module's M-to-D pairs; the payload holds them, 8 bytes each.</summary>
+        public void Set4257FuncParamsAreaCode0005(int slaveId, int bid, int sid, int msToDAmount)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0005), W(bid), W(sid), W(msToDAmount));
+        }
+
+        /// <summary>Asks whether the CPU has checked the downloaded I/O table.</summary>
+        public void Set4257FuncParamsAreaCode0100(int slaveId)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0100));
+        }
+
+        /// <summary>I/O table summary: checksum, code and rack count.</summary>
+        public void Set4258FuncParamsAreaCode0000(int slaveId)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0000));
+        }
+
+        public void Set4258FuncParamsAreaCode0001(int slaveId, int bid)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0001), W(bid));
+        }
+
+        public void Set4258FuncParamsAreaCode0002(int slaveId)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0002));
+        }
+
+        public void Set4258FuncParamsAreaCode0003(int slaveId, int bid, int sid)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0003), W(bid), W(sid));
+        }
+
+        public void Set4258FuncParamsAreaCode0004(int slaveId)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0004));
+        }
+
+        /// <summary>The M-to-D pairs of the index-th module that has any.</summary>
+        public void Set4258FuncParamsAreaCode0005(int slaveId, int index)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0005), W(index));
+        }
+
+        public void Set42E1FuncParams(int slaveId, int accessCode, int areaCode)
+        {
+            SetRequest(slaveId, 0x42E1, 0, W(accessCode), W(areaCode));
+        }
+
+        public void Set42E2FuncParams(int slaveId, int requestType)
+        {
+            SetRequest(slaveId, 0x42E2, 0, W(requestType));
+        }
+
+        protected override void UnpackFields(ushort funcCode, BinaryReader reader)
+        {
+            switch (funcCode)
+            {
+                case 0x4252:
+                    Word(reader);
+                    ResponseBlock.AutoDetectStatus = Word(reader);
+                    ResponseBlock.RackCount = Word(reader);
+                    break;
+                case 0x4255:
+                    ResponseBlock.RackCount = Word(reader);
+                    ResponseBlock.RackLinkStatus = Word(reader);
+                    ResponseBlock.PortStateCount = Word(reader);
+                    break;
+                case 0x4257:
+                    if (Word(reader) == 0x0100)
+                    {
+                        ResponseBlock.CheckStatus = Word(reader);
+                    }
+                    break;
+                case 0x4258:
+                    UnpackAreaFields(Word(reader), reader);
+                    break;
+                default:
+                    base.UnpackFields(funcCode, reader);
+                    break;
+            }
+        }
+
+        private void UnpackAreaFields(ushort areaCode, BinaryReader reader)
+        {
+            switch (areaCode)
+            {
+                case 0x0000:
+                    ResponseBlock.IOTableChecksum = Word(reader);
+                    ResponseBlock.IOTableCode = Long(reader);
+                    ResponseBlock.RackCount = Word(reader);
+                    break;
+                case 0x0001:
+                    ResponseBlock.RackNo = Word(reader);
+                    ResponseBlock.RackId = Word(reader);
+                    ResponseBlock.PowerId = Word(reader);
+                    break;
+                case 0x0002:
+                    ResponseBlock.IOConfigChecksum = Word(reader);
+                    ResponseBlock.IOConfigQuantity = Word(reader);
+                    break;
+                case 0x0003:
+                    ResponseBlock.ConfigDataLength = Word(reader);
+                    ResponseBlock.ConfigDataChecksum = Word(reader);
+                    break;
+                case 0x0004:
+                    ResponseBlock.IOMStoDChecksum = Word(reader);
+                    ResponseBlock.IOMStoDQuantity = Word(reader);
+                    break;
+                case 0x0005:
+                    ResponseBlock.BID = Word(reader);
+                    ResponseBlock.SID = Word(reader);
+                    ResponseBlock.MsToDAmount = Word(reader);
+                    break;
+            }
+        }
+    }
+}

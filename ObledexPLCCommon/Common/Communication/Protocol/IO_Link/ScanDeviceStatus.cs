@@ -1,0 +1,10 @@
+namespace Obledex.PLC.Common.Communication.Protocol.IO_Link
+{
+    /// <summary>What an IO-Link master port's scan found.</summary>
+    public enum ScanDeviceStatus
+    {
+        Exist,
+        NotExist,
+        Scanning
+    }
+}

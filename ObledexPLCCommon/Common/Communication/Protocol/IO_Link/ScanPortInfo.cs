@@ -1,0 +1,19 @@
+namespace Obledex.PLC.Common.Communication.Protocol.IO_Link
+{
+    /// <summary>One port of an IO-Link master to scan, and what the scan found on it.</summary>
+    public class ScanPortInfo
+    {
+        public ScanPortInfo(byte portIndex)
+        {
+            PortIndex = portIndex;
+        }
+
+        /// <summary>Port number from 0.</summary>
+        public byte PortIndex { get; }
+
+        public ScanStatus ScanStatus { get; } = new ScanStatus();
+
+        /// <summary>The device on the port; set only when one exists.</summary>
+        public ScanInformation ScanInformation { get; set; }
+    }
+}
