@@ -2087,7 +2087,7 @@ namespace Obledex.PLC.Communication.AhSeries
             {
                 // Motion EMC CPUs report the sub-version as a decimal 16-bit value from bytes 2-3.
                 // Other CPUs report it as byte 3 in two-digit hex.
-                if (CpuSerialLookup.IsAhMotionEmc(cpuSerial))
+                if (Define.Protocol.Communication.MapAhSeries.IsAhEmc(cpuSerial))
                 {
                     subVersion = ((ushort)(output[2] << 8 | output[3])).ToString();
                     return result;
@@ -3116,14 +3116,14 @@ namespace Obledex.PLC.Communication.AhSeries
                         // 0xFFFF marks a side set to none. That side is left out of the request
                         // and skipped when the reply is parsed, so both places must use the same
                         // test.
-                        if (ahStructure.InputDataType != 0xFFFF)   // 表示UI中的Input被設為none
+                        if (ahStructure.InputDataType != (Define.Enum.DataType)0xFFFF)   // 表示UI中的Input被設為none
                         {
                             inputBeginAddress = ahStructure.InputBeginAddress;
                             inputLength = ahStructure.InputLength;
                             binaryWriter.Write(inputBeginAddress.ReverseBytes());
                             binaryWriter.Write(inputLength.ReverseBytes());
                         }
-                        if (ahStructure.OutputDataType != 0xFFFF)  // 表示UI中的output被設為none
+                        if (ahStructure.OutputDataType != (Define.Enum.DataType)0xFFFF)  // 表示UI中的output被設為none
                         {
                             outputBeginAddress = ahStructure.OutputBeginAddress;
                             outputLength = ahStructure.OutputLength;
@@ -3144,7 +3144,7 @@ namespace Obledex.PLC.Communication.AhSeries
                     using (MemoryStream memoryStream = new MemoryStream(Communication.AhPacketFactory.ResponseBlock.Data))
                     using (BinaryReader binaryReader = new BinaryReader(memoryStream))
                     {
-                        if (ahStructure.InputDataType != 0xFFFF)
+                        if (ahStructure.InputDataType != (Define.Enum.DataType)0xFFFF)
                         {
                             Common.Communication.Protocol.AH.AhSeriesRegisterInfo ahSeriesInputRegisterInfo = new Common.Communication.Protocol.AH.AhSeriesRegisterInfo()
                             {
@@ -3161,7 +3161,7 @@ namespace Obledex.PLC.Communication.AhSeries
                             ahSeriesModuleStatusInfo.RegisterInfoList.Add(ahSeriesInputRegisterInfo);
                         }
 
-                        if (ahStructure.OutputDataType != 0xFFFF)
+                        if (ahStructure.OutputDataType != (Define.Enum.DataType)0xFFFF)
                         {
                             Common.Communication.Protocol.AH.AhSeriesRegisterInfo ahSeriesOutputRegisterInfo = new Common.Communication.Protocol.AH.AhSeriesRegisterInfo()
                             {

@@ -7,7 +7,7 @@ namespace Obledex.PLC.Communication.AsSeries
     /// <summary>
     /// AS100系列CPU模組
     /// </summary>
-    public sealed class As100Series : As300Series
+    internal sealed class As100Series : As300Series
     {
         #region Constructors
 

@@ -7,7 +7,7 @@ namespace Obledex.PLC.Communication.AsSeries
     /// <summary>
     /// AS200系列CPU模組
     /// </summary>
-    public sealed class As200Series : As300Series
+    internal sealed class As200Series : As300Series
     {
         #region Constructors
 

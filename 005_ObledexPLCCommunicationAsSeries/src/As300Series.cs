@@ -15,7 +15,7 @@ namespace Obledex.PLC.Communication.AsSeries
     /// demand; the protected upload and download steps expect an open link and stop at the first
     /// failure or cancel.
     /// </summary>
-    public class As300Series : AsSeriesBusinessLogic
+    internal class As300Series : AsSeriesBusinessLogic
     {
         internal As300Series(Common.Communication.Connector.IConnector connector) : base(connector)
         {}

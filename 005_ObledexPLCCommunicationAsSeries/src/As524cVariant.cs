@@ -2,7 +2,6 @@ using Obledex.PLC.Common.Communication.Connector;
 using Obledex.PLC.Common.Communication.Protocol.AS;
 using Obledex.PLC.Common.Interface.Communication;
 using Obledex.PLC.Common.Interface.DeviceBase;
-using Obledex.PLC.Common.Interface.ProjectFile;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using System;

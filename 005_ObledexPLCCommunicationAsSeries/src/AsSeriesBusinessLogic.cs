@@ -47,7 +47,12 @@ namespace Obledex.PLC.Communication.AsSeries
             As300,
             As200,
             As100,
-            As524cVariant
+            As524cVariant,
+            MsgPort,
+            AS300_VARIANT = As300,
+            AS200_VARIANT = As200,
+            AS100_VARIANT = As100,
+            AS524c = As524cVariant
         }
 
         private enum LogType
@@ -174,6 +179,7 @@ namespace Obledex.PLC.Communication.AsSeries
             switch (businessLogicType)
             {
                 case BusinessLogicType.As300:
+                case BusinessLogicType.MsgPort:
                     return new As300Series(connector);
                 case BusinessLogicType.As200:
                     return new As200Series(connector);
@@ -2078,14 +2084,14 @@ namespace Obledex.PLC.Communication.AsSeries
                     {
                         // A data type of 0xFFFF marks an unused block. It is left out of both
                         // request and response parsing, so the order is input then output.
-                        if (asStructure.InputDataType != (AsDataType)0xFFFF)
+                        if (asStructure.InputDataType != (DataType)0xFFFF)
                         {
                             inputBeginAddress = asStructure.InputBeginAddress;
                             inputLength = asStructure.InputLength;
                             binaryWriter.Write(inputBeginAddress.ReverseBytes());
                             binaryWriter.Write(inputLength.ReverseBytes());
                         }
-                        if (asStructure.OutputDataType != (AsDataType)0xFFFF)
+                        if (asStructure.OutputDataType != (DataType)0xFFFF)
                         {
                             outputBeginAddress = asStructure.OutputBeginAddress;
                             outputLength = asStructure.OutputLength;
@@ -2102,7 +2108,7 @@ namespace Obledex.PLC.Communication.AsSeries
                     using (MemoryStream memoryArea = new MemoryStream(_communication.AsPacketFactory.ResponseBlock.Data))
                     using (BinaryReader binaryReader = new BinaryReader(memoryArea))
                     {
-                        if (asStructure.InputDataType != (AsDataType)0xFFFF)
+                        if (asStructure.InputDataType != (DataType)0xFFFF)
                         {
                             AsSeriesRegisterInfo registerInfo = new AsSeriesRegisterInfo()
                             {
@@ -2119,7 +2125,7 @@ namespace Obledex.PLC.Communication.AsSeries
                             }
                             asSeriesModuleStatusInfo.RegisterInfoList.Add(registerInfo);
                         }
-                        if (asStructure.OutputDataType != (AsDataType)0xFFFF)
+                        if (asStructure.OutputDataType != (DataType)0xFFFF)
                         {
                             AsSeriesRegisterInfo registerInfo = new AsSeriesRegisterInfo()
                             {
