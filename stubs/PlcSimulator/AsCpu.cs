@@ -5,8 +5,9 @@ using System.Linq;
 namespace PlcSimulator
 {
     /// <summary>
-    /// An AS CPU. Its own words are area 0x001F, by direct address; the label is stored there
-    /// (UTF-16) at LabelAddress. The rack's modules sit in slots 1, 2 ... in list order.
+    /// An AS CPU. Its own words are area 0x001F, by direct address; the label parameter (UTF-16)
+    /// is at LabelAddress there, and at the start of the CPU parameter area 0x0100. The rack's
+    /// modules sit in slots 1, 2 ... in list order.
     /// </summary>
     internal sealed class AsCpu : Cpu
     {
@@ -45,6 +46,7 @@ namespace PlcSimulator
             Area(CPU_AREA, true);
             base.Load();
             Write(Area(CPU_AREA, false), Hex.Number(LabelAddress), TextWords(Label, false));
+            Write(Area(0x0100, true), 0, TextWords(Label, false));
             moduleEnables = Hex.Bytes(ModuleEnables);
             byte[] tags = Hex.Bytes(Tags);
             tagArea = new List<byte> { (byte)(tags.Length >> 24), (byte)(tags.Length >> 16), (byte)(tags.Length >> 8), (byte)tags.Length };
@@ -59,6 +61,11 @@ namespace PlcSimulator
                 case 0x4229:
                     Log.Add("4229");
                     return frame.Put((ushort)Hex.Number(ModelCode), (ushort)Hex.Number(Firmware), (ushort)(Running ? 1 : 0), 0, ErrorLogAmount).PutLong(0).Answer();
+                case 0x422A:
+                    // The firmware version in BCD, after the two request bytes.
+                    Log.Add("422A");
+                    frame.Word();
+                    return frame.PutBytes(frame.Rest()).PutLong(Hex.Number(Firmware) << 12).Answer();
                 case 0x4201:
                 {
                     Log.Add("4201");

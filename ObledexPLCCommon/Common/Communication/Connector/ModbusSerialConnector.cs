@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.IO.Ports;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Communication.Tests")]
 
 namespace Obledex.PLC.Common.Communication.Connector
 {

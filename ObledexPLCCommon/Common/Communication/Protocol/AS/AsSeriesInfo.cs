@@ -12,7 +12,7 @@ namespace Obledex.PLC.Common.Communication.Protocol.AS
         public string LabelName { get; set; } = string.Empty;
 
         /// <summary>Whether the CPU's label is read and compared with the project's.</summary>
-        public bool IsNeedToCompareLabelName { get; set; }
+        public bool IsNeedToCompareLabelName { get; set; } = true;
 
         public byte[] CpuMac { get; set; }
 
