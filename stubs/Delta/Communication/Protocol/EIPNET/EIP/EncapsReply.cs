@@ -1,0 +1,14 @@
+// Stand-in for the maker's EtherNet/IP reply record, written from how the suite calls it.
+namespace Delta.Communication.Protocol.EIPNET.EIP
+{
+    public class EncapsReply
+    {
+        /// <summary>
+        /// The data part of the encapsulation reply, after its 24-byte header. For a connected
+        /// request: interface handle, timeout, the two items and the sequence count take bytes
+        /// 0-21, then come the reply service (22), a reserved byte (23), the general status (24),
+        /// the size of the additional status (25) and the reply data (26 on).
+        /// </summary>
+        public byte[] EncapsData;
+    }
+}
