@@ -1226,6 +1226,7 @@ namespace IPManager
                 // The file is deleted first so that sections of mappings removed since the last
                 // save do not survive. The INI is then rebuilt from scratch out of the current
                 // fields and table.
+                Directory.CreateDirectory(myDoc);
                 if (File.Exists(myDoc + "\\IPManager.ini"))
                 {
                     File.Delete(myDoc + "\\IPManager.ini");

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 
 namespace IPManager
 {
@@ -32,6 +33,7 @@ namespace IPManager
         /// </summary>
         private readonly IPAddress adapterIP;
         private volatile bool disposed;
+        private readonly ManualResetEvent stopped = new ManualResetEvent(true);
 
         public clsDHCP(string ip)
         {
@@ -47,6 +49,7 @@ namespace IPManager
         public void StartDHCPServer()
         {
             IPEndPoint remote = new IPEndPoint(IPAddress.Any, 0);
+            stopped.Reset();
             try
             {
                 while (!disposed)
@@ -62,6 +65,10 @@ namespace IPManager
             }
             catch (SocketException) when (disposed)
             {
+            }
+            finally
+            {
+                stopped.Set();
             }
         }
 
@@ -110,10 +117,16 @@ namespace IPManager
             udp.Send(reply.ToArray(), reply.Count, new IPEndPoint(broadcast, ClientPort));
         }
 
+        /// <summary>
+        /// Closes the socket and waits up to a second for StartDHCPServer to return, so that the
+        /// thread has ended before the form aborts it (Mono fails to abort a thread that ran the
+        /// form's handlers).
+        /// </summary>
         public void Dispose()
         {
             disposed = true;
             udp.Close();
+            stopped.WaitOne(1000);
         }
 
         private void Dispatch(byte[] packet)
