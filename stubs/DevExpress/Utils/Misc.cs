@@ -27,7 +27,7 @@ namespace DevExpress.Utils
     }
 
     /// <summary>A list of images, kept in a standard ImageList.</summary>
-    public class ImageCollection : Component
+    public class ImageCollection : Component, ISupportInitialize
     {
         private readonly ImageList list = new ImageList { ColorDepth = ColorDepth.Depth32Bit };
 
@@ -45,6 +45,9 @@ namespace DevExpress.Utils
         public ImageList ImageList => list;
 
         public ImageCollectionStreamer ImageStream { get; set; }
+
+        public void BeginInit() { }
+        public void EndInit() { }
 
         public void InsertGalleryImage(string name, string galleryPath, Image image, int index)
         {
