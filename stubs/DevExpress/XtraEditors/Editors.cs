@@ -584,6 +584,20 @@ namespace DevExpress.XtraEditors
             list.SetItemChecked(index, value);
         }
 
+        /// <summary>The selected item, which a click on an item selects.</summary>
+        public int SelectedIndex
+        {
+            get { return list.SelectedIndex; }
+            set { list.SelectedIndex = value; }
+        }
+
+        /// <summary>The text of the selected item; empty when none is selected.</summary>
+        public override string Text
+        {
+            get { return list.Text; }
+            set { list.Text = value; }
+        }
+
         private void Fill()
         {
             filling = true;
