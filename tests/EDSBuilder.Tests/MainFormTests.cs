@@ -52,5 +52,45 @@ namespace EDSBuilder.Tests
             Assert.Equal("EDS Builder", window.Form.Text);
             Assert.Empty(window.Dialogs.Unexpected);
         }
+
+        [Fact]
+        public void OpenFromTheMenuShowsTheSectionsKeysAndValues()
+        {
+            if (!Start())
+                return;
+            string path = Sample();
+
+            window.Dialogs.File(path);
+            window.Click("barButtonItem_Open");
+            window.WaitForDialogs();
+
+            Assert.Equal(new[] { "File", "Device", "Params", "Params/Param1", "Connection Manager", "Connection Manager/Connection1" }, window.LeftNodes());
+            Assert.Equal("EDS Builder [" + path + "]", window.Form.Text);
+            window.FocusLeft("Device");
+            Assert.Equal("\"Sample Vendor\"", window.RightValue("VendName"));
+            window.FocusLeft("Params/Param1");
+            Assert.Equal("0xC7", window.RightValue("Data Type"));
+            Assert.Equal("\"Speed\"", window.RightValue("Parameter Name String"));
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
+        public void DroppingOneEdsFileOpensIt()
+        {
+            if (!Start())
+                return;
+            string path = Sample();
+            string text = Path.ChangeExtension(path, ".txt");
+            File.Copy(path, text);
+
+            Assert.Equal(DragDropEffects.None, window.Drop(text));
+            Assert.Equal(DragDropEffects.None, window.Drop(path, path));
+            Assert.Equal(new[] { "File", "Device" }, window.LeftNodes());
+
+            Assert.Equal(DragDropEffects.Copy, window.Drop(path));
+            Assert.Equal("EDS Builder [" + path + "]", window.Form.Text);
+            window.FocusLeft("Connection Manager/Connection1");
+            Assert.Equal("\"20 04 24 64\"", window.RightValue("Path"));
+        }
     }
 }
