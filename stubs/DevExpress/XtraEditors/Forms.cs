@@ -66,6 +66,34 @@ namespace DevExpress.XtraEditors
         }
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
+
+        /// <summary>
+        /// As on .NET, the Click handlers run before a dialog closes with the button's DialogResult
+        /// (Mono's Button raises the closing events first); a handler that sets the form's
+        /// DialogResult itself decides instead.
+        /// </summary>
+        protected override void OnClick(EventArgs e)
+        {
+            var form = FindForm();
+            var result = DialogResult;
+            if (result == DialogResult.None || form == null || !form.Modal)
+            {
+                base.OnClick(e);
+                return;
+            }
+            var before = form.DialogResult;
+            DialogResult = DialogResult.None;
+            try
+            {
+                base.OnClick(e);
+            }
+            finally
+            {
+                DialogResult = result;
+            }
+            if (form.DialogResult == before && !form.IsDisposed)
+                form.DialogResult = result;
+        }
     }
 
     public class LabelControl : Label
@@ -79,7 +107,7 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
-    public class GroupControl : GroupBox
+    public class GroupControl : GroupBox, ISupportInitialize
     {
         public GroupControl()
         {
@@ -89,6 +117,9 @@ namespace DevExpress.XtraEditors
         public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public GroupStyle GroupStyle { get; set; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     public class SplitContainerControl : SplitContainer
