@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using EDS_Builder;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -91,6 +94,184 @@ namespace EDSBuilder.Tests
             Assert.Equal("EDS Builder [" + path + "]", window.Form.Text);
             window.FocusLeft("Connection Manager/Connection1");
             Assert.Equal("\"20 04 24 64\"", window.RightValue("Path"));
+        }
+
+        [Fact]
+        public void AddAndRenameASection()
+        {
+            if (!Start())
+                return;
+
+            window.Dialogs.Then<AddSection>(f =>
+            {
+                Window.Field<ComboBoxEdit>(f, "comboBoxEdit_Section").Text = "Assembly";
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.Click("barButtonItem_AddSection");
+            window.WaitForDialogs();
+            Assert.Equal(new[] { "File", "Device", "Assembly" }, window.LeftNodes());
+            Assert.Equal("Assembly", window.Main.GetLeftTreeNodeText(window.Left.FocusedNode));
+
+            window.Dialogs.Then<InputBox>(f =>
+            {
+                Window.Field<TextBox>(f, "textBox1").Text = "Assembly Extra";
+                Window.Field<SimpleButton>(f, "OKBtn").PerformClick();
+            });
+            window.Click("barButtonItem_RenameSection");
+            window.WaitForDialogs();
+            Assert.Equal(new[] { "File", "Device", "Assembly Extra" }, window.LeftNodes());
+
+            // A section whose format requires keys keeps its name.
+            window.FocusLeft("File");
+            window.Dialogs.Message(DialogResult.OK);
+            window.Click("barButtonItem_RenameSection");
+            window.WaitForDialogs();
+            Assert.Equal("Error", window.Dialogs.Captions.Last());
+            Assert.Equal(new[] { "File", "Device", "Assembly Extra" }, window.LeftNodes());
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
+        public void DeleteAKeyFromTheMenuAndASectionWithTheDelKey()
+        {
+            if (!Start())
+                return;
+            window.Drop(Sample());
+
+            window.FocusLeft("Params/Param1");
+            window.Dialogs.Message(DialogResult.OK);
+            window.Click("barButtonItem_Delete");
+            window.WaitForDialogs();
+            Assert.Equal(new[] { "File", "Device", "Params", "Connection Manager", "Connection Manager/Connection1" }, window.LeftNodes());
+
+            window.FocusLeft("Connection Manager");
+            window.Dialogs.Message(DialogResult.Cancel);
+            window.Key(window.Left, Keys.Delete);
+            window.WaitForDialogs();
+            Assert.Contains("Connection Manager", window.LeftNodes());
+            window.Dialogs.Message(DialogResult.OK);
+            window.Key(window.Left, Keys.Delete);
+            window.WaitForDialogs();
+            Assert.Equal(new[] { "File", "Device", "Params" }, window.LeftNodes());
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
+        public void AddAndEditAnEntry()
+        {
+            if (!Start())
+                return;
+            window.FocusLeft("File");
+
+            string offered = null;
+            window.Dialogs.Then<ElementSettingForm>(f =>
+            {
+                offered = Window.Field<ComboBoxEdit>(f, "comboBoxEdit_KeyName").Text;
+                Window.Field<TreeList>(f, "treeList").Nodes[0].SetValue(1, "01-03-2026");
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.Click("barButtonItem_Add");
+            window.WaitForDialogs();
+            Assert.Equal("ModDate", offered);
+            Assert.Equal("01-03-2026", window.RightValue("ModDate"));
+
+            window.Dialogs.Then<ElementSettingForm>(f =>
+            {
+                Window.Field<TreeList>(f, "treeList").Nodes[0].SetValue(1, "01-04-2026");
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.DoubleClickRight("ModDate");
+            window.WaitForDialogs();
+            Assert.Equal("01-04-2026", window.RightValue("ModDate"));
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
+        public void AddAndEditAParameter()
+        {
+            if (!Start())
+                return;
+            window.Drop(Sample());
+            window.FocusLeft("Params");
+
+            // Index 1 is taken: reported, and the dialog stays open for another.
+            window.Dialogs.Then<ParaSettingForm>(f =>
+            {
+                Window.Field<TextEdit>(f, "textEdit_Index").Text = "1";
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            }).Message(DialogResult.OK).Then<ParaSettingForm>(f =>
+            {
+                Window.Field<TextEdit>(f, "textEdit_Index").Text = "2";
+                Window.Field<TextEdit>(f, "textEdit_ParaName").Text = "Torque";
+                Window.Field<ComboBoxEdit>(f, "comboBox_DataType").SelectedIndex = 7;
+                var descriptor = Window.Field<CheckedListBoxControl>(f, "cbBox_Descriptor");
+                descriptor.SetItemChecked(1, true);
+                descriptor.SetItemChecked(4, true);
+                descriptor.SelectedIndex = 4;
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            }, true);
+            window.Click("barButtonItem_Add");
+            window.WaitForDialogs();
+            Assert.Equal("Error", window.Dialogs.Captions[1]);
+            Assert.Contains("Params/Param2", window.LeftNodes());
+            window.FocusLeft("Params/Param2");
+            Assert.Equal("\"Torque\"", window.RightValue("Parameter Name String"));
+            Assert.Equal("0xC8", window.RightValue("Data Type"));
+            Assert.Equal("4", window.RightValue("Data Size"));
+            Assert.Equal("0x0012", window.RightValue("Descriptor"));
+
+            // Param1's descriptor 0x0005 loads as items 0 and 2; item 1 is added to them.
+            window.FocusLeft("Params/Param1");
+            window.Dialogs.Then<ParaSettingForm>(f =>
+            {
+                Window.Field<TextEdit>(f, "textEdit_ValueDefault").Text = "200";
+                var descriptor = Window.Field<CheckedListBoxControl>(f, "cbBox_Descriptor");
+                descriptor.SetItemChecked(1, true);
+                descriptor.SelectedIndex = 1;
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.DoubleClickRight("Default Value");
+            window.WaitForDialogs();
+            Assert.Equal("200", window.RightValue("Default Value"));
+            Assert.Equal("0x0007", window.RightValue("Descriptor"));
+            Assert.Equal("0xC7", window.RightValue("Data Type"));
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
+        public void AddAConnectionWithItsPath()
+        {
+            if (!Start())
+                return;
+            window.Drop(Sample());
+            window.FocusLeft("Connection Manager");
+
+            window.Dialogs.Message(DialogResult.Yes).Then<ConnSetForm>(f =>
+            {
+                Window.Field<TextEdit>(f, "tb_Name").Text = "Listen Only";
+                Window.Field<TextEdit>(f, "tb_O2TRPI").Text = "10000";
+                Window.Field<CheckedListBoxControl>(f, "cbBox_TransportClass").SetItemChecked(1, true);
+                Window.Field<CheckedListBoxControl>(f, "cbBox_Trigger").SetItemChecked(0, true);
+                Window.Field<ComboBoxEdit>(f, "cbBox_AppType").SelectedIndex = 1;
+                Window.Field<CheckEdit>(f, "ck_Param_0").Checked = true;
+                Window.Field<SimpleButton>(f, "btn_Path").PerformClick();
+            }).Then<ConnSetPathForm>(f =>
+            {
+                Window.Field<TextBox>(f, "tb_Class").Text = "4";
+                Window.Field<TextBox>(f, "tb_Inst").Text = "65";
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            }).Then<ConnSetForm>(f => Window.Field<SimpleButton>(f, "btn_Ok").PerformClick(), true);
+            window.Click("barButtonItem_Add");
+            window.WaitForDialogs();
+
+            Assert.Contains("Connection Manager/Connection2", window.LeftNodes());
+            window.FocusLeft("Connection Manager/Connection2");
+            Assert.Equal("\"20 04 24 65\"", window.RightValue("Path"));
+            Assert.Equal("\"Listen Only\"", window.RightValue("Connection name string"));
+            Assert.Equal("10000", window.RightValue("O->T RPI"));
+            Assert.Equal("0x01010002", window.RightValue("Trigger and transport"));
+            Assert.Equal("0x00000001", window.RightValue("Connection parameters"));
+            Assert.Empty(window.Dialogs.Unexpected);
         }
     }
 }
