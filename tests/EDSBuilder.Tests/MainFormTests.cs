@@ -273,5 +273,87 @@ namespace EDSBuilder.Tests
             Assert.Equal("0x00000001", window.RightValue("Connection parameters"));
             Assert.Empty(window.Dialogs.Unexpected);
         }
+
+        [Fact]
+        public void SaveReportsAMissingRequiredValueAndWritesNothing()
+        {
+            if (!Start())
+                return;
+            string path = Sample();
+            File.WriteAllText(path, File.ReadAllText(path).Replace("Revision = 1.0;", "Revision = ;"));
+            byte[] before = File.ReadAllBytes(path);
+            window.Drop(path);
+
+            window.Dialogs.Message(DialogResult.OK);
+            window.Click("barButtonItem_Save");
+            window.WaitForDialogs();
+
+            Assert.Equal(new[] { "Error" }, window.Dialogs.Captions);
+            Assert.Equal(before, File.ReadAllBytes(path));
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
+        public void SaveAndSaveAsWriteAnEdsThatOpensAgainTheSame()
+        {
+            if (!Start())
+                return;
+            window.Drop(Sample());
+            var opened = window.Content();
+
+            string copy = Path.Combine(dir, "Copy.eds");
+            window.Dialogs.File(copy);
+            window.Click("barButtonItem_SaveAs");
+            window.WaitForDialogs();
+            Assert.Equal("EDS Builder [" + copy + "]", window.Form.Text);
+            window.Drop(copy);
+            Assert.Equal(opened, window.Content());
+
+            window.FocusLeft("File");
+            window.Dialogs.Then<ElementSettingForm>(f =>
+            {
+                Window.Field<TreeList>(f, "treeList").Nodes[0].SetValue(1, "01-03-2026");
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.Click("barButtonItem_Add");
+            window.WaitForDialogs();
+            var edited = window.Content();
+            window.Click("barButtonItem_Save");
+            // Saving leaves the file marked as changed, so opening another asks first.
+            window.Dialogs.Message(DialogResult.No);
+            window.Drop(copy);
+            Assert.Equal(edited, window.Content());
+            Assert.Contains("ModDate=01-03-2026", edited[0]);
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
+        public void ClosingWithUnsavedChangesAsksToSave()
+        {
+            if (!Start())
+                return;
+            string path = Sample();
+            window.Drop(path);
+            window.Dialogs.Then<AddSection>(f =>
+            {
+                Window.Field<ComboBoxEdit>(f, "comboBoxEdit_Section").Text = "Assembly";
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.Click("barButtonItem_AddSection");
+
+            window.Dialogs.Message(DialogResult.Cancel);
+            window.Form.Close();
+            window.WaitForDialogs();
+            Assert.False(window.Form.IsDisposed);
+            Assert.DoesNotContain("[Assembly]", File.ReadAllText(path));
+
+            window.Dialogs.Message(DialogResult.Yes);
+            window.Form.Close();
+            window.WaitForDialogs();
+            Assert.True(window.Form.IsDisposed);
+            Assert.Contains("[Assembly]", File.ReadAllText(path));
+            Assert.Equal(new[] { "Add Section", "EDS Editor", "EDS Editor" }, window.Dialogs.Captions);
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
     }
 }

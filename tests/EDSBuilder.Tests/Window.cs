@@ -69,6 +69,18 @@ namespace EDSBuilder.Tests
             return Right.GetNodeList().Select(n => n.GetDisplayText(0) + "=" + n.GetDisplayText(1)).ToList();
         }
 
+        /// <summary>What the trees show: each left node with the rows it shows on the right.</summary>
+        public List<string> Content()
+        {
+            var content = new List<string>();
+            foreach (string node in LeftNodes())
+            {
+                FocusLeft(node);
+                content.Add(node + ": " + string.Join("; ", RightRows()));
+            }
+            return content;
+        }
+
         public string RightValue(string name)
         {
             return Right.GetNodeList().First(n => n.GetDisplayText(0) == name).GetDisplayText(1);
