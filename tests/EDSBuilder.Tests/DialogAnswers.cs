@@ -8,7 +8,8 @@ namespace EDSBuilder.Tests
     /// <summary>
     /// Answers, in order, the modal dialogs that the program's handlers open: a timer on the test's
     /// thread finds the top modal dialog and, when it is the kind the next answer expects, runs that
-    /// answer on it. A dialog that no answer expects is cancelled and listed in Unexpected.
+    /// answer on it. A dialog that no answer expects is cancelled and listed in Unexpected. Message
+    /// boxes and file dialogs are Mono's forms (MessageBoxForm, DialogForm).
     /// </summary>
     internal sealed class DialogAnswers : IDisposable
     {
