@@ -226,9 +226,17 @@ namespace DevExpress.XtraWizard
         protected override void OnLayout(LayoutEventArgs levent)
         {
             base.OnLayout(levent);
+            titleBand.SetBounds(0, 0, ClientSize.Width, titleBand.Height);
+            buttonBand.SetBounds(0, ClientSize.Height - buttonBand.Height, ClientSize.Width, buttonBand.Height);
             var area = new Rectangle(0, titleBand.Bottom, ClientSize.Width, Math.Max(0, buttonBand.Top - titleBand.Bottom));
             foreach (var page in Pages)
                 page.Bounds = area;
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            PerformLayout();
         }
 
         protected override void OnTextChanged(EventArgs e)
