@@ -6,12 +6,20 @@ namespace Obledex.PLC.Define.Enum
     public enum Condition
     {
         Equal,
+        EQ = Equal,
         NotEqual,
+        NE = NotEqual,
         GreaterThan,
+        GT = GreaterThan,
         GreaterThanOrEqual,
+        GE = GreaterThanOrEqual,
         LessThan,
+        LT = LessThan,
         LessThanOrEqual,
+        LE = LessThanOrEqual,
         InRange,
-        OutRange
+        Etween = InRange,
+        OutRange,
+        NotBetween = OutRange
     }
 }

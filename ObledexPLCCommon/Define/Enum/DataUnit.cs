@@ -6,6 +6,7 @@ namespace Obledex.PLC.Define.Enum
     public enum DataUnit
     {
         Bit_1,
+        Bit = Bit_1,
         Bit_16,
         Bit_32
     }

@@ -7,8 +7,11 @@ namespace Obledex.PLC.Define.Enum
     {
         COM,
         ETH,
+        Ethernet = ETH,
         CAN,
         USB,
-        IOLink
+        IOLink,
+        IO_Link_0 = IOLink,
+        MII
     }
 }

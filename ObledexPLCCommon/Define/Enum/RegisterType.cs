@@ -1,10 +1,14 @@
 namespace Obledex.PLC.Define.Enum
 {
     /// <summary>
-    /// Register type of a legacy data exchange block.
-    /// Only its number is used by the description-file parts; named values come with the parts that name them.
+    /// Register type of a legacy data exchange row (the address type code of the HWCONFIG files).
     /// </summary>
     public enum RegisterType
     {
+        X = 0,
+        W,
+        Word = W,
+        Constant,
+        AH500_EC_Ex = 18
     }
 }

@@ -7,17 +7,22 @@ namespace Obledex.PLC.ProjectFile.V0003
     {
         Unknown = 0,
         UnknownDeviceType = Unknown,
+        None = Unknown,
+        NONE = Unknown,
         AH,
         AH500 = AH,
         Ah = AH,
+        IA_AH_Series = AH,
         AS,
         AS300 = AS,
+        IA_AS_Series = AS,
         DVPPLC_MC = AS,
         IFD,
         IFD9506 = IFD,
         IFD_System = IFD,
         DVP,
         TP,
-        Others
+        Others,
+        Unknown_Kones_Soryo_PLC
     }
 }

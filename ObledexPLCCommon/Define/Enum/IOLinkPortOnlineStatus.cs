@@ -1,0 +1,18 @@
+namespace Obledex.PLC.Define.Enum
+{
+    /// <summary>
+    /// State of an IO-Link port as the master reports it, or as the project shows it offline.
+    /// </summary>
+    public enum IOLinkPortOnlineStatus
+    {
+        NONE = 0,
+        None = NONE,
+        OK,
+        WARN,
+        Warn = WARN,
+        ERROR,
+        Error = ERROR,
+        Offline,
+        DisConnect
+    }
+}

@@ -1,0 +1,13 @@
+namespace Obledex.PLC.ProjectFile.V0003
+{
+    /// <summary>
+    /// Direction of one row of a data exchange table entry.
+    /// </summary>
+    public enum DataExchangeInfoRowTypeOptions
+    {
+        Read = 0,
+        READ = Read,
+        Write,
+        WRITE = Write
+    }
+}
