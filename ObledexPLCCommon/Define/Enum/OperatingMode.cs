@@ -6,6 +6,7 @@ namespace Obledex.PLC.Define.Enum
     public enum OperatingMode
     {
         None = 0,
+        Standard = None,
         DigitalInput,
         DigitalOutput,
         COM3,

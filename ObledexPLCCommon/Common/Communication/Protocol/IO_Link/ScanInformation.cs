@@ -11,6 +11,9 @@ namespace Obledex.PLC.Common.Communication.Protocol.IO_Link
     {
         public const int DATA_LENGTH = 9;
 
+        /// <summary>Port (from 0) where the device was found; not part of the data.</summary>
+        public byte PortIndex { get; set; }
+
         public ushort VendorId { get; set; }
 
         public uint DeviceId { get; set; }

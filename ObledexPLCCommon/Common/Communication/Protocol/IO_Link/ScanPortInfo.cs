@@ -13,7 +13,20 @@ namespace Obledex.PLC.Common.Communication.Protocol.IO_Link
 
         public ScanStatus ScanStatus { get; } = new ScanStatus();
 
-        /// <summary>The device on the port; set only when one exists.</summary>
-        public ScanInformation ScanInformation { get; set; }
+        private ScanInformation _scanInformation;
+
+        /// <summary>The device on the port; set only when one exists. It takes the port's index.</summary>
+        public ScanInformation ScanInformation
+        {
+            get { return _scanInformation; }
+            set
+            {
+                _scanInformation = value;
+                if (value != null)
+                {
+                    value.PortIndex = PortIndex;
+                }
+            }
+        }
     }
 }
