@@ -1,10 +1,8 @@
 using System;
-using Obledex.PLC.Common.Communication.Switch;
 using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.ProjectFile.V0003;
-using IDevice = Obledex.PLC.Network.DeviceBase.DeviceReference.Core.IDevice;
 
 namespace Obledex.PLC.Network.DeviceBase
 {

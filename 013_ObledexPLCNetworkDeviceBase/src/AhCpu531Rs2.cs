@@ -1,5 +1,4 @@
 using System;
-using Obledex.PLC.Common.Communication.Switch;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.ProjectFile.V0003;

@@ -1,6 +1,5 @@
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Define.Device;
 using Obledex.PLC.DescriptionFile.DdfParameter;
 using Obledex.PLC.ProjectFile.V0003;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obledex.PLC.Common.Communication.Protocol.AH;
-using Obledex.PLC.Common.Communication.Switch;
 using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
@@ -12,7 +11,6 @@ using Obledex.PLC.Define.Protocol.HWCONFIG.Ddf;
 using Obledex.PLC.Language;
 using Obledex.PLC.ProjectFile.V0003;
 using DeviceType = Obledex.PLC.ProjectFile.V0003.DeviceType;
-using IDevice = Obledex.PLC.Network.DeviceBase.DeviceReference.Core.IDevice;
 
 namespace Obledex.PLC.Network.DeviceBase
 {

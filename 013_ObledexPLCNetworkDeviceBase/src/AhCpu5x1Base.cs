@@ -1,4 +1,3 @@
-using Obledex.PLC.Common.Communication.Switch;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.ProjectFile.V0003;
 

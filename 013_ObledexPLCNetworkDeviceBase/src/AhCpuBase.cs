@@ -67,6 +67,20 @@ namespace Obledex.PLC.Network.DeviceBase
         }
 
         /// <summary>
+        /// The same blocks in the AS series' parameter form, which has the same fields.
+        /// </summary>
+        public List<Obledex.PLC.Common.Communication.Protocol.AS.ParameterInfo> GetAsCpuParameterInfoList()
+        {
+            return GetCpuParameterInfoList().Select(x => x == null ? null : new Obledex.PLC.Common.Communication.Protocol.AS.ParameterInfo
+            {
+                Id = x.Id,
+                AreaCode = x.AreaCode,
+                WordCount = x.WordCount,
+                DataList = x.DataList
+            }).ToList();
+        }
+
+        /// <summary>
         /// Returns null when the area code is not in ParamRWList. WordCount covers every listed
         /// parameter found, but DataList can hold fewer words, so callers should not assume the two
         /// always agree.

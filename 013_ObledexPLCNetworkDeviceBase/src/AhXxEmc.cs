@@ -3,7 +3,6 @@ using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
-using Obledex.PLC.Define.Device;
 using Obledex.PLC.Define.Project;
 using Obledex.PLC.DescriptionFile.DdfParameter;
 using Obledex.PLC.ProjectFile.V0003;

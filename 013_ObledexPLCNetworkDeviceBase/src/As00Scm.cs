@@ -110,14 +110,14 @@ namespace Obledex.PLC.Network.DeviceBase
         #endregion
 
         #region Implements IProductCatalog Interface
-        public IEnumerable<IProductInfo> Catalogs { get; private set; }
+        public IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> Catalogs { get; private set; }
 
         /// <summary>
         /// Only modular mode with a right-hand position has a list: AS320 and AS300 products, plus
         /// the AS04SDA product named "AS04SIL-A". The &amp;&amp; binds tighter than ||, so the name
         /// check applies only to AS04SDA. Every other mode or position throws.
         /// </summary>
-        public virtual IEnumerable<IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
+        public virtual IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
         {
             switch (_moduleMode)
             {

@@ -223,13 +223,13 @@ namespace Obledex.PLC.Network.DeviceBase
             }
         }
 
-        public IEnumerable<IProductInfo> Catalogs { get; private set; }
+        public IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> Catalogs { get; private set; }
 
         /// <summary>
         /// The catalog is read fresh on each call instead of using Catalogs. Only the EXPANSION
         /// position is accepted, and it yields IO and IO_MIX products.
         /// </summary>
-        public virtual IEnumerable<IProductInfo> GetProductListByInstallRestriction(Define.Enum.ModulePosition position)
+        public virtual IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> GetProductListByInstallRestriction(Define.Enum.ModulePosition position)
         {
             List<IProductInfo> catalogList = DiaReader.GetDeviceViewProductList(ProjectFile.V0003.ProtocolType.AS, Name).ToList();
 

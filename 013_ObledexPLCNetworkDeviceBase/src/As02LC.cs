@@ -5,7 +5,6 @@ using Obledex.PLC.Common.Utility.ExternalExecute;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Define.Appearance;
 using Obledex.PLC.Define.Enum;
-using Obledex.PLC.Define.Enum.ErrorIndex;
 using Obledex.PLC.Define.Protocol.HWCONFIG;
 using Obledex.PLC.Language;
 using Obledex.PLC.ProjectFile.V0003;

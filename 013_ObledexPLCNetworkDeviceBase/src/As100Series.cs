@@ -108,7 +108,7 @@ namespace Obledex.PLC.Network.DeviceBase
         /// 是否有DataExchangeTable顯示
         /// </summary>
         /// <returns></returns>
-        public override IList<(int dataExchangeId, bool visible)> IsDataExchangeTableVisible(ushort physicalPortId, FunctionCardSlotType? slotType)
+        public override IList<(int tableId, bool visibility)> IsDataExchangeTableVisible(ushort physicalPortId, FunctionCardSlotType? slotType)
         {
             var result = new List<(int dataExchangeId, bool visible)>();
             var dataExchangeList = GetPhysicalPorts().FirstOrDefault(x => x.Id == physicalPortId).DataExchangeList;

@@ -75,7 +75,7 @@ namespace Obledex.PLC.Network.DeviceBase
         /// Every data exchange of the port is reported visible, keyed by its Id. If the port has
         /// none, the list is empty.
         /// </summary>
-        public override IList<(int index, bool isVisible)> IsDataExchangeTableVisible(ushort physicalPortId, FunctionCardSlotType? slotType)
+        public override IList<(int tableId, bool visibility)> IsDataExchangeTableVisible(ushort physicalPortId, FunctionCardSlotType? slotType)
         {
             var dataExchangeVisible = new List<(int index, bool isVisible)>();
             var dataExchangeList = GetPhysicalPorts().FirstOrDefault(x => x.Id == physicalPortId).DataExchangeList;

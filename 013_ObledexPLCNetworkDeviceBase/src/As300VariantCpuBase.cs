@@ -101,7 +101,7 @@ namespace Obledex.PLC.Network.DeviceBase
             SubscribePropertyChangedEvent();
         }
 
-        public IEnumerable<IProductInfo> Catalogs { get; protected set; }
+        public IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> Catalogs { get; protected set; }
 
         public void ReloadCatalogs()
         {
@@ -119,7 +119,7 @@ namespace Obledex.PLC.Network.DeviceBase
         /// </summary>
         public IoAllocationSettingWhenPowerOnMode GetIoAllocationSettingWhenPowerOnMode() => (IoAllocationSettingWhenPowerOnMode)DdfParameterValueList.FirstOrDefault(x => x.Param_N == IO_Allocation_Setting_When_Power_On).Value.ConvertHexStringToInt32();
 
-        public virtual IEnumerable<IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
+        public virtual IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
         {
             switch (position)
             {

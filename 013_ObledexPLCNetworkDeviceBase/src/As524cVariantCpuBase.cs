@@ -75,13 +75,13 @@ namespace Obledex.PLC.Network.DeviceBase
 
         public override bool SupportForceCoil => false;
 
-        public IEnumerable<IProductInfo> Catalogs { get; private set; }
+        public IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> Catalogs { get; private set; }
 
         /// <summary>
         /// The Master position allows Master_CDNU products. The Slave position allows EXP and
         /// Slave_MBUS. Any other position throws.
         /// </summary>
-        public virtual IEnumerable<IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
+        public virtual IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
         {
             switch (position)
             {

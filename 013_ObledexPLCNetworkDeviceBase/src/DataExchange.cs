@@ -4,7 +4,6 @@ using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Language;
-using Obledex.PLC.ProjectFile.MapDataInfoV0003;
 using Obledex.PLC.ProjectFile.V0003;
 using MoreLinq;
 using System.ComponentModel;

@@ -3,13 +3,11 @@ using System.Dynamic;
 using Obledex.PLC.Common;
 using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Interface.DescriptionFile;
-using Obledex.PLC.Common.Interface.Project;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Define.Project;
 using Obledex.PLC.Language;
 using Obledex.PLC.Network.DeviceBase.HWCONFIG;
-using Obledex.PLC.ProjectFile.MapDataInfoV0003;
 using Obledex.PLC.ProjectFile.V0003;
 
 namespace Obledex.PLC.Network.DeviceBase

@@ -1,7 +1,4 @@
-using Obledex.PLC.Common.Communication.Protocol.HWCONFIG;
-using Obledex.PLC.Common.Interface.Project;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Common.Utility.ExtensionMethod;
 using Obledex.PLC.Common.Utility.IO;
 using Obledex.PLC.Define;
 using Obledex.PLC.Define.Enum;
