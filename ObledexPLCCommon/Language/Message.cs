@@ -116,5 +116,29 @@ namespace Obledex.PLC.Language {
                 return ResourceManager.GetString("WrongFileFormat", resourceCulture);
             }
         }
+
+        public static string LoadDataExchangeFailed {
+            get {
+                return ResourceManager.GetString("LoadDataExchangeFailed", resourceCulture);
+            }
+        }
+
+        public static string LoadDataExchangeModeFailed {
+            get {
+                return ResourceManager.GetString("LoadDataExchangeModeFailed", resourceCulture);
+            }
+        }
+
+        public static string AsCpuOlderFirmwareBugPreventionMessage1 {
+            get {
+                return ResourceManager.GetString("AsCpuOlderFirmwareBugPreventionMessage1", resourceCulture);
+            }
+        }
+
+        public static string SlaveAddressMustSameWithFuncCard_Format {
+            get {
+                return ResourceManager.GetString("SlaveAddressMustSameWithFuncCard_Format", resourceCulture);
+            }
+        }
     }
 }

@@ -50,5 +50,59 @@ namespace Obledex.PLC.Language {
                 return ResourceManager.GetString("HardwareVersionTextWhenOffline", resourceCulture);
             }
         }
+
+        public static string AnalogInputChanneln {
+            get {
+                return ResourceManager.GetString("AnalogInputChanneln", resourceCulture);
+            }
+        }
+
+        public static string AnalogOutputChanneln {
+            get {
+                return ResourceManager.GetString("AnalogOutputChanneln", resourceCulture);
+            }
+        }
+
+        public static string CardnF2ADChannelmInput {
+            get {
+                return ResourceManager.GetString("CardnF2ADChannelmInput", resourceCulture);
+            }
+        }
+
+        public static string CardnF2DAChannelmOutput {
+            get {
+                return ResourceManager.GetString("CardnF2DAChannelmOutput", resourceCulture);
+            }
+        }
+
+        public static string DigitalInput {
+            get {
+                return ResourceManager.GetString("DigitalInput", resourceCulture);
+            }
+        }
+
+        public static string DigitalOutput {
+            get {
+                return ResourceManager.GetString("DigitalOutput", resourceCulture);
+            }
+        }
+
+        public static string BluetoothGateway {
+            get {
+                return ResourceManager.GetString("BluetoothGateway", resourceCulture);
+            }
+        }
+
+        public static string MacAddressTextWhenOffline {
+            get {
+                return ResourceManager.GetString("MacAddressTextWhenOffline", resourceCulture);
+            }
+        }
+
+        public static string SerialNumberTextWhenOffline {
+            get {
+                return ResourceManager.GetString("SerialNumberTextWhenOffline", resourceCulture);
+            }
+        }
     }
 }

@@ -64,7 +64,7 @@ namespace Obledex.PLC.Common.Interface.DeviceBase
         /// <returns>
         ///     parameters 的 word count
         /// </returns>
-        public static uint GetWordSizeOfTotalParameters(IEnumerable<IDdfParameterValue> parameters)
+        public static uint GetWordSizeOfTotalParameters(this IEnumerable<IDdfParameterValue> parameters)
         {
             // Sizes are summed as long so the running total cannot overflow uint. An empty
             // sequence gives 0.

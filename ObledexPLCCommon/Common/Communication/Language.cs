@@ -80,5 +80,11 @@ namespace Obledex.PLC.Common.Communication {
                 return ResourceManager.GetString("ScanStatusError", resourceCulture);
             }
         }
+
+        public static string UnknownDevice {
+            get {
+                return ResourceManager.GetString("UnknownDevice", resourceCulture);
+            }
+        }
     }
 }

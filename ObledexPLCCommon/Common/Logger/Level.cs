@@ -6,6 +6,7 @@ namespace Obledex.PLC.Common.Logger
     public enum Level
     {
         Debug,
+        Verbose = Debug,
         MESSAGE,
         Info = MESSAGE,
         Warn,

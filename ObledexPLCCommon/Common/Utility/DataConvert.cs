@@ -22,5 +22,34 @@ namespace Obledex.PLC.Common.Utility
         {
             return Convert.ToUInt32(version.Replace(".", string.Empty), 16);
         }
+
+        /// <summary>
+        /// The programming software's data type of a value of the bit length: BOOL, BYTE, WORD,
+        /// DWORD, LWORD, or an array of words for a longer value.
+        /// </summary>
+        public static string ConvertBitLengthToIspTagDataType(this int bitLength)
+        {
+            if (bitLength <= 1)
+            {
+                return "BOOL";
+            }
+            if (bitLength <= 8)
+            {
+                return "BYTE";
+            }
+            if (bitLength <= 16)
+            {
+                return "WORD";
+            }
+            if (bitLength <= 32)
+            {
+                return "DWORD";
+            }
+            if (bitLength <= 64)
+            {
+                return "LWORD";
+            }
+            return $"ARRAY [{(bitLength + 15) / 16}] OF WORD";
+        }
     }
 }

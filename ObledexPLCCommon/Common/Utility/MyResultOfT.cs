@@ -12,6 +12,11 @@ namespace Obledex.PLC.Common.Utility
             return new MyResult<T> { ReturnValue = returnValue };
         }
 
+        public new static MyResult<T> Failure()
+        {
+            return Failure(string.Empty);
+        }
+
         public new static MyResult<T> Failure(string errorMessage)
         {
             return new MyResult<T> { Result = false, ErrorMessage = errorMessage };

@@ -12,6 +12,6 @@ namespace Obledex.PLC.Define.Appearance
         public const float PADDING_SIZE = 5;
 
         /// <summary>Opacity of a cut module or card picture.</summary>
-        public const double TRANSPARENT_IMAGE = 0.5;
+        public const float TRANSPARENT_IMAGE = 0.5f;
     }
 }

@@ -6,6 +6,7 @@ namespace Obledex.PLC.Define.Enum
     public enum FunctionCardSlotType
     {
         None = 0,
+        Empty = None,
         Rs232 = 0x2000101,
         Card_RS232 = Rs232,
         Rs422 = 0x2000102,

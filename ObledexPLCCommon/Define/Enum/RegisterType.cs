@@ -9,6 +9,8 @@ namespace Obledex.PLC.Define.Enum
         W,
         Word = W,
         Constant,
+        Y,
+        M,
         AH500_EC_Ex = 18
     }
 }

@@ -1,10 +1,11 @@
 namespace Obledex.PLC.ProjectFile.V0003
 {
     /// <summary>
-    /// How a data exchange table is updated.
-    /// Only its number is used by the description-file parts; named values come with the parts that name them.
+    /// How a data exchange table is updated: both ways on request, or always, without a request.
     /// </summary>
     public enum DataExchangeMode
     {
+        TwoWay = 0,
+        AlwaysAutoUpdate
     }
 }

@@ -19,6 +19,14 @@ namespace Obledex.PLC.Common.Utility.Extension
         }
 
         /// <summary>
+        /// The address whose first byte is the value's highest: 3232235521 gives "192.168.0.1".
+        /// </summary>
+        public static string ToIpAddressString(this uint value)
+        {
+            return $"{value >> 24}.{(value >> 16) & 0xFF}.{(value >> 8) & 0xFF}.{value & 0xFF}";
+        }
+
+        /// <summary>
         /// The size bits of the value that start at bit offset.
         /// </summary>
         public static int GetRangeValue(this int value, int offset, int size)

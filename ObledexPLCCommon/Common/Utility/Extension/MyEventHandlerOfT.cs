@@ -5,13 +5,31 @@ namespace Obledex.PLC.Common.Utility.Extension
 {
     /// <summary>
     /// A notification with an argument: observers subscribe a handler under a key (themselves or a
-    /// name); Invoke calls them in order, except while GlobalMyEventHandlerNotify is suspended.
+    /// name); Invoke calls them in order, except while this handler or GlobalMyEventHandlerNotify
+    /// is suspended.
     /// </summary>
     public class MyEventHandler<T>
     {
         private readonly List<KeyValuePair<object, Action<T>>> _handlers = new List<KeyValuePair<object, Action<T>>>();
 
-        protected virtual bool IsSuspended => GlobalMyEventHandlerNotify.IsSuspended;
+        private int _suspendCount;
+
+        protected bool IsSelfSuspended => _suspendCount > 0;
+
+        protected virtual bool IsSuspended => IsSelfSuspended || GlobalMyEventHandlerNotify.IsSuspended;
+
+        public void SuspendNotify()
+        {
+            _suspendCount++;
+        }
+
+        public void ResumeNotify()
+        {
+            if (_suspendCount > 0)
+            {
+                _suspendCount--;
+            }
+        }
 
         public bool Subscribe(object observer, Action<T> handler)
         {

@@ -7,7 +7,7 @@ namespace Obledex.PLC.Common.Communication.Protocol.AS
     /// </summary>
     public class ParameterInfo
     {
-        public ushort Id { get; set; }
+        public int Id { get; set; }
 
         public ushort AreaCode { get; set; }
 

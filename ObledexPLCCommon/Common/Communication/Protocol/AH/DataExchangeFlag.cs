@@ -1,0 +1,11 @@
+namespace Obledex.PLC.Common.Communication.Protocol.AH
+{
+    /// <summary>
+    /// Flag word of an AH5x0 data exchange entry.
+    /// </summary>
+    public enum DataExchangeFlag
+    {
+        Disable = 0,
+        Enable = 1
+    }
+}
