@@ -1,7 +1,7 @@
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.ProjectFile.V0003;
-using Obledex.PLC.Common.Utility.ExternalExecute;
+using static Obledex.PLC.Common.Utility.ExternalExecute;
 
 namespace Obledex.PLC.Network.DeviceBase
 {

@@ -40,7 +40,7 @@ namespace Obledex.PLC.Network.DeviceBase
             {
                 _isConnectedFiberOpticCable = value;
                 AhRedundantPacket e = new AhRedundantPacket() { PacketType = AhRedundantPacket.RedundantPacketType.FiberOpticCableStatusChanged, Status = _isConnectedFiberOpticCable};
-                ChangeRedundancyEventNotify(e);
+                ChangeRedundancyEventNotify.Invoke(e);
             }
         }
 
@@ -53,7 +53,7 @@ namespace Obledex.PLC.Network.DeviceBase
             {
                 _isConnectedMaster = value;
                 AhRedundantPacket e = new AhRedundantPacket() { PacketType = AhRedundantPacket.RedundantPacketType.ConnectedMasterStatusChanged, Status = _isConnectedMaster };
-                ChangeRedundancyEventNotify(e);
+                ChangeRedundancyEventNotify.Invoke(e);
             }
         }
 
@@ -149,12 +149,12 @@ namespace Obledex.PLC.Network.DeviceBase
                 if (IsRedundant)
                 {
                     e.Status = true;
-                    ChangeRedundancyEventNotify(e);
+                    ChangeRedundancyEventNotify.Invoke(e);
                 }
                 else
                 {
                     e.Status = false;
-                    ChangeRedundancyEventNotify(e);
+                    ChangeRedundancyEventNotify.Invoke(e);
                 }
             }
         }

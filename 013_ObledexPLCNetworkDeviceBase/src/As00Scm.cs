@@ -766,7 +766,7 @@ namespace Obledex.PLC.Network.DeviceBase
 
             var isOptionCard = (int)functionCardSlotType != 0;
             ClearDataExchangeTableIfRequired(physicalPortId, isOptionCard);
-            _functionCardBox.SlotChangedNotify(new SlotChangedEventArgs 
+            _functionCardBox.SlotChangedNotify.Invoke(new SlotChangedEventArgs 
                                             {   
                                                 FunctionCardPhysicalPortId = physicalPortId, 
                                                 FunctionCardSlotType = functionCardSlotType

@@ -231,7 +231,7 @@ namespace Obledex.PLC.Network.DeviceBase
         /// </summary>
         public virtual IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> GetProductListByInstallRestriction(Define.Enum.ModulePosition position)
         {
-            List<IProductInfo> catalogList = DiaReader.GetDeviceViewProductList(ProjectFile.V0003.ProtocolType.AS, Name).ToList();
+            List<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> catalogList = DiaReader.GetDeviceViewProductList(ProjectFile.V0003.ProtocolType.AS, Name).ToList();
 
             switch (_moduleMode)
             {
@@ -703,7 +703,7 @@ namespace Obledex.PLC.Network.DeviceBase
             // card is selected.
             ClearDataExchangeTableIfRequired(functionCardPhysicalPortId, hasCardSelected);
 
-            _functionCardBox.SlotChangedNotify(
+            _functionCardBox.SlotChangedNotify.Invoke(
                 new SlotChangedEventArgs
                 {
                     FunctionCardPhysicalPortId = functionCardPhysicalPortId,

@@ -1,6 +1,6 @@
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Common.Utility.ExternalExecute;
+using static Obledex.PLC.Common.Utility.ExternalExecute;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.ProjectFile.V0003;
 

@@ -1,7 +1,7 @@
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Common.Utility.ExternalExecute;
+using static Obledex.PLC.Common.Utility.ExternalExecute;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Define.Appearance;
 using Obledex.PLC.Define.Enum;

@@ -5,7 +5,7 @@ using System.Linq;
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Common.Utility.ExternalExecute;
+using static Obledex.PLC.Common.Utility.ExternalExecute;
 using Obledex.PLC.Define.Appearance;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.ProjectFile.V0003;

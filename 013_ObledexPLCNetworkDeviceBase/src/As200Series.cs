@@ -7,7 +7,7 @@ using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
-using Obledex.PLC.Common.Utility.ExternalExecute;
+using static Obledex.PLC.Common.Utility.ExternalExecute;
 using Obledex.PLC.Define.Appearance;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Define.Protocol.HWCONFIG;
@@ -121,7 +121,7 @@ namespace Obledex.PLC.Network.DeviceBase
                     ChangeRTUGroup(false);
                     break;
                 case 4:
-                    IoAllocationSettingWhenPowerOnChanged(GetIoAllocationSettingWhenPowerOnMode());
+                    IoAllocationSettingWhenPowerOnChanged.Invoke(GetIoAllocationSettingWhenPowerOnMode());
                     break;
             }
         }

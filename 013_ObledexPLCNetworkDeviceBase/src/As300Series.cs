@@ -230,7 +230,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 {
                     isDataExchangeTableVisible = true;
                 }
-                else if (ddfDataExchange.Name.Contains("FEN02", System.StringComparison.InvariantCultureIgnoreCase))
+                else if (ddfDataExchange.Name.IndexOf("FEN02", System.StringComparison.InvariantCultureIgnoreCase) >= 0)
                 {
                     isDataExchangeTableVisible = isHasExtensionCardEtherent;
                 }

@@ -129,7 +129,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 case ModulePosition.AreaNetwork1:
                     return Catalogs.Where(x => x.ProductType == DetailModuleType.Eip ||
                                                x.ProductType == DetailModuleType.Canopen ||
-                                               (x.ProductType == DetailModuleType.CtLink && x.ProductName != As00ScmFEN02) ||
+                                               (x.ProductType == DetailModuleType.CtLink && x.ProductName != DiaReader.As00ScmFEN02) ||
                                                x.ProductType == DetailModuleType.EthercatSlave);
 
                 default:

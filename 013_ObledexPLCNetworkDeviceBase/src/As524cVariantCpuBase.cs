@@ -11,7 +11,7 @@ using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
-using Obledex.PLC.Common.Utility.ExternalExecute;
+using static Obledex.PLC.Common.Utility.ExternalExecute;
 using Obledex.PLC.Define.Appearance;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Define.Protocol.HWCONFIG;

@@ -73,8 +73,8 @@ namespace Obledex.PLC.Network.DeviceBase
                 return 0;
 
             var registerType = DdfMappingTable.GetRegisterType(deviceType, dataUnit, DataType);
-            uint registerAddress;
-            DdfMappingTable.GetTotalAddress(deviceType, registerType, StartValue, 0, out registerAddress);
+            uint registerAddress = 0;
+            DdfMappingTable.GetTotalAddress(deviceType, registerType, StartValue, 0, ref registerAddress);
 
             return registerAddress;
         }

@@ -19,6 +19,8 @@ namespace Obledex.PLC.Network.DeviceBase
 
         public IEsiInfo EsiInfo { get; }
 
+        internal void Reload() { }
+
         #endregion Property
     }
 }

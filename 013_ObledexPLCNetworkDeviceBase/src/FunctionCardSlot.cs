@@ -49,9 +49,9 @@ namespace Obledex.PLC.Network.DeviceBase
             else
             {
                 long deviceId = -1;
-                // The lookup fills deviceId through ref; -1 stays only when the lookup fails, and
+                // The lookup fills deviceId; -1 stays only when the lookup fails, and
                 // then the exception stops construction.
-                if (!DiaReader.GetDeviceIdByFunctionCardSlotType(functionCardSlotType, ref deviceId))
+                if (!DiaReader.GetDeviceIdByFunctionCardSlotType(functionCardSlotType, out deviceId))
                 {
                     throw new Exception();
                 }

@@ -102,7 +102,7 @@ namespace Obledex.PLC.Network.DeviceBase
             _productId = productId;
             // The name is fixed at construction from the localized unknown-device text. It cannot
             // be changed afterwards because the property is get-only.
-            DeviceName = $"({Language.UnknownDevice})";
+            DeviceName = $"({Common.Communication.Language.UnknownDevice})";
             _diDoType = DIDOType.DI;
             _operatingMode = OperatingMode.COM3;
             _portCycle = PortCycle.Default;
