@@ -9,7 +9,7 @@ namespace Obledex.PLC.Network.DeviceBase
     /// </summary>
     public class AhCpu500Rs2 : AhCpu5x0Base, IDeviceRangeRule
     {
-        public AhCpu500Rs2(AhCpu500En hardwareConfiguration)
+        public AhCpu500Rs2(AhCpu500Rs2 hardwareConfiguration)
             : base(hardwareConfiguration)
         {
         }

@@ -19,7 +19,7 @@ using static Obledex.PLC.DescriptionFile.Manager.DiaReader;
 
 namespace Obledex.PLC.Network.DeviceBase
 {
-    public abstract class As300VariantCpuBase : HardwareConfigurationImp, IAsCpuParameter
+    public abstract class As300VariantCpuBase : HardwareConfigurationImp, IAsCpuParameter, IModuleEnable
     {
         #region Constants
 

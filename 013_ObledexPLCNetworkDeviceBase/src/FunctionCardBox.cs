@@ -230,8 +230,10 @@ namespace Obledex.PLC.Network.DeviceBase
                         return new List<FunctionCardSlot>() { new FunctionCardSlot(FunctionCardSlotType.AS_FFTP01, physicalPortList.First().Id) };
                     }
 
+                // The enclosure types (Mode1 to Mode5, Standard, Slot_*, SubModule*Slot, *Slots)
+                // keep one slot on every card-capable port; a card already set on a port stays.
                 default:
-                    throw new ArgumentOutOfRangeException(nameof(functionCardBoxType));
+                    return physicalPortList.Select(x => _functionCardSlotList?.FirstOrDefault(y => y.PhysicalPortId == x.Id) ?? new FunctionCardSlot(FunctionCardSlotType.None, x.Id)).ToList();
             }
         }
 

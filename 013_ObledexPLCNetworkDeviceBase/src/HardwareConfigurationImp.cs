@@ -733,10 +733,11 @@ namespace Obledex.PLC.Network.DeviceBase
         private void InitializeModuleMode(bool isMainModule, bool isGroupMaster, RoughProductSeries hostDevice)
         {
             // The mode depends on the host series and on whether this is the main module, a group
-            // master, a rack master or a slave, checked in that order. Any other host series
-            // throws.
+            // master, a rack master or a slave, checked in that order. A host series without rules
+            // of its own takes those of IA1X4X.
             switch (hostDevice)
             {
+                default:
                 case RoughProductSeries.IA1X4X:
                     if (isMainModule)
                     {
@@ -792,9 +793,6 @@ namespace Obledex.PLC.Network.DeviceBase
 
                     _moduleMode = ModuleMode.Slave;
                     return;
-
-                default:
-                    throw new NotImplementedException();
             }
         }
 

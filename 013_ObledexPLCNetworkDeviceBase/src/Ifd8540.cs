@@ -30,6 +30,11 @@ namespace Obledex.PLC.Network.DeviceBase
       {
       }
 
+      public Ifd8540(Ifd8540 ifd8540)
+         : base(ifd8540)
+      {
+      }
+
       /// <summary>
       /// 取得Ifd8540裝置所支援的參數資料
       /// </summary>
