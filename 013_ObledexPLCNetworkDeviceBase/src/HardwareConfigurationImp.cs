@@ -677,7 +677,7 @@ namespace Obledex.PLC.Network.DeviceBase
 
             // The address is the range's data type name followed by the start address. Tag loading
             // matches saved tags on this exact text.
-            address = this.DeviceRange.Input.DataType + startAddress;
+            address = this.DeviceRange.Input.DataType.GetDisplayName() + startAddress;
         }
 
         /// <summary>
@@ -710,7 +710,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 dataUnit = $"ARRAY [{item.Length}] OF {item.DataUnit.GetISPAttribute()}";
             }
 
-            address = this.DeviceRange.Output.DataType + startAddress;
+            address = this.DeviceRange.Output.DataType.GetDisplayName() + startAddress;
         }
 
         private void InitializeDataExchange()
