@@ -8,5 +8,7 @@ namespace Obledex.PLC.Define.Project
         public static EnvironmentSettingInfo Instance { get; } = new EnvironmentSettingInfo();
 
         public InternationalInfo InternationalInfo { get; } = new InternationalInfo();
+
+        public GeneralInfo GeneralInfo { get; } = new GeneralInfo();
     }
 }

@@ -24,5 +24,10 @@ namespace Obledex.PLC.Define.Project
         /// Version stamped into the database file; a file with another version is read as empty.
         /// </summary>
         public const string DATABASE_VERSION = "1.0";
+
+        /// <summary>
+        /// How the program was started; the host sets it.
+        /// </summary>
+        public static AppStartupMethod StartupType { get; set; } = AppStartupMethod.Standalone;
     }
 }

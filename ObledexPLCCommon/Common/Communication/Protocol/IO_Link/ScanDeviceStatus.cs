@@ -4,7 +4,9 @@ namespace Obledex.PLC.Common.Communication.Protocol.IO_Link
     public enum ScanDeviceStatus
     {
         Exist,
+        StatusOk = Exist,
         NotExist,
+        StatusNotFound = NotExist,
         Scanning
     }
 }
