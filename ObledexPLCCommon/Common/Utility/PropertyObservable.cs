@@ -8,10 +8,19 @@ namespace Obledex.PLC.Common.Utility
     /// </summary>
     public abstract class PropertyObservable : INotifyPropertyChanged
     {
+        /// <summary>
+        /// False while a batch of changes runs whose notifications are not wanted.
+        /// </summary>
+        public static bool IsEnableNotify { get; set; } = true;
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
+            if (!IsEnableNotify)
+            {
+                return;
+            }
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
