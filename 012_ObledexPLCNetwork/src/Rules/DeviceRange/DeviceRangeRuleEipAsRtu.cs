@@ -1,7 +1,7 @@
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.IO;
-using Obledex.PLC.Common.Utility.RangeUtility;
+using static Obledex.PLC.Common.Utility.RangeUtility;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Network.Structure;
 using System;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using System.Management;
 using System.Windows.Forms;
 
 namespace Obledex.PLC.Network.Structure.Connector
@@ -225,17 +224,12 @@ namespace Obledex.PLC.Network.Structure.Connector
         #region static methods
 
         /// <summary>
-        /// Keeps only ports that both SerialPort and the WMI Win32_SerialPort class report, pairing
-        /// each name with its Caption; virtual ports missing from WMI are left out.
+        /// The serial ports that SerialPort reports, each named by its port name.
         /// </summary>
         public static IList<(string PortName, string FriendlyName)> GetComPortNames()
         {
-            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM WIN32_SerialPort"))
-            {
-                string[] ports = System.IO.Ports.SerialPort.GetPortNames();
-                var portInfos = searcher.Get().Cast<ManagementBaseObject>().ToList();
-                return ports.Join(portInfos, n => n, p => p["DeviceID"].ToString(), (n,p) => (n, p["Caption"].ToString())).ToList();
-            }
+            string[] ports = System.IO.Ports.SerialPort.GetPortNames();
+            return ports.Select(n => (n, n)).ToList();
         }
         #endregion
 

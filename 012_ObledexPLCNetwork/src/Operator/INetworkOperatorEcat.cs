@@ -1,0 +1,9 @@
+namespace Obledex.PLC.Network.Operator
+{
+    /// <summary>
+    /// EtherCAT-specific operations of a network; none yet.
+    /// </summary>
+    public interface INetworkOperatorEcat
+    {
+    }
+}
