@@ -116,5 +116,431 @@ namespace Obledex.PLC.Language {
                 return ResourceManager.GetString("WrongFileFormat", resourceCulture);
             }
         }
+
+        public static string AddModuleToMainRackInRedundantModeError {
+            get {
+                return ResourceManager.GetString("AddModuleToMainRackInRedundantModeError", resourceCulture);
+            }
+        }
+
+        public static string AddModuleToSlotFail {
+            get {
+                return ResourceManager.GetString("AddModuleToSlotFail", resourceCulture);
+            }
+        }
+
+        public static string AddRackErrorInRedundantMode {
+            get {
+                return ResourceManager.GetString("AddRackErrorInRedundantMode", resourceCulture);
+            }
+        }
+
+        public static string AddressStartsFrom {
+            get {
+                return ResourceManager.GetString("AddressStartsFrom", resourceCulture);
+            }
+        }
+
+        public static string CannotFindDdfParam {
+            get {
+                return ResourceManager.GetString("CannotFindDdfParam", resourceCulture);
+            }
+        }
+
+        public static string CompileDeviceRangeFailed {
+            get {
+                return ResourceManager.GetString("CompileDeviceRangeFailed", resourceCulture);
+            }
+        }
+
+        public static string CpuGroup {
+            get {
+                return ResourceManager.GetString("CpuGroup", resourceCulture);
+            }
+        }
+
+        public static string DeviceNotBeAdded {
+            get {
+                return ResourceManager.GetString("DeviceNotBeAdded", resourceCulture);
+            }
+        }
+
+        public static string DeviceRangeOverflow {
+            get {
+                return ResourceManager.GetString("DeviceRangeOverflow", resourceCulture);
+            }
+        }
+
+        public static string DeviceRangeSettingConflict {
+            get {
+                return ResourceManager.GetString("DeviceRangeSettingConflict", resourceCulture);
+            }
+        }
+
+        public static string DigitalIoPointsShouldBeSmallerThanValue {
+            get {
+                return ResourceManager.GetString("DigitalIoPointsShouldBeSmallerThanValue", resourceCulture);
+            }
+        }
+
+        public static string ExceedsTheDeviceRange {
+            get {
+                return ResourceManager.GetString("ExceedsTheDeviceRange", resourceCulture);
+            }
+        }
+
+        public static string FailRecoveryOfflineSetting {
+            get {
+                return ResourceManager.GetString("FailRecoveryOfflineSetting", resourceCulture);
+            }
+        }
+
+        public static string FailedToLoadAhRack {
+            get {
+                return ResourceManager.GetString("FailedToLoadAhRack", resourceCulture);
+            }
+        }
+
+        public static string FailedToLoadCpuParameters {
+            get {
+                return ResourceManager.GetString("FailedToLoadCpuParameters", resourceCulture);
+            }
+        }
+
+        public static string FailedToLoadModule {
+            get {
+                return ResourceManager.GetString("FailedToLoadModule", resourceCulture);
+            }
+        }
+
+        public static string FailedToLoadOldHwProjectFiles {
+            get {
+                return ResourceManager.GetString("FailedToLoadOldHwProjectFiles", resourceCulture);
+            }
+        }
+
+        public static string FailedToLoadPowerModule {
+            get {
+                return ResourceManager.GetString("FailedToLoadPowerModule", resourceCulture);
+            }
+        }
+
+        public static string GroupName {
+            get {
+                return ResourceManager.GetString("GroupName", resourceCulture);
+            }
+        }
+
+        public static string ImplementTagResult {
+            get {
+                return ResourceManager.GetString("ImplementTagResult", resourceCulture);
+            }
+        }
+
+        public static string InvalidModuleInstallRestriction {
+            get {
+                return ResourceManager.GetString("InvalidModuleInstallRestriction", resourceCulture);
+            }
+        }
+
+        public static string IoddVersionSupported {
+            get {
+                return ResourceManager.GetString("IoddVersionSupported", resourceCulture);
+            }
+        }
+
+        public static string LimitRackEmcModuleQuantity {
+            get {
+                return ResourceManager.GetString("LimitRackEmcModuleQuantity", resourceCulture);
+            }
+        }
+
+        public static string LimitRackNioModuleQuatity {
+            get {
+                return ResourceManager.GetString("LimitRackNioModuleQuatity", resourceCulture);
+            }
+        }
+
+        public static string LoadMasterDataExchangeFailed {
+            get {
+                return ResourceManager.GetString("LoadMasterDataExchangeFailed", resourceCulture);
+            }
+        }
+
+        public static string LoadModuleDataExchangeFailed {
+            get {
+                return ResourceManager.GetString("LoadModuleDataExchangeFailed", resourceCulture);
+            }
+        }
+
+        public static string LoadPowerDataFailed {
+            get {
+                return ResourceManager.GetString("LoadPowerDataFailed", resourceCulture);
+            }
+        }
+
+        public static string LostSomeFunctionBecauseFirmwareVersionIsOlderThanDdfVersion {
+            get {
+                return ResourceManager.GetString("LostSomeFunctionBecauseFirmwareVersionIsOlderThanDdfVersion", resourceCulture);
+            }
+        }
+
+        public static string MainPortNotMappingIoddFile {
+            get {
+                return ResourceManager.GetString("MainPortNotMappingIoddFile", resourceCulture);
+            }
+        }
+
+        public static string ModuleCanOnlyBePlacedInTheMainGroup {
+            get {
+                return ResourceManager.GetString("ModuleCanOnlyBePlacedInTheMainGroup", resourceCulture);
+            }
+        }
+
+        public static string ModuleCanOnlyBePlacedInTheMainGroupWithDeviceName {
+            get {
+                return ResourceManager.GetString("ModuleCanOnlyBePlacedInTheMainGroupWithDeviceName", resourceCulture);
+            }
+        }
+
+        public static string ModuleCanOnlyBePlacedInTheRemoteGroup {
+            get {
+                return ResourceManager.GetString("ModuleCanOnlyBePlacedInTheRemoteGroup", resourceCulture);
+            }
+        }
+
+        public static string ModuleCanOnlyBePlacedInTheRemoteGroupWithDeviceName {
+            get {
+                return ResourceManager.GetString("ModuleCanOnlyBePlacedInTheRemoteGroupWithDeviceName", resourceCulture);
+            }
+        }
+
+        public static string ModuleParameterNotScannedBecauseFirmwareIsTooOld {
+            get {
+                return ResourceManager.GetString("ModuleParameterNotScannedBecauseFirmwareIsTooOld", resourceCulture);
+            }
+        }
+
+        public static string MoveModuleFail {
+            get {
+                return ResourceManager.GetString("MoveModuleFail", resourceCulture);
+            }
+        }
+
+        public static string NotSupportDevice {
+            get {
+                return ResourceManager.GetString("NotSupportDevice", resourceCulture);
+            }
+        }
+
+        public static string OverlapEipAhRtu {
+            get {
+                return ResourceManager.GetString("OverlapEipAhRtu", resourceCulture);
+            }
+        }
+
+        public static string OverlapEipAsRtu {
+            get {
+                return ResourceManager.GetString("OverlapEipAsRtu", resourceCulture);
+            }
+        }
+
+        public static string PasteCutModuleFail {
+            get {
+                return ResourceManager.GetString("PasteCutModuleFail", resourceCulture);
+            }
+        }
+
+        public static string PleaseModifyTheDeviceAddress {
+            get {
+                return ResourceManager.GetString("PleaseModifyTheDeviceAddress", resourceCulture);
+            }
+        }
+
+        public static string RTUPortNotMappingIoddFile {
+            get {
+                return ResourceManager.GetString("RTUPortNotMappingIoddFile", resourceCulture);
+            }
+        }
+
+        public static string Rack {
+            get {
+                return ResourceManager.GetString("Rack", resourceCulture);
+            }
+        }
+
+        public static string RangeWithDescription {
+            get {
+                return ResourceManager.GetString("RangeWithDescription", resourceCulture);
+            }
+        }
+
+        public static string RealVersion_Format {
+            get {
+                return ResourceManager.GetString("RealVersion_Format", resourceCulture);
+            }
+        }
+
+        public static string RemoveModuleFail {
+            get {
+                return ResourceManager.GetString("RemoveModuleFail", resourceCulture);
+            }
+        }
+
+        public static string ReplaceRackSlotLessThen {
+            get {
+                return ResourceManager.GetString("ReplaceRackSlotLessThen", resourceCulture);
+            }
+        }
+
+        public static string ReplaceRackSure {
+            get {
+                return ResourceManager.GetString("ReplaceRackSure", resourceCulture);
+            }
+        }
+
+        public static string SlotIsNotAvailable {
+            get {
+                return ResourceManager.GetString("SlotIsNotAvailable", resourceCulture);
+            }
+        }
+
+        public static string TagCharCheck {
+            get {
+                return ResourceManager.GetString("TagCharCheck", resourceCulture);
+            }
+        }
+
+        public static string TagCommentTooLong {
+            get {
+                return ResourceManager.GetString("TagCommentTooLong", resourceCulture);
+            }
+        }
+
+        public static string TagFirstNumberCheck {
+            get {
+                return ResourceManager.GetString("TagFirstNumberCheck", resourceCulture);
+            }
+        }
+
+        public static string TagLastUnderlineCheck {
+            get {
+                return ResourceManager.GetString("TagLastUnderlineCheck", resourceCulture);
+            }
+        }
+
+        public static string TagLengthCheck {
+            get {
+                return ResourceManager.GetString("TagLengthCheck", resourceCulture);
+            }
+        }
+
+        public static string TagNameDuplicate {
+            get {
+                return ResourceManager.GetString("TagNameDuplicate", resourceCulture);
+            }
+        }
+
+        public static string TagNameIllegal {
+            get {
+                return ResourceManager.GetString("TagNameIllegal", resourceCulture);
+            }
+        }
+
+        public static string TagNameTooLong {
+            get {
+                return ResourceManager.GetString("TagNameTooLong", resourceCulture);
+            }
+        }
+
+        public static string TagProgrammingCheck {
+            get {
+                return ResourceManager.GetString("TagProgrammingCheck", resourceCulture);
+            }
+        }
+
+        public static string TagRegisterCheck {
+            get {
+                return ResourceManager.GetString("TagRegisterCheck", resourceCulture);
+            }
+        }
+
+        public static string TagTwoUnderlineCheck {
+            get {
+                return ResourceManager.GetString("TagTwoUnderlineCheck", resourceCulture);
+            }
+        }
+
+        public static string TheLeftSideNumberOfModulesIsOutOfLimit {
+            get {
+                return ResourceManager.GetString("TheLeftSideNumberOfModulesIsOutOfLimit", resourceCulture);
+            }
+        }
+
+        public static string TheNumberOfAnalogModuleIsOutOfLimit {
+            get {
+                return ResourceManager.GetString("TheNumberOfAnalogModuleIsOutOfLimit", resourceCulture);
+            }
+        }
+
+        public static string TheNumberOfNetworkModuleIsOutOfLimit {
+            get {
+                return ResourceManager.GetString("TheNumberOfNetworkModuleIsOutOfLimit", resourceCulture);
+            }
+        }
+
+        public static string TheNumberOfPulseModuleIsOutOfLimit {
+            get {
+                return ResourceManager.GetString("TheNumberOfPulseModuleIsOutOfLimit", resourceCulture);
+            }
+        }
+
+        public static string TheRightSideNumberOfModulesIsOutOfLimit {
+            get {
+                return ResourceManager.GetString("TheRightSideNumberOfModulesIsOutOfLimit", resourceCulture);
+            }
+        }
+
+        public static string TheTotalNumberOfModulesIsOutOfLimit {
+            get {
+                return ResourceManager.GetString("TheTotalNumberOfModulesIsOutOfLimit", resourceCulture);
+            }
+        }
+
+        public static string TypeAndRange {
+            get {
+                return ResourceManager.GetString("TypeAndRange", resourceCulture);
+            }
+        }
+
+        public static string TypeRegister {
+            get {
+                return ResourceManager.GetString("TypeRegister", resourceCulture);
+            }
+        }
+
+        public static string UnknowDeviceType {
+            get {
+                return ResourceManager.GetString("UnknowDeviceType", resourceCulture);
+            }
+        }
+
+        public static string UnknownDeviceInfo {
+            get {
+                return ResourceManager.GetString("UnknownDeviceInfo", resourceCulture);
+            }
+        }
+
+        public static string UnknownDeviceNameInfo {
+            get {
+                return ResourceManager.GetString("UnknownDeviceNameInfo", resourceCulture);
+            }
+        }
+
+        public static string UnsupportedVersion {
+            get {
+                return ResourceManager.GetString("UnsupportedVersion", resourceCulture);
+            }
+        }
     }
 }

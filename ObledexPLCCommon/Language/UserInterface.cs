@@ -50,5 +50,89 @@ namespace Obledex.PLC.Language {
                 return ResourceManager.GetString("HardwareVersionTextWhenOffline", resourceCulture);
             }
         }
+
+        public static string Comment {
+            get {
+                return ResourceManager.GetString("Comment", resourceCulture);
+            }
+        }
+
+        public static string DataType {
+            get {
+                return ResourceManager.GetString("DataType", resourceCulture);
+            }
+        }
+
+        public static string Description {
+            get {
+                return ResourceManager.GetString("Description", resourceCulture);
+            }
+        }
+
+        public static string Device {
+            get {
+                return ResourceManager.GetString("Device", resourceCulture);
+            }
+        }
+
+        public static string ExtensionCommunicationCableDescription {
+            get {
+                return ResourceManager.GetString("ExtensionCommunicationCableDescription", resourceCulture);
+            }
+        }
+
+        public static string ExtensionCommunicationCableName {
+            get {
+                return ResourceManager.GetString("ExtensionCommunicationCableName", resourceCulture);
+            }
+        }
+
+        public static string FiberLine {
+            get {
+                return ResourceManager.GetString("FiberLine", resourceCulture);
+            }
+        }
+
+        public static string LocalModules {
+            get {
+                return ResourceManager.GetString("LocalModules", resourceCulture);
+            }
+        }
+
+        public static string PLCTag {
+            get {
+                return ResourceManager.GetString("PLCTag", resourceCulture);
+            }
+        }
+
+        public static string RedundantRack {
+            get {
+                return ResourceManager.GetString("RedundantRack", resourceCulture);
+            }
+        }
+
+        public static string SFPModule {
+            get {
+                return ResourceManager.GetString("SFPModule", resourceCulture);
+            }
+        }
+
+        public static string SlaveDevice {
+            get {
+                return ResourceManager.GetString("SlaveDevice", resourceCulture);
+            }
+        }
+
+        public static string TagName {
+            get {
+                return ResourceManager.GetString("TagName", resourceCulture);
+            }
+        }
+
+        public static string UCCMC00001A {
+            get {
+                return ResourceManager.GetString("UCCMC00001A", resourceCulture);
+            }
+        }
     }
 }
