@@ -4,7 +4,6 @@ using System.Linq;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.DeviceBase.PhysicalPortInterface;
 using Obledex.PLC.Network.Structure;
 using Obledex.PLC.ProjectFile.V0003;
 using static Obledex.PLC.Network.Structure.NodePositionKeeper;

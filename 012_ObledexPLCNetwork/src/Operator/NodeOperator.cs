@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Collections.Generic;
 using static Obledex.PLC.Language.Message;
-using static Obledex.PLC.Language.Define;
 using System.Diagnostics;
 
 using MoreLinq;
@@ -20,10 +19,8 @@ using Obledex.PLC.Network.DeviceBase;
 using Obledex.PLC.DescriptionFile;
 using Obledex.PLC.Common.Interface.ProjectConverter;
 using Obledex.PLC.Define.Enum;
-using Obledex.PLC.Network.Structure.Module.ModuleExtensionAttribute;
 using Obledex.PLC.Define.Project;
 using Obledex.PLC.ProjectFile.V0003;
-using Debug = Obledex.PLC.Common.Utility.DebugUtilities.Debug;
 using Obledex.PLC.Network.Structure.Connector;
 
 namespace Obledex.PLC.Network.Operator

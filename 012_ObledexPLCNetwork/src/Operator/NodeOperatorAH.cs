@@ -11,7 +11,6 @@ using Obledex.PLC.Common.Communication.Protocol.AH;
 using Obledex.PLC.Network.Structure;
 using Obledex.PLC.Network.DeviceBase;
 
-using Identifier = Obledex.PLC.ProjectFile.V0003.Identifier;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Common.Logger;

@@ -8,7 +8,6 @@ using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Communication.AsSeries;
 using Obledex.PLC.Communication.IfdSeries;
-using Obledex.PLC.DescriptionFile.Manager.DDF;
 using Obledex.PLC.Language;
 using Obledex.PLC.Network.DeviceBase;
 using Obledex.PLC.Network.Structure;

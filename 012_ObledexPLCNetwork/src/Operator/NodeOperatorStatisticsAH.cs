@@ -1,5 +1,4 @@
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.DeviceBase.DD;
 using Obledex.PLC.Network.Structure;
 using System;
 using System.Collections.Generic;

@@ -6,8 +6,6 @@ using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.DeviceBase.V0003;
-using Obledex.PLC.Network.Rules.Base;
 using Obledex.PLC.Network.Rules.DeviceRange;
 using Obledex.PLC.ProjectFile.V0003;
 namespace Obledex.PLC.Network.Structure

@@ -14,7 +14,6 @@ using Obledex.PLC.Network.ProjectConverter;
 using Obledex.PLC.Network.Rules.DeviceRange;
 using Obledex.PLC.Network.Structure.Connector;
 using Obledex.PLC.ProjectFile.V0003;
-using Obledex.PLC.Common.Communication.Network;
 using Obledex.PLC.DescriptionFile.Manager;
 using MoreLinq;
 using Obledex.PLC.Common.Interface.DescriptionFile;

@@ -1,7 +1,5 @@
 using Obledex.PLC.Common.Communication.Protocol.AH;
-using Obledex.PLC.Common.DeviceBase;
 using Obledex.PLC.Common.Utility.Extension;
-using Obledex.PLC.Network.Device;
 using System.IO;
 using System.Linq;
 

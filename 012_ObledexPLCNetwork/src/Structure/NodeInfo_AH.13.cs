@@ -1,7 +1,5 @@
-using Obledex.PLC.Common.Communication.Interface;
 using Obledex.PLC.Common.Communication.Protocol.AH;
 using Obledex.PLC.Common.Interface.DescriptionFile;
-using Obledex.PLC.Common.Interface.Manager;
 using Obledex.PLC.Common.Interface.ProjectConverter;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;

@@ -4,7 +4,6 @@ using System.Linq;
 using Obledex.PLC.Common.Interface.ProjectConverter;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
-using Obledex.PLC.Common.Utility.HelperExtension;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Define.Protocol.HWCONFIG.Ddf;
 using Obledex.PLC.Language;

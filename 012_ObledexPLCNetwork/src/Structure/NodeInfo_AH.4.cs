@@ -5,7 +5,6 @@ using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.Helper;
 using Obledex.PLC.Network.ProjectConverter.HWCONFIG;
 using Obledex.PLC.ProjectFile.V0003;
 using System;

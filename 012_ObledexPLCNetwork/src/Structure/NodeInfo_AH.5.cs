@@ -1,9 +1,7 @@
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Common.Utility.Attribute;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Communication.AhSeries;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.Manager;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -12,10 +10,7 @@ using System;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Language;
 using Obledex.PLC.ProjectFile.V0003;
-using Obledex.PLC.DescriptionFile.Manager.AHModuleDDF;
-using Obledex.PLC.DescriptionFile.Manager.ISP;
 using Obledex.PLC.Network.ProjectConverter.HWCONFIG;
-using Obledex.PLC.Common.Comm;
 using Obledex.PLC.Common.Interface.ProjectConverter;
 namespace Obledex.PLC.Network.Structure
 {

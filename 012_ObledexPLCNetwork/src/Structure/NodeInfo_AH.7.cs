@@ -1,14 +1,10 @@
 using Obledex.PLC.Common.Communication.Protocol.AH;
-using Obledex.PLC.Common.CustomUI.SimpleBuildingBlock;
 using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Common.Utility.MarkupUtilities;
 using Obledex.PLC.Define.Enum;
-using Obledex.PLC.Define.Extension;
-using Obledex.PLC.Define.Helper;
 using Obledex.PLC.Define.Protocol.HWCONFIG.Ddf;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Language;

@@ -5,10 +5,8 @@ using Newtonsoft.Json;
 
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.ProjectFile.V0003.AH;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Network.Structure;
-using Obledex.PLC.Network.Config.Event;
 using Obledex.PLC.Define;
 using Obledex.PLC.DescriptionFile.Manager;
 

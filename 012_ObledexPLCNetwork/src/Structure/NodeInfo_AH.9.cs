@@ -1,5 +1,5 @@
 using Obledex.PLC.Network.DeviceBase;
-using static Obledex.PLC.Common.Interface.ProjectConverter;
+using Obledex.PLC.Common.Interface.ProjectConverter;
 using System.Collections;
 using System.Collections.Generic;
 using Obledex.PLC.Define.Protocol.HWCONFIG.Ddf;

@@ -1,17 +1,14 @@
 using Obledex.PLC.Common.Communication.Protocol.AS;
-using Obledex.PLC.Common.Core;
 using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Interface.ProjectConverter;
-using Obledex.PLC.Common.Interface.ProjectFile;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Communication.AsSeries;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Language;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.ProjectConverter.COMMENT;
 using Obledex.PLC.Network.ProjectConverter.HWCONFIG;
 using Obledex.PLC.ProjectFile.V0003;
 using System;
@@ -26,11 +23,9 @@ namespace Obledex.PLC.Network.Structure
     /// Exports an As00 controller's hardware configuration. Racks come from RackInfoList, and the
     /// helpers for modules, locations and labels come from NodeInfoBase.
     /// </summary>
-    internal class NodeInfo_AS : NodeInfoBase
+    internal partial class NodeInfo_AS : NodeInfoBase
     {
         #region property
-
-        public virtual List<VirtualRack> RackInfoList { get; }
 
         public override IEnumerable<RackInfo> GetRackInfoList()
         {

@@ -16,29 +16,10 @@ using Obledex.PLC.Common.Interface.ProjectConverter;
 using ModulePosition = Obledex.PLC.Define.Enum.ModulePosition;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using ModuleType = Obledex.PLC.Define.Enum.ModuleType;
-using Obledex.PLC.Common.Communication.Model;
 using Obledex.PLC.Communication.AsSeries;
 using Obledex.PLC.ProjectFile.V0003;
-using Obledex.PLC.ProjectFile.Migration.V0001_To_0003.AfterV0002;
-using Obledex.PLC.Common.Interface.LegacyConverter.V0001_To_0003.AfterV0002;
-using Obledex.PLC.Description.AffectAreaAnalysation;
-using Network.ProjectConverter.Converter;
-using Network.ProjectConverter.Converter.AfterV0002.Common;
-using Obledex.PLC.Network.ProjectConverter.Converter.V0001_To_0003.AfterV0002.Common;
-using Obledex.PLC.Description.DataStructure;
 using Obledex.PLC.DescriptionFile.Manager;
-using PropertyTools.Ext;
-using Obledex.PLC.IoLink.Communication;
-using Obledex.PLC.IoLink.Communication.DataStructure;
-using Obledex.PLC.Description.HardwareConfiguration;
-using Obledex.PLC.Description.DataStructure.ModuleParameter;
-using Obledex.PLC.Network.ProjectConverter.Converter.V0001_To_0003.AfterV0002.AS;
 using Obledex.PLC.Common.Communication;
-using Obledex.PLC.Common.MemoryData;
-using Obledex.PLC.ProjectFile.V0002.Common;
-using Obledex.PLC.Network.ProjectConverter.Converter.AfterV0002.AS;
-using Obledex.PLC.Common.Utility.StaticTools;
-using diafile;
 
 namespace Obledex.PLC.Network.Structure
 {

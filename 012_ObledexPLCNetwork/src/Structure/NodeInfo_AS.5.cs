@@ -15,10 +15,8 @@ using MoreLinq;
 
 namespace Obledex.PLC.Network.Structure
 {
-    internal class NodeInfo_AS : NodeInfoBase
+    internal partial class NodeInfo_AS : NodeInfoBase
     {
-        public virtual List<VirtualRack> RackInfoList { get; }
-
         #region Init
 
         private List<AsDataExchange> CreateDataExchangeList(ModuleBase moduleBase)

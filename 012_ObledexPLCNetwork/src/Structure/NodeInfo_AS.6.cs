@@ -12,7 +12,6 @@ using Obledex.PLC.Define.Enum;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Language;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.ProjectConverter.HW;
 using Obledex.PLC.Network.ProjectConverter.HWCONFIG;
 using Obledex.PLC.ProjectFile.V0003;
 using MoreLinq;

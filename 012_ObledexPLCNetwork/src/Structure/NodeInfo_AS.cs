@@ -7,7 +7,6 @@ using Obledex.PLC.Language;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.ProjectConverter.Structure;
 using Obledex.PLC.ProjectFile.V0003;
 using Obledex.PLC.Define.Enum;
 using MoreLinq.Extensions;

@@ -1,5 +1,4 @@
 using Obledex.PLC.Common.CustomUI;
-using Obledex.PLC.Common.Interface.Comparator;
 using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
@@ -8,12 +7,10 @@ using Obledex.PLC.Common.Utility.IO;
 using Obledex.PLC.Communication.AhSeries;
 using Obledex.PLC.Define;
 using Obledex.PLC.Define.Enum;
-using Obledex.PLC.Define.Extension;
 using Obledex.PLC.Define.Project;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Language;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.Extension;
 using Obledex.PLC.Network.Operator;
 using Obledex.PLC.Network.Structure;
 using Obledex.PLC.ProjectFile.V0003;

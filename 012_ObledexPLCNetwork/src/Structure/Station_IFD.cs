@@ -167,6 +167,14 @@ namespace Obledex.PLC.Network.Structure
             return this.GetNodeOperatorIFD(MasterNodeId).GetHwCommunication().Upload(progressNotify, out implementResult, isTaskCanceled, compareControllerFwAndDdfVersion);
         }
 
+        /// <summary>
+        /// The IFD node operator does not scan: this throws NotSupportedException, as its Scan does.
+        /// </summary>
+        public override MyResult Scan(Action<int> progressNotify, out Func<bool> implementResult, ReferenceBool isTaskCanceled, bool compareControllerFwAndDdfVersion, bool setDefaultParameter)
+        {
+            return this.GetNodeOperatorIFD(MasterNodeId).GetHwCommunication().Scan(progressNotify, out implementResult, isTaskCanceled, compareControllerFwAndDdfVersion, setDefaultParameter);
+        }
+
 
     }
 }

@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Obledex.PLC.Common.CustomUI.Utility;
 using Obledex.PLC.Common.Interface.DescriptionFile;
-using Obledex.PLC.Common.IO;
-using Obledex.PLC.Common.Logger.Manager;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Language;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.Rules.Config.Operate;
 using Obledex.PLC.Network.Structure;
 using MoreLinq;
 using Obledex.PLC.Common.Interface.DeviceBase;
-using Obledex.PLC.Common.Interface.Project;
-using Obledex.PLC.Network.Managers;
 
 namespace Obledex.PLC.Network.Rules.DeviceRange
 {
