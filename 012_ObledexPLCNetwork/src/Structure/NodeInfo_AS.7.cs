@@ -16,8 +16,6 @@ namespace Obledex.PLC.Network.Structure
     using Define.Project;
     using DescriptionFile.Manager;
     using ProjectFile.V0003;
-    using Common.Interface.FieldBus;
-    using Common.Utility.CustomObject;
 
     internal partial class NodeInfo_AS : NodeInfoBase
     {

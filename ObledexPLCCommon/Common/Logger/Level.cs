@@ -6,12 +6,14 @@ namespace Obledex.PLC.Common.Logger
     public enum Level
     {
         Debug,
+        Verbose = Debug,
         MESSAGE,
         Info = MESSAGE,
         Warn,
         Warning = Warn,
         WARN = Warn,
         Error,
-        ERROR = Error
+        ERROR = Error,
+        Err = Error
     }
 }

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
+using Obledex.PLC.Common.Communication.Connector;
 
 namespace Obledex.PLC.Common.Utility
 {
     /// <summary>
-    /// Conversions of the numbers that a PLC or a legacy file keeps for a description-file version.
-    /// A version's hex digits without its dots are the number: "1.02" is 0x0102.
+    /// Conversions of the numbers that a PLC or a legacy file keeps for a description-file version
+    /// (a version's hex digits without its dots are the number: "1.02" is 0x0102), and the checksums
+    /// of the blocks that go to a PLC.
     /// </summary>
     public static class DataConvert
     {
@@ -21,6 +24,46 @@ namespace Obledex.PLC.Common.Utility
         public static uint GetDdfVersionFromString(string version)
         {
             return Convert.ToUInt32(version.Replace(".", string.Empty), 16);
+        }
+    
+        /// <summary>
+        /// The version text of a version number whose last three bytes are the major, minor and
+        /// build version: 0x010203 gives "1.02.03".
+        /// </summary>
+        public static string GetDdfVersionFromLast3Bytes(uint version)
+        {
+            return ((version >> 16) & 0xFF).ToString("X") + "." + ((version >> 8) & 0xFF).ToString("X2") + "." + (version & 0xFF).ToString("X2");
+        }
+
+        /// <summary>The CRC-16 of the bytes, as a Modbus RTU frame carries it.</summary>
+        public static ushort CalculateCRCCheckSum(List<byte> data)
+        {
+            return ModbusRtuConnector.Crc16(data.ToArray(), data.Count);
+        }
+
+        /// <summary>
+        /// The LRC of the bytes: the two's complement of their sum, kept to 16 bits.
+        /// </summary>
+        public static ushort CalculateLRCCheckSum(byte[] data)
+        {
+            int sum = 0;
+            foreach (var b in data)
+            {
+                sum += b;
+            }
+            return (ushort)(-sum);
+        }
+
+        /// <summary>Each word as two bytes, high byte first.</summary>
+        public static List<byte> ConvertWordListToByteList(IEnumerable<ushort> words)
+        {
+            var bytes = new List<byte>();
+            foreach (var word in words)
+            {
+                bytes.Add((byte)(word >> 8));
+                bytes.Add((byte)word);
+            }
+            return bytes;
         }
     }
 }

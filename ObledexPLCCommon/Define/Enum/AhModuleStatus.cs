@@ -7,6 +7,9 @@ namespace Obledex.PLC.Define.Enum
     public enum AhModuleStatus
     {
         Stop = 0,
-        Run = 1
+        Run = 1,
+        EXECUCTION = Run,
+        Normal,
+        Abnormal
     }
 }

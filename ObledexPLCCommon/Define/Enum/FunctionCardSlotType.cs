@@ -37,6 +37,10 @@ namespace Obledex.PLC.Define.Enum
         AS30SCMCanOpen = 0x2000119,
         AS300CanOpen = 0x200011A,
         AS320QEIM = 0x200011B,
-        AS320SCM28Ch = 0x200011C
+        AS320SCM28Ch = 0x200011C,
+        RTU_2 = 0x200011D,
+        DMC20_1 = 0x200011E,
+        HH_ILINK_MASTER = 0x200011F,
+        NotImplemented = 0x20001FF
     }
 }

@@ -6,6 +6,8 @@ namespace Obledex.PLC.Define.Enum
     public enum ModuleStatus
     {
         Stop = 0,
-        Run = 1
+        STOP = Stop,
+        Run = 1,
+        RUN = Run
     }
 }

@@ -2,9 +2,13 @@ namespace Obledex.PLC.Define.Enum
 {
     /// <summary>
     /// Group that may hold a module (DDF InstallRestrictions SupportGroup number).
-    /// Only its number is used by the description-file parts; named values come with the parts that name them.
     /// </summary>
     public enum ModuleSupportGroup
     {
+        All = 0,
+        Master = 1,
+        OnlyMainGroup = Master,
+        Remote = 2,
+        OnlyRemoteGroup = Remote
     }
 }

@@ -7,7 +7,15 @@ namespace Obledex.PLC.ProjectFile.V0003
     {
         Read = 0,
         READ = Read,
+        ReadInformation = Read,
+        input = Read,
+        Consumed = Read,
         Write,
-        WRITE = Write
+        WRITE = Write,
+        WriteInformation = Write,
+        output = Write,
+        Produced = Write,
+        Row3,
+        Row4
     }
 }

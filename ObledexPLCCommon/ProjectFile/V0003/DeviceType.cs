@@ -12,9 +12,13 @@ namespace Obledex.PLC.ProjectFile.V0003
         AH,
         AH500 = AH,
         Ah = AH,
+        AHAP = AH,
+        GE_AH100 = AH,
         IA_AH_Series = AH,
         AS,
         AS300 = AS,
+        As00 = AS,
+        Ahp01 = AS,
         IA_AS_Series = AS,
         DVPPLC_MC = AS,
         IFD,
@@ -23,6 +27,17 @@ namespace Obledex.PLC.ProjectFile.V0003
         DVP,
         TP,
         Others,
-        Unknown_Kones_Soryo_PLC
+        Unknown_Kones_Soryo_PLC,
+        AC503_CPU,
+        AC504_CPU,
+        Controller,
+        分組模組Master,
+        Reserved,
+        NotDefine,
+        Slave,
+        SDO,
+        RTC,
+        MyNet,
+        GX_Developer
     }
 }

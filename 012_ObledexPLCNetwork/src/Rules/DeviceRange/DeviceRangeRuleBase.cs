@@ -28,6 +28,14 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
 
         public abstract IList<IDeviceRangeInformation> GetAllDeviceRanges(Action<Guid, List<IDeviceRangeInformation>> postProcessing);
 
+        /// <summary>
+        /// Only the AH rule allocates device ranges by address; the other rules do not support it.
+        /// </summary>
+        public virtual MyResult IsSpaceAvailable(DataType dataType, uint startAddress, uint length, Action<Guid, List<IDeviceRangeInformation>> allDeviceRangeListPostProcessing)
+        {
+            throw new NotSupportedException();
+        }
+
         public abstract void ArrangeAfterInitial();
 
         public abstract bool CanSetFunctionCardStartValue(DeviceRangeInOut deviceRangeInOut);
