@@ -13,6 +13,7 @@ namespace Obledex.PLC.Common.Logger
         Warning = Warn,
         WARN = Warn,
         Error,
-        ERROR = Error
+        ERROR = Error,
+        Err = Error
     }
 }

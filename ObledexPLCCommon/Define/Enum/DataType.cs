@@ -7,15 +7,29 @@ namespace Obledex.PLC.Define.Enum
     {
         Invalid,
         None = Invalid,
+        NONE = Invalid,
+        NULL = Invalid,
+        NO_USED = Invalid,
+        UNDEFINED = Invalid,
+        unknown = Invalid,
+        未指定 = Invalid,
         [System.ComponentModel.DataAnnotations.Display(Name = "X")]
         X,
         Bit = X,
         I = X,
+        TYPE_X = X,
+        xDx = X,
+        InputBit = X,
+        readWriteBool = X,
         [System.ComponentModel.DataAnnotations.Display(Name = "Y")]
         Y,
         Coil = Y,
         Bool = Y,
         Q = Y,
+        TYPE_Y = Y,
+        yDy = Y,
+        OutputBit = Y,
+        readOnlyBool = Y,
         [System.ComponentModel.DataAnnotations.Display(Name = "M")]
         M,
         [System.ComponentModel.DataAnnotations.Display(Name = "D")]
@@ -23,7 +37,15 @@ namespace Obledex.PLC.Define.Enum
         Word = D,
         W = D,
         ST = D,
+        TYPE_D = D,
+        DM = D,
+        DWORD = D,
+        DWord = D,
+        UINT = D,
+        O = D,
+        readWriteWord = D,
         R,
-        INXX
+        INXX,
+        指定元件
     }
 }
