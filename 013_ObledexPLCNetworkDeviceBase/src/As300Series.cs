@@ -120,14 +120,14 @@ namespace Obledex.PLC.Network.DeviceBase
                 return DdfParameterValueList.FirstOrDefault(x => x.Param_N == Card1_Manual_Select_Card).SetValue(cardNo.ToString("X4"));
             }
 
-            if (slot == Define.Enum.FunctionCardBoxSlot.Slot1)
+            if (slot == Define.Enum.FunctionCardBoxSlot.Slot2)
             {
                 DdfParameterValueList.FirstOrDefault(x => x.Param_N == Card2_Detect_Mode).SetValue(((int)Define.Enum.CardDetectMode.AS_B_Series_Only_Detect_AcceptedFunCards).ToString("X"));
 
                 return DdfParameterValueList.FirstOrDefault(x => x.Param_N == Card2_Manual_Select_Card).SetValue(cardNo.ToString("X4"));
             }
 
-            // Only Slot0 and Slot1 exist on this CPU.
+            // Only the two card slots (Slot0, the first, and Slot2) exist on this CPU.
             throw new System.NotImplementedException();
         }
         
@@ -138,7 +138,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 return DdfParameterValueList.FirstOrDefault(x => x.Param_N == Card1_Manual_Select_Card).Value.ConvertHexStringToUInt16();
             }
 
-            if (slot == Define.Enum.FunctionCardBoxSlot.Slot1)
+            if (slot == Define.Enum.FunctionCardBoxSlot.Slot2)
             {
                 return DdfParameterValueList.FirstOrDefault(x => x.Param_N == Card2_Manual_Select_Card).Value.ConvertHexStringToUInt16();
             }
@@ -271,7 +271,7 @@ namespace Obledex.PLC.Network.DeviceBase
             }
             else if (ddfDataExchange.Name == "FunctionCard2")
             {
-                funcCardNo = GetFunctionCard(Define.Enum.FunctionCardBoxSlot.Slot1);
+                funcCardNo = GetFunctionCard(Define.Enum.FunctionCardBoxSlot.Slot2);
             }
             else
             {

@@ -1,12 +1,14 @@
 namespace Obledex.PLC.Define.Enum
 {
     /// <summary>
-    /// Kind of function card: the number is the card's DDF ModuleID (a hex string such as 0x2000107).
+    /// Kind of function card: the number is the card's DDF ModuleID (a hex string such as 0x2000107), the primary
+    /// keyword the product name (ProdType) of the card's own DDF.
     /// </summary>
     public enum FunctionCardSlotType
     {
         None = 0,
         Empty = None,
+        [Obledex.PLC.Common.Utility.Extension.EnumExtension.PrimaryKeyword("AS-F232")]
         Rs232 = 0x2000101,
         Card_RS232 = Rs232,
         Rs422 = 0x2000102,
