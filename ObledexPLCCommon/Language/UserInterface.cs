@@ -39,6 +39,12 @@ namespace Obledex.PLC.Language {
             }
         }
 
+        public static string ErrorMessage {
+            get {
+                return ResourceManager.GetString("ErrorMessage", resourceCulture);
+            }
+        }
+
         public static string FirmwareVersionTextWhenOffline {
             get {
                 return ResourceManager.GetString("FirmwareVersionTextWhenOffline", resourceCulture);

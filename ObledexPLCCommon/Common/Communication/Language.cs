@@ -39,6 +39,12 @@ namespace Obledex.PLC.Common.Communication {
             }
         }
 
+        public static string CommgrError {
+            get {
+                return ResourceManager.GetString("CommgrError", resourceCulture);
+            }
+        }
+
         public static string ConnectionClosed {
             get {
                 return ResourceManager.GetString("ConnectionClosed", resourceCulture);

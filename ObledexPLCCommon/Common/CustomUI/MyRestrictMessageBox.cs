@@ -23,5 +23,18 @@ namespace Obledex.PLC.Common.CustomUI
             }
             return MessageBox.Show(text, caption, buttons, icon, defaultButton);
         }
+
+        /// <summary>
+        /// The same, in front of the owner window.
+        /// </summary>
+        public static DialogResult ShowDialog(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon,
+            MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
+        {
+            if (Answer != null)
+            {
+                return Answer(text, caption, buttons);
+            }
+            return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton);
+        }
     }
 }
