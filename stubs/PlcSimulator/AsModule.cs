@@ -33,6 +33,9 @@ namespace PlcSimulator
 
         public List<IoLinkPort> Ports { get; set; } = new List<IoLinkPort>();
 
+        /// <summary>Words of the module's areas by area code (hex): "start address: words" lines in hex.</summary>
+        public Dictionary<string, string[]> Areas { get; set; } = new Dictionary<string, string[]>();
+
         [JsonIgnore]
         public byte[] Record { get; set; }
 
@@ -52,6 +55,17 @@ namespace PlcSimulator
             ConfigWords = Hex.Words(ConfigText);
             Checksum = (ushort)Hex.Number(ChecksumText);
             Ports.ForEach(x => x.Settings = Hex.Bytes(x.Setting));
+            foreach (var area in Areas)
+            {
+                foreach (string line in area.Value)
+                {
+                    ushort[] words = Hex.Words(line.Split(':')[1]);
+                    for (int i = 0; i < words.Length; i++)
+                    {
+                        Area(Hex.Number(area.Key))[Hex.Number(line.Split(':')[0]) + (uint)i] = words[i];
+                    }
+                }
+            }
         }
 
         public Dictionary<uint, ushort> Area(uint areaCode)

@@ -9,12 +9,13 @@ using System.Threading;
 using Newtonsoft.Json;
 
 [assembly: InternalsVisibleTo("Communication.Tests")]
+[assembly: InternalsVisibleTo("LCWizard.Tests")]
 
 namespace PlcSimulator
 {
     /// <summary>
-    /// A Modbus TCP server on 127.0.0.1 that holds one AS rack and one AH rack, read from a JSON
-    /// file. Each frame goes to the CPU whose slave id is its unit id; a frame for any other unit
+    /// A Modbus TCP server on 127.0.0.1 that holds one AS rack and one AH rack (which a file may
+    /// leave out), read from a JSON file. Each frame goes to the CPU whose slave id is its unit id; a frame for any other unit
     /// gets no answer, as on a line with no such device.
     /// </summary>
     public sealed class PlcServer : IDisposable
@@ -32,7 +33,7 @@ namespace PlcSimulator
         {
             PlcServer server = JsonConvert.DeserializeObject<PlcServer>(File.ReadAllText(configPath));
             server.AS.Load();
-            server.AH.Load();
+            server.AH?.Load();
             return server;
         }
 
@@ -87,7 +88,7 @@ namespace PlcSimulator
                     {
                         byte[] header = Read(stream, 6);
                         byte[] frame = Read(stream, (header[4] << 8) | header[5]);
-                        Cpu cpu = frame[0] == AS.SlaveId ? AS : frame[0] == AH.SlaveId ? (Cpu)AH : null;
+                        Cpu cpu = frame[0] == AS.SlaveId ? AS : frame[0] == AH?.SlaveId ? (Cpu)AH : null;
                         if (cpu == null)
                         {
                             continue;
