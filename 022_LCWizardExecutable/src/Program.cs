@@ -65,7 +65,7 @@ namespace LCWizardExecutable
                 _ddfPath, 
 				_startedBy,
 				_slaveId,
-                null));
+                _ddfVersion));
         }
 
         private static void SetUiCulture(string cultureName)
