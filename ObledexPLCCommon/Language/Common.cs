@@ -44,5 +44,11 @@ namespace Obledex.PLC.Language {
                 return ResourceManager.GetString("Warning", resourceCulture);
             }
         }
+
+        public static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
     }
 }

@@ -14,6 +14,7 @@ namespace Obledex.PLC.Common.Logger
         WARN = Warn,
         Error,
         ERROR = Error,
-        Err = Error
+        Err = Error,
+        Fatal
     }
 }

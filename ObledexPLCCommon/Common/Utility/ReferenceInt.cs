@@ -5,6 +5,28 @@ namespace Obledex.PLC.Common.Utility
     /// </summary>
     public class ReferenceInt
     {
+        private readonly object _lock = new object();
+
+        public ReferenceInt()
+        {
+        }
+
+        public ReferenceInt(int value)
+        {
+            Value = value;
+        }
+
         public int Value { get; set; }
+
+        /// <summary>
+        /// Adds one under a lock and returns the new value.
+        /// </summary>
+        public int SafeIncrement()
+        {
+            lock (_lock)
+            {
+                return ++Value;
+            }
+        }
     }
 }

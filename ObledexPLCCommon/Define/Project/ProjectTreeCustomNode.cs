@@ -50,5 +50,10 @@ namespace Obledex.PLC.Define.Project
         public Guid ModuleId { get; set; }
 
         public int SlotIndex { get; set; }
+
+        public void SetModuleId(Guid moduleId)
+        {
+            ModuleId = moduleId;
+        }
     }
 }

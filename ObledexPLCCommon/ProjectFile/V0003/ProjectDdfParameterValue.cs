@@ -5,7 +5,7 @@ namespace Obledex.PLC.ProjectFile.V0003
     /// </summary>
     public class ProjectDdfParameterValue
     {
-        public string Param_N { get; set; }
+        public uint Param_N { get; set; }
 
         public string Value { get; set; }
 

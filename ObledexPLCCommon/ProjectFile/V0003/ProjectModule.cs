@@ -30,7 +30,7 @@ namespace Obledex.PLC.ProjectFile.V0003
 
         public string ProdCode { get; set; }
 
-        public bool Enable { get; set; } = true;
+        public bool? Enable { get; set; } = true;
 
         public bool IsPowerModule { get; set; }
 

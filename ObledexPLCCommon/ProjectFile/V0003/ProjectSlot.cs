@@ -5,7 +5,7 @@ namespace Obledex.PLC.ProjectFile.V0003
     /// </summary>
     public class ProjectSlot
     {
-        public int SlotIndex { get; set; }
+        public int? SlotIndex { get; set; }
 
         public ProjectModule ModuleInfo { get; set; }
     }

@@ -10,7 +10,7 @@ namespace Obledex.PLC.Common.Utility.Extension
         /// <summary>
         /// Copies the file (replacing the target) and clears the copy's read-only flag.
         /// </summary>
-        public static void CopyAndSetFileNotReadOnly(string sourceFileName, string destFileName)
+        public static void CopyAndSetFileNotReadOnly(this string sourceFileName, string destFileName)
         {
             File.Copy(sourceFileName, destFileName, true);
             var attributes = File.GetAttributes(destFileName);

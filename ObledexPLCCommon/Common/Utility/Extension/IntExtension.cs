@@ -21,6 +21,18 @@ namespace Obledex.PLC.Common.Utility.Extension
         /// <summary>
         /// The address whose first byte is the value's highest: 3232235521 gives "192.168.0.1".
         /// </summary>
+        /// <summary>Whether the bit is set.</summary>
+        public static bool GetBitState(this int value, int bit)
+        {
+            return ((value >> bit) & 1) == 1;
+        }
+
+        /// <summary>The value in binary digits, padded with zeros to the length.</summary>
+        public static string IntToBinString(this int value, int length)
+        {
+            return System.Convert.ToString(value, 2).PadLeft(length, '0');
+        }
+
         public static string ToIpAddressString(this uint value)
         {
             return $"{value >> 24}.{(value >> 16) & 0xFF}.{(value >> 8) & 0xFF}.{value & 0xFF}";

@@ -7,6 +7,22 @@ namespace Obledex.PLC.Common.Utility.Extension
     /// </summary>
     public static class ObjectExtension
     {
+        public static bool IsNull(this object source)
+        {
+            return source == null;
+        }
+
+        public static bool NotNull(this object source)
+        {
+            return source != null;
+        }
+
+        /// <summary>The object as T, or null when it is no T.</summary>
+        public static T As<T>(this object source) where T : class
+        {
+            return source as T;
+        }
+
         public static object GetPropertyValue(this object source, string propertyName)
         {
             return source.GetType().GetProperty(propertyName)?.GetValue(source);

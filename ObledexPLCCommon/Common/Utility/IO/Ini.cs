@@ -34,6 +34,10 @@ namespace Obledex.PLC.Common.Utility.IO
         {
         }
 
+        public Ini(string path, bool load) : this(path, load, null)
+        {
+        }
+
         /// <summary>
         /// With load false the Ini starts empty. A null encoding is the system's default one.
         /// </summary>
@@ -106,6 +110,11 @@ namespace Obledex.PLC.Common.Utility.IO
             return _keys.TryGetValue(section, out var keys) ? keys.ToList() : new List<string>();
         }
 
+        public string ReadString(string section, string key)
+        {
+            return ReadString(section, key, string.Empty);
+        }
+
         public string ReadString(string section, string key, string defaultValue)
         {
             return _sections.TryGetValue(section, out var entries) && entries.TryGetValue(key, out var value) ? value : defaultValue;
@@ -115,6 +124,11 @@ namespace Obledex.PLC.Common.Utility.IO
         /// The entry as a whole number (decimal, or hex with 0x); a missing or other entry gives
         /// defaultValue.
         /// </summary>
+        public int ReadInteger(string section, string key)
+        {
+            return ReadInteger(section, key, 0);
+        }
+
         public int ReadInteger(string section, string key, int defaultValue)
         {
             var text = ReadString(section, key, string.Empty).Trim();
@@ -180,9 +194,9 @@ namespace Obledex.PLC.Common.Utility.IO
         }
 
         /// <summary>
-        /// Writes every section, in order, to IniPath.
+        /// The whole INI text, every section in order, as SaveToFile writes it.
         /// </summary>
-        public void SaveToFile()
+        public string GetFullText()
         {
             var text = new StringBuilder();
             foreach (var section in _sectionNames)
@@ -194,7 +208,15 @@ namespace Obledex.PLC.Common.Utility.IO
                 }
                 text.AppendLine();
             }
-            File.WriteAllText(IniPath, text.ToString(), _encoding);
+            return text.ToString();
+        }
+
+        /// <summary>
+        /// Writes every section, in order, to IniPath.
+        /// </summary>
+        public void SaveToFile()
+        {
+            File.WriteAllText(IniPath, GetFullText(), _encoding);
         }
 
         private void AddSection(string section)

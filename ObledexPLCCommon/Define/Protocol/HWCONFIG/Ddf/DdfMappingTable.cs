@@ -176,6 +176,75 @@ namespace Obledex.PLC.Define.Protocol.HWCONFIG.Ddf
             return true;
         }
 
+        /// <summary>
+        /// The legacy field type of a DDF parameter field type: both keep the same field number.
+        /// </summary>
+        public static MdsFieldType GetMdsFieldType(FieldType fieldType)
+        {
+            return (MdsFieldType)(int)fieldType;
+        }
+
+        /// <summary>
+        /// The function code of a data exchange row: 23 when the device reads and writes in one
+        /// request, else the register's first read code for a read row, and for a write row its
+        /// single write code for one value or its multiple write code for more. 0 when the remote
+        /// device has no such register.
+        /// </summary>
+        public static ushort GetFunctionCode(bool isSupportReadWriteSynchronization, DeviceType localDeviceType, DeviceType remoteDeviceType,
+            RegisterType remoteStartAddressType, DataExchangeInfoRowTypeOptions rowType, uint address, uint remoteStartAddressInteger, uint quantity)
+        {
+            if (!TryGetRegister(remoteDeviceType, remoteStartAddressType, out var register))
+            {
+                return 0;
+            }
+            if (isSupportReadWriteSynchronization && register.FunctionCodes.Contains(ReadWriteMultipleRegisters))
+            {
+                return ReadWriteMultipleRegisters;
+            }
+            if (rowType == DataExchangeInfoRowTypeOptions.Read)
+            {
+                return register.FunctionCodes.FirstOrDefault(x => x <= 4);
+            }
+            var single = register.FunctionCodes.FirstOrDefault(x => x == 5 || x == 6);
+            var multiple = register.FunctionCodes.FirstOrDefault(x => x == 15 || x == 16);
+            return quantity == 1 && single != 0 ? single : multiple;
+        }
+
+        /// <summary>
+        /// The address type of a legacy data exchange block: the register type of its read row.
+        /// </summary>
+        public static byte GetAddressTypeByRemoteDeviceType(RegisterType readRegisterType, RegisterType writeRegisterType)
+        {
+            return (byte)readRegisterType;
+        }
+
+        /// <summary>
+        /// GetTotalAddress for a data exchange entry of an AH5x0 CPU.
+        /// </summary>
+        public static bool GetAddressForAh5x0(DeviceType deviceType, RegisterType registerType, uint address_Integer, uint address_DecimalPoint, ref uint totalAddress)
+        {
+            return GetTotalAddress(deviceType, registerType, address_Integer, address_DecimalPoint, ref totalAddress);
+        }
+
+        /// <summary>
+        /// The Modbus address and quantity pairs that an AH5x0 CPU sends for a range: the range in the
+        /// first pair, the second one empty.
+        /// </summary>
+        public static bool GetModbusAddressAndQuantityForAh5x0(DeviceType deviceType, RegisterType registerType, uint address_Integer, uint address_DecimalPoint, ushort quantity,
+            ref uint address1, ref ushort quantity1, ref uint address2, ref ushort quantity2)
+        {
+            uint address = 0;
+            if (!GetTotalAddress(deviceType, registerType, address_Integer, address_DecimalPoint, ref address))
+            {
+                return false;
+            }
+            address1 = address;
+            quantity1 = quantity;
+            address2 = 0;
+            quantity2 = 0;
+            return true;
+        }
+
         private static bool TryGetRegister(DeviceType deviceType, RegisterType registerType, out RegisterInfo register)
         {
             register = null;
