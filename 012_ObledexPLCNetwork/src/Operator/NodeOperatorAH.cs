@@ -196,8 +196,8 @@ namespace Obledex.PLC.Network.Operator
             var outputLength = (ushort)moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.WordCountFillSize;
 
             // Register start addresses depend on the product series from the description file.
-            var inputRangeStartValue = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries);
-            var outputRangeStartValue = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries);
+            var inputRangeStartValue = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries, DataUnit.Bit_16);
+            var outputRangeStartValue = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries, DataUnit.Bit_16);
 
             return new AhStructureModuleStatus(inputDevice, inputRangeStartValue, inputLength, outputDevice, outputRangeStartValue, outputLength);
         }

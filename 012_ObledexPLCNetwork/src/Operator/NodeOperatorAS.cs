@@ -8,6 +8,7 @@ using Obledex.PLC.Common.Interface;
 using Obledex.PLC.Common.Interface.Communication;
 using Obledex.PLC.Common.Communication.Connector;
 using Obledex.PLC.Common.Communication.Protocol.AS;
+using Obledex.PLC.Common.Communication.Protocol.IO_Link;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Common.CustomUI;
 using Obledex.PLC.Common.Interface.DescriptionFile;
@@ -277,8 +278,8 @@ namespace Obledex.PLC.Network.Operator
             var outputType = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.DataType;
             var wordCountFillSizeInput = (ushort)moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.WordCountFillSize;
             var wordCountFillSizeOutput = (ushort)moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.WordCountFillSize;
-            var inputRegisterStartAddress = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries);
-            var outputRegisterStartAddress = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries);
+            var inputRegisterStartAddress = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries, DataUnit.Bit_16);
+            var outputRegisterStartAddress = moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.GetRegisterAddress(moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdSeries, DataUnit.Bit_16);
             return new AsStructureModuleStatus(inputType, inputRegisterStartAddress, wordCountFillSizeInput, outputType, outputRegisterStartAddress, wordCountFillSizeOutput);
         }
 
@@ -1496,7 +1497,7 @@ namespace Obledex.PLC.Network.Operator
 
             internal override void SetMpuParameter(ModuleBase cpuModuleBase, ParameterInfo parameter, string data)
             {
-                (cpuModuleBase.FieldBus.HardwareConfiguration as IAsCpuParameter).SetCpuParameterByAddress(parameter.BeginAddr.ToString("X"), data);
+                (cpuModuleBase.FieldBus.HardwareConfiguration as IAsCpuParameter).SetCpuParameterByAddress(parameter.BeginAddr.ToString("X"), data, null);
             }
         }
 

@@ -175,7 +175,7 @@ namespace Obledex.PLC.Network.Structure
         /// When forReal is false this only validates the slot and returns OK without an id. Nothing
         /// is changed.
         /// </summary>
-        public MyResult<Guid> AddModuleToSlot(ModuleInfo module, int? slotIndex, bool forReal)
+        public MyResult<Guid> AddModuleToSlot(ModuleInfo module, int? slotIndex, bool forReal = true)
         {
             if (!slotIndex.HasValue)
             {
@@ -416,7 +416,7 @@ namespace Obledex.PLC.Network.Structure
         public List<int> GetAvailableSlotList(int deviceId)
         {
             // If the device id maps to no module type, the list is returned empty.
-            var detailModuleType = DiaReader.GetDetailModuleTypeByDdfDeviceId(deviceId);
+            var detailModuleType = DiaReader.GetDetailModuleTypeByDdfDeviceId(deviceId, false);
             List<int> availableSlotList = new List<int>();
             if (detailModuleType != null)
             {
@@ -555,7 +555,7 @@ namespace Obledex.PLC.Network.Structure
             return true;
         }
 
-        public MyResult CanAppendModuleInEnableRedundantMode(string prodCode, bool isEnableRedundantMode)
+        public MyResult CanAppendModuleInEnableRedundantMode(string prodCode, bool isEnableRedundantMode = true)
         {
             // A rack counts as the main rack once any slot holds a main module.
             var haveMainModule = _slotInfoList.FirstOrDefault(x => x.ModuleInfo != null && x.ModuleInfo.IsMainModule) !=

@@ -113,7 +113,7 @@ namespace Obledex.PLC.Network.Structure
                             // as hexadecimal; a code shorter than seven characters makes Substring
                             // throw, which the catch below turns into a failure result.
                             slotInfo.ModuleId = int.Parse(moduleCode.Substring(moduleCode.Length - 7, 7), System.Globalization.NumberStyles.HexNumber);
-                            slotInfo.SynchId = (int)module.SyncId;
+                            slotInfo.SynchId = module.SyncId.Value;
 
                             var ddfValueList = module.FieldBus.HardwareConfiguration.ParameterBehavior.DdfParameterValueList;
 

@@ -35,7 +35,7 @@ namespace Obledex.PLC.Network.Structure
         /// Fails when no range rule has been set. Most other members here either do nothing or
         /// throw in that case.
         /// </summary>
-        public virtual MyResult IsSpaceAvailable(DataType dataType, uint startAddress, uint length, Action<Guid, List<IDeviceRangeInformation>>? allDeviceRangeListPostProcessing)
+        public virtual MyResult IsSpaceAvailable(DataType dataType, uint startAddress, uint length, Action<Guid, List<IDeviceRangeInformation>>? allDeviceRangeListPostProcessing = null)
         {
             if (_DeviceRangeRule == null)
             {

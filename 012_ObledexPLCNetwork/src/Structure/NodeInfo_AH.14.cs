@@ -47,7 +47,7 @@ namespace Obledex.PLC.Network.Structure
                 // Parameters whose read function contains this code are excluded from import. The
                 // code differs for main and non-main modules.
                 string readFunc = moduleBase.IsMainModule ? "0x4221" : "0x4258";
-                foreach (IParamRW paramRW in moduleBase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.ParamRWList.Where(x => !x.ReadFunction.Contains(readFunc)))
+                foreach (IParamRW paramRW in moduleBase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.ParamRWList.Where(x => !x.ReadFunc.Contains(readFunc)))
                 {
                     foreach (uint paraNo in paramRW.ParamNo.SplitParamNoToList())
                     {
@@ -279,7 +279,7 @@ namespace Obledex.PLC.Network.Structure
         /// </summary>
         private void ChangeRedundantModeEvent(AhRedundantPacket redundantPacket)
         {
-            if (redundantPacket.PacketType == AhRedundantPacket.RedundantPacketType.RedundantState)
+            if (redundantPacket.PacketType == AhRedundantPacket.RedundantPacketType.RedundantModeChanged)
             {
                 Boolean isRedundant = redundantPacket.Status;
                 var moduleInfo = GetMainModuleInfo();

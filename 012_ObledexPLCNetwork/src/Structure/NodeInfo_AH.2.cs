@@ -317,7 +317,7 @@ namespace Obledex.PLC.Network.Structure
 
                             CopyCutClear();
 
-                            InsertedRackNotify(new InsertedRackEventArgs { SrcRackId = srcRackId, SrcRackOrgainalIndex = srcRackIndex, SrcRackChangedIndex = dstRackIndex, DstRackId = rackId });
+                            InsertedRackNotify.Invoke(new InsertedRackEventArgs { SrcRackId = srcRackId, SrcRackOrgainalIndex = srcRackIndex, SrcRackChangedIndex = dstRackIndex, DstRackId = rackId });
                             return true;
 
                         }

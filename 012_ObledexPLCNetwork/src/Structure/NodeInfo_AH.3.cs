@@ -432,7 +432,7 @@ namespace Obledex.PLC.Network.Structure
                             // from that combined address.
                             uint readAddress = 0;
                             DdfMappingTable.GetTotalAddress(ddfDataExchangeInfo.RemoteDeviceType, remoteStartAddressInfoSoureType,
-                                dataExchangeInfoRow.RemoteStartAddressInteger, dataExchangeInfoRow.RemoteStartAddressDecimalPoint, out readAddress);
+                                dataExchangeInfoRow.RemoteStartAddressInteger, dataExchangeInfoRow.RemoteStartAddressDecimalPoint, ref readAddress);
                             hwExBlockInfo.ReadAddress = readAddress;
                             hwExBlockInfo.ReadAmount = dataExchangeInfoRow.Quantity;
                             hwExBlockInfo.ReadFunctionCode = DdfMappingTable.GetFunctionCode(ddfDataExchangeInfo.IsSupportReadWriteSynchronization,
@@ -440,9 +440,9 @@ namespace Obledex.PLC.Network.Structure
                                 ddfDataExchangeInfo.RemoteDeviceType, dataExchangeInfoRow.RemoteStartAddressType, dataExchangeInfoRow.RowType, hwExBlockInfo.ReadAddress, dataExchangeInfoRow.RemoteStartAddressInteger,
                                 (uint)dataExchangeInfoRow.Quantity);
 
-                            uint writeAddress;
+                            uint writeAddress = 0;
                             DdfMappingTable.GetTotalAddress(ddfDataExchangeInfo.RemoteDeviceType, remoteStartAddressInfoTargetType,
-                                writeInfoRow.RemoteStartAddressInteger, writeInfoRow.RemoteStartAddressDecimalPoint, out writeAddress);
+                                writeInfoRow.RemoteStartAddressInteger, writeInfoRow.RemoteStartAddressDecimalPoint, ref writeAddress);
                             hwExBlockInfo.WriteAddress = writeAddress;
                             hwExBlockInfo.WriteAmount = writeInfoRow.Quantity;
                             hwExBlockInfo.WriteFunctionCode = DdfMappingTable.GetFunctionCode(ddfDataExchangeInfo.IsSupportReadWriteSynchronization,

@@ -35,7 +35,7 @@ namespace Obledex.PLC.Network.Structure
                 //insertIntoRackId == default(Guid) 時，為原始狀態 rack 的添加
                 RackInfoList.Add(rackInfo);
 
-                AddedRackNotify(new AddedRackEventArgs() { RackId = rackInfo.Id });
+                AddedRackNotify.Invoke(new AddedRackEventArgs() { RackId = rackInfo.Id });
 
             }
             else
@@ -48,12 +48,12 @@ namespace Obledex.PLC.Network.Structure
                 if (afterIndex < RackInfoList.Count())
                 {
                     RackInfoList.Insert(afterIndex, rackInfo);
-                    AddedRackNotify(new AddedRackEventArgs() { RackId = rackInfo.Id, RackIndex = afterIndex });
+                    AddedRackNotify.Invoke(new AddedRackEventArgs() { RackId = rackInfo.Id, RackIndex = afterIndex });
                 }
                 else
                 {
                     RackInfoList.Add(rackInfo);
-                    AddedRackNotify(new AddedRackEventArgs() { RackId = rackInfo.Id });
+                    AddedRackNotify.Invoke(new AddedRackEventArgs() { RackId = rackInfo.Id });
                 }
             }
             return rackInfo.Id;
@@ -178,7 +178,7 @@ namespace Obledex.PLC.Network.Structure
             newRackInfo.AddedFirstModuleNotify.Subscribe(this, Compile);
             newRackInfo.AddedModuleNotify.Subscribe(this, Compile);
             newRackInfo.RemoveModuleNotifty.Subscribe(this, Compile);
-            ReplacedRackNotify(new ReplacedRackEventArgs()
+            ReplacedRackNotify.Invoke(new ReplacedRackEventArgs()
             {
                 SrcRackId = replaceRackId,
                 DstRackId = newRackInfo.Id

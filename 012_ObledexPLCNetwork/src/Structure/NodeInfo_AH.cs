@@ -1,3 +1,4 @@
+using Logger = Obledex.PLC.Common.Logger;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Language;
@@ -193,7 +194,7 @@ namespace Obledex.PLC.Network.Structure
                 int dstIndex = RackInfoList.IndexOf(dstRack);
                 RackInfoList.Insert(dstIndex + 1, srcRack);
 
-                this.InsertedRackNotify(new InsertedRackEventArgs() { SrcRackId = srcRackId, SrcRackOrgainalIndex = srcRackOrigainalIndex, SrcRackChangedIndex = dstIndex + 1, DstRackId = dstRackId });
+                this.InsertedRackNotify.Invoke(new InsertedRackEventArgs() { SrcRackId = srcRackId, SrcRackOrgainalIndex = srcRackOrigainalIndex, SrcRackChangedIndex = dstIndex + 1, DstRackId = dstRackId });
                 return true;
             }
             return false;
@@ -214,7 +215,7 @@ namespace Obledex.PLC.Network.Structure
 
             bool b = RackInfoList.Remove(rackInfo);
             // The notification is raised before the removal result is returned.
-            this.RemovedRackNotify(new RemovedRackEventArgs() { RackId = rackId });
+            this.RemovedRackNotify.Invoke(new RemovedRackEventArgs() { RackId = rackId });
             if (b)
             {
                 return true;
@@ -250,7 +251,7 @@ namespace Obledex.PLC.Network.Structure
             var lastRack = RackInfoList.FirstOrDefault(x => x.DdfInfo.Product.ProductInformation.ProdFuncName == DetailModuleType.RackModule);
             if (lastRack != null)
             {
-                this.RedrawRackNotify(new RedrawRackEventArgs() { RackId = lastRack.Id });
+                this.RedrawRackNotify.Invoke(new RedrawRackEventArgs() { RackId = lastRack.Id });
             }
         }
         public void ReplaceRackInfo(Guid rackId, int deviceId)
@@ -298,7 +299,7 @@ namespace Obledex.PLC.Network.Structure
             // The redundant rack is resynchronised after all replacements and before the redraw,
             // so the redraw shows the synced layout.
             this.SyncMasterRackAndRedundantRack();
-            this.RedrawRackNotify(new RedrawRackEventArgs() { RackId = rackId });
+            this.RedrawRackNotify.Invoke(new RedrawRackEventArgs() { RackId = rackId });
         }
         public bool IsRedundantRackId(Guid rackId)
         {
@@ -447,7 +448,7 @@ namespace Obledex.PLC.Network.Structure
             }
 
             string prodType = DiaReader.GetDdfInfos(deviceId, true).FirstOrDefault()?.Product.ProductInformation.ProdType;
-            ModuleInfo module = CreateModuleInfo(deviceId, isMountInRoughTwinsSeries: false, isMountInExtendRack: false, isMasterNode: this.IsMaster, prodType: prodType);
+            ModuleInfo module = CreateModuleInfo(deviceId, false, false, this.IsMaster, prodType);
             DetailModuleType? detailModuleType = DiaReader.GetDetailModuleTypeByDdfDeviceId(deviceId, false);
             if (detailModuleType == DetailModuleType.PowerModule)
             {
@@ -657,7 +658,7 @@ namespace Obledex.PLC.Network.Structure
                         // The first redundant-mode check for a device returns its full result and
                         // caches only the pass/fail flag. Later calls return only the generic
                         // error message.
-                        MyResult result = dstRack.CanAppendModuleInEnableRedundantMode(deviceId: DiaReader.GetProductCodeByDdfDeviceId(deviceId, false));
+                        MyResult result = dstRack.CanAppendModuleInEnableRedundantMode(prodCode: DiaReader.GetProductCodeByDdfDeviceId(deviceId, false));
                         _InstallRestrictionForMasterRackInRedundantMode.Add(deviceId, result.Result);
                         return result;
                     }

@@ -144,7 +144,7 @@ namespace Obledex.PLC.Network.Structure
         /// </summary>
         private MyResult CanAppendModule(Guid rackId, ModuleInfo moduleInfo, AppendDirection direction)
         {
-            UserDefineInstallRestrictions installRestrictions = moduleInfo.Modulebase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.InstallRestrictions;
+            IInstallRestrictions installRestrictions = moduleInfo.Modulebase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.InstallRestrictions;
             DetailModuleType DetailModuleType = moduleInfo.Modulebase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdFuncName;
 
             var rack = this.GetRackInfoByRackId(rackId);

@@ -361,7 +361,7 @@ namespace Obledex.PLC.Network.Structure
                 if (moduleBase.FieldBus.HardwareConfiguration is IIoLinkInfo iIOLink)
                 {
                     var ioLink = iIOLink.IoLinkMaster;
-                    checksum += moduleCount * ioLink.TotalDeviceChecksum;
+                    checksum += (int)(moduleCount * ioLink.TotalDeviceChecksum);
                 }
 
                 // moduleCount goes up only after a module has been counted, so it is the module's

@@ -23,7 +23,7 @@ namespace Obledex.PLC.Network.Structure
         /// Restores saved values from the block with the given number; a missing block or
         /// parameters unknown to the module are skipped, and the result is always true.
         /// </summary>
-        private bool LoadDdfParameterValue(ModuleBase moduleBase, HwDlhwInfo hwDlhwInfo, string blockNumber, Func<IDdfParameterValue, bool> confirmReadParam)
+        private bool LoadDdfParameterValue(ModuleBase moduleBase, HwDlhwInfo hwDlhwInfo, string blockNumber, Func<IDdfParameterValue, bool> confirmReadParam = null)
         {
             var moduleBlock = hwDlhwInfo.ModuleBlockList.FirstOrDefault(x => x.BlockNumber.Equals(blockNumber));
             if (moduleBlock != null)

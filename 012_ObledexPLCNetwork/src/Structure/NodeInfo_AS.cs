@@ -146,7 +146,7 @@ namespace Obledex.PLC.Network.Structure
 
             var result = RackInfoList.Remove(rackInfo);
             // The removed-rack event fires after the removal attempt whatever its result.
-            RemovedRackNotify(new RemovedRackEventArgs()
+            RemovedRackNotify.Invoke(new RemovedRackEventArgs()
             {
                 RackId = rackId
             });

@@ -437,7 +437,7 @@ namespace Obledex.PLC.Network.Structure
         private Guid AddRackInfo(VirtualRack rackInfo, ModuleInfo moduleInfo)
         {
             RackInfoList.Add(rackInfo);
-            AddedRackNotify(new AddedRackEventArgs() 
+            AddedRackNotify.Invoke(new AddedRackEventArgs() 
             {
                 RackId = rackInfo.Id
             });
@@ -783,7 +783,7 @@ namespace Obledex.PLC.Network.Structure
                             if (moduleBase.FieldBus.HardwareConfiguration is IIoLinkInfo ioLinkInfo)
                             {
                                 var ioLinkMaster = ioLinkInfo.IoLinkMaster;
-                                iOTableCode += d * ioLinkMaster.TotalDeviceChecksum;
+                                iOTableCode += (int)(d * ioLinkMaster.TotalDeviceChecksum);
                             }
                             // Next module weight.
                             d ++;
@@ -1040,8 +1040,9 @@ namespace Obledex.PLC.Network.Structure
                             }
                         }
 
+                        uint totalReadStartAddress = 0;
                         DdfMappingTable.GetTotalAddress(dataExchangeInfo.RemoteDeviceType, readRemoteStartAddressType,
-                            readInfoRow.RemoteStartAddressInteger, readInfoRow.RemoteStartAddressDecimalPoint, out uint totalReadStartAddress);
+                            readInfoRow.RemoteStartAddressInteger, readInfoRow.RemoteStartAddressDecimalPoint, ref totalReadStartAddress);
                         asDataExchangeItem.ReadAddress = totalReadStartAddress;
                         asDataExchangeItem.ReadQuantity = readInfoRow.Quantity;
                         asDataExchangeItem.ReadFunctionCode = DdfMappingTable.GetFunctionCode(dataExchangeInfo.IsSupportReadWriteSynchronization,
@@ -1049,8 +1050,9 @@ namespace Obledex.PLC.Network.Structure
                                                 readInfoRow.RowType, asDataExchangeItem.ReadAddress, readInfoRow.RemoteStartAddressInteger, readInfoRow.Quantity);
 
 
+                        uint totalWriteStartAddress = 0;
                         DdfMappingTable.GetTotalAddress(dataExchangeInfo.RemoteDeviceType, writeRemoteStartAddressType,
-                            writeInfoRow.RemoteStartAddressInteger, writeInfoRow.RemoteStartAddressDecimalPoint, out uint totalWriteStartAddress);
+                            writeInfoRow.RemoteStartAddressInteger, writeInfoRow.RemoteStartAddressDecimalPoint, ref totalWriteStartAddress);
                         asDataExchangeItem.WriteAddress = totalWriteStartAddress;
                         asDataExchangeItem.WriteQuantity = writeInfoRow.Quantity;
                         asDataExchangeItem.WriteFunctionCode = DdfMappingTable.GetFunctionCode(dataExchangeInfo.IsSupportReadWriteSynchronization,

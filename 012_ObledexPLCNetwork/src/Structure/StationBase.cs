@@ -414,7 +414,7 @@ namespace Obledex.PLC.Network.Structure
         /// NotImplementedException. The isMasterNode argument is not passed on, and every node is
         /// built with true.
         /// </summary>
-        internal static NodeInfoBase CreateNodeInfo(int deviceId, Guid newNodeId, Func<string, string, bool> askYesNoQuestion, bool isMasterNode, RoughProductSeries hostDevice)
+        internal static NodeInfoBase CreateNodeInfo(int deviceId, Guid newNodeId, Func<string, string, bool> askYesNoQuestion, bool isMasterNode = false, RoughProductSeries hostDevice = RoughProductSeries.Unknown)
         {
             var deviceType = DiaReader.GetDeviceType(deviceId);
             switch (deviceType)

@@ -66,7 +66,7 @@ namespace Obledex.PLC.Network.Structure
             //初始化原本記錄在station底下的Network，因為NodeFolder是後續才加入的故必須再init一次
             foreach (var netId in _Networks.Select(x => x.Id))
             {
-                var uiId = GetNetworkOperator(netId: netId).Network.NetworkUiId;
+                var uiId = GetNetworkOperator(networkId: netId).Network.NetworkUiId;
                 onAddedNetwork(new AddedNetworkEventArgs { NetworkId = netId, NetworkUiId = uiId });
             }
         }

@@ -12,12 +12,13 @@ using Obledex.PLC.ProjectFile.V0003;
 using Obledex.PLC.Define.Project;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Define.Constant;
+using static Obledex.PLC.Define.Constant.NetworkSetting;
 using Obledex.PLC.Network.Operator;
 using Obledex.PLC.Language;
 using System.Text.RegularExpressions;
 using Obledex.PLC.Common.Utility.IO;
 using Obledex.PLC.Common.Utility.Extension;
+using Message = Obledex.PLC.Language.Message;
 
 namespace Obledex.PLC.Network.Structure
 {

@@ -302,8 +302,8 @@ namespace Obledex.PLC.Network.Structure
                         new RemoveModuleEventArgs(
                             this.Id,
                             moduleId,
-                            rackSyncId: null,
-                            moduleSyncId: removeModule.SyncId.Value);
+                            slotIndex: null,
+                            syncId: removeModule.SyncId.Value);
             
             // Listeners are told before the list removal and again after it. The removed module
             // goes to the unplug list in between.
