@@ -1,7 +1,7 @@
 namespace Obledex.PLC.Define.Enum
 {
     /// <summary>
-    /// PLC register (device) type, from the DDF register keyword; the name is the address prefix. Bit and word spellings of the same register are aliases.
+    /// PLC register (device) type, from the DDF register keyword; the name is the address prefix. Bit and word spellings of the same register are aliases; the display name of each register is its prefix.
     /// </summary>
     public enum DataType
     {
@@ -13,6 +13,7 @@ namespace Obledex.PLC.Define.Enum
         UNDEFINED = Invalid,
         unknown = Invalid,
         未指定 = Invalid,
+        [System.ComponentModel.DataAnnotations.Display(Name = "X")]
         X,
         Bit = X,
         I = X,
@@ -20,6 +21,7 @@ namespace Obledex.PLC.Define.Enum
         xDx = X,
         InputBit = X,
         readWriteBool = X,
+        [System.ComponentModel.DataAnnotations.Display(Name = "Y")]
         Y,
         Coil = Y,
         Bool = Y,
@@ -28,7 +30,9 @@ namespace Obledex.PLC.Define.Enum
         yDy = Y,
         OutputBit = Y,
         readOnlyBool = Y,
+        [System.ComponentModel.DataAnnotations.Display(Name = "M")]
         M,
+        [System.ComponentModel.DataAnnotations.Display(Name = "D")]
         D,
         Word = D,
         W = D,
