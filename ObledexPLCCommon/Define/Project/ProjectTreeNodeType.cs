@@ -5,8 +5,8 @@ namespace Obledex.PLC.Define.Project
     /// </summary>
     public enum ProjectTreeNodeType
     {
-        ROOT,
         Station,
+        ROOT = Station,
         PLCTag,
         LocalModules,
         AddonFolder,

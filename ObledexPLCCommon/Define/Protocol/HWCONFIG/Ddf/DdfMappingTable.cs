@@ -41,7 +41,6 @@ namespace Obledex.PLC.Define.Protocol.HWCONFIG.Ddf
             { DeviceType.AH, PlcRegisters },
             { DeviceType.AS, PlcRegisters },
             { DeviceType.IFD, PlcRegisters },
-            { DeviceType.TP, PlcRegisters },
             { DeviceType.Others, ModbusRegisters },
             { DeviceType.Unknown_Kones_Soryo_PLC, ModbusRegisters },
         };
@@ -55,7 +54,6 @@ namespace Obledex.PLC.Define.Protocol.HWCONFIG.Ddf
             { DeviceType.AS, "AS" },
             { DeviceType.IFD, "IFD" },
             { DeviceType.DVP, "DVP" },
-            { DeviceType.TP, "TP" },
             { DeviceType.Others, "OTHERS" },
             { DeviceType.Unknown_Kones_Soryo_PLC, "MODBUS" },
         };
