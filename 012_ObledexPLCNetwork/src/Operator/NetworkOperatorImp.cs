@@ -52,7 +52,7 @@ namespace Obledex.PLC.Network.Operator
             var nd1 = GetNodeInfo(srcElement.NodeId);
             var nd2 = GetNodeInfo(dstElement.NodeId);
             var module1 = nd1.GetModuleInfo(srcElement.ModuleId);
-            var module2 = nd2.GetModuleInfo(srcElement.ModuleId);
+            var module2 = nd2.GetModuleInfo(dstElement.ModuleId);
 
             if (module1 == null || module2 == null)
             {
@@ -323,7 +323,7 @@ namespace Obledex.PLC.Network.Operator
         /// </summary>
         public Guid? AddNode(int deviceId, Guid loadSaveFileNodeId = default(Guid))
         {
-            var node = StationBase.CreateNodeInfo(deviceId, loadSaveFileNodeId, _askYesNoQuestion);
+            var node = StationBase.CreateNodeInfo(deviceId, loadSaveFileNodeId == Guid.Empty ? Guid.NewGuid() : loadSaveFileNodeId, _askYesNoQuestion);
             if (loadSaveFileNodeId != Guid.Empty)
             {
                 node.Id = loadSaveFileNodeId;
