@@ -1,6 +1,5 @@
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
-using Obledex.PLC.Define.Device;
 using Obledex.PLC.DescriptionFile.DdfParameter;
 using Obledex.PLC.ProjectFile.V0003;
 using System.ComponentModel;
@@ -41,7 +40,7 @@ namespace Obledex.PLC.Network.DeviceBase
             {
                 _isConnectedFiberOpticCable = value;
                 AhRedundantPacket e = new AhRedundantPacket() { PacketType = AhRedundantPacket.RedundantPacketType.FiberOpticCableStatusChanged, Status = _isConnectedFiberOpticCable};
-                ChangeRedundancyEventNotify(e);
+                ChangeRedundancyEventNotify.Invoke(e);
             }
         }
 
@@ -54,7 +53,7 @@ namespace Obledex.PLC.Network.DeviceBase
             {
                 _isConnectedMaster = value;
                 AhRedundantPacket e = new AhRedundantPacket() { PacketType = AhRedundantPacket.RedundantPacketType.ConnectedMasterStatusChanged, Status = _isConnectedMaster };
-                ChangeRedundancyEventNotify(e);
+                ChangeRedundancyEventNotify.Invoke(e);
             }
         }
 
@@ -150,12 +149,12 @@ namespace Obledex.PLC.Network.DeviceBase
                 if (IsRedundant)
                 {
                     e.Status = true;
-                    ChangeRedundancyEventNotify(e);
+                    ChangeRedundancyEventNotify.Invoke(e);
                 }
                 else
                 {
                     e.Status = false;
-                    ChangeRedundancyEventNotify(e);
+                    ChangeRedundancyEventNotify.Invoke(e);
                 }
             }
         }

@@ -7,7 +7,7 @@ using Obledex.PLC.Common.Interface.DescriptionFile;
 using Obledex.PLC.Common.Interface.DeviceBase;
 using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
-using Obledex.PLC.Common.Utility.ExternalExecute;
+using static Obledex.PLC.Common.Utility.ExternalExecute;
 using Obledex.PLC.Define.Appearance;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Define.Protocol.HWCONFIG;
@@ -75,7 +75,7 @@ namespace Obledex.PLC.Network.DeviceBase
         /// Every data exchange of the port is reported visible, keyed by its Id. If the port has
         /// none, the list is empty.
         /// </summary>
-        public override IList<(int index, bool isVisible)> IsDataExchangeTableVisible(ushort physicalPortId, FunctionCardSlotType? slotType)
+        public override IList<(int tableId, bool visibility)> IsDataExchangeTableVisible(ushort physicalPortId, FunctionCardSlotType? slotType)
         {
             var dataExchangeVisible = new List<(int index, bool isVisible)>();
             var dataExchangeList = GetPhysicalPorts().FirstOrDefault(x => x.Id == physicalPortId).DataExchangeList;
@@ -121,7 +121,7 @@ namespace Obledex.PLC.Network.DeviceBase
                     ChangeRTUGroup(false);
                     break;
                 case 4:
-                    IoAllocationSettingWhenPowerOnChanged(GetIoAllocationSettingWhenPowerOnMode());
+                    IoAllocationSettingWhenPowerOnChanged.Invoke(GetIoAllocationSettingWhenPowerOnMode());
                     break;
             }
         }

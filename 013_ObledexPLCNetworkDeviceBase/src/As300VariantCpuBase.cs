@@ -19,7 +19,7 @@ using static Obledex.PLC.DescriptionFile.Manager.DiaReader;
 
 namespace Obledex.PLC.Network.DeviceBase
 {
-    public abstract class As300VariantCpuBase : HardwareConfigurationImp, IAsCpuParameter
+    public abstract class As300VariantCpuBase : HardwareConfigurationImp, IAsCpuParameter, IModuleEnable
     {
         #region Constants
 
@@ -101,7 +101,7 @@ namespace Obledex.PLC.Network.DeviceBase
             SubscribePropertyChangedEvent();
         }
 
-        public IEnumerable<IProductInfo> Catalogs { get; protected set; }
+        public IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> Catalogs { get; protected set; }
 
         public void ReloadCatalogs()
         {
@@ -119,7 +119,7 @@ namespace Obledex.PLC.Network.DeviceBase
         /// </summary>
         public IoAllocationSettingWhenPowerOnMode GetIoAllocationSettingWhenPowerOnMode() => (IoAllocationSettingWhenPowerOnMode)DdfParameterValueList.FirstOrDefault(x => x.Param_N == IO_Allocation_Setting_When_Power_On).Value.ConvertHexStringToInt32();
 
-        public virtual IEnumerable<IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
+        public virtual IEnumerable<Obledex.PLC.Common.Interface.DescriptionFile.IProductInfo> GetProductListByInstallRestriction(ModulePosition position)
         {
             switch (position)
             {
@@ -129,7 +129,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 case ModulePosition.AreaNetwork1:
                     return Catalogs.Where(x => x.ProductType == DetailModuleType.Eip ||
                                                x.ProductType == DetailModuleType.Canopen ||
-                                               (x.ProductType == DetailModuleType.CtLink && x.ProductName != As00ScmFEN02) ||
+                                               (x.ProductType == DetailModuleType.CtLink && x.ProductName != DiaReader.As00ScmFEN02) ||
                                                x.ProductType == DetailModuleType.EthercatSlave);
 
                 default:

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -16,10 +15,8 @@ using Obledex.PLC.Define;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Define.Project;
 using Obledex.PLC.Language;
-using Obledex.PLC.Network.DeviceBase.IOLinkFunctionBlock;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.ProjectFile.V0003;
-using Obledex.PLC.Common.Utility.Data;
 using MoreLinq;
 using TEConcept.IOLink.IODD;
 using TEConcept.IOLink.IODD.Models;

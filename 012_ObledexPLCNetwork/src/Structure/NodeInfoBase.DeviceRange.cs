@@ -6,8 +6,6 @@ using Obledex.PLC.Common.Utility;
 using Obledex.PLC.Common.Utility.Extension;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.DeviceBase.V0003;
-using Obledex.PLC.Network.Rules.Base;
 using Obledex.PLC.Network.Rules.DeviceRange;
 using Obledex.PLC.ProjectFile.V0003;
 namespace Obledex.PLC.Network.Structure
@@ -37,7 +35,7 @@ namespace Obledex.PLC.Network.Structure
         /// Fails when no range rule has been set. Most other members here either do nothing or
         /// throw in that case.
         /// </summary>
-        public virtual MyResult IsSpaceAvailable(DataType dataType, uint startAddress, uint length, Action<Guid, List<IDeviceRangeInformation>>? allDeviceRangeListPostProcessing)
+        public virtual MyResult IsSpaceAvailable(DataType dataType, uint startAddress, uint length, Action<Guid, List<IDeviceRangeInformation>>? allDeviceRangeListPostProcessing = null)
         {
             if (_DeviceRangeRule == null)
             {

@@ -7,7 +7,6 @@ using Obledex.PLC.Language;
 using Obledex.PLC.Common.Logger;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Network.DeviceBase;
-using Obledex.PLC.Network.ProjectConverter.Structure;
 using Obledex.PLC.ProjectFile.V0003;
 using Obledex.PLC.Define.Enum;
 using MoreLinq.Extensions;
@@ -147,7 +146,7 @@ namespace Obledex.PLC.Network.Structure
 
             var result = RackInfoList.Remove(rackInfo);
             // The removed-rack event fires after the removal attempt whatever its result.
-            RemovedRackNotify(new RemovedRackEventArgs()
+            RemovedRackNotify.Invoke(new RemovedRackEventArgs()
             {
                 RackId = rackId
             });
