@@ -97,7 +97,7 @@ namespace LCWizard.Tests
         }
 
         [Fact]
-        public void ParametersUploadChangeAndDownloadThroughTheModule()
+        public void ParametersUploadChangeAndDownloadAGroupThroughTheModule()
         {
             using (var wizard = new Wizard())
             {
@@ -125,9 +125,13 @@ namespace LCWizard.Tests
                     wizard.Type("Stable Time", "250");
                     wizard.Click("simpleButtonDownload");
                     Assert.True(Wizard.Pump(() => wizard.Registers[59 + 4] == 250));
+
+                    // Download all goes through the HWCONFIG of the host's node; started alone, the wizard has none.
+                    wizard.Click("simpleButtonDownloadAll");
+                    Assert.True(Wizard.Pump(() => wizard.Messages.Count > 0));
                 });
 
-                Assert.Empty(wizard.Messages);
+                Assert.Equal("NodeOperator is null", Assert.Single(wizard.Messages));
             }
         }
 
