@@ -20,6 +20,9 @@ namespace EDSBuilder.Tests
 
         public DialogAnswers()
         {
+            // Mono's file dialog opens in the folder it used last, the desktop at first, and stops on a
+            // message when that folder is missing.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             timer.Tick += Tick;
             timer.Start();
         }

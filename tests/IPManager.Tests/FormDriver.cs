@@ -22,6 +22,9 @@ namespace IPManager.Tests
 
         public FormDriver()
         {
+            // Mono's file dialog opens in the folder it used last, the desktop at first, and stops on a
+            // message when that folder is missing.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Form = new MainForm();
             Form.networkInterface = TestLink.Adapter;
             timer.Tick += Answer;
