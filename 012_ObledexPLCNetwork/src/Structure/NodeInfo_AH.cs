@@ -586,7 +586,7 @@ namespace Obledex.PLC.Network.Structure
                                     moduleCompileResult = result;
                                     moduleCompileResult.ErrorInfo1 = CompileFailedState.ApiFailed;
                                     var slotIndex = rackInfo.GetSlotIndex(module.Id);
-                                    var slaveModuleInfo = this.RedundantRackInfo.GetModuleInfoBySlotIndex((int)slotIndex);
+                                    var slaveModuleInfo = this.RedundantRackInfo?.GetModuleInfoBySlotIndex((int)slotIndex);
                                     if (slaveModuleInfo != null)
                                     {
                                         slaveModuleInfo.Modulebase.FieldBus.HardwareConfiguration.Compile = result;

@@ -23,6 +23,7 @@ namespace Obledex.PLC.Define.Enum
         POWER_MODULE = PWR,
         PowerSupply = PWR,
         AHPS = PWR,
+        SysUnitPr = PWR,
         DIO,
         IO = DIO,
         AIO,
@@ -75,7 +76,6 @@ namespace Obledex.PLC.Define.Enum
         IoExtensionModule,
         RemoteIO,
         NoNeedToRack,
-        SysUnitPr,
         VIR,
         工作模式選擇
     }
