@@ -1,0 +1,199 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using Obledex.PLC.Common.Utility.Extension;
+using Obledex.PLC.Define.Project;
+using Obledex.PLC.DescriptionFile.Manager;
+using Obledex.PLC.Network.Operator;
+using Obledex.PLC.Network.Structure;
+using Obledex.PLC.ProjectFile.V0003;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Network.Tests
+{
+    [Collection("DdfLibrary")]
+    public class NetworkTests
+    {
+        private readonly ITestOutputHelper _out;
+        public NetworkTests(ITestOutputHelper output) { _out = output; System.Diagnostics.Trace.Listeners.Add(new Listener(output)); }
+        private class Listener : System.Diagnostics.TraceListener { private readonly ITestOutputHelper o; public Listener(ITestOutputHelper o) { this.o = o; } public override void Write(string m) { try { o.WriteLine(m); } catch { } } public override void WriteLine(string m) { try { o.WriteLine(m); } catch { } } }
+
+        private void Dump(NodeOperator op)
+        {
+            foreach (var r in op.GetAllRackId())
+                _out.WriteLine("  rack " + r + ": " + string.Join(", ", op.GetAllModuleBasesInRack(r).Select(m =>
+                    m.FieldBus.HardwareConfiguration.ProductInfo.Name + (m.IsMainModule ? "*" : "") + " " +
+                    m.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.DataType + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.StartValue + "/" + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.Size + " " +
+                    m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.DataType + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.StartValue + "/" + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.Size)));
+        }
+
+        [Fact]
+        public void ExploreAs()
+        {
+            var asCpu = (int)DiaReader.GetDiaDeviceIdByProdCode("0x3032").ReturnValue;
+            var asMod = (int)DiaReader.GetDiaDeviceIdByProdCode("0x4004").ReturnValue;
+            var asIol = (int)DiaReader.GetDiaDeviceIdByProdCode("0x4A40").ReturnValue;
+            var tree = new BindingList<ProjectTreeCustomNode>();
+            var station = new Station_AS(Guid.Empty, asCpu, (a, b) => true, id => Path.GetTempPath(), tree, Guid.Empty);
+            station.AddStation(false);
+            var op = station.GetNodeOperatorAS(station.MasterNodeId);
+            var rack = op.GetAllRackId().First();
+            var r1 = op.AddModuleToTail(rack, asMod, true);
+            _out.WriteLine("add1 " + r1.Result + " " + r1.ErrorMessage);
+            var r2 = op.AddModuleToTail(rack, asIol, true);
+            _out.WriteLine("add2 " + r2.Result + " " + r2.ErrorMessage);
+            Dump(op);
+            var r3 = op.InsertBeforeModule(rack, r2.ReturnValue, asMod);
+            _out.WriteLine("ins " + r3.Result + " " + r3.ErrorMessage);
+            Dump(op);
+            _out.WriteLine("compile " + station.CompileHardwareConfiguration().ErrorMessage);
+            Dump(op);
+            _out.WriteLine("tree " + string.Join(",", tree.Select(x => x.Type + ":" + x.Text)));
+        }
+
+        private static string Names(NodeOperator node, Guid rackId)
+        {
+            return string.Join(",", node.GetAllModuleBasesInRack(rackId).Select(m => m.FieldBus.HardwareConfiguration.ProductInfo.Name));
+        }
+
+        [Fact]
+        public void AhNodeTakesRacksAndModulesInSlots()
+        {
+            var station = new Station_AH(Guid.Empty, DeviceId("0x5032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            station.AddStation(false);
+            var node = station.GetNodeOperatorAH(station.MasterNodeId);
+            var mainRack = node.GetAllRackId().Single();
+            // A new backplane gets its default power supply in slot 0; the CPU sits in slot 1.
+            Assert.Equal("AHPS05-5A,AHCPU530-EN", Names(node, mainRack));
+
+            var analog = DeviceId("0x6221");
+            Assert.True(node.AddModuleToSlot(mainRack, 3, analog, true).Result);
+            Assert.False(node.AddModuleToSlot(mainRack, 0, analog, true).Result);
+            Assert.False(node.AddModuleToSlot(mainRack, 3, analog, true).Result);
+            Assert.Equal(new[] { 2, 4, 5 }, node.GetAvailableSlots(mainRack, analog, "AH04AD-5A"));
+            Assert.Equal(3, node.GetSlotIndex(mainRack, node.GetModuleBaseBySlotIndex(mainRack, 3).Id));
+
+            var backplane = DeviceId("0x0104");
+            var second = node.AddRack(backplane);
+            Assert.NotEqual(Guid.Empty, second);
+            // The CPU's DDF allows one extension rack.
+            Assert.Equal(Guid.Empty, node.AddRack(backplane));
+            Assert.Equal(new[] { mainRack, second }, node.GetAllRackId());
+            Assert.True(node.AddModuleToSlot(second, 2, analog, true).Result);
+
+            Assert.True(node.SwapRack(mainRack, second));
+            Assert.Equal(new[] { second, mainRack }, node.GetAllRackId());
+            Assert.True(node.InsertRack(second, mainRack));
+            Assert.Equal(new[] { mainRack, second }, node.GetAllRackId());
+
+            // A replaced rack is a new rack under the old id that keeps the old rack's modules.
+            var oldRack = node.GetRackInfo(second);
+            node.ReplaceRackInfo(second, backplane);
+            var replaced = node.GetAllRackId().Last();
+            Assert.Equal(second, replaced);
+            Assert.NotSame(oldRack, node.GetRackInfo(replaced));
+            Assert.Equal("AHPS05-5A,AH04AD-5A", Names(node, replaced));
+
+            Assert.True(node.MoveModule(replaced, node.GetModuleBaseBySlotIndex(replaced, 2).Id, mainRack, 4, true).Result);
+            Assert.Equal("AHPS05-5A,AHCPU530-EN,AH04AD-5A,AH04AD-5A", Names(node, mainRack));
+            Assert.Equal("AHPS05-5A", Names(node, replaced));
+            Assert.False(node.RemoveRack(mainRack));
+            Assert.True(node.RemoveRack(replaced));
+            Assert.Equal(new[] { mainRack }, node.GetAllRackId());
+
+            // AHCPU530-EN has no redundant mode.
+            Assert.Null(node.IsEnableRedundantMode());
+        }
+
+        [Fact]
+        public void AhRedundantCpuMirrorsItsRackInRedundantMode()
+        {
+            var station = new Station_AH(Guid.Empty, DeviceId("0x5061"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            station.AddStation(false);
+            var node = station.GetNodeOperatorAH(station.MasterNodeId);
+            var mainRack = node.GetAllRackId().Single();
+            Assert.True(node.AddModuleToSlot(mainRack, 3, DeviceId("0x6221"), true).Result);
+            Assert.False(node.IsEnableRedundantMode().Value);
+            Assert.Equal(Guid.Empty, node.GetRedundantRackId());
+
+            // The CPU's redundancy parameter turns the mode on: modules that the master rack may
+            // not hold in redundant mode leave it, and a redundant rack mirrors it.
+            var parameters = node.GetMainModuleBase().FieldBus.HardwareConfiguration.ParameterBehavior.DdfParameterValueList;
+            Assert.True(parameters.Single(x => x.Param_N == 25).SetValue("1"));
+            Assert.True(node.IsEnableRedundantMode().Value);
+            Assert.Equal("AHPS05-5A,AHCPU560-EN2", Names(node, mainRack));
+            var redundantRack = node.GetRedundantRackId();
+            Assert.NotEqual(Guid.Empty, redundantRack);
+            Assert.True(node.IsRedundantRackId(redundantRack));
+            Assert.Equal("AHPS05-5A,AHCPU560-EN2", Names(node, redundantRack));
+            Assert.Equal(0, parameters.Single(x => x.Param_N == 306).GetValue().ConvertHexStringToInt32());
+            Assert.Equal(Guid.Empty, node.AddRack(DeviceId("0x0104")));
+
+            Assert.True(parameters.Single(x => x.Param_N == 25).SetValue("0"));
+            Assert.False(node.IsEnableRedundantMode().Value);
+            Assert.Equal(Guid.Empty, node.GetRedundantRackId());
+        }
+
+        private static int DeviceId(string prodCode)
+        {
+            return (int)DiaReader.GetDiaDeviceIdByProdCode(prodCode).ReturnValue;
+        }
+
+        /// <summary>
+        /// A port of the node's main module (the CPU) for the protocol.
+        /// </summary>
+        private static BuildingBlock CpuPort(NetworkOperator network, Guid nodeId, int portId, ProtocolType protocol)
+        {
+            var node = network.Node.GetNodeOperator(nodeId);
+            var block = node.GetBuildingBlockByModuleBase(node.GetMainModuleBase());
+            block.PortId = portId;
+            block.Protocol = protocol;
+            return block;
+        }
+
+        [Fact]
+        public void NetworkConnectsAsAndAhCpusAndKeepsNodePositions()
+        {
+            var network = new NetworkOperator(new Obledex.PLC.Network.Structure.Network(Guid.Empty, Guid.NewGuid(), 0, ProtocolType.EtherNet_IP), (caption, text) => true);
+            var asNode = network.Node.AddNode(DeviceId("0x3032")).Value;
+            var ahNode = network.Node.AddNode(DeviceId("0x5032")).Value;
+            var secondAsNode = network.Node.AddNode(DeviceId("0x3032")).Value;
+            Assert.Equal(3, network.Node.GetAllNodeCount());
+            Assert.Equal(3, network.Node.GetAllNodeId().Distinct().Count());
+
+            // The CPUs' Ethernet ports are cascade ports: two of them make a line, a third one joins it.
+            Assert.True(network.Connection.AddConnection(CpuPort(network, asNode, 3, ProtocolType.TcpIp), CpuPort(network, ahNode, 2, ProtocolType.TcpIp)));
+            Assert.True(network.Connection.AddConnection(CpuPort(network, secondAsNode, 3, ProtocolType.TcpIp), CpuPort(network, ahNode, 2, ProtocolType.TcpIp)));
+            Assert.Equal(1, network.Line.LineCount);
+            var line = network.Line.GetAllLineId().Single();
+            Assert.True(network.Line.IsLineHub(line));
+            Assert.Equal(3, network.Connection.GetConnectPortList(line).Count);
+            Assert.Equal(ProtocolType.ModbusTcp, network.Line.GetLineProtocol(line));
+
+            // Two single COM ports are no Hub/Switch or cascade pair, and ports of two protocols never join.
+            Assert.False(network.Connection.AddConnection(CpuPort(network, asNode, 1, ProtocolType.Com), CpuPort(network, ahNode, 1, ProtocolType.Com)));
+            Assert.False(network.Connection.AddConnection(CpuPort(network, asNode, 3, ProtocolType.TcpIp), CpuPort(network, ahNode, 1, ProtocolType.Com)));
+            Assert.Equal(1, network.Line.LineCount);
+
+            network.Ui.SetPosition(ahNode, 120, 40);
+            Assert.True(network.Ui.HasNodePosition(ahNode));
+            network.Ui.GetPosition(ahNode, out var x, out var y);
+            Assert.Equal(120f, x);
+            Assert.Equal(40f, y);
+            network.Ui.PushDragAndDropPosition(new NodePositionKeeper.Coord(5, 6));
+            Assert.Equal(6f, network.Ui.PopDragAndDropPosition().Y);
+            Assert.Null(network.Ui.PopDragAndDropPosition());
+
+            Assert.True(network.Line.RemoveLine(line));
+            Assert.Equal(0, network.Line.LineCount);
+            Assert.Equal(0, network.Connection.GetConnectionCount());
+            Assert.True(network.Node.RemoveNode(secondAsNode));
+            Assert.False(network.Node.RemoveNode(secondAsNode));
+            Assert.Equal(2, network.Node.GetAllNodeCount());
+            network.Ui.RemovePosition(ahNode);
+            Assert.False(network.Ui.HasNodePosition(ahNode));
+        }
+    }
+}
