@@ -2311,8 +2311,11 @@ namespace Obledex.PLC.Network.Operator
                                 // 因為判斷ConfigData可能會沒有輸出TableSize = ConfigData.Leanth, ConfigData.Leanth不一定與產品實際Memory Size相同
                                 // 因此無法依據Memory Size來限制產品是否使用的記憶體已經超過Range範圍
                                 // 在上傳時可以直接覆蓋掉Range
-                                this.DeviceRange.ResetDeviceRangeStartValue(moduleBase.Id, (DataType)info.AhSlotConfigData.InDeviceType, info.AhSlotConfigData.InStartNo, DeviceRangeInOut.Input);
-                                this.DeviceRange.ResetDeviceRangeStartValue(moduleBase.Id, (DataType)info.AhSlotConfigData.OutDeviceType, info.AhSlotConfigData.OutStartNo, DeviceRangeInOut.Output);
+                                // A side that the module's DDF does not have keeps no range to move.
+                                if (moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.DataType != DataType.UNDEFINED)
+                                    this.DeviceRange.ResetDeviceRangeStartValue(moduleBase.Id, (DataType)info.AhSlotConfigData.InDeviceType, info.AhSlotConfigData.InStartNo, DeviceRangeInOut.Input);
+                                if (moduleBase.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.DataType != DataType.UNDEFINED)
+                                    this.DeviceRange.ResetDeviceRangeStartValue(moduleBase.Id, (DataType)info.AhSlotConfigData.OutDeviceType, info.AhSlotConfigData.OutStartNo, DeviceRangeInOut.Output);
                                 #endregion
 
                                 #region < 變更模組的參數與來源的映射表 >

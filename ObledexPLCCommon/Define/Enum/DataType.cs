@@ -1,11 +1,13 @@
 namespace Obledex.PLC.Define.Enum
 {
     /// <summary>
-    /// PLC register (device) type, from the DDF register keyword; the name is the address prefix. Bit and word spellings of the same register are aliases; the display name of each register is its prefix.
+    /// PLC register (device) type, from the DDF register keyword; the name is the address prefix. The
+    /// numbers are the PLC's device type codes (X 0, Y 1, D 5; 0xFFFF none), as its I/O table and the
+    /// EtherNet/IP RTU files keep them. Bit and word spellings of the same register are aliases; the display name of each register is its prefix.
     /// </summary>
     public enum DataType
     {
-        Invalid,
+        Invalid = 0xFFFF,
         None = Invalid,
         NONE = Invalid,
         NULL = Invalid,
@@ -14,7 +16,7 @@ namespace Obledex.PLC.Define.Enum
         unknown = Invalid,
         未指定 = Invalid,
         [System.ComponentModel.DataAnnotations.Display(Name = "X")]
-        X,
+        X = 0,
         Bit = X,
         I = X,
         TYPE_X = X,
@@ -22,7 +24,7 @@ namespace Obledex.PLC.Define.Enum
         InputBit = X,
         readWriteBool = X,
         [System.ComponentModel.DataAnnotations.Display(Name = "Y")]
-        Y,
+        Y = 1,
         Coil = Y,
         Bool = Y,
         Q = Y,
@@ -31,9 +33,9 @@ namespace Obledex.PLC.Define.Enum
         OutputBit = Y,
         readOnlyBool = Y,
         [System.ComponentModel.DataAnnotations.Display(Name = "M")]
-        M,
+        M = 2,
         [System.ComponentModel.DataAnnotations.Display(Name = "D")]
-        D,
+        D = 5,
         Word = D,
         W = D,
         ST = D,
@@ -44,7 +46,7 @@ namespace Obledex.PLC.Define.Enum
         UINT = D,
         O = D,
         readWriteWord = D,
-        R,
+        R = 6,
         INXX,
         指定元件
     }
