@@ -29,12 +29,89 @@ namespace Network.Tests
                     m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.DataType + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.StartValue + "/" + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.Size)));
         }
 
+        private static Obledex.PLC.Common.Interface.DeviceBase.IDdfParameterValue CpuParameter(NodeOperator node, int paramN)
+        {
+            return node.GetMainModuleBase().FieldBus.HardwareConfiguration.ParameterBehavior.DdfParameterValueList.Single(x => x.Param_N == paramN);
+        }
+
+        /// <summary>
+        /// A station for the CPU, with its label and a TCP connection to the PLC stand-in's CPU at the slave id.
+        /// </summary>
+        private static T Station<T>(string cpuProdCode, string labelHex, int port, int slaveId) where T : StationBase
+        {
+            var station = (T)Activator.CreateInstance(typeof(T), Guid.Empty, DeviceId(cpuProdCode), (Func<string, string, bool>)((caption, text) => true),
+                (Func<Guid, string>)(id => Path.GetTempPath()), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            station.AddStation(false);
+            var node = station.GetNodeOperator(station.MasterNodeId);
+            Assert.True(CpuParameter(node, 100).SetValue(labelHex));
+            node.SetConnectorSource(new Obledex.PLC.Network.Structure.Connector.TcpConnectorSource("127.0.0.1") { Port = port, SlaveID = slaveId });
+            return station;
+        }
+
+        /// <summary>
+        /// Scans the station's PLC, changes a CPU parameter, downloads the configuration and uploads it
+        /// into a new station, as the host's scan, download and upload commands do.
+        /// </summary>
+        private static void ScanDownloadUpload<T>(string cpuProdCode, string labelHex, int port, int slaveId, int paramN, string value,
+            Func<T, NodeOperator> nodeOf, Func<NodeOperator, object> downloadData, string modules) where T : StationBase
+        {
+            var station = Station<T>(cpuProdCode, labelHex, port, slaveId);
+            var node = nodeOf(station);
+            var cancel = new Obledex.PLC.Common.Utility.ReferenceBool();
+            Assert.True(station.Scan(progress => { }, out var applyScan, cancel, false, false).Result);
+            Assert.True(applyScan());
+            Assert.Equal(modules, Names(node, node.GetAllRackId().First()));
+
+            Assert.True(CpuParameter(node, paramN).SetValue(value));
+            Assert.True(station.Download(progress => { }, downloadData(node), cancel, false, true, true).Result);
+
+            var uploaded = Station<T>(cpuProdCode, labelHex, port, slaveId);
+            var uploadedNode = nodeOf(uploaded);
+            Assert.Equal(modules.Split(',')[0] == "AHPS05-5A" ? "AHPS05-5A,AHCPU530-EN" : "AS332T-A", Names(uploadedNode, uploadedNode.GetAllRackId().First()));
+            Assert.True(uploaded.Upload(progress => { }, out var applyUpload, cancel, false).Result);
+            Assert.True(applyUpload());
+            Assert.Equal(modules, Names(uploadedNode, uploadedNode.GetAllRackId().First()));
+            Assert.Equal(value.PadLeft(4, '0'), CpuParameter(uploadedNode, paramN).Value);
+        }
+
+        [Fact]
+        public void NodesScanDownloadAndUploadThroughThePlc()
+        {
+            var server = PlcSimulator.PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "plc.json"));
+            var port = server.Start(0);
+            var prompts = new System.Collections.Generic.List<string>();
+            Obledex.PLC.Common.CustomUI.MyRestrictMessageBox.Answer = (text, caption, buttons) => { prompts.Add(text); return System.Windows.Forms.DialogResult.Yes; };
+            try
+            {
+                ScanDownloadUpload<Station_AS>("0x0003032", "4C494E452D41", port, 1, 12, "12C", x => x.GetNodeOperatorAS(x.MasterNodeId), node =>
+                {
+                    // The host's download dialog marks the CPU parameter areas to send.
+                    var packet = ((NodeOperatorAS)node).AsPacketHWCONFIGDownload();
+                    packet.CpuSlotInfo.ParameterInfoList.ForEach(x => x.IsDownload = true);
+                    return packet;
+                }, "AS332T-A,AS04AD-A,AS04SIL-A");
+                ScanDownloadUpload<Station_AH>("0x0005032", "4C494E452D42", port, 2, 1, "1F4", x => x.GetNodeOperatorAH(x.MasterNodeId), node =>
+                {
+                    var packet = ((NodeOperatorAH)node).AhPacketHWCONFIGDownload();
+                    packet.CpuSlotInfo.ParameterInfoList.ForEach(x => x.IsDownload = true);
+                    return packet;
+                }, "AHPS05-5A,AHCPU530-EN,AH04AD-5A");
+                // A running PLC is stopped for each download and started again after it.
+                Assert.Equal(4, prompts.Count);
+            }
+            finally
+            {
+                Obledex.PLC.Common.CustomUI.MyRestrictMessageBox.Answer = null;
+                server.Dispose();
+            }
+        }
+
         [Fact]
         public void ExploreAs()
         {
-            var asCpu = (int)DiaReader.GetDiaDeviceIdByProdCode("0x3032").ReturnValue;
-            var asMod = (int)DiaReader.GetDiaDeviceIdByProdCode("0x4004").ReturnValue;
-            var asIol = (int)DiaReader.GetDiaDeviceIdByProdCode("0x4A40").ReturnValue;
+            var asCpu = (int)DiaReader.GetDiaDeviceIdByProdCode("0x0003032").ReturnValue;
+            var asMod = (int)DiaReader.GetDiaDeviceIdByProdCode("0x0004004").ReturnValue;
+            var asIol = (int)DiaReader.GetDiaDeviceIdByProdCode("0x0004A40").ReturnValue;
             var tree = new BindingList<ProjectTreeCustomNode>();
             var station = new Station_AS(Guid.Empty, asCpu, (a, b) => true, id => Path.GetTempPath(), tree, Guid.Empty);
             station.AddStation(false);
@@ -45,10 +122,8 @@ namespace Network.Tests
             var r2 = op.AddModuleToTail(rack, asIol, true);
             _out.WriteLine("add2 " + r2.Result + " " + r2.ErrorMessage);
             Dump(op);
-            var r3 = op.InsertBeforeModule(rack, r2.ReturnValue, asMod);
-            _out.WriteLine("ins " + r3.Result + " " + r3.ErrorMessage);
-            Dump(op);
-            _out.WriteLine("compile " + station.CompileHardwareConfiguration().ErrorMessage);
+            try { _out.WriteLine("compile " + station.CompileHardwareConfiguration().ErrorMessage); } catch (Exception e) { _out.WriteLine("compile threw " + e); }
+            _out.WriteLine("compileDE " + station.CompileDataExchangeTable().Result);
             Dump(op);
             _out.WriteLine("tree " + string.Join(",", tree.Select(x => x.Type + ":" + x.Text)));
         }
@@ -61,21 +136,21 @@ namespace Network.Tests
         [Fact]
         public void AhNodeTakesRacksAndModulesInSlots()
         {
-            var station = new Station_AH(Guid.Empty, DeviceId("0x5032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            var station = new Station_AH(Guid.Empty, DeviceId("0x0005032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
             station.AddStation(false);
             var node = station.GetNodeOperatorAH(station.MasterNodeId);
             var mainRack = node.GetAllRackId().Single();
             // A new backplane gets its default power supply in slot 0; the CPU sits in slot 1.
             Assert.Equal("AHPS05-5A,AHCPU530-EN", Names(node, mainRack));
 
-            var analog = DeviceId("0x6221");
+            var analog = DeviceId("0x0006221");
             Assert.True(node.AddModuleToSlot(mainRack, 3, analog, true).Result);
             Assert.False(node.AddModuleToSlot(mainRack, 0, analog, true).Result);
             Assert.False(node.AddModuleToSlot(mainRack, 3, analog, true).Result);
             Assert.Equal(new[] { 2, 4, 5 }, node.GetAvailableSlots(mainRack, analog, "AH04AD-5A"));
             Assert.Equal(3, node.GetSlotIndex(mainRack, node.GetModuleBaseBySlotIndex(mainRack, 3).Id));
 
-            var backplane = DeviceId("0x0104");
+            var backplane = DeviceId("0x0000104");
             var second = node.AddRack(backplane);
             Assert.NotEqual(Guid.Empty, second);
             // The CPU's DDF allows one extension rack.
@@ -110,11 +185,11 @@ namespace Network.Tests
         [Fact]
         public void AhRedundantCpuMirrorsItsRackInRedundantMode()
         {
-            var station = new Station_AH(Guid.Empty, DeviceId("0x5061"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            var station = new Station_AH(Guid.Empty, DeviceId("0x0005061"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
             station.AddStation(false);
             var node = station.GetNodeOperatorAH(station.MasterNodeId);
             var mainRack = node.GetAllRackId().Single();
-            Assert.True(node.AddModuleToSlot(mainRack, 3, DeviceId("0x6221"), true).Result);
+            Assert.True(node.AddModuleToSlot(mainRack, 3, DeviceId("0x0006221"), true).Result);
             Assert.False(node.IsEnableRedundantMode().Value);
             Assert.Equal(Guid.Empty, node.GetRedundantRackId());
 
@@ -129,7 +204,7 @@ namespace Network.Tests
             Assert.True(node.IsRedundantRackId(redundantRack));
             Assert.Equal("AHPS05-5A,AHCPU560-EN2", Names(node, redundantRack));
             Assert.Equal(0, parameters.Single(x => x.Param_N == 306).GetValue().ConvertHexStringToInt32());
-            Assert.Equal(Guid.Empty, node.AddRack(DeviceId("0x0104")));
+            Assert.Equal(Guid.Empty, node.AddRack(DeviceId("0x0000104")));
 
             Assert.True(parameters.Single(x => x.Param_N == 25).SetValue("0"));
             Assert.False(node.IsEnableRedundantMode().Value);
@@ -157,9 +232,9 @@ namespace Network.Tests
         public void NetworkConnectsAsAndAhCpusAndKeepsNodePositions()
         {
             var network = new NetworkOperator(new Obledex.PLC.Network.Structure.Network(Guid.Empty, Guid.NewGuid(), 0, ProtocolType.EtherNet_IP), (caption, text) => true);
-            var asNode = network.Node.AddNode(DeviceId("0x3032")).Value;
-            var ahNode = network.Node.AddNode(DeviceId("0x5032")).Value;
-            var secondAsNode = network.Node.AddNode(DeviceId("0x3032")).Value;
+            var asNode = network.Node.AddNode(DeviceId("0x0003032")).Value;
+            var ahNode = network.Node.AddNode(DeviceId("0x0005032")).Value;
+            var secondAsNode = network.Node.AddNode(DeviceId("0x0003032")).Value;
             Assert.Equal(3, network.Node.GetAllNodeCount());
             Assert.Equal(3, network.Node.GetAllNodeId().Distinct().Count());
 
