@@ -4,8 +4,8 @@ namespace Obledex.PLC.Network.Structure.Connector
 {
     /// <summary>
     /// Connection through a driver of the communication manager (COMMGR): the driver's settings as the
-    /// project .ini keeps them. The communication manager itself is not here, so the connector that
-    /// this source makes talks Modbus TCP straight to the driver's target address.
+    /// project .ini keeps them. The connector that this source makes sends each request through the
+    /// communication manager to the driver's target address.
     /// </summary>
     public sealed class CommgrConnectorSource : ConnectorSource
     {
@@ -68,6 +68,6 @@ namespace Obledex.PLC.Network.Structure.Connector
         }
 
         public override Common.Communication.Connector.IConnector GenerateConnector() =>
-            Common.Communication.Connector.ModbusMaster.GetModbusTCP((byte)this.SlaveID, TargetIpAddressInfo.IpAddress, TargetIpAddressInfo.Port, 3000, 3);
+            new Common.Communication.Connector.COMMGR(DriverId, Common.Utility.Extension.IPAddressExtension.ToUint(System.Net.IPAddress.Parse(TargetIpAddressInfo.IpAddress)), TargetIpAddressInfo.Port, 3000);
     }
 }
