@@ -25,6 +25,7 @@ namespace Obledex.PLC.Define.Enum
         PowerSupply = PWR,
         AHPS = PWR,
         SysUnitPr = PWR,
+        NoNeedToRack = PWR,
         DIO,
         IO = DIO,
         AIO,
@@ -75,7 +76,6 @@ namespace Obledex.PLC.Define.Enum
         InterDevice,
         IoExtensionModule,
         RemoteIO,
-        NoNeedToRack,
         VIR,
         工作模式選擇
     }

@@ -80,9 +80,15 @@ namespace Obledex.PLC.Common.Utility.Extension
             {
                 return (T)System.Enum.ToObject(typeof(T), Convert.ToInt64(value));
             }
-            // A number that does not fit T's underlying type throws OverflowException.
+            // A number that does not fit T's underlying type throws OverflowException. A negative
+            // 16-bit field value (ToInt16) stands for the value with the same 16 bits, e.g. -1 for 0xFFFF.
             if (long.TryParse(text.Trim(), out var number))
             {
+                if (number < 0 && number >= short.MinValue && !System.Enum.IsDefined(typeof(T), Convert.ChangeType(number, System.Enum.GetUnderlyingType(typeof(T))))
+                    && System.Enum.IsDefined(typeof(T), Convert.ChangeType(number & 0xFFFF, System.Enum.GetUnderlyingType(typeof(T)))))
+                {
+                    number &= 0xFFFF;
+                }
                 return (T)System.Enum.ToObject(typeof(T), Convert.ChangeType(number, System.Enum.GetUnderlyingType(typeof(T))));
             }
             if (System.Enum.TryParse(text.Trim(), true, out T result))
@@ -104,11 +110,11 @@ namespace Obledex.PLC.Common.Utility.Extension
         }
 
         /// <summary>
-        /// The value's number as a short.
+        /// The value's number as a 16-bit field: its low 16 bits as a short (0xFFFF is -1).
         /// </summary>
         public static short ToInt16(this System.Enum value)
         {
-            return Convert.ToInt16(value);
+            return unchecked((short)Convert.ToInt64(value));
         }
 
         private static IEnumerable<FieldInfo> GetFields(System.Enum value)
