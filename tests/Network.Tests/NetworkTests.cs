@@ -106,26 +106,93 @@ namespace Network.Tests
             }
         }
 
-        [Fact]
-        public void ExploreAs()
+        /// <summary>
+        /// The names of a node's modules in its first rack, with one CPU parameter.
+        /// </summary>
+        private static string Summary(NodeOperator node, int paramN)
         {
-            var asCpu = (int)DiaReader.GetDiaDeviceIdByProdCode("0x0003032").ReturnValue;
-            var asMod = (int)DiaReader.GetDiaDeviceIdByProdCode("0x0004004").ReturnValue;
-            var asIol = (int)DiaReader.GetDiaDeviceIdByProdCode("0x0004A40").ReturnValue;
-            var tree = new BindingList<ProjectTreeCustomNode>();
-            var station = new Station_AS(Guid.Empty, asCpu, (a, b) => true, id => Path.GetTempPath(), tree, Guid.Empty);
+            return Names(node, node.GetAllRackId().First()) + ";" + CpuParameter(node, paramN).Value;
+        }
+
+        [Fact]
+        public void ProjectModelKeepsNodesAndNetworks()
+        {
+            // The host keeps the model in its project file.
+            var settings = new Newtonsoft.Json.JsonSerializerSettings { TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto };
+            var station = new Station_AH(Guid.Empty, DeviceId("0x0005032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
             station.AddStation(false);
-            var op = station.GetNodeOperatorAS(station.MasterNodeId);
-            var rack = op.GetAllRackId().First();
-            var r1 = op.AddModuleToTail(rack, asMod, true);
-            _out.WriteLine("add1 " + r1.Result + " " + r1.ErrorMessage);
-            var r2 = op.AddModuleToTail(rack, asIol, true);
-            _out.WriteLine("add2 " + r2.Result + " " + r2.ErrorMessage);
-            Dump(op);
-            try { _out.WriteLine("compile " + station.CompileHardwareConfiguration().ErrorMessage); } catch (Exception e) { _out.WriteLine("compile threw " + e); }
-            _out.WriteLine("compileDE " + station.CompileDataExchangeTable().Result);
-            Dump(op);
-            _out.WriteLine("tree " + string.Join(",", tree.Select(x => x.Type + ":" + x.Text)));
+            var node = station.GetNodeOperatorAH(station.MasterNodeId);
+            var rack = node.GetAllRackId().Single();
+            Assert.True(node.AddModuleToSlot(rack, 3, DeviceId("0x0006221"), true).Result);
+            Assert.True(CpuParameter(node, 1).SetValue("1F4"));
+            var nodeFile = Newtonsoft.Json.JsonConvert.SerializeObject(node.GetProjectNode(), settings);
+
+            var loadedStation = new Station_AH(station.Id, DeviceId("0x0005032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), station.MasterNodeId);
+            var loadedNode = loadedStation.GetNodeOperatorAH(station.MasterNodeId);
+            Assert.Empty(loadedNode.LoadNodeProjectAndReturnMessage(Newtonsoft.Json.JsonConvert.DeserializeObject<ProjectNode>(nodeFile, settings), parameter => true));
+            loadedStation.AddStation(false);
+            Assert.Equal(new[] { rack }, loadedNode.GetAllRackId());
+            Assert.Equal("AHPS05-5A,AHCPU530-EN,AH04AD-5A;01F4", Summary(loadedNode, 1));
+            Assert.Equal(node.GetModuleBaseBySlotIndex(rack, 3).Id, loadedNode.GetModuleBaseBySlotIndex(rack, 3).Id);
+
+            var network = new NetworkOperator(new Obledex.PLC.Network.Structure.Network(Guid.Empty, Guid.NewGuid(), 0, ProtocolType.EtherNet_IP), (caption, text) => true);
+            var asNode = network.Node.AddNode(DeviceId("0x0003032")).Value;
+            var ahNode = network.Node.AddNode(DeviceId("0x0005032")).Value;
+            Assert.True(CpuParameter(network.Node.GetNodeOperator(asNode), 12).SetValue("12C"));
+            Assert.True(network.Connection.AddConnection(CpuPort(network, asNode, 3, ProtocolType.TcpIp), CpuPort(network, ahNode, 2, ProtocolType.TcpIp)));
+            var networkFile = Newtonsoft.Json.JsonConvert.SerializeObject(new ProjectNetwork
+            {
+                Nodes = network.Project.GetProjectNodeList(),
+                Lines = network.Project.GetProjectLineList(),
+                Connections = network.Project.GetProjectConnectionList(),
+            }, settings);
+
+            var loaded = new NetworkOperator(new Obledex.PLC.Network.Structure.Network(Guid.Empty, Guid.NewGuid(), 0, ProtocolType.EtherNet_IP), (caption, text) => true);
+            loaded.Project.LoadProjectNetworkList(new System.Collections.Generic.List<ProjectNetwork> { Newtonsoft.Json.JsonConvert.DeserializeObject<ProjectNetwork>(networkFile, settings) });
+            Assert.Equal(new[] { asNode, ahNode }, loaded.Node.GetAllNodeId());
+            Assert.Equal("012C", CpuParameter(loaded.Node.GetNodeOperator(asNode), 12).Value);
+            var line = loaded.Line.GetAllLineId().Single();
+            Assert.Equal(network.Line.GetAllLineId().Single(), line);
+            Assert.Equal(network.Connection.GetAllConnectionId(), loaded.Connection.GetAllConnectionId());
+            Assert.Equal(ProtocolType.ModbusTcp, loaded.Line.GetLineProtocol(line));
+            Assert.Equal(new Guid?[] { asNode, ahNode }, loaded.Connection.GetConnectPortList(line).Select(x => x.NodeId));
+        }
+
+        [Fact]
+        public void LegacyFilesSaveAndLoadBack()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "legacy-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var file = Path.Combine(dir, "project.ini");
+            try
+            {
+                var station = new Station_AH(Guid.Empty, DeviceId("0x0005032"), (caption, text) => true, id => dir, new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+                station.AddStation(false);
+                var node = station.GetNodeOperatorAH(station.MasterNodeId);
+                var rack = node.GetAllRackId().Single();
+                Assert.True(node.AddModuleToSlot(rack, 3, DeviceId("0x0006221"), true).Result);
+                var analog = node.GetModuleBaseBySlotIndex(rack, 3);
+                Assert.True(node.DeviceRange.ResetDeviceRangeStartValue(analog.Id, analog.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.DataType, 100, Obledex.PLC.Define.Enum.DeviceRangeInOut.Input).Result);
+                Assert.True(CpuParameter(node, 1).SetValue("1F4"));
+                // An AHCPU5x0 project is its .ini with the .hw (racks, modules, ranges) and .para (CPU parameters) beside it.
+                Assert.True(node.SaveIniFile(file).Result);
+                Assert.True(node.SaveHwFile(Path.ChangeExtension(file, ".hw")).Result);
+                Assert.True(node.SaveParaFile(Path.ChangeExtension(file, ".para")).Result);
+
+                var ini = Obledex.PLC.Network.ProjectConverter.HWCONFIG.IspSoftIni.Load(file);
+                Assert.True(ini.Result);
+                var loaded = new Station_AH(Guid.Empty, DeviceId("0x0005032"), (caption, text) => true, id => dir, new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+                loaded.AddStation(false);
+                var loadedNode = loaded.GetNodeOperatorAH(loaded.MasterNodeId);
+                Assert.True(loadedNode.LoadLegacyHwProject(file, ini.ReturnValue).Result);
+                var loadedRack = loadedNode.GetAllRackId().Single();
+                Assert.Equal("AHPS05-5A,AHCPU530-EN,AH04AD-5A;01F4", Summary(loadedNode, 1));
+                Assert.Equal(100u, loadedNode.GetModuleBaseBySlotIndex(loadedRack, 3).FieldBus.HardwareConfiguration.Register.DeviceRange.Input.StartValue);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         private static string Names(NodeOperator node, Guid rackId)

@@ -597,8 +597,15 @@ namespace Obledex.PLC.Network.Operator
                             //virtualrack(AS300/AH00COPM/AH00EMPM/A2)
                             foreach (var pvr in pnd.VirtualRackInfoList)
                             {
+                                // The new node's racks and main module take their saved ids (racks by
+                                // position), as LoadNodeProjectAndReturnMessage gives them.
+                                node.GetRackInfoList().ElementAt(pnd.VirtualRackInfoList.IndexOf(pvr)).Id = pvr.Guid;
                                 foreach (var pmd in pvr.ModuleInfoList)
                                 {
+                                    if (pmd.IsMainModule)
+                                    {
+                                        node.GetMainModuleBase().Id = pmd.Guid;
+                                    }
                                     var md = node.GetModuleBase(pvr.Guid, pmd.Guid);
                                     // Main and group-master modules are created with the node by
                                     // AddNode, so they are found by their saved rack and module

@@ -430,11 +430,14 @@ namespace Obledex.PLC.Network.Structure
                     }
                 }
 
-                var rackInfo = new Obledex.PLC.ProjectFile.V0003.ProjectEntityRack()
+                var rackInfo = new Obledex.PLC.ProjectFile.V0003.ProjectRack()
                 {
                     Guid = rack.Id,
                     Name = rack.Name,
                     SlotInfoList = slotInfoList,
+                    DeviveRangeStartAddressTypeX = rack.DeviveRangeStartAddressTypeX,
+                    DeviveRangeStartAddressTypeY = rack.DeviveRangeStartAddressTypeY,
+                    DeviveRangeStartAddressTypeD = rack.DeviveRangeStartAddressTypeD,
                 };
                 rackInfoList.Add(rackInfo);
             }
