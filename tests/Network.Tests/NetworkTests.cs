@@ -9,26 +9,12 @@ using Obledex.PLC.Network.Operator;
 using Obledex.PLC.Network.Structure;
 using Obledex.PLC.ProjectFile.V0003;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Network.Tests
 {
     [Collection("DdfLibrary")]
     public class NetworkTests
     {
-        private readonly ITestOutputHelper _out;
-        public NetworkTests(ITestOutputHelper output) { _out = output; System.Diagnostics.Trace.Listeners.Add(new Listener(output)); }
-        private class Listener : System.Diagnostics.TraceListener { private readonly ITestOutputHelper o; public Listener(ITestOutputHelper o) { this.o = o; } public override void Write(string m) { try { o.WriteLine(m); } catch { } } public override void WriteLine(string m) { try { o.WriteLine(m); } catch { } } }
-
-        private void Dump(NodeOperator op)
-        {
-            foreach (var r in op.GetAllRackId())
-                _out.WriteLine("  rack " + r + ": " + string.Join(", ", op.GetAllModuleBasesInRack(r).Select(m =>
-                    m.FieldBus.HardwareConfiguration.ProductInfo.Name + (m.IsMainModule ? "*" : "") + " " +
-                    m.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.DataType + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.StartValue + "/" + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.Size + " " +
-                    m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.DataType + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.StartValue + "/" + m.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.Size)));
-        }
-
         private static Obledex.PLC.Common.Interface.DeviceBase.IDdfParameterValue CpuParameter(NodeOperator node, int paramN)
         {
             return node.GetMainModuleBase().FieldBus.HardwareConfiguration.ParameterBehavior.DdfParameterValueList.Single(x => x.Param_N == paramN);
@@ -156,6 +142,50 @@ namespace Network.Tests
             Assert.Equal(network.Connection.GetAllConnectionId(), loaded.Connection.GetAllConnectionId());
             Assert.Equal(ProtocolType.ModbusTcp, loaded.Line.GetLineProtocol(line));
             Assert.Equal(new Guid?[] { asNode, ahNode }, loaded.Connection.GetConnectPortList(line).Select(x => x.NodeId));
+        }
+
+        [Fact]
+        public void CompileReportsRangeConflictsAndBadDataExchangeRows()
+        {
+            var station = new Station_AH(Guid.Empty, DeviceId("0x0005032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            station.AddStation(false);
+            var node = station.GetNodeOperatorAH(station.MasterNodeId);
+            var rack = node.GetAllRackId().Single();
+            Assert.True(node.AddModuleToSlot(rack, 2, DeviceId("0x0006221"), true).Result);
+            Assert.True(node.AddModuleToSlot(rack, 3, DeviceId("0x0006221"), true).Result);
+            Assert.True(station.CompileHardwareConfiguration().Result);
+
+            // A range moved onto another module's range is refused with the first free start.
+            var first = node.GetModuleBaseBySlotIndex(rack, 2).FieldBus.HardwareConfiguration;
+            var second = node.GetModuleBaseBySlotIndex(rack, 3).FieldBus.HardwareConfiguration;
+            var moved = node.DeviceRange.ResetDeviceRangeStartValue(node.GetModuleBaseBySlotIndex(rack, 3).Id, second.Register.DeviceRange.Input.DataType,
+                first.Register.DeviceRange.Input.StartValue + 1, Obledex.PLC.Define.Enum.DeviceRangeInOut.Input);
+            Assert.False(moved.Result);
+            Assert.Equal(string.Format(Obledex.PLC.Language.Message.DeviceRangeSettingConflict, 4), moved.ErrorMessage);
+
+            // A range past the CPU's register area, as an older project may hold, fails the compile on that module.
+            var cpuRange = (Obledex.PLC.Network.DeviceBase.IDeviceRangeRule)node.GetMainModuleBase().FieldBus.HardwareConfiguration;
+            second.Register.DeviceRange.Input.StartValue = cpuRange.END_DEVICERANGE_CPU_TYPE_D - 2;
+            var compiled = station.CompileHardwareConfiguration();
+            Assert.False(compiled.Result);
+            Assert.Equal(Obledex.PLC.Define.Enum.CompileFailedState.DeviceRangeInsufficient, second.Compile.ErrorInfo1);
+            Assert.Equal(second.Compile.ErrorMessage, compiled.ErrorMessage);
+            Assert.True(first.Compile.Result);
+
+            // The data exchange table of an AS CPU: a row that reads and writes nothing while the table scans at start.
+            var asStation = Station<Station_AS>("0x0003032", "4C494E452D41", 502, 1);
+            var cpu = asStation.GetNodeOperatorAS(asStation.MasterNodeId).GetMainModuleBase().FieldBus.HardwareConfiguration;
+            var table = cpu.DataExchangeBehavior.DdfDataExchangeList.Single(x => x.ProtocolType == ProtocolType.ModbusTcp);
+            var row = cpu.DataExchangeBehavior.AddDataExchangeInfo(table.Id, 0);
+            Assert.True(asStation.CompileDataExchangeTable().Result);
+            table.AutoScanFirstTime = true;
+            table.DataExchangeMode = DataExchangeMode.AlwaysAutoUpdate;
+            row.IsEnabled = true;
+            row.Rows[0].Quantity = 0;
+            row.Rows[1].Quantity = 0;
+            var compiledTable = asStation.CompileDataExchangeTable();
+            Assert.False(compiledTable.Result);
+            Assert.StartsWith("CPU: ", compiledTable.ErrorMessage);
         }
 
         [Fact]
