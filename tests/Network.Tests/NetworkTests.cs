@@ -189,6 +189,55 @@ namespace Network.Tests
         }
 
         [Fact]
+        public void TagsGetDefaultNamesRefuseDuplicatesAndKeepTheirIni()
+        {
+            var server = PlcSimulator.PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "plc.json"));
+            var port = server.Start(0);
+            Obledex.PLC.Common.CustomUI.MyRestrictMessageBox.Answer = (text, caption, buttons) => System.Windows.Forms.DialogResult.Yes;
+            var path = Path.Combine(Path.GetTempPath(), "tags-" + Guid.NewGuid().ToString("N") + ".ini");
+            try
+            {
+                var station = Station<Station_AS>("0x0003032", "4C494E452D41", port, 1);
+                var cancel = new Obledex.PLC.Common.Utility.ReferenceBool();
+                Assert.True(station.Scan(progress => { }, out var applyScan, cancel, false, false).Result);
+                Assert.True(applyScan());
+                var node = station.GetNodeOperatorAS(station.MasterNodeId);
+                var analog = node.GetAllModuleBaseList().Single(x => x.FieldBus.HardwareConfiguration.ProductInfo.Name == "AS04AD-A");
+
+                // Default names: module type, series, rack and slot, and the register's description.
+                Assert.True(station.SetDefaultTagName(TagType.Device, false));
+                var tags = analog.FieldBus.HardwareConfiguration.TagBehavior.GetAllTagList();
+                Assert.Equal(3, tags.Count);
+                Assert.All(tags, x => Assert.EndsWith("_AS_1_1_" + x.TagDescription.Replace(' ', '_'), x.TagName));
+                Assert.Equal(Obledex.PLC.Language.Message.TagNameDuplicate, node.CheckTagNameLegal(tags[1].TagGuid, tags[0].TagName).ErrorMessage);
+                Assert.True(node.CheckTagNameLegal(tags[1].TagGuid, "Level").Result);
+                tags[1].TagName = "Level";
+                tags[1].TagComment = "Tank";
+
+                // The tag INI is written again only when a tag has changed.
+                Assert.True(station.SaveTag(path));
+                Assert.False(station.CheckNeedToSaveTag(path));
+                tags[1].TagComment = "Tank 2";
+                Assert.True(station.CheckNeedToSaveTag(path));
+
+                // The PLC keeps the tag INI that a download sends; an upload loads it into another station.
+                Assert.True(station.Download(progress => { }, node.AsPacketHWCONFIGDownload(), cancel, false, true, true).Result);
+                var uploaded = Station<Station_AS>("0x0003032", "4C494E452D41", port, 1);
+                Assert.True(uploaded.Upload(progress => { }, out var applyUpload, cancel, false).Result);
+                Assert.True(applyUpload());
+                var uploadedTags = uploaded.GetNodeOperatorAS(uploaded.MasterNodeId).GetAllModuleBaseList()
+                    .Single(x => x.FieldBus.HardwareConfiguration.ProductInfo.Name == "AS04AD-A").FieldBus.HardwareConfiguration.TagBehavior.GetAllTagList();
+                Assert.Equal(tags.Select(x => x.TagName + "/" + x.TagComment), uploadedTags.Select(x => x.TagName + "/" + x.TagComment));
+            }
+            finally
+            {
+                Obledex.PLC.Common.CustomUI.MyRestrictMessageBox.Answer = null;
+                server.Dispose();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void LegacyFilesSaveAndLoadBack()
         {
             var dir = Path.Combine(Path.GetTempPath(), "legacy-" + Guid.NewGuid().ToString("N"));
