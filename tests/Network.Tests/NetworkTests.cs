@@ -280,6 +280,41 @@ namespace Network.Tests
         }
 
         [Fact]
+        public void AsNodeAppendsAndDeletesModulesAndKeepsItsCardAndIoLinkDevices()
+        {
+            var station = new Station_AS(Guid.Empty, DeviceId("0x0003032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            station.AddStation(false);
+            var node = station.GetNodeOperatorAS(station.MasterNodeId);
+            var rack = node.GetAllRackId().Single();
+            Assert.True(node.AddModuleToTail(rack, DeviceId("0x0004004"), true).Result);
+            Assert.True(node.AppendModule(rack, DeviceId("0x0004A40"), Obledex.PLC.Define.Enum.AppendDirection.Right, true).Result);
+            Assert.Equal("AS332T-A,AS04AD-A,AS04SIL-A", Names(node, rack));
+            var analog = node.GetAllModuleBasesInRack(rack).ElementAt(1).Id;
+            Assert.True(node.CopyDevice(rack, analog, null).Result);
+            Assert.True(node.ClipboardEnabled());
+            Assert.True(node.DeleteDevice(rack, analog, null).Result);
+            Assert.Equal("AS332T-A,AS04SIL-A", Names(node, rack));
+
+            // An RS-232 card in the CPU's second card slot; two IO-Link ports in digital modes.
+            var cpu = node.GetMainModuleBase();
+            var box = cpu.FieldBus.HardwareConfiguration.FunctionCardBehavior.FunctionCardBox;
+            Assert.True(node.ReplaceFunctionCardSlot(rack, cpu.Id, box.GetFunctionCardPortId(Obledex.PLC.Define.Enum.FunctionCardBoxSlot.Slot2), Obledex.PLC.Define.Enum.FunctionCardSlotType.Rs232, true));
+            var ioLink = (Obledex.PLC.Network.DeviceBase.As04Sil)node.GetAllModuleBasesInRack(rack).Last().FieldBus.HardwareConfiguration;
+            ioLink.IoLinkMaster.AddDefaultSensor(1, Obledex.PLC.Define.Enum.OperatingMode.DigitalInput);
+            ioLink.IoLinkMaster.AddDefaultSensor(2, Obledex.PLC.Define.Enum.OperatingMode.DigitalOutput);
+
+            // The node project keeps them.
+            var loaded = new Station_AS(Guid.Empty, DeviceId("0x0003032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
+            var loadedNode = loaded.GetNodeOperatorAS(loaded.MasterNodeId);
+            Assert.Empty(loadedNode.LoadNodeProjectAndReturnMessage(node.GetProjectNode(), parameter => true));
+            Assert.Equal("AS332T-A,AS04SIL-A", Names(loadedNode, rack));
+            Assert.Equal(box.FunctionCardSlotList.Select(x => x.Type), loadedNode.GetMainModuleBase().FieldBus.HardwareConfiguration.FunctionCardBehavior.FunctionCardBox.FunctionCardSlotList.Select(x => x.Type));
+            Assert.Equal(Obledex.PLC.Define.Enum.FunctionCardSlotType.Rs232, box.FunctionCardSlotList.Last().Type);
+            var loadedIoLink = (Obledex.PLC.Network.DeviceBase.As04Sil)loadedNode.GetAllModuleBasesInRack(rack).Last().FieldBus.HardwareConfiguration;
+            Assert.Equal(new[] { "None", "DigitalInput", "DigitalOutput", "None" }, loadedIoLink.IoLinkMaster.DeviceList.Select(x => x.OperatingMode.ToString()));
+        }
+
+        [Fact]
         public void AhNodeTakesRacksAndModulesInSlots()
         {
             var station = new Station_AH(Guid.Empty, DeviceId("0x0005032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
