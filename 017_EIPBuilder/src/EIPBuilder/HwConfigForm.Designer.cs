@@ -1,6 +1,6 @@
 namespace EIPBuilder
 {
-    partial class HwConfigForm
+    partial class NWForm
     {
         /// <summary>
         /// 設計工具所需的變數。
@@ -29,7 +29,7 @@ namespace EIPBuilder
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HwConfigForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NWForm));
             this.splitContainerControl = new DevExpress.XtraEditors.SplitContainerControl();
             this.NWtabCtrl = new DevExpress.XtraTab.XtraTabControl();
             this.cultureManager1 = new Infralution.Localization.CultureManager(this.components);

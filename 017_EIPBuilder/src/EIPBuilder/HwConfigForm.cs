@@ -27,7 +27,7 @@ using Obledex.ESIPaser;
 
 namespace EIPBuilder
 {
-    public partial class HwConfigForm : DevExpress.XtraEditors.XtraForm, MessageWindow.ICheckingMsg_Observer, IMainForm_Observer
+    public partial class NWForm : DevExpress.XtraEditors.XtraForm, MessageWindow.ICheckingMsg_Observer, IMainForm_Observer
     {
         #region   -----     define variable     -----
         /// <summary>
@@ -37,7 +37,7 @@ namespace EIPBuilder
         public MainForm mainForm;
         public Parameter.EipParam EipParamForm = null;
         public Parameter.EdsParam EdsParamForm = null;
-        private HwConfigDiagram netForm;
+        private NetworkDiagram netForm;
         private HwConfigDiagram hwconfigForm;
         private BaseOperator Operator;
         public ECATBuilder.SlaveConfigForm EcatSlaveForm = null;
@@ -48,7 +48,7 @@ namespace EIPBuilder
         /* ＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊
          * function: 初始化
          * ＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊ */
-        public HwConfigForm()
+        public NWForm()
         {
             InitializeComponent();
         }
@@ -57,7 +57,7 @@ namespace EIPBuilder
         /// Use this constructor rather than the parameterless one: only this one fetches the
         /// operator and builds the diagram and the first tabs.
         /// </summary>
-        public HwConfigForm(System.Windows.Forms.Form callingForm)
+        public NWForm(System.Windows.Forms.Form callingForm)
             : this()
         {
             if (callingForm is MainForm)
@@ -296,8 +296,8 @@ namespace EIPBuilder
             // The form has no control box, so it cannot be closed from its own title bar.
             this.ControlBox = false;
             
-            //加入HwConfigDiagram表單
-            HwConfigDiagram f = new HwConfigDiagram(this);
+            //加入NetworkDiagram表單
+            NetworkDiagram f = new NetworkDiagram(this);
             f.TopLevel = false;
             this.splitContainerControl.Panel1.Controls.Add(f);
             f.Dock = DockStyle.Fill;

@@ -1,4 +1,3 @@
-using EIPBuilder.BackupUpdown;
 using EIPBuilder.UpDown;
 using System;
 using System.Collections.Generic;

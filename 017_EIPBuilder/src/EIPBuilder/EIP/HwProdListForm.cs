@@ -17,13 +17,13 @@ namespace EIPBuilder.EIP
 
 	public class HwProdListForm : XtraForm
 	{
-		readonly MainForm MainForm;
+		protected readonly MainForm MainForm;
 		IContainer components;
 		Infralution.Localization.CultureManager cultureManager1;
 		TreeView treeView_ProdList;
 		SimpleButton button_search;
 		TextBox textBox_search;
-		ImageList imageList;
+		protected ImageList imageList;
 		ContextMenuStrip contextMenuStrip_Expend;
 		ToolStripMenuItem expendAllToolStripMenuItem;
 		ToolStripMenuItem collapseAllToolStripMenuItem;
@@ -35,7 +35,7 @@ namespace EIPBuilder.EIP
 		/// <summary>
 		/// These are indices into the image list order loaded from the form resources.
 		/// </summary>
-		static int ICON_UNKNOW = 2, ICON_FOLDER = 0, ICON_VENDER = 3, ICON_TYPE = 1;
+		protected static int ICON_UNKNOW = 2, ICON_FOLDER = 0, ICON_VENDER = 3, ICON_TYPE = 1;
 
 		string SeriesName = "AH500";
 
@@ -205,7 +205,7 @@ namespace EIPBuilder.EIP
 			ParseProductList(this.SeriesName);
 		}
 
-		public void ParseProductList(string SeriesName)
+		public virtual void ParseProductList(string SeriesName)
 		{
 			try
 			{
@@ -352,7 +352,7 @@ namespace EIPBuilder.EIP
 			doc.Save(ProjectInfo.GetEipExePath() + @"\ESICache.xml");
 		}
 
-		private Dictionary<string, string[]> CreateVendorDic()
+		protected Dictionary<string, string[]> CreateVendorDic()
 		{
 			XmlTextReader reader = new XmlTextReader(ProjectInfo.GetEipExePath() + "\\ESICache.xml");
 
@@ -387,7 +387,7 @@ namespace EIPBuilder.EIP
 		/// Builds any missing root or group node and then calls itself again. At most two extra
 		/// calls are made before the leaf is added.
 		/// </summary>
-		private void AddNodeToTreeView(string nodeKey, string prodFunc, string prodName, string iconStr, string filePath)
+		protected void AddNodeToTreeView(string nodeKey, string prodFunc, string prodName, string iconStr, string filePath)
 		{
 			TreeNode addNode = null;
 			if (treeView_ProdList.Nodes.ContainsKey(nodeKey))

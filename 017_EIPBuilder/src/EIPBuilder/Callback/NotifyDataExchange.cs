@@ -1,0 +1,16 @@
+using System;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.Parameter;
+
+namespace EIPBuilder.Callback
+{
+    /// <summary>
+    /// 通知資料交換表更新的掛勾, 由硬體設定開啟時 MainForm.InitCallBackFunc 指定
+    /// </summary>
+    public class NotifyDataExchange
+    {
+        public static Action RepaintDataExchTable;
+        public static Action<NodeInfo, ModuleInfo, ConfigurationData> UpdateConfigSetting;
+        public static Action<NodeInfo, ModuleInfo, ConnectionInfo> RepaintDeltaRtuDataExchTable;
+    }
+}
