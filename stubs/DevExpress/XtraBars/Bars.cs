@@ -612,6 +612,33 @@ namespace DevExpress.XtraBars
             root.Save(xmlFile);
         }
 
+        /// <summary>Applies a layout written by SaveLayoutToXml: bar places and visibility, dock panels shown or hidden.</summary>
+        public void RestoreLayoutFromXml(string xmlFile)
+        {
+            var root = XElement.Load(xmlFile);
+            foreach (var element in root.Elements("Bar"))
+            {
+                var bar = Bars.FirstOrDefault(b => (b.BarName ?? "") == (string)element.Attribute("Name"));
+                if (bar == null)
+                    continue;
+                bar.DockRow = (int)element.Attribute("DockRow");
+                bar.DockCol = (int)element.Attribute("DockCol");
+                bar.Visible = (bool)element.Attribute("Visible");
+            }
+            if (DockManager == null)
+                return;
+            foreach (var element in root.Elements("Panel"))
+            {
+                var panel = DockManager.Panels.FirstOrDefault(p => (p.Text ?? "") == (string)element.Attribute("Text"));
+                if (panel == null)
+                    continue;
+                if ((bool)element.Attribute("Visible"))
+                    panel.Show();
+                else
+                    panel.Close();
+            }
+        }
+
         internal Image GetImage(int index)
         {
             if (index < 0)

@@ -193,13 +193,19 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
         {
             if (document?.Page == null)
                 return false;
-            view.Tabs.SelectedTab = document.Page;
+            ((TabControl)document.Page.Parent).SelectedTab = document.Page;
             return true;
         }
 
         public bool Close(BaseDocument document)
         {
             return view.CloseDocument(document);
+        }
+
+        /// <summary>Moves the document into a second group beside the first, placed by the view's Orientation.</summary>
+        public void CreateNewDocumentGroup(BaseDocument document)
+        {
+            view.NewGroup(document);
         }
 
         public void CloseAll()
@@ -219,6 +225,8 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
     {
         internal readonly TabControl Tabs = new TabControl { Dock = DockStyle.Fill };
         private int updateLock;
+        private SplitContainer groups;
+        private TabControl secondGroup;
 
         public TabbedView()
         {
@@ -241,6 +249,30 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
         public TabbedViewDocumentProperties DocumentProperties { get; } = new TabbedViewDocumentProperties();
 
         public BaseDocument ActiveDocument => Documents.FirstOrDefault(d => d.Page == Tabs.SelectedTab);
+
+        /// <summary>How document groups are placed: Horizontal side by side, Vertical one above the other.</summary>
+        public Orientation Orientation { get; set; } = Orientation.Horizontal;
+
+        internal void NewGroup(BaseDocument document)
+        {
+            if (document?.Page == null || Tabs.Parent == null)
+                return;
+            if (groups == null)
+            {
+                var parent = Tabs.Parent;
+                int index = parent.Controls.GetChildIndex(Tabs);
+                groups = new SplitContainer { Dock = DockStyle.Fill };
+                secondGroup = new TabControl { Dock = DockStyle.Fill };
+                parent.Controls.Remove(Tabs);
+                groups.Panel1.Controls.Add(Tabs);
+                groups.Panel2.Controls.Add(secondGroup);
+                parent.Controls.Add(groups);
+                parent.Controls.SetChildIndex(groups, index);
+            }
+            groups.Orientation = Orientation == Orientation.Horizontal ? Orientation.Vertical : Orientation.Horizontal;
+            ((TabControl)document.Page.Parent).TabPages.Remove(document.Page);
+            secondGroup.TabPages.Add(document.Page);
+        }
 
         public event DocumentEventHandler DocumentActivated;
         public event DocumentCancelEventHandler DocumentClosing;
@@ -307,7 +339,7 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
                 return;
             if (document.Page != null)
             {
-                Tabs.TabPages.Remove(document.Page);
+                ((TabControl)document.Page.Parent)?.TabPages.Remove(document.Page);
                 document.Page.Controls.Remove(document.Control);
                 document.Page.Dispose();
                 document.Page = null;
