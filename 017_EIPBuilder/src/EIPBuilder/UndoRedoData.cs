@@ -1,4 +1,3 @@
-using Syncfusion.Windows.Forms.Diagram;
 using DevExpress.XtraTreeList.Nodes;
 using System.Xml.Serialization;
 

@@ -1,5 +1,4 @@
 using Delta.Communication;
-using Delta.Communication.Port;
 using EIPBuilder.Utility;
 using System.Collections.Generic;
 using System;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Text;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Delta.General.IO;
 using EIPBuilder.Utility;
 using DevExpress.XtraEditors;
 using Resource.Resx;

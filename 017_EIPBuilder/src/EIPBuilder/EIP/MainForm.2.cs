@@ -19,7 +19,6 @@ using DevExpress.XtraTreeList.Nodes;
 using Resource.Resx;
 using Delta.IO;
 using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
-using EIPBuilder.IpManager;
 using EIPBuilder.MessageWindow;
 using EIPBuilder.Utility;
 using EIPBuilder.NetworkNode;
@@ -27,13 +26,9 @@ using FolderSelect;
 using EIPBuilder.Rtu;
 using EIPBuilder.Parameter;
 using Infralution.Localization;
-using EIPBuilder.Language;
-using EIPBuilder.Rack.Communication;
 using EIPBuilder.UpDown.Communication;
 using EIPBuilder.UpDown.UpDownload;
 using EIPBuilder.Callback;
-using Syncfusion.Windows.Forms.Diagram;
-using Syncfusion.Windows.Forms.Diagram.Controls;
 using NLog;
 
 namespace EIPBuilder.EIP

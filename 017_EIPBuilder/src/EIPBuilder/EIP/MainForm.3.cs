@@ -18,16 +18,10 @@ using Obledex.ESIPaser;
 using Delta.IO;
 using ECATBuilder;
 using ECATBuilder.Communication;
-using ECATBuilder.Diagram;
-using ECATBuilder.Diagram.Setup;
-using ECATBuilder.Parameter;
-using ECATBuilder.Utility;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Parameter;
 using EIPBuilder.Utility;
 using EIPBuilder.UpDown.UpDownload;
-using Syncfusion.Windows.Forms.Diagram.Controls;
-using EIPBuilder.NetworkNode.EcatSlave;
 
 namespace EIPBuilder.EIP
 { 

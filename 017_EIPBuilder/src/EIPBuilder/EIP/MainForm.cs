@@ -14,8 +14,6 @@ using DevExpress.XtraBars.Docking2010.Views;
 using DevExpress.XtraBars.Docking2010.Views.Tabbed;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.MessageWindow;
-using EIPBuilder.Library;
-using EIPBuilder.Properties;
 using EIPBuilder.Parameter;
 using EIPBuilder.Utility;
 

@@ -1,4 +1,3 @@
-using EIPBuilder.BackupUpdown;
 using System;
 
 namespace EIPBuilder.EIP

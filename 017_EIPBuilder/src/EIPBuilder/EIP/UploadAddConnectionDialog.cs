@@ -10,7 +10,6 @@ using System.Globalization;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
-using Delta.General.IO;
 
 namespace EIPBuilder.EIP
 {

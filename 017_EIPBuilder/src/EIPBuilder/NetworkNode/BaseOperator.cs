@@ -5,8 +5,6 @@ using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
-using Syncfusion.Windows.Forms.Diagram;
-using Syncfusion.Windows.Forms.Tools;
 
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
@@ -14,7 +12,6 @@ using DevExpress.XtraTreeList.Nodes;
 
 using Infralution.Localization;
 using EIPBuilder.Utility;
-using Delta.O3C.Packet.Parser;
 
 
 namespace EIPBuilder.NetworkNode

@@ -3,7 +3,6 @@ using Obledex.ESIPaser.EntityController;
 using Delta.IO;
 using EIPBuilder.Utility;
 using ECATBuilder;
-using ECATBuilder.Module;
 namespace EIPBuilder.NetworkNode
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using EIPBuilder.Utility;
 using EIPBuilder.Rtu;
-using MergeCellTreeList;
 using System;
 using System.Collections.Generic;
 using System.Linq;
