@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using EIPBuilder.Utility;
 using Delta.Communication.Protocol;
 using Delta.IO;
-using EIPBuilder.DataExg;
 using EIPBuilder.EIP;
 using DevExpress.XtraEditors;
 using System.Windows.Forms;
 using Resource;
+using Resx = Resource.Resx;
 using EIPBuilder.NetworkNode;
 using System.IO;
 

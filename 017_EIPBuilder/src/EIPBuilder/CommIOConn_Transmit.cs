@@ -11,7 +11,6 @@ using Resource.Resx;
 using DevExpress.Data;
 using System.IO;
 using EIPBuilder.EIP;
-using Delta.Communication.Function;
 namespace EIPBuilder
 {
     class CommIOConn_Transmit

@@ -8,17 +8,13 @@ namespace EIPBuilder
 	using DevExpress.XtraPrinting;
 	using DevExpress.XtraTreeList.Columns;
 	using Resource;
+	using Resx = Resource.Resx;
 	using Delta.Communication;
 
-	using EIPBuilder.UserControls;
 	using EIPBuilder.NetworkNode;
 	using EIPBuilder.Utility;
 	using EIPBuilder.EIP;
-	using Delta.MITATIX.BRIDERIO.DHF.Common.DataExchange;
 
-	using M150_DataExchange_Def;
-using Delta.MITATIX.BRIDERIO.DHF.Common.DataExchange.EIP;
-	using Delta.MITATIX.BRIDERIO.DHF.Common.DataExchange.Common;
 	using MergeCellTreeView;
 	using System.Text.RegularExpressions;
 

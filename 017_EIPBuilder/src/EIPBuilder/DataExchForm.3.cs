@@ -11,8 +11,6 @@ using EIPBuilder.EIP;
 using System.IO;
 using System.Threading;
 using Infralution.Localization;
-using EIPBuilder.Operator;
-using EIPBuilder.Log;
 
 namespace EIPBuilder
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using EIPBuilder.IO;
 using EIPBuilder.UpDown;
 using Delta.Communication.Protocol;
 using NLog;

@@ -9,8 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Threading;
 using EIPBuilder.NetworkNode;
-using Delta.General.WatchFunction;
-using Delta.General.WatchFunction.DataFormatToString;
 using EIPBuilder.Utility;
 using EIPBuilder.UpDown;
 using DevExpress.XtraEditors;

@@ -8,7 +8,6 @@ using DevExpress.XtraEditors;
 using Delta.IO;
 using EIPBuilder.Utility;
 using EIPBuilder;
-using Delta.Communication.EIP.SpecificMessages;
 
 namespace EIPBuilder.EIP
 {

@@ -9,12 +9,9 @@ using System.Windows.Forms;
 using Delta.IO;
 using EIPBuilder.Utility;
 using EIPBuilder.Callback;
-using EIPBuilder.Platform;
 using EIPBuilder.Parameter;
 using EIPBuilder.NetworkNode;
-using EIPBuilder.Variables;
 using Delta.General;
-using Delta.ESIParser;
 using Resource.Resx;
 
 

@@ -20,7 +20,7 @@ using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EIPBuilder.MessageWindow;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
-using Delta.Communication.Scan;
+using ColumnInfo = DevExpress.XtraTreeList.ViewInfo.ColumnInfo;
 
 namespace EIPBuilder.Parameter
 {

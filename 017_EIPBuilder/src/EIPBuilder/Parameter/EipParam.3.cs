@@ -5,11 +5,9 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.Utils.Menu;
 using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraEditors;
-using Delta.Utility.General.Log;
 using Resource.Resx;
 using Infralution.Localization;
 using Delta.General.IO;
-using EIPBuilder.CommandProcess;
 using EIPBuilder.Utility;
 using Delta.General;
 

@@ -13,7 +13,6 @@ using DevExpress.XtraTreeList.Nodes;
 using EIPBuilder.Utility;
 using EIPBuilder.EIP;
 using Delta.Communication.Protocol;
-using Delta.Communication.Protocol.QIP;
 using Delta.Communication.Protocol.EIPNET.EIP;
 using DevExpress.XtraBars;
 using FolderSelect;

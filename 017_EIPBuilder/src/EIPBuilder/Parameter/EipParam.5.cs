@@ -20,7 +20,6 @@ using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using Resource.Resx;
 using Delta.Communication.Protocol;
-using Delta.Communication.Protocol.QIP;
 using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 
 #endregion

@@ -19,7 +19,6 @@ using DevExpress.XtraSplashScreen;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
 using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
-using Delta.Communication.Helper;
 
 #endregion
 

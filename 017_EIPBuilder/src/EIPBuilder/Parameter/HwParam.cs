@@ -14,32 +14,9 @@ using EIPBuilder.EIP;
 using System.Reflection;
 using Delta.IO;
 using EIPBuilder.Utility;
-using EIPBuilder.UCMM;
 
-using Delta.General.Encapsulation;
-using Delta.General.CIP;
-using Delta.General.CIP.APP;
 using Delta.Communication;
 using Delta.Communication.Protocol.EIPNET;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.IdentityObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.ConnectionManager;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.QoSOject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.AssemblyObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.VendorSpecific;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.PortObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.TCPIPObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.EtherNetLinkObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.DlrObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.DiffSrvObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.ParameterObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.BasicObjects.ParameterObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.ListInterfacesObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.RunIdleHeader;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.AssemblyObject.IO;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.CipFileObject;
-using Delta.Communication.Protocol.EIPNET.CIP.APP.TCPIPObject.ASA;
-using Delta.General.EDS.APP.BasicObject;
-using Delta.General.CIP.CIPTypes;
 
 namespace EIPBuilder.Parameter
 {

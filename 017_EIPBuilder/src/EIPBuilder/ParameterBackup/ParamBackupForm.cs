@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using Delta.Utility.General;
 using DevExpress.XtraEditors;
 using EIPBuilder.UpDown;
 
@@ -60,15 +59,15 @@ namespace EIPBuilder.ParameterBackup
                 // compatibility button keeps its designer visibility.
                 switch (this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect)
                 {
-                    case Delta.Communication.CompatibilitySelect.Commpatiable:
+                    case CompatibilitySelect.Commpatiable:
                         // Setting SelectedIndex raises SelectedIndexChanged, which writes the same
                         // value back and sets the button's visibility.
                         this.cb_Compatibility.SelectedIndex = 0;
                         break;
-                    case Delta.Communication.CompatibilitySelect.ExcatMatch:
+                    case CompatibilitySelect.ExcatMatch:
                         this.cb_Compatibility.SelectedIndex = 1;
                         break;
-                    case Delta.Communication.CompatibilitySelect.ForceWrite:
+                    case CompatibilitySelect.ForceWrite:
                         this.cb_Compatibility.SelectedIndex = 2;
                         break;
                     default:
@@ -160,17 +159,17 @@ namespace EIPBuilder.ParameterBackup
             if (cb_Compatibility.SelectedIndex == 0)
             {
                 btn_Compatibility.Visible = true;
-                this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = Delta.Communication.CompatibilitySelect.Commpatiable;
+                this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = CompatibilitySelect.Commpatiable;
             }
             else if (cb_Compatibility.SelectedIndex == 1)
             {
                 btn_Compatibility.Visible = false;
-                this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = Delta.Communication.CompatibilitySelect.ExcatMatch;
+                this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = CompatibilitySelect.ExcatMatch;
             }
             else if (cb_Compatibility.SelectedIndex == 2)
             {
                 btn_Compatibility.Visible = false;
-                this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = Delta.Communication.CompatibilitySelect.ForceWrite;
+                this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = CompatibilitySelect.ForceWrite;
             }
         }
 
@@ -282,7 +281,7 @@ namespace EIPBuilder.ParameterBackup
         {
             // This forces compatible mode before the condition form opens. The button is only
             // visible in that mode anyway.
-            this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = Delta.Communication.CompatibilitySelect.Commpatiable;
+            this.TModuleInfo.ParamBackup.CompatibilityCheck.CompatibilitySelect = CompatibilitySelect.Commpatiable;
             ConditionForm form = new ConditionForm(this.TModuleInfo);
             form.ShowDialog();
         }

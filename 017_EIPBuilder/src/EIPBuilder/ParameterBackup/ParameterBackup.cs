@@ -12,11 +12,8 @@ using EIPBuilder.UpDown;
 using EIPBuilder.Utility;
 using Resource.Resx;
 using EIPBuilder.UpDown.UpDownload;
-using EIPBuilder.PProject;
 using EIPBuilder.NetworkNode;
-using EIPBuilder.UpDown.FileManager;
 using System.IO.Compression;
-using EIPBuilder.Communication;
 
 namespace EIPBuilder.ParameterBackup
 {

@@ -1,7 +1,6 @@
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Parameter;
 using EIPBuilder.Utility;
-using EIPBuilder.Utility.CIP;
 using Delta.IO;
 using System;
 using System.IO;

@@ -4,11 +4,9 @@ using EIPBuilder.Parameter;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using EIPBuilder.UpDown;
-using EIPBuilder.Network;
 using EIPBuilder.EIP;
 
 using DevExpress.XtraEditors;
-using EIPBuilder.DeviceOnline;
 
 namespace EIPBuilder.UpDown.Communication
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using EIPBuilder.Utility;
 using EIPBuilder.NetworkNode;
-using Delta.Communication.Models;
-using Delta.Communication.Device.RTU;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
 using System.Linq;

@@ -2,7 +2,6 @@ using EIPBuilder.UpDown.Communication.RtuOemProtocol;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using System.Windows.Forms;
-using Delta.Localization;
 
 namespace EIPBuilder.UpDown.Communication
 {

@@ -1,11 +1,9 @@
 using Delta.Communication.Protocol;
-using EIPBuilder.Builder.FuncHandle;
 using EIPBuilder.UpDown.Communication.RtuOemProtocol;
 using EIPBuilder.UpDown;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using System.Windows.Forms;
-using Delta.Localization;
 
 namespace EIPBuilder.UpDown.Communication
 {

@@ -5,7 +5,6 @@ using System.Text;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;
 using EIPBuilder.Utility;
-using EIPBuilder.Network;
 
 namespace EIPBuilder.UpDown.Items
 {

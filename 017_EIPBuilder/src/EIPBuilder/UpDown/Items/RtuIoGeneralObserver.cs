@@ -7,7 +7,6 @@ using Resource.Resx;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;
 using EIPBuilder.Utility;
-using EIPBuilder.Network;
 using EIPBuilder.Parameter;
 
 using EIPBuilder.UpDown.Communication;

@@ -1,9 +1,6 @@
 using Delta.Communication;
-using Delta.Communication.Driver;
 using Delta.Communication.Protocol;
 using EIPBuilder.Utility;
-using Delta.General.Data;
-using Delta.Tag;
 using DevExpress.XtraEditors;
 using Resource.Resx;
 

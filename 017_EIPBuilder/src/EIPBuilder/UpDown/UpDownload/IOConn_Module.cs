@@ -2,7 +2,6 @@ using Delta.Communication.Protocol;
 using Delta.IO;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
-using EIPBuilder.UpDown.Base;
 using EIPBuilder.Utility;
 using NLog;
 using System;
