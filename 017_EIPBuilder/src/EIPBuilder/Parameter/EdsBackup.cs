@@ -20,10 +20,11 @@ using EdsParser = Obledex.PLC.DescriptionFile.Parser.EdsParser;
 using EIPBuilder.MessageWindow;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
-using ColumnInfo = DevExpress.XtraTreeList.ViewInfo.ColumnInfo;
 
 namespace EIPBuilder.Parameter
 {
+    using ColumnInfo = DevExpress.XtraTreeList.ViewInfo.ColumnInfo;
+
     public partial class EdsBackup : XtraForm
     {
         #region Local Variable
