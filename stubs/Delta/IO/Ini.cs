@@ -92,6 +92,15 @@ namespace Delta.IO
             this.Save(data);
         }
 
+        /// <summary>
+        /// The keys of the section, or null when it is missing.
+        /// </summary>
+        public KeyDataCollection ReadSection(string section)
+        {
+            IniData data = this.Load();
+            return data.Sections.ContainsSection(section) ? data[section] : null;
+        }
+
         public string[] GetAllSectionNames()
         {
             return this.Load().Sections.Select(x => x.SectionName).ToArray();
