@@ -7,11 +7,7 @@ using DevExpress.XtraEditors;
 using EIPBuilder.Utility;
 using EIPBuilder;
 using EIPBuilder.NetworkNode;
-using EIPBuilder.Language;
-using EIPBuilder.EsiComponent;
 using EIPBuilder.MessageWindow;
-using EIPBuilder.Document;
-using EIPBuilder.FileIO;
 
 namespace ECATBuilder
 {

@@ -10,7 +10,6 @@ using Obledex.ESIPaser;
 using Obledex.ESIPaser.EntityController;
 using Delta.IO;
 using EIPBuilder;
-using EIPBuilder.ECAT;
 using EIPBuilder.NetworkNode;
 using System.Windows.Forms;
 using EIPBuilder.Utility;

@@ -6,11 +6,10 @@ using System.IO;
 using System.Windows.Forms;
 using Obledex.ESIPaser;
 using Delta.IO;
-using Delta.NetworkSetting;
 using DevExpress.XtraEditors;
-using ECATBuilder.EIPBuilder;
-using ECATBuilder.EIPBuilder.NetworkNode;
-using ECATBuilder.EIPBuilder.Utility;
+using EIPBuilder;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.Utility;
 
 namespace ECATBuilder
 {

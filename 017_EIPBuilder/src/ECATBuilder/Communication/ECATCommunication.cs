@@ -1,5 +1,4 @@
 using EIPBuilder;
-using EIPBuilder.Properties;
 using EIPBuilder.Utility;
 using Delta.Communication.Protocol;
 using DevExpress.Utils;
