@@ -11,7 +11,16 @@ using System.Linq;
 
 namespace Syncfusion.Windows.Forms.Diagram
 {
-    public abstract class Node
+    /// <summary>Placing and sizing of a node, in the units passed.</summary>
+    public interface IUnitIndependent
+    {
+        PointF GetPinPoint(MeasureUnits units);
+        void SetPinPoint(PointF point, MeasureUnits units);
+        SizeF GetSize(MeasureUnits units);
+        void SetSize(SizeF size, MeasureUnits units);
+    }
+
+    public abstract class Node : IUnitIndependent
     {
         private bool visible = true;
         private float rotationAngle;

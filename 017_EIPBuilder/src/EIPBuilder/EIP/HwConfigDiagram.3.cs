@@ -4,7 +4,6 @@ using EIPBuilder.NetworkNode;
 using EIPBuilder.Rtu;
 using EIPBuilder.Utility;
 using Resource.Resx;
-using Syncfusion.Diagram;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Diagram;
 using System;
@@ -88,8 +87,8 @@ namespace EIPBuilder.EIP
                                 }
                                 else
                                 {
-                                    NetworkNode.ConnectionInfo connectionInfo = NetworkNode.Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
-                                    NetworkNode.ModuleInfo moduleInfo = NetworkNode.Operator.GetModule(stationId, isRight, slotIdx, moduleType);
+                                    NetworkNode.ConnectionInfo connectionInfo = Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
+                                    NetworkNode.ModuleInfo moduleInfo = Operator.GetModule(stationId, isRight, slotIdx, moduleType);
                                     if (this.mainForm.ShowDeleteWarning(connectionInfo, moduleInfo))
                                     {
                                         string warnMessage = MultiLanguage.GetString("NWForm", "DATA_EXCHANGE");
@@ -107,11 +106,11 @@ namespace EIPBuilder.EIP
                                     RtuCommon.CheckAllRtuOwner();
 
                                     int newNetworkId = (int)networkGroup.PropertyBag[NETWORK_ID];
-                                    NetworkNode.Operator.AddConnection(newNetworkId, stationId, moduleType, portIdx, isRight, slotIdx);
+                                    Operator.AddConnection(newNetworkId, stationId, moduleType, portIdx, isRight, slotIdx);
 
                                     // connectionInfo is read again because the copy read earlier
                                     // describes the connection before it moved to the new network.
-                                    connectionInfo = NetworkNode.Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
+                                    connectionInfo = Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
                                     this.mainForm.AddLineForDataExchange(connectionInfo, moduleInfo);
                                 }
                                 this.diagram1.Model.BeginUpdate();
@@ -120,7 +119,7 @@ namespace EIPBuilder.EIP
 
                                 // After the move the old network may be left without connections;
                                 // it is then removed through HandleNoConnectionNetwork.
-                                if (NetworkNode.Operator.GetLineConnectionCount(networkId) == 0)
+                                if (Operator.GetLineConnectionCount(networkId) == 0)
                                 {
                                     HandleNoConnectionNetwork(networkId);
                                 }
@@ -142,15 +141,15 @@ namespace EIPBuilder.EIP
                         // Remove the placeholder at count + 1 before AddLine, because the new line
                         // takes that index. With 2 lines, placeholder 3 goes, AddLine makes 3
                         // lines, and placeholder 4 is added if LINE_UPPER_BOUND is greater than 3.
-                        DelDashline(NetworkNode.Operator.GetLineCount() + 1);
-                        int newNetworkId = NetworkNode.Operator.AddLine();
-                        if (LINE_UPPER_BOUND > NetworkNode.Operator.GetLineCount() && NetworkNode.Operator.GetLineCount() >= 2)
+                        DelDashline(Operator.GetLineCount() + 1);
+                        int newNetworkId = Operator.AddLine();
+                        if (LINE_UPPER_BOUND > Operator.GetLineCount() && Operator.GetLineCount() >= 2)
                         {
-                            AddDashLine(NetworkNode.Operator.GetLineCount() + 1);
+                            AddDashLine(Operator.GetLineCount() + 1);
                         }
 
-                        NetworkNode.ConnectionInfo connectionInfo = NetworkNode.Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
-                        NetworkNode.ModuleInfo moduleInfo = NetworkNode.Operator.GetModule(stationId, isRight, slotIdx, moduleType);
+                        NetworkNode.ConnectionInfo connectionInfo = Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
+                        NetworkNode.ModuleInfo moduleInfo = Operator.GetModule(stationId, isRight, slotIdx, moduleType);
                         if (this.mainForm.ShowDeleteWarning(connectionInfo, moduleInfo))
                         {
                             string warnMessage = MultiLanguage.GetString("NWForm", "DATA_EXCHANGE");
@@ -159,15 +158,15 @@ namespace EIPBuilder.EIP
                         }
 
                         this.mainForm.DeleteLineForDataExchange(connectionInfo, moduleInfo);
-                        NetworkNode.Operator.RemoveConnection(stationId, moduleType, portIdx, isRight, slotIdx);
+                        Operator.RemoveConnection(stationId, moduleType, portIdx, isRight, slotIdx);
                         RtuCommon.CheckAllRtuOwner();
 
-                        NetworkNode.Operator.AddConnection(newNetworkId, stationId, moduleType, portIdx, isRight, slotIdx);
+                        Operator.AddConnection(newNetworkId, stationId, moduleType, portIdx, isRight, slotIdx);
 
-                        connectionInfo = NetworkNode.Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
+                        connectionInfo = Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
                         this.mainForm.AddLineForDataExchange(connectionInfo, moduleInfo);
 
-                        if (NetworkNode.Operator.GetLineConnectionCount(networkId) == 0)
+                        if (Operator.GetLineConnectionCount(networkId) == 0)
                         {
                             HandleNoConnectionNetwork(networkId);
                         }
@@ -189,8 +188,8 @@ namespace EIPBuilder.EIP
                 }
 
                 {
-                    NetworkNode.ConnectionInfo connectionInfo = NetworkNode.Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
-                    NetworkNode.ModuleInfo moduleInfo = NetworkNode.Operator.GetModule(stationId, isRight, slotIdx, moduleType);
+                    NetworkNode.ConnectionInfo connectionInfo = Operator.GetConnection(stationId, moduleType, portIdx, isRight, slotIdx);
+                    NetworkNode.ModuleInfo moduleInfo = Operator.GetModule(stationId, isRight, slotIdx, moduleType);
                     if (this.mainForm.ShowDeleteWarning(connectionInfo, moduleInfo))
                     {
                         string warnMessage = MultiLanguage.GetString("NWForm", "DATA_EXCHANGE");
@@ -199,12 +198,12 @@ namespace EIPBuilder.EIP
                     }
 
                     this.mainForm.DeleteLineForDataExchange(connectionInfo, moduleInfo);
-                    NetworkNode.Operator.RemoveConnection(stationId, moduleType, portIdx, isRight, slotIdx);
+                    Operator.RemoveConnection(stationId, moduleType, portIdx, isRight, slotIdx);
                 }
 
                 RtuCommon.CheckAllRtuOwner();
 
-                if (NetworkNode.Operator.GetLineConnectionCount(networkId) == 0)
+                if (Operator.GetLineConnectionCount(networkId) == 0)
                 {
                     HandleNoConnectionNetwork(networkId);
                 }
@@ -226,16 +225,16 @@ namespace EIPBuilder.EIP
 
             // The placeholder always sits at index count + 1. With 3 lines, placeholder 4 is
             // deleted, the line is removed leaving 2, and a new placeholder is added at 3.
-            int networkCount = NetworkNode.Operator.GetLineCount();
+            int networkCount = Operator.GetLineCount();
             if (networkCount >= 2)
             {
                 DelDashline(networkCount + 1);
             }
 
             ProjectInfo.IsOperated = true;
-            NetworkNode.Operator.RemoveLine(networkId);
+            Operator.RemoveLine(networkId);
 
-            AddDashLine(NetworkNode.Operator.GetLineCount() + 1);
+            AddDashLine(Operator.GetLineCount() + 1);
         }
 
         private bool CheckAllConnections()
@@ -484,7 +483,7 @@ namespace EIPBuilder.EIP
                 // Bottom stations must start below the last network. With 3 lines the networks
                 // reach 200 + 3 * NETWORK_GAP, so bottomStationY is raised to that plus
                 // STATION_AND_NETWORK_GAP if it is lower.
-                var height = 200 + NetworkNode.Operator.GetLineCount() * NETWORK_GAP;
+                var height = 200 + Operator.GetLineCount() * NETWORK_GAP;
                 if (height + STATION_AND_NETWORK_GAP > bottomStationY)
                 {
                     this.bottomStationY = height + STATION_AND_NETWORK_GAP;

@@ -3,7 +3,6 @@ using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.Windows.Forms;
 
-using EIPBuilder.Properties;
 using EIPBuilder.NetworkNode;
 using XSize = System.Drawing.SizeF; 
 using XPoint = System.Drawing.PointF; 

@@ -1,4 +1,3 @@
-using EIPBuilder.EIP.GeneralEip.view.form;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using Resource.Resx;

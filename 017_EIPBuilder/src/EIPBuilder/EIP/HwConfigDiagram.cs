@@ -13,7 +13,6 @@ using Resource.Resx;
 
 using Delta.General;
 
-using EIPBuilder.Common;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 

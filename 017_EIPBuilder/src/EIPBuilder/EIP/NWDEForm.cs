@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Resource.Language;
-using Syncfusion.Diagram.Windows;
 using EIPBuilder.EIP;
-using Syncfusion.Diagram;
 using System.Globalization;
 using Resource.Resx;
 using Syncfusion.Windows.Forms.Diagram;
@@ -12,9 +9,6 @@ using Infralution.Localization;
 using System.Data;
 using Syncfusion.Windows.Forms.Diagram.Controls;
 using Syncfusion.Drawing;
-using Delta.ConnWidget;
-using Delta.Helper;
-using Delta.ConnWidget.Shapes;
 using NLog;
 using DevExpress.XtraEditors;
 

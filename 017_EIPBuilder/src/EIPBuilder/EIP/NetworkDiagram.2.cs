@@ -8,17 +8,13 @@ using DevExpress.XtraEditors;
 using Syncfusion.Windows.Forms.Diagram;
 using Syncfusion.Drawing;
 using Syncfusion.Windows.Forms.Diagram.Controls;
-using Syncfusion.Windows.Forms.Diagram.Serialization;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
-using Syncfusion.Windows.Forms.UITools.DiagramUITool;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;
 using System.Diagnostics;
 using EIPBuilder.Utility;
-using EIPBuilder.Dialog;
 using EIPBuilder.Rtu;
-using EIPBuilder.Dialog.EcatForm;
 
 namespace EIPBuilder.EIP
 {

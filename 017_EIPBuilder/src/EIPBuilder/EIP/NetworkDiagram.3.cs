@@ -12,7 +12,6 @@ using EIPBuilder.Callback;
 using EIPBuilder.MessageWindow;
 using EIPBuilder.Rtu;
 using Resource.Resx;
-using EIPBuilder.EIPNode;
 using ECATBuilder;
 
 namespace EIPBuilder.EIP

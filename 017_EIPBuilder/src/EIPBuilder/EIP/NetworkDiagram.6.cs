@@ -2,7 +2,6 @@ namespace EIPBuilder.EIP
 {
     using DevExpress.XtraEditors;
     using DevExpress.XtraTreeList;
-    using Delta.Communication;
     using EIPBuilder;
     using EIPBuilder.NetworkNode;
     using EIPBuilder.Utility;
@@ -458,6 +457,43 @@ namespace EIPBuilder.EIP
             SetOwnerFromConn(stationId, moduleType, isRightModule, slotIdx);
 
             return AddConnectionLine_View(networkId, stationId, moduleType, portIdx, isRightModule, slotIdx);
+        }
+
+        /// <summary>
+        /// An RTU station without an owner takes as owner the first port of another, non-RTU station
+        /// that the module's connections now share a network with; a non-RTU module in turn becomes the
+        /// owner of such RTUs on its networks.
+        /// </summary>
+        private void SetOwnerFromConn(int stationId, ModuleType moduleType, bool isRightModule, int slotIdx)
+        {
+            NodeInfo node = Operator.GetNode(stationId);
+            foreach (ConnectionInfo conn in Operator.GetAllConnectionFromModule(stationId, moduleType, isRightModule, slotIdx))
+            {
+                foreach (ConnectionInfo other in Operator.GetAllConnectionFromLine(conn.LineId))
+                {
+                    NodeInfo otherNode = Operator.GetNode(other.NodeId);
+                    if (other.NodeId == stationId || IsRtuStation(node) == IsRtuStation(otherNode))
+                        continue;
+                    NodeInfo rtu = IsRtuStation(node) ? node : otherNode;
+                    ConnectionInfo ownerConn = IsRtuStation(node) ? other : conn;
+                    if (rtu.Owner == null)
+                    {
+                        rtu.Owner = new Rtu.ConnRtuPort
+                        {
+                            NodeId = ownerConn.NodeId,
+                            ModuleType = ownerConn.ModuleType,
+                            IsRightModule = ownerConn.IsRightModule,
+                            SlotIndex = ownerConn.SlotIdx,
+                            PortIndex = ownerConn.PortIdx
+                        };
+                    }
+                }
+            }
+        }
+
+        private static bool IsRtuStation(NodeInfo node)
+        {
+            return EIPCommon.IsAHRTU(node.CpuModule.DeltaModuleId);
         }
 
         public bool DelConnection(int networkId, int stationId, ModuleType moduleType, int portIdx, bool isRightModule = false, int slotIdx = -1)

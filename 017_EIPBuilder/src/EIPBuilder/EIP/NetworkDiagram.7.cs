@@ -10,10 +10,8 @@ using NLog;
 using Syncfusion.Windows.Forms.Diagram;
 using Syncfusion.Windows.Forms.Diagram.Controls;
 using Delta;
-using EIPBuilder.PropertyPage;
 using EIPBuilder.Utility;
 using EIPBuilder.NetworkNode;
-using EIPBuilder.Language;
 using Resource.Resx;
 using DevExpress.XtraEditors;
 

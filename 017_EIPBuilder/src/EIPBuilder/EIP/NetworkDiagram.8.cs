@@ -6,30 +6,16 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Syncfusion.Windows.Forms.Diagram;
 
-using Delta.EIP.ESIPaser;
 using Syncfusion.Drawing;
-using Delta.Localizations;
-using Delta.Localizations.Controls;
-using EIPBuilder.Connectors;
 using EIPBuilder.NetworkNode;
-using Delta.EIP.ESIPaser.CIP.CipObjects.Definition;
-using EIPBuilder.UI.AddOnModule;
-using EIPBuilder.EIP.EDSFile;
-using System.Text.RegularExpressions;
-using Delta.UI;
-using EIPBuilder.UI;
 using System.Security.Cryptography;
-using EIPBuilder.NetworkNode.Database;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraEditors;
 using Syncfusion.Windows.Forms.Diagram.Controls;
 using Delta;
 using MergeCellTreeList;
-using Syncfusion.Diagram;
 using System.Reflection;
 using System.Security.Permissions;
-using Delta.EIP.ESIPaser.CIP.CipObjects;
-using static EIPBuilder.Connectors.UDPClient;
 
 namespace EIPBuilder.EIP
 {

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 
-using Delta.Communication;
-using EIPBuilder.Communication;
 using EIPBuilder.Parameter;
 
 namespace EIPBuilder.HardwareConfig.Data

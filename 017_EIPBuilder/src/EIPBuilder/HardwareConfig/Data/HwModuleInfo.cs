@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Delta.Communication;
 
 namespace EIPBuilder.HardwareConfig.Data
 {
