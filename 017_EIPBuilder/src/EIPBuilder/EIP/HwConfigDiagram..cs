@@ -262,7 +262,7 @@ namespace EIPBuilder.EIP
                                     nsLED.FillStyle.Color = Color.Black;
                                     // When blanked, AH10EN modules keep their MS and NS LEDs shown
                                     // in black; every other module hides them.
-                                    if (EIPBuilder.EIPCommon.IsAH10EN(module.DeltaModuleId))
+                                    if (EIPCommon.IsAH10EN(module.DeltaModuleId))
                                     {
                                         msLED.Visible = true;
                                         nsLED.Visible = true;
@@ -381,7 +381,7 @@ namespace EIPBuilder.EIP
                     // failures do not stack markers.
                     if (!success)
                     {
-                        AddConnectionStatus_View(node, ConnectionStatus.DataEXFailed);
+                        AddConnectionStatus_View(node, EIPBuilder.NetworkNode.ConnectionStatus.DataEXFailed);
                     }
                 }
             }

@@ -11,6 +11,7 @@ using Syncfusion.Windows.Forms.Diagram.Controls;
 using Syncfusion.Drawing;
 using NLog;
 using DevExpress.XtraEditors;
+using EIPBuilder.Utility;
 
 namespace EIPBuilder.EIP
 {

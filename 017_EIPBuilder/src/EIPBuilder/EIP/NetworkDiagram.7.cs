@@ -596,5 +596,80 @@ namespace EIPBuilder.EIP
       return true;
     }
     #endregion
+
+    #region Edit operation
+
+    /// <summary>
+    /// The product of the copied station, in the form the product list hands to a drop: the EDS path
+    /// (EIP), or the station name with the ESI ini path (ECAT).
+    /// </summary>
+    private TreeNode copiedProduct;
+
+    /// <summary>
+    /// The station that was clicked, or else the station selected by SelectStation. Like the Delete
+    /// key, the edit commands take only stations that may be dragged, and never the EtherCAT master.
+    /// </summary>
+    private Node GetEditableStation()
+    {
+      Node station = selectStation;
+      if (station == null && diagram1.Controller.SelectionList.Count == 1
+          && diagram1.Controller.SelectionList.First.Name.StartsWith("Station"))
+        station = diagram1.Controller.SelectionList.First;
+      if (station == null)
+        return null;
+
+      NodeInfo nodeInfo = Operator.GetNode((int)station.PropertyBag[STATION_ID]);
+      if (!nodeInfo.IsDrag || (ProjectInfo.BuilderCode == NodeProtocol.ECAT && nodeInfo.IsMaster))
+        return null;
+      return station;
+    }
+
+    public void CopyStation()
+    {
+      Node station = GetEditableStation();
+      if (station == null)
+        return;
+
+      NodeInfo nodeInfo = Operator.GetNode((int)station.PropertyBag[STATION_ID]);
+      copiedProduct = new TreeNode(nodeInfo.NodeName);
+      if (ProjectInfo.BuilderCode == NodeProtocol.ECAT)
+        copiedProduct.Tag = new Dictionary<string, string> { { ProdListForm.TAGMAP_ESI_INI_FILE_PATH, nodeInfo.CpuModule.DescFilePath } };
+      else
+        copiedProduct.Tag = nodeInfo.CpuModule.DescFilePath;
+    }
+
+    public void CutStation()
+    {
+      CopyStation();
+      DeleteStation();
+    }
+
+    public void DeleteStation()
+    {
+      selectStation = GetEditableStation();
+      if (selectStation != null)
+        DeleteStationDialog();
+    }
+
+    /// <summary>
+    /// Adds a station of the copied product, as a drop from the product list does, and selects it.
+    /// </summary>
+    public void PasteStation()
+    {
+      if (copiedProduct == null)
+        return;
+
+      int stationId = mainForm.AddStation(copiedProduct, null);
+      if (!_stationMap.ContainsKey(stationId))
+        return;
+
+      if (ProjectInfo.BuilderCode == NodeProtocol.ECAT)
+        Operator.AddConnection(0, stationId, ModuleType.CPU, 0, false, -1);
+      Refresh_View(true, true, true);
+      selectStation = _stationMap[stationId];
+      SelectStation(stationId);
+    }
+
+    #endregion
   }
 }
