@@ -194,6 +194,79 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x42E2, 0, W(requestType));
         }
 
+        /// <summary>
+        /// Run state of a 0x4224 request under the names the EIP Builder gives it.
+        /// </summary>
+        public enum Status
+        {
+            switch_To_Run = OperationStatus.Run,
+            switch_To_Stop = OperationStatus.Stop,
+            Stop = OperationStatus.Stop,
+            ProgramStop = OperationStatus.Stop
+        }
+
+        private bool wordCountFromData;
+
+        /// <summary>Program read of any program type, by byte offset and length.</summary>
+        public void Set4211FuncParams(int slaveId, int programType, int beginByte, int byteLength)
+        {
+            SetRequest(slaveId, 0x4211, 0, W(programType), L(beginByte), W(byteLength));
+        }
+
+        /// <summary>
+        /// Write without a word count: Pack takes it from the data it is given (half its length,
+        /// rounded up).
+        /// </summary>
+        public void Set4222FuncParams(int slaveId, int accessCode, int areaCode, int beginAddress)
+        {
+            Set4222FuncParams(slaveId, accessCode, areaCode, beginAddress, 0);
+            wordCountFromData = true;
+        }
+
+        public void Set4224FuncParams(int slaveId, Status status, int bid, int sid)
+        {
+            Set4224FuncParams(slaveId, (OperationStatus)status, bid, sid);
+        }
+
+        public void Set4228FuncParams0000(int slaveId)
+        {
+            Set4228FuncParamsActionType0000(slaveId);
+        }
+
+        public void Set4228FuncParams0001(int slaveId, int accessCode)
+        {
+            Set4228FuncParamsActionType0001(slaveId, (ushort)accessCode);
+        }
+
+        /// <summary>Module write: the payload is written to the module's area from beginAddress on.</summary>
+        public void Set4253FuncParams(int slaveId, int bid, int sid, int requestValue, int beginAddress, int wordCount)
+        {
+            SetRequest(slaveId, 0x4253, wordCount, W(bid), W(sid), W(requestValue), L(beginAddress), W(wordCount));
+        }
+
+        /// <summary>Rack status of this CPU.</summary>
+        public void Set4255FuncParams0000(int slaveId)
+        {
+            Set4255FuncParams(slaveId, 0x0000);
+        }
+
+        /// <summary>
+        /// Pack, with the word count of a write set up without one filled in from the data.
+        /// </summary>
+        public new byte[] Pack(byte[] data = null, int len = 0)
+        {
+            if (wordCountFromData)
+            {
+                wordCountFromData = false;
+                int words = ((len == 0 && data != null ? data.Length : len) + 1) / 2;
+                byte[] parameters = RequestBlock.Parameters;
+                parameters[parameters.Length - 2] = (byte)(words >> 8);
+                parameters[parameters.Length - 1] = (byte)words;
+                RequestBlock.WordCount = (ushort)words;
+            }
+            return base.Pack(data, len);
+        }
+
         protected override void UnpackFields(ushort funcCode, BinaryReader reader)
         {
             switch (funcCode)
