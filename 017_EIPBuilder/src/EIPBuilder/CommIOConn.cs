@@ -10,6 +10,7 @@ using Resource;
 using Resx = Resource.Resx;
 using EIPBuilder.NetworkNode;
 using System.IO;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder
 {

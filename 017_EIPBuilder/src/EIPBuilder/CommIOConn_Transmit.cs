@@ -11,6 +11,7 @@ using Resource.Resx;
 using DevExpress.Data;
 using System.IO;
 using EIPBuilder.EIP;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 namespace EIPBuilder
 {
     class CommIOConn_Transmit

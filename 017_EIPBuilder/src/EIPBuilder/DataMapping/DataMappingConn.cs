@@ -9,6 +9,7 @@ using EIPBuilder.Utility;
 using Resource.Resx;
 using EIPBuilder.EIP;
 using Delta.IO;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 
 namespace EIPBuilder.DataMapping

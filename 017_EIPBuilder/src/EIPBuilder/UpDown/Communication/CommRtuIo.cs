@@ -4,6 +4,7 @@ using EIPBuilder.UpDown;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using System.Windows.Forms;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder.UpDown.Communication
 {

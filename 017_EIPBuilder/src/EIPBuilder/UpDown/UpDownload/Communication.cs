@@ -3,6 +3,7 @@ using Delta.Communication.Protocol;
 using EIPBuilder.Utility;
 using DevExpress.XtraEditors;
 using Resource.Resx;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 // 傳送 4221/4229 上傳 RTU 設定
 namespace EIPBuilder.UpDown.UpDownload

@@ -11,6 +11,7 @@ using System.Text;
 using DevExpress.XtraEditors;
 using Delta.General;
 using System.Windows.Forms;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder.UpDown.UpDownload
 {

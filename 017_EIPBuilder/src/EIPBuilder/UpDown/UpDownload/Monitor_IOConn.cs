@@ -11,6 +11,7 @@ using Delta.Communication.Protocol;
 using System.IO;
 using EIPBuilder.NetworkNode;
 using System.Collections.Generic;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 
 namespace EIPBuilder.UpDown.UpDownload

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Delta.Communication.Protocol;
 using EIPBuilder.ParameterBackup;
 using EIPBuilder.Utility;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder.UpDown.UpDownload
 {
