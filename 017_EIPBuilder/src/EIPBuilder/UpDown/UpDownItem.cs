@@ -1,5 +1,6 @@
 using EIPBuilder.NetworkNode;
 using System.Collections.Generic;
+using DevExpress.XtraTreeList.Nodes;
 
 namespace EIPBuilder.UpDown
 {
@@ -19,7 +20,8 @@ namespace EIPBuilder.UpDown
             RTU_DISCONN,
             DATAEXCHANGE,
             EDS_PARAM,
-            BACK_PARAM
+            BACK_PARAM,
+            RTU_ERROR_HANDLING
         }
 
         /// <summary>
@@ -37,5 +39,36 @@ namespace EIPBuilder.UpDown
         /// Leaf items set this to null, grouping items keep a list.
         /// </summary>
         public List<UpDownItem> ChildList = new List<UpDownItem>();
+        /// <summary>
+        /// The tree node that shows this item in the up/download window.
+        /// </summary>
+        public TreeListNode Node { get; set; }
+        /// <summary>
+        /// Set once the item has been transferred, so a transfer that covers its siblings is not
+        /// run again for them.
+        /// </summary>
+        public bool Finish { get; set; }
+
+        public UpDownItem()
+        {
+        }
+
+        public UpDownItem(string name, UpDownType owner)
+        {
+            Name = name;
+            Owner = owner;
+        }
+
+        public UpDownItem(string name, UpDownType owner, UpDownHandler upDownFunc)
+            : this(name, owner)
+        {
+            UpDownFunc = upDownFunc;
+        }
+
+        public UpDownItem(string name, UpDownType owner, UpDownHandler upDownFunc, bool enable)
+            : this(name, owner, upDownFunc)
+        {
+            Enable = enable;
+        }
     }
 }
