@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using System.IO;
 using Delta.IO;
+using XmlSerializer = System.Xml.Serialization.XmlSerializer;
 
 namespace EIPBuilder.HardwareConfig
 {
