@@ -48,13 +48,13 @@ namespace EIPBuilder
             // 
             // splitContainerControl.Panel1
             // 
-            this.splitContainerControl.Panel1.MinSize = 25;
+            this.splitContainerControl.Panel1MinSize = 25;
             resources.ApplyResources(this.splitContainerControl.Panel1, "splitContainerControl.Panel1");
             // 
             // splitContainerControl.Panel2
             // 
             this.splitContainerControl.Panel2.Controls.Add(this.NWtabCtrl);
-            this.splitContainerControl.Panel2.MinSize = 25;
+            this.splitContainerControl.Panel2MinSize = 25;
             resources.ApplyResources(this.splitContainerControl.Panel2, "splitContainerControl.Panel2");
             this.splitContainerControl.SplitterPosition = 229;
             // 

@@ -19,6 +19,7 @@ using DevExpress.XtraEditors;
 using ECATBuilder;
 using Delta.Communication.Protocol.EIPNET.EIP;
 using Delta.Communication.Protocol;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;
@@ -608,7 +609,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -622,7 +623,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -634,7 +635,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -729,7 +730,7 @@ namespace EIPBuilder
             string respPortConfig2 = "004229008EE001100300000004000002BC0006000000000064FF5600000000000000000000000000000000000000000000000000000000000000010000000300000014000000000014001420008000000101000800000000040000035740000040100008000800004008000000000000000000000000000000000000000000000000000000000000000000000000000000000062";
             byte[] respPortConfigBytes2 = DataHandling.StringToByteArray(respPortConfig2);
 
-            Delta.Communication.Protocol.AHPacketFactory ahPktFac = new Delta.Communication.Protocol.AHPacketFactory();
+            AHPacketFactory ahPktFac = new AHPacketFactory();
             ahPktFac.Pack(reqBytes, 0);
             var lastError = ahPktFac.GetLastError();
             ahPktFac.Unpack(respBytes);

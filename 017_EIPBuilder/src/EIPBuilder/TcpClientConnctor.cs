@@ -9,6 +9,28 @@ namespace EIPBuilder
         private NetworkStream stream = null;
 
         /// <summary>
+        /// 每個送出或收到的封包 (封包監看視窗 DebugForm 訂閱)
+        /// </summary>
+        public static event Action<EIP.Packet> PacketChangeNotify;
+
+        private void Notify(byte[] data, int length, bool isSend)
+        {
+            Action<EIP.Packet> notify = PacketChangeNotify;
+            if (notify == null)
+                return;
+            EIP.Packet packet = new EIP.Packet();
+            packet.DriverName = Utility.CommSetInfo.GetDriverName();
+            packet.Time = DateTime.Now;
+            string local = tcpClient.Client.LocalEndPoint.ToString();
+            string remote = tcpClient.Client.RemoteEndPoint.ToString();
+            packet.SourceIP = isSend ? local : remote;
+            packet.DestinationIP = isSend ? remote : local;
+            packet.Data = new byte[length];
+            Array.Copy(data, packet.Data, length);
+            notify(packet);
+        }
+
+        /// <summary>
         /// Connects synchronously in the constructor and throws if the host cannot be reached.
         /// </summary>
         public void Open(string ip, int port)
@@ -24,6 +46,7 @@ namespace EIPBuilder
             stream = tcpClient.GetStream();
             stream.Write(sendBuf, 0, sendlen);
             stream.Flush();
+            Notify(sendBuf, sendlen, true);
         }
 
         public Boolean CheckBuffer()
@@ -38,7 +61,8 @@ namespace EIPBuilder
         public byte[] Recv()
         {
             Byte[] readBuffer = new Byte[1500];
-            stream.Read(readBuffer, 0, readBuffer.Length);
+            int length = stream.Read(readBuffer, 0, readBuffer.Length);
+            Notify(readBuffer, length, false);
             return readBuffer;
         }
 

@@ -77,14 +77,15 @@ namespace Delta.IO
         }
 
         /// <summary>
-        /// The keys of the section and their values, in file order; empty arrays when the section
-        /// is missing.
+        /// The keys of the section and their values, in file order, and their count; empty arrays
+        /// when the section is missing.
         /// </summary>
-        public void ReadAllKeyValues(string section, out string[] keys, out string[] values)
+        public int ReadAllKeyValues(string section, out string[] keys, out string[] values)
         {
             KeyDataCollection data = this.ini.ReadSection(section);
             keys = data == null ? new string[0] : data.Select(x => x.KeyName).ToArray();
             values = data == null ? new string[0] : data.Select(x => x.Value).ToArray();
+            return keys.Length;
         }
     }
 }

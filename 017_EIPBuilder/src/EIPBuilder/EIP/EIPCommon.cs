@@ -132,6 +132,25 @@ namespace EIPBuilder.EIP
         }
 
         /// <summary>
+        /// AS 系列的 RTU: DeviceMapping.ini [NAMETODELTA] 中對應到此模組代碼的機種名稱是 AS 開頭的 RTU
+        /// </summary>
+        public static bool IsASRTU(string Id)
+        {
+            if (string.IsNullOrEmpty(Id))
+                return false;
+            Delta.IO.IniHelper ini = new Delta.IO.IniHelper(Utility.ProjectInfo.GetEipExePath() + "\\DeviceMapping.ini");
+            string[] names, ids;
+            int count = ini.ReadAllKeyValues("NAMETODELTA", out names, out ids);
+            for (int i = 0; i < count; i++)
+            {
+                if (ids[i].Contains(Id) && names[i].StartsWith("AS", StringComparison.OrdinalIgnoreCase)
+                    && names[i].IndexOf("RTU", StringComparison.OrdinalIgnoreCase) >= 0)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// A path that is null or whitespace gives false, but a non-empty path to a file that does
         /// not exist gives true.
         /// </summary>

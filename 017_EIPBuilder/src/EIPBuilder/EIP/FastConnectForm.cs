@@ -174,7 +174,7 @@ namespace EIPBuilder.EIP
                         foreach (ModuleInfo moduleItem in node.RightModualAry)
                         {
                             // Empty slots (MT_NO) are skipped because they have no ports.
-                            if (moduleItem.Type != ModuleInfo.ModuleType.MT_NO)
+                            if (moduleItem.Type != ModuleType.MT_NO)
                             {
                                 foreach (PortInfo portItem in moduleItem.PortList)
                                 {
@@ -208,7 +208,7 @@ namespace EIPBuilder.EIP
                     {
                         foreach (ModuleInfo moduleItem in node.LeftModualAry)
                         {
-                            if (moduleItem.Type != ModuleInfo.ModuleType.MT_NO)
+                            if (moduleItem.Type != ModuleType.MT_NO)
                             {
                                 foreach (PortInfo portItem in moduleItem.PortList)
                                 {

@@ -933,7 +933,7 @@ namespace EIPBuilder.EIP
             List<ModuleInfo> modInfo_delete = null;
             List<ConnectionInfo> connInfo_delete = null;
             // The tables are reloaded from the Temp file only when CheckIsAdapter returns true.
-            if (CheckIsAdapter(connInfo, ref subnetIP_delete, ref modInfo_delete, ref connInfo_delete))
+            if (CheckIsAdapter(connInfo, out subnetIP_delete, out modInfo_delete, out connInfo_delete))
             {
                 DataMappingFile tmpMap = DataMappingFile.Temp;
                 DataExchangeReload(null, tmpMap);

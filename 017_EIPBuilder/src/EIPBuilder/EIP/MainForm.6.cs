@@ -11,6 +11,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Docking2010.Views;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
 using Infralution.Localization;
 using Resource.Resx;
 using EIPBuilder.NetworkNode;
@@ -699,8 +700,10 @@ namespace EIPBuilder.EIP
         private void InitSkinMenu()
         {
             barSubItem_Skin.ItemLinks.Clear();
-            foreach (DevExpress.Skins.SkinContainer skin in DevExpress.Skins.SkinManager.Default.Skins)
+            DevExpress.Skins.SkinContainerCollection skins = DevExpress.Skins.SkinManager.Default.Skins;
+            for (int i = 0; i < skins.Count; i++)
             {
+                DevExpress.Skins.SkinContainer skin = skins[i];
                 BarCheckItem item = new BarCheckItem();
                 item.Manager = barManager;
                 item.Caption = skin.SkinName;
