@@ -62,7 +62,11 @@ namespace EIPBuilder
             : this()
         {
             if (callingForm is MainForm)
+            {
                 mainForm = callingForm as MainForm;
+                // 編輯指令 (剪下, 複製, 貼上, 刪除) 由主視窗通知
+                mainForm.RegisterObserver(this);
+            }
 
             // The operator must be set before InitForm, which reads nodes through it.
             Operator = ProjectInfo.GetOperator();
@@ -92,6 +96,8 @@ namespace EIPBuilder
             // The diagram is a non-top-level child form created in InitForm, so it is closed here
             // together with this form.
             netForm.Close();
+            if (mainForm != null)
+                mainForm.RemoveObserver(this);
         }
         #endregion
 
@@ -931,18 +937,22 @@ namespace EIPBuilder
 
         public void Delete()
         {
+            netForm.DeleteStation();
         }
 
         public void Copy()
         {
+            netForm.CopyStation();
         }
 
         public void Paste()
         {
+            netForm.PasteStation();
         }
 
         public void Cut()
         {
+            netForm.CutStation();
         }
         #endregion
 
