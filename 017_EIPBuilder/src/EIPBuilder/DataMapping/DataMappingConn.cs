@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using EIPBuilder.IO;
 using EIPBuilder.UpDown;
 using Delta.Communication.Protocol;
 using NLog;
@@ -10,6 +9,7 @@ using EIPBuilder.Utility;
 using Resource.Resx;
 using EIPBuilder.EIP;
 using Delta.IO;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 
 namespace EIPBuilder.DataMapping

@@ -1,11 +1,9 @@
 using Delta.Communication;
-using Delta.Communication.Driver;
 using Delta.Communication.Protocol;
 using EIPBuilder.Utility;
-using Delta.General.Data;
-using Delta.Tag;
 using DevExpress.XtraEditors;
 using Resource.Resx;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 // 傳送 4221/4229 上傳 RTU 設定
 namespace EIPBuilder.UpDown.UpDownload
