@@ -11,6 +11,7 @@ using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using ECATBuilder.Communication;
 using Resource.Resx;
+using NWForm = EIPBuilder.NWForm;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,6 +1,6 @@
 using EIPBuilder;
 using EIPBuilder.Utility;
-using Delta.Communication.Protocol;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
