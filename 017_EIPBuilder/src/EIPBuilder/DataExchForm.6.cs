@@ -166,8 +166,8 @@ namespace EIPBuilder
                 bool isRTUDefaultEds = true;
                 int edsContentListIndex = -1;
                 NetworkNode.ConnectionInfo ci = null;
-                bool isScanSlaveEds = FindModule(slaveModuleID, ipaddress, out edsFileName, out slaveContent, out chassisName,
-                    ref edsContentListIndex, ref isRTUDefaultEds, out chassReserved10Str, out ci, out chassisEds);
+                bool isScanSlaveEds = FindModule(slaveModuleID, ipaddress, ref edsFileName, ref slaveContent, ref chassisName,
+                    ref edsContentListIndex, ref isRTUDefaultEds, ref chassReserved10Str, ref ci, ref chassisEds);
                 // label_name is fixed at 16 bytes. Trim removes whitespace only, not NUL padding.
                 string cpuName = Encoding.Default.GetString(uploadItem[i].label_name, 0, 16).Trim();
                 // A record is processed when its CPU name is not yet in the project, or when a
@@ -216,11 +216,11 @@ namespace EIPBuilder
                         string edsFilePath = ProjectInfo.GetEdsPath() + slaveModuleID + ".eds";
                         if (edsFilePath == chassisEds)
                         {
-                            connectEds.GetConnectionKeyFromInst(edsFilePath, outInst, inInst, out connectionKey);
+                            connectEds.GetConnectionKeyFromInst(edsFilePath, outInst, inInst, ref connectionKey);
                         }
                         else
                         {
-                            connectEds.GetConnectionKeyFromInst(edsFilePath, outInst, inInst, out connectionKey, chassisEds);
+                            connectEds.GetConnectionKeyFromInst(edsFilePath, outInst, inInst, ref connectionKey, chassisEds);
                         }
                         int slot = 0;
                         int RTUPosition = 0;
@@ -358,11 +358,11 @@ namespace EIPBuilder
                             bool isCannotFind = true;
                             if (item.isRTUConn && item.isAIODIOConn)
                             {
-                                isCannotFind = connectEds.GetConnectionKeyFromInst(item.AdapterEdsName, outInst, inInst, out connectionKey, chassEDSPathName);
+                                isCannotFind = connectEds.GetConnectionKeyFromInst(item.AdapterEdsName, outInst, inInst, ref connectionKey, chassEDSPathName);
                             }
                             else
                             {
-                                isCannotFind = connectEds.GetConnectionKeyFromInst(item.AdapterEdsName, outInst, inInst, out connectionKey);
+                                isCannotFind = connectEds.GetConnectionKeyFromInst(item.AdapterEdsName, outInst, inInst, ref connectionKey);
                             }
                             // No connection key was resolved for this adapter, so the values are
                             // taken directly from the record with fixed RPI limits and cyclic
@@ -517,7 +517,7 @@ namespace EIPBuilder
                                     // RPI limits come from the EDS, with the chassis EDS as
                                     // context for RTU connections. The uploaded RPI is applied
                                     // only when the lookup succeeds.
-                                    if (connectEds.GetRPI(item.AdapterEdsName, item.ConnectionKey, out minRPI,out minRPIStr,out maxRPIStr,chassEDSPathName))
+                                    if (connectEds.GetRPI(item.AdapterEdsName, item.ConnectionKey, ref minRPI,ref minRPIStr,ref maxRPIStr,chassEDSPathName))
                                     {
                                         item.RPI_Max = maxRPIStr;
                                         item.RPI_Min = minRPIStr;
@@ -542,7 +542,7 @@ namespace EIPBuilder
                                         }
                                         string strFwText = "";
                                         string strSwText = "";
-                                        if (!item.GetReadWriteAddrShowText(item.ConfigData, out strFwText, out strSwText, item.AdapterEdsName, item.ConnectionKey))
+                                        if (!item.GetReadWriteAddrShowText(item.ConfigData, ref strFwText, ref strSwText, item.AdapterEdsName, item.ConnectionKey))
                                         {
                                             XtraMessageBox.Show("EDS 有誤");
                                         }
@@ -567,7 +567,7 @@ namespace EIPBuilder
                                                 }
                                             }
                                         }
-                                        else if (item.GetReadWriteAddrShowText(uploadItem[i].cfg_data, out readAddrText, out writeAddrText, item.AdapterEdsName, connectionKey))
+                                        else if (item.GetReadWriteAddrShowText(uploadItem[i].cfg_data, ref readAddrText, ref writeAddrText, item.AdapterEdsName, connectionKey))
                                         {
                                             item.ReadAddress = readAddrText;
                                             item.WriteAddress = writeAddrText;
@@ -587,7 +587,7 @@ namespace EIPBuilder
                                     UInt32 minRPI = 0;
                                     string minRPIStr = "";
                                     string maxRPIStr = "";
-                                    if (connectEds.GetRPI(item.AdapterEdsName, item.ConnectionKey, out minRPI, out minRPIStr, out maxRPIStr))
+                                    if (connectEds.GetRPI(item.AdapterEdsName, item.ConnectionKey, ref minRPI, ref minRPIStr, ref maxRPIStr))
                                     {
                                         item.RPI_Max = maxRPIStr;
                                         item.RPI_Min = minRPIStr;

@@ -830,7 +830,7 @@ namespace EIPBuilder.EIP
         /// Maps a master device code to its device letter prefix. Unknown codes give "", so the
         /// address becomes digits only.
         /// </summary>
-        private static string GetMasterDev(ushort devNum)
+        internal static string GetMasterDev(ushort devNum)
         {
             string _dev = "";
             switch (devNum)
