@@ -100,6 +100,148 @@ namespace Delta.Communication.Protocol.EIPNET.EIP
             return ConnectedRequest(session, seq, cip);
         }
 
+        public bool ForwardOpen(ref SessionInfo session, uint slot)
+        {
+            return ForwardOpen(ref session, (int)slot);
+        }
+
+        /// <summary>Get_Attributes_All of the Identity object (class 1, instance 1).</summary>
+        public EncapsReply GetIdentityObject(SessionInfo session, int seq)
+        {
+            return ConnectedRequest(session, seq, new byte[] { 0x01, 2, 0x20, 0x01, 0x24, 0x01 });
+        }
+
+        /// <summary>Configuration Control (attribute 3) of TCP/IP interface port.</summary>
+        public EncapsReply GetIPMode(SessionInfo session, int seq, int port)
+        {
+            return GetAttribute(session, seq, 0xF5, port, 3);
+        }
+
+        /// <summary>Interface Configuration (attribute 5) of TCP/IP interface port.</summary>
+        public EncapsReply GetInterfaceConfig(SessionInfo session, int seq, int port)
+        {
+            return GetAttribute(session, seq, 0xF5, port, 5);
+        }
+
+        public EncapsReply SetInterfaceConfig(SessionInfo session, int seq, int port, byte[] data)
+        {
+            return SetAttribute(session, seq, 0xF5, port, 5, data);
+        }
+
+        /// <summary>Host Name (attribute 6) of TCP/IP interface port.</summary>
+        public EncapsReply GetHostName(SessionInfo session, int seq, int port)
+        {
+            return GetAttribute(session, seq, 0xF5, port, 6);
+        }
+
+        public EncapsReply SetHostName(SessionInfo session, int seq, int port, byte[] data)
+        {
+            return SetAttribute(session, seq, 0xF5, port, 6, data);
+        }
+
+        /// <summary>Interface Speed (attribute 1) of Ethernet Link port (class 0xF6).</summary>
+        public EncapsReply GetInterfaceSpeed(SessionInfo session, int seq, int port)
+        {
+            return GetAttribute(session, seq, 0xF6, port, 1);
+        }
+
+        /// <summary>Interface Flags (attribute 2) of Ethernet Link port.</summary>
+        public EncapsReply GetInterfaceFlag(SessionInfo session, int seq, int port)
+        {
+            return GetAttribute(session, seq, 0xF6, port, 2);
+        }
+
+        /// <summary>Get_Attributes_All of the DLR object (class 0x47, instance 1).</summary>
+        public EncapsReply GetDLRParam(SessionInfo session, int seq)
+        {
+            return ConnectedRequest(session, seq, new byte[] { 0x01, 2, 0x20, 0x47, 0x24, 0x01 });
+        }
+
+        /// <summary>Ring Supervisor Config (attribute 4) of the DLR object.</summary>
+        public EncapsReply SetDLRParam(SessionInfo session, int seq, byte[] data)
+        {
+            return SetAttribute(session, seq, 0x47, 1, 4, data);
+        }
+
+        /// <summary>Clears the DLR object's ring fault count (service 0x4C, Clear_Rapid_Faults).</summary>
+        public EncapsReply ClearDLRCount(SessionInfo session, int seq)
+        {
+            return ConnectedRequest(session, seq, new byte[] { 0x4C, 2, 0x20, 0x47, 0x24, 0x01 });
+        }
+
+        /// <summary>Get_Attribute_Single of the attribute that linkPath (EPATH bytes in hex) names.</summary>
+        public EncapsReply GetAttributeSingle(SessionInfo session, int seq, string linkPath)
+        {
+            byte[] path = ParsePath(linkPath);
+            return ConnectedRequest(session, seq, new byte[] { 0x0E, (byte)(path.Length / 2) }.Concat(path).ToArray());
+        }
+
+        public EncapsReply SetAttributeSingle(SessionInfo session, int seq, string linkPath, byte[] data)
+        {
+            byte[] path = ParsePath(linkPath);
+            return ConnectedRequest(session, seq, new byte[] { 0x10, (byte)(path.Length / 2) }.Concat(path).Concat(data ?? new byte[0]).ToArray());
+        }
+
+        /// <summary>
+        /// The CIP general status as a name and description; null for 0 (success).
+        /// </summary>
+        public static EIPErrorInfo ReadStatus(byte status)
+        {
+            if (status == 0)
+            {
+                return null;
+            }
+            string[] text;
+            if (!StatusTexts.TryGetValue(status, out text))
+            {
+                text = new[] { "Status 0x" + status.ToString("X2"), "Unknown CIP general status" };
+            }
+            return new EIPErrorInfo { Status = status, Name = text[0], Description = text[1] };
+        }
+
+        private static readonly Dictionary<byte, string[]> StatusTexts = new Dictionary<byte, string[]>
+        {
+            { 0x01, new[] { "Connection failure", "A connection related service failed" } },
+            { 0x02, new[] { "Resource unavailable", "The device lacks the resources for the request" } },
+            { 0x03, new[] { "Invalid parameter value", "A parameter of the request is not valid" } },
+            { 0x04, new[] { "Path segment error", "The path could not be parsed" } },
+            { 0x05, new[] { "Path destination unknown", "The path names an object the device does not have" } },
+            { 0x08, new[] { "Service not supported", "The object does not support the service" } },
+            { 0x09, new[] { "Invalid attribute value", "The value written is not valid" } },
+            { 0x0C, new[] { "Object state conflict", "The object cannot do this in its present state" } },
+            { 0x0E, new[] { "Attribute not settable", "The attribute cannot be written" } },
+            { 0x0F, new[] { "Privilege violation", "Access is not allowed" } },
+            { 0x10, new[] { "Device state conflict", "The device cannot do this in its present state" } },
+            { 0x13, new[] { "Not enough data", "The request holds too little data" } },
+            { 0x14, new[] { "Attribute not supported", "The object does not have the attribute" } },
+            { 0x15, new[] { "Too much data", "The request holds too much data" } },
+            { 0x16, new[] { "Object does not exist", "The object instance does not exist" } },
+            { 0x1F, new[] { "Vendor specific error", "See the device's additional status" } },
+            { 0x20, new[] { "Invalid parameter", "A parameter of the request is not valid" } },
+        };
+
+        private EncapsReply GetAttribute(SessionInfo session, int seq, byte classId, int instance, byte attribute)
+        {
+            return ConnectedRequest(session, seq, new byte[] { 0x0E, 3, 0x20, classId, 0x24, (byte)instance, 0x30, attribute });
+        }
+
+        private EncapsReply SetAttribute(SessionInfo session, int seq, byte classId, int instance, byte attribute, byte[] data)
+        {
+            return ConnectedRequest(session, seq, new byte[] { 0x10, 3, 0x20, classId, 0x24, (byte)instance, 0x30, attribute }.Concat(data ?? new byte[0]).ToArray());
+        }
+
+        /// <summary>"20 0F 24 01 30 01" or "200F24013001" as bytes.</summary>
+        private static byte[] ParsePath(string linkPath)
+        {
+            string hex = new string((linkPath ?? "").Where(Uri.IsHexDigit).ToArray());
+            byte[] path = new byte[hex.Length / 2];
+            for (int i = 0; i < path.Length; i++)
+            {
+                path[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            }
+            return path;
+        }
+
         public void ForwardClose(ref SessionInfo session)
         {
             if (session.ConnectionPath == null)

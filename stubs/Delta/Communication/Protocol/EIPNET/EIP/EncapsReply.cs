@@ -10,5 +10,11 @@ namespace Delta.Communication.Protocol.EIPNET.EIP
         /// the size of the additional status (25) and the reply data (26 on).
         /// </summary>
         public byte[] EncapsData;
+
+        /// <summary>The CIP general status of a connected reply (byte 24); 0xFF when the reply is too short.</summary>
+        public byte CipStatus
+        {
+            get { return EncapsData != null && EncapsData.Length > 24 ? EncapsData[24] : (byte)0xFF; }
+        }
     }
 }
