@@ -381,7 +381,7 @@ namespace EIPBuilder.Parameter
                     return;
                 }
                 SessionInfo ssInfo = new SessionInfo();
-                EIPBuilder.EIP.EIPCommLib libEIP = new EIP.EIPCommLib();
+                EIPCommLib libEIP = new EIPCommLib();
                 if (!libEIP.RegisterSession(ref ssInfo, this.IpAddress))
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show(Resource.Resx.MultiLanguage.GetString("Main", "TIMEOUT"), Resource.Resx.MultiLanguage.GetString("Common", "ERROR"),
