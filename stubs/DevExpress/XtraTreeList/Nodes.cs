@@ -14,6 +14,7 @@ namespace DevExpress.XtraTreeList.Nodes
         private CheckState checkState;
         private bool expanded;
         private bool selected;
+        private bool visible = true;
 
         internal TreeListNode(TreeList treeList, TreeListNode parent, int id)
         {
@@ -42,6 +43,19 @@ namespace DevExpress.XtraTreeList.Nodes
                     return;
                 expanded = value;
                 TreeList?.OnNodeExpandedChanged(this);
+            }
+        }
+
+        /// <summary>A node that is not visible is left out of the tree with its children.</summary>
+        public bool Visible
+        {
+            get { return visible; }
+            set
+            {
+                if (visible == value)
+                    return;
+                visible = value;
+                TreeList?.OnNodeVisibleChanged();
             }
         }
 

@@ -464,6 +464,11 @@ namespace DevExpress.XtraTreeList
             PostRebuild();
         }
 
+        internal void OnNodeVisibleChanged()
+        {
+            OnStructureChanged();
+        }
+
         internal void OnNodeExpandedChanged(TreeListNode node)
         {
             if (node.Expanded)
@@ -580,7 +585,7 @@ namespace DevExpress.XtraTreeList
         {
             foreach (var node in nodes)
             {
-                if (!MatchesFind(node))
+                if (!node.Visible || !MatchesFind(node))
                     continue;
                 visibleNodes.Add(node);
                 if (node.Expanded || findText.Length > 0)
