@@ -3705,7 +3705,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
 
                     // The key is copied from another node on the same line that uses the same
                     // destination IP. When there is no such node, the key is 1.
-                    key = ((Delta.General.EIP.NodeEIP)slaveInfo.NodeBase).electronicKey;
+                    key = ((NodeEIP)slaveInfo.NodeBase).electronicKey;
                     break;
                 }
             }

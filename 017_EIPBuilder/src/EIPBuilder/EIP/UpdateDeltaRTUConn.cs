@@ -13,6 +13,7 @@ using EIPBuilder.Parameter;
 using EIPBuilder.NetworkNode;
 using Delta.General;
 using Resource.Resx;
+using DataHandling = EIPBuilder.Utility.DataHandling;
 
 
 namespace EIPBuilder.EIP

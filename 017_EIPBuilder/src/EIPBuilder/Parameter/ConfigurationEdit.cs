@@ -21,6 +21,7 @@ using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using Resource.Resx;
+using DataHandling = EIPBuilder.Utility.DataHandling;
 
 namespace EIPBuilder.Parameter
 {

@@ -123,7 +123,7 @@ namespace EIPBuilder.Parameter
         // exists.
         if (IsOnlineMode == false)
         {
-          if (Delta.IO.File.IsExist_File(EdsPath) == false)
+          if (File.Exists(EdsPath) == false)
           {
             IsEdsExsits = false;
           }
@@ -141,7 +141,7 @@ namespace EIPBuilder.Parameter
         {
           // Online without a description file, only status and connection are offered, since the
           // other topics need the file's class counts.
-          if (Delta.IO.File.IsExist_File(EdsPath) == false)
+          if (File.Exists(EdsPath) == false)
           {
             IsEdsExsits = false;
             paraTreeView.Nodes.Add(((short)TV_MODULE_STATUS).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "MODULE_STATUS"));

@@ -52,9 +52,12 @@ namespace EIPBuilder.ParameterBackup
             return Build(() => qip.Set47011CFuncParams(startAddr, readCount), null, ref sendPack);
         }
 
-        public bool Send47011D(int startAddr, int count, ref byte[] sendPack, int fileSize)
+        /// <summary>
+        /// Writes the size of the backup file (the data) to the device information area.
+        /// </summary>
+        public bool Send47011D(int startAddr, int count, ref byte[] sendPack, byte[] fileSize)
         {
-            return Build(() => qip.Set47011DFuncParams(startAddr, count, fileSize), null, ref sendPack);
+            return Build(() => qip.Set47011DFuncParams(startAddr, count), fileSize, ref sendPack);
         }
 
         /// <summary>

@@ -1189,6 +1189,7 @@ namespace EIPBuilder.ParameterBackup
         public byte ASEthernetPort { get; set; }
         public byte PortType { get; set; }
         public UInt32 IPAddr_0 { get; set; }
+        public UInt32 IPAddr_1 { get; set; }
         public UInt32 StationId { get; set; }
         public UInt16 DownloadSetting { get; set; }
         public UInt32 UintTotalLen { get; set; }
@@ -1202,6 +1203,8 @@ namespace EIPBuilder.ParameterBackup
             ASEthernetPort = ParamBackup.DownloadToPLCASEthernetPort;
             PortType = ParamBackup.DownloadToPLCPortType;
             IPAddr_0 = DataHandling.ReverseBytes(moduleInfo.PortList[0].IPAddr);
+            // The second port's address, 0 for a module with one port.
+            IPAddr_1 = moduleInfo.PortList.Count > 1 ? DataHandling.ReverseBytes(moduleInfo.PortList[1].IPAddr) : 0;
             StationId = (UInt32)moduleInfo.ParamBackup.StationId;
             // Swaps the property's own current value, so on a new object this stays 0.
             DownloadSetting = DataHandling.ReverseBytes(DownloadSetting);

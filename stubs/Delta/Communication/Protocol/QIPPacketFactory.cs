@@ -93,9 +93,25 @@ namespace Delta.Communication.Protocol
             this.SetMaker(0x1C, W(startAddr), W(readCount));
         }
 
-        public void Set47011DFuncParams(int startAddr, int count, int fileSize)
+        /// <summary>Writes the data given to Pack (the backup file size) to the information area.</summary>
+        public void Set47011DFuncParams(int startAddr, int count)
         {
-            this.SetMaker(0x1D, W(startAddr), W(count), L(fileSize));
+            this.SetMaker(0x1D, W(startAddr), W(count));
+        }
+
+        /// <summary>
+        /// The objects of an identification answer's data: object id, length, value (text), for
+        /// objCount objects, into objects by their id.
+        /// </summary>
+        public void HandleObjectData(int objCount, byte[] data, ref Dictionary<string, string> objects)
+        {
+            int offset = 0;
+            for (int i = 0; i < objCount && offset + 2 <= data.Length; i++)
+            {
+                int length = Math.Min(data[offset + 1], data.Length - offset - 2);
+                objects[data[offset].ToString()] = System.Text.Encoding.ASCII.GetString(data, offset + 2, length).TrimEnd('\0');
+                offset += 2 + length;
+            }
         }
 
         /// <summary>

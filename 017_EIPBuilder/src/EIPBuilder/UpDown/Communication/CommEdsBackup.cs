@@ -351,6 +351,14 @@ namespace EIPBuilder.UpDown.Communication
         public string RtuHwPath = "";
         //============================================================
 
+        /// <summary>
+        /// isEip: the transfer goes to an EtherNet/IP station, as every RTU transfer does.
+        /// </summary>
+        protected RtuCommManger(NodeInfo nodeInfo, int rtuTableIndex, bool isEip)
+            : this(nodeInfo, rtuTableIndex)
+        {
+        }
+
         protected RtuCommManger(NodeInfo nodeInfo, int rtuTableIndex)
             : base(nodeInfo.Id, true)       // is Eip
         {

@@ -7,6 +7,7 @@ using EIPBuilder.UpDown;
 using EIPBuilder.EIP;
 
 using DevExpress.XtraEditors;
+using Resource.Resx;
 
 namespace EIPBuilder.UpDown.Communication
 {
@@ -37,7 +38,7 @@ namespace EIPBuilder.UpDown.Communication
             //Check IP can usable..
             CommSetInfo.DriverType driverType;
             // The return value is not checked; only the driver type drives the ping step.
-            int RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
+            bool RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
 
             string ipAddr;
             int portIndex = 0;
@@ -77,7 +78,7 @@ namespace EIPBuilder.UpDown.Communication
 
             //Check IP can usable..
             CommSetInfo.DriverType driverType;
-            int RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
+            bool RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
 
             string ipAddr;
             int portIndex = 0;

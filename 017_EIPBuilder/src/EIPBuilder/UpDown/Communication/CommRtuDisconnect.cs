@@ -2,7 +2,6 @@ using EIPBuilder.UpDown;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using System.Windows.Forms;
-using EIPBuilder.UpDown.Communication.RtuOemProtocol;
 using System.Data.SQLite;
 
 namespace EIPBuilder.UpDown.Communication

@@ -1,4 +1,3 @@
-using EIPBuilder.UpDown.Communication.RtuOemProtocol;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 using Delta.Communication.Protocol;
-using EIPBuilder.UpDown.Communication.RtuOemProtocol;
 using EIPBuilder.UpDown;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;

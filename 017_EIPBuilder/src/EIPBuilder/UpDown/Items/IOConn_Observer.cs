@@ -71,7 +71,7 @@ namespace EIPBuilder.UpDown.Items
             {
                 // The module arrays may hold null slots, which are skipped.
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {
@@ -98,7 +98,7 @@ namespace EIPBuilder.UpDown.Items
             foreach (var moduleInfo in TNodeInfo.LeftModualAry)
             {
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {
@@ -160,7 +160,7 @@ namespace EIPBuilder.UpDown.Items
             foreach (var moduleInfo in TNodeInfo.RightModualAry)
             {
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {
@@ -183,7 +183,7 @@ namespace EIPBuilder.UpDown.Items
             foreach (var moduleInfo in TNodeInfo.LeftModualAry)
             {
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {

@@ -8,6 +8,7 @@ using Delta.Communication.Protocol;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using EIPBuilder.EIP;
+using EIPBuilder.Utility;
 using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder.UpDown.UpDownload
