@@ -379,7 +379,7 @@ namespace EIPBuilder
         /// SetDefaultData; any other column returns true. An unknown column property changes
         /// nothing.
         /// </summary>
-        public bool SetData(string value, Int16 colProperty, bool isRead, NetworkNode.ConnectionInfo connInfo, NetworkNode.BaseOperator eipOp, NetworkNode.ModuleInfo modInfo, int index, List<DataExBlock> blocks, string edsFileName)
+        public bool SetData(string value, Int16 colProperty, bool isRead, NetworkNode.ConnectionInfo connInfo, NetworkNode.BaseOperator eipOp, NetworkNode.ModuleInfo modInfo, int index, List<DataExBlock> blocks, string edsFileName = null)
         {
             bool bRes = true;
             switch (colProperty)
@@ -473,7 +473,7 @@ namespace EIPBuilder
         /// This overload is used for the listen-only/RTU path. It has no tag column and never uses
         /// the tag lookups.
         /// </summary>
-        public bool SetData(string value, Int16 colProperty, bool isRead, NetworkNode.ConnectionInfo connInfo, NetworkNode.BaseOperator eipOp, NetworkNode.ModuleInfo modInfo, int index, List<DataExBlock> blocks, bool isListenOnly, EIP.AHRTUDevice RTUHWDic, string edsFileName)
+        public bool SetData(string value, Int16 colProperty, bool isRead, NetworkNode.ConnectionInfo connInfo, NetworkNode.BaseOperator eipOp, NetworkNode.ModuleInfo modInfo, int index, List<DataExBlock> blocks, bool isListenOnly, EIP.AHRTUDevice RTUHWDic = null, string edsFileName = null)
         {
             bool bRes = true;
             switch (colProperty)

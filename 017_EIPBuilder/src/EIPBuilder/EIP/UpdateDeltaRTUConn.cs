@@ -807,7 +807,7 @@ namespace EIPBuilder.EIP
                         int slotIdx = 0;
                         // The port address is split into a backplane index and a slot index for
                         // the AIO entry.
-                        DataHandling.FindRTUBackandSlot(_portAddress, ref backIdx, ref slotIdx);
+                        DataHandling.FindRTUBackandSlot(_portAddress, out backIdx, out slotIdx);
 
                         string dlhwPath = ProjectInfo.ProjectPath + "\\" + conModuleInfo.CreateTime + "\\RIO.dlhw";
                         Ini ini = new Ini(dlhwPath);
