@@ -73,7 +73,7 @@ namespace EIPBuilder.EIP
 			string catalogPath = ProjectInfo.GetEdsXmlListPath();
 			if (!File.Exists(catalogPath))
 				return;
-			XElement root = XElement.Load(catalogPath);
+			XElement root = XElement.Parse(File.ReadAllText(catalogPath));
 			foreach (XElement vendor in root.Elements())
 			{
 				string vendorName = (string)vendor.Attribute("VendorName") ?? vendor.Name.LocalName;
@@ -99,7 +99,7 @@ namespace EIPBuilder.EIP
 			if (!File.Exists(cachePath))
 				return;
 			Dictionary<string, string[]> vendorDic = CreateVendorDic();
-			XElement root = XElement.Load(cachePath);
+			XElement root = XElement.Parse(File.ReadAllText(cachePath));
 			XElement devices = root.Element("Devices");
 			if (devices == null)
 				return;

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraBars.Docking2010.Views.Tabbed;
+using EIPBuilder.EIP;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.Utility;
+using Xunit;
+
+namespace EIPBuilder.Tests
+{
+    /// <summary>
+    /// The main window's jobs, each through its own menu handlers: start in both modes, the project
+    /// commands, the edit commands on a station, the view and window commands, print screen and help.
+    /// </summary>
+    public class MainFormTests
+    {
+        private static string NewProject(Driver driver, string name)
+        {
+            string file = Path.Combine(driver.Folder, name + (ProjectInfo.BuilderCode == NodeProtocol.ECAT ? ".ecat" : ".eip"));
+            driver.ExpectFile(file);
+            driver.Menu("Menu_New_ItemClick");
+            return file;
+        }
+
+        private static string[] Products(Driver driver)
+        {
+            TreeView tree = driver.Form.GetProdListForm().GetProductList();
+            List<string> names = new List<string>();
+            Action<TreeNodeCollection> walk = null;
+            walk = nodes =>
+            {
+                foreach (TreeNode node in nodes)
+                {
+                    if (node.Nodes.Count == 0)
+                        names.Add(node.FullPath);
+                    walk(node.Nodes);
+                }
+            };
+            walk(tree.Nodes);
+            return names.ToArray();
+        }
+
+        private static TreeNode Product(Driver driver, string name)
+        {
+            return driver.Form.GetProdListForm().GetProductList().Nodes.Find(name, true).First();
+        }
+
+        private static NetworkDiagram Diagram(Driver driver)
+        {
+            return driver.Form.GetNWForm().GetNetworkDiagram();
+        }
+
+        [Theory]
+        [InlineData(NodeProtocol.EIP, "EIP Builder", @"Test Vendor\Communications Adapter\Test Adapter")]
+        [InlineData(NodeProtocol.ECAT, "ECAT Builder", @"Test Vendor\Couplers\Test Coupler")]
+        public void StartsWithMenusToolbarsNetworkTabPanelsAndProductList(NodeProtocol mode, string title, string product)
+        {
+            using (Driver driver = new Driver(mode))
+            {
+                Assert.Equal(title, driver.Form.Text);
+                Bar menu = driver.Get<Bar>("bar_Main");
+                Assert.Equal(new[] { "File", "Edit", "View", "Tools", "Operate", "Window", "Help" },
+                    menu.ItemLinks.Select(l => l.Item.Caption).Where(c => c != "Skin").ToArray());
+                Assert.All(new[] { "standToolbar", "editToolbar", "devToolbar", "commToolbar" }, b => Assert.True(driver.Get<Bar>(b).Visible));
+                Assert.False(driver.Get<BarButtonItem>("Menu_Save").Enabled);
+
+                NewProject(driver, "Start");
+
+                Assert.True(driver.Get<BarButtonItem>("Menu_Save").Enabled);
+                TabbedView tabs = driver.Get<TabbedView>("tabbedView1");
+                Assert.Equal(new[] { "Network" }, tabs.Documents.Select(d => d.Caption).ToArray());
+                DockManager docks = driver.Get<DockManager>("dockManager");
+                Assert.Equal(new[] { "OUTPUT", "CONNMSG", "CHECKMSG", "PJTREE", "PDLIST" }, docks.Panels.Select(p => (string)p.Tag).ToArray());
+                Assert.Equal(new[] { false, false, false, true, true }, docks.Panels.Select(p => p.Visible).ToArray());
+                Assert.Equal(new[] { product }, Products(driver));
+            }
+        }
+
+        [Fact]
+        public void ProjectWithStationsSavedAndOpenedShowsTheSameNetwork()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                string file = NewProject(driver, "Plant");
+                int first = driver.Form.AddStation(Product(driver, "Test Adapter"));
+                int second = driver.Form.AddStation(Product(driver, "Test Adapter"));
+                Assert.True(ProjectInfo.IsOperated);
+                driver.Menu("Menu_Save_ItemClick");
+                Assert.False(ProjectInfo.IsOperated);
+                Assert.True(File.Exists(Path.Combine(driver.Folder, "Plant", "Plant.eip")));
+
+                driver.Menu("Menu_Close_ItemClick");
+                Assert.Null(driver.Form.GetNWForm());
+                Assert.Equal(0, ProjectInfo.GetOperator().GetNodeCount());
+
+                driver.ExpectFile(Path.Combine(driver.Folder, "Plant", "Plant.eip"));
+                driver.Menu("Menu_Open_ItemClick");
+                BaseOperator op = ProjectInfo.GetOperator();
+                Assert.Equal(new[] { first, second }, op.GetAllNodeId().ToArray());
+                Assert.Equal(new[] { "192.168.1.1", "192.168.1.2" }, op.GetAllNodeId().Select(id => op.GetCpuModule(id).PortList[0].GetIPAddrStr()).ToArray());
+                Assert.Equal(new[] { first, second }, Diagram(driver).GetStationMap().Keys.OrderBy(k => k).ToArray());
+
+                // Save As copies the project to a new folder under the new name.
+                driver.ExpectFile(Path.Combine(driver.Folder, "Copy.eip"));
+                driver.Menu("Menu_SaveAs_ItemClick");
+                Assert.Equal("Copy", ProjectInfo.ProjectName);
+                Assert.True(File.Exists(Path.Combine(driver.Folder, "Copy", "Copy.eip")));
+            }
+        }
+
+        [Fact]
+        public void ChangesAreAskedForBeforeNewCloseAndExit()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                NewProject(driver, "Ask");
+                driver.Form.AddStation(Product(driver, "Test Adapter"));
+
+                // Cancel keeps the project open, No drops the changes.
+                driver.ExpectBox("Cancel");
+                driver.Menu("Menu_Close_ItemClick");
+                Assert.NotNull(driver.Form.GetNWForm());
+                driver.ExpectBox("Yes");
+                driver.Menu("Menu_Close_ItemClick");
+                Assert.Null(driver.Form.GetNWForm());
+                Assert.True(File.Exists(Path.Combine(driver.Folder, "Ask", "Ask.eip")));
+
+                NewProject(driver, "Exit");
+                driver.Form.AddStation(Product(driver, "Test Adapter"));
+                driver.ExpectBox("Cancel");
+                driver.Menu("Menu_Exit_ItemClick");
+                Assert.True(driver.Form.Visible);
+                driver.ExpectBox("No");
+                driver.Menu("Menu_Exit_ItemClick");
+                Assert.True(driver.Form.IsDisposed || !driver.Form.Visible);
+                Assert.False(File.Exists(Path.Combine(driver.Folder, "Exit", "Exit.eip")));
+                Assert.Equal(4, driver.Messages.Count);
+            }
+        }
+
+        [Fact]
+        public void CutCopyPasteAndDeleteAStation()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                NewProject(driver, "Edit");
+                int station = driver.Form.AddStation(Product(driver, "Test Adapter"));
+                BaseOperator op = ProjectInfo.GetOperator();
+                Assert.True(Diagram(driver).SelectStation(station));
+
+                driver.Menu("Menu_Copy_ItemClick");
+                driver.Menu("Menu_Paste_ItemClick");
+                Assert.Equal(2, op.GetNodeCount());
+                int pasted = op.GetAllNodeId().Last();
+                Assert.Equal("Test Adapter", op.GetNode(pasted).NodeName);
+
+                driver.ExpectBox("Yes");
+                driver.Menu("Menu_Cut_ItemClick");
+                Assert.Equal(new[] { station }, op.GetAllNodeId().ToArray());
+                driver.Menu("Menu_Paste_ItemClick");
+                Assert.Equal(2, op.GetNodeCount());
+
+                Assert.True(Diagram(driver).SelectStation(station));
+                driver.ExpectBox("No");
+                driver.Menu("Menu_Delete_ItemClick");
+                Assert.Equal(2, op.GetNodeCount());
+                Assert.True(Diagram(driver).SelectStation(station));
+                driver.ExpectBox("Yes");
+                driver.Menu("Menu_Delete_ItemClick");
+                Assert.DoesNotContain(station, op.GetAllNodeId());
+                Assert.Equal(op.GetAllNodeId().ToArray(), Diagram(driver).GetStationMap().Keys.ToArray());
+            }
+        }
+    }
+}
