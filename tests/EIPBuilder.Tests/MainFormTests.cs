@@ -176,5 +176,112 @@ namespace EIPBuilder.Tests
                 Assert.Equal(op.GetAllNodeId().ToArray(), Diagram(driver).GetStationMap().Keys.ToArray());
             }
         }
+
+        private static DockPanel Panel(Driver driver, string tag)
+        {
+            return driver.Get<DockManager>("dockManager").Panels.First(p => (string)p.Tag == tag);
+        }
+
+        [Fact]
+        public void ViewAndWindowCommands()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                NewProject(driver, "View");
+                foreach (var window in new[] { Tuple.Create("Menu_OutputWindow", "OUTPUT"), Tuple.Create("barButtonItem_ConnectionWindow", "CONNMSG"),
+                    Tuple.Create("barButtonItem_CheckingWindow", "CHECKMSG") })
+                {
+                    driver.Get<BarCheckItem>(window.Item1).Checked = true;
+                    Assert.True(Panel(driver, window.Item2).Visible);
+                    driver.Get<BarCheckItem>(window.Item1).Checked = false;
+                    Assert.False(Panel(driver, window.Item2).Visible);
+                }
+                // A message sent to a hidden window shows it and checks its menu item.
+                Callback.OutputMsgWindow.Show();
+                Assert.True(Panel(driver, "OUTPUT").Visible);
+                Assert.True(driver.Get<BarCheckItem>("Menu_OutputWindow").Checked);
+
+                driver.Get<BarCheckItem>("Menu_StandToolbar").Checked = false;
+                driver.Get<BarCheckItem>("Menu_CommToolbar").Checked = false;
+                Assert.False(driver.Get<Bar>("standToolbar").Visible);
+                Assert.False(driver.Get<Bar>("commToolbar").Visible);
+                Assert.True(driver.Get<Bar>("editToolbar").Visible);
+
+                // Layout: saved, back to the default, deleted.
+                string layout = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                    "Contoso Controls", "EIPBuilder", "Layout", "Current", "Current.lau");
+                driver.Menu("Menu_SaveLayout_ItemClick");
+                Assert.True(File.Exists(layout));
+                Assert.Contains("Name=\"Tools\" DockStyle=\"Top\" DockRow=\"1\" DockCol=\"0\" Visible=\"false\"", File.ReadAllText(layout));
+                driver.Menu("Menu_DefaultLayout_ItemClick");
+                Assert.True(driver.Get<Bar>("standToolbar").Visible && driver.Get<Bar>("commToolbar").Visible);
+                Assert.False(Panel(driver, "OUTPUT").Visible);
+                driver.Menu("Menu_DeleteLayout_ItemClick");
+                Assert.False(File.Exists(layout));
+
+                // A second document (the data exchange tab of a line) to switch and tile.
+                BaseOperator op = ProjectInfo.GetOperator();
+                int station = driver.Form.AddStation(Product(driver, "Test Adapter"));
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, station, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(station), op.GetCpuModule(station), op.GetConnection(station, ModuleType.CPU, 0));
+                TabbedView tabs = driver.Get<TabbedView>("tabbedView1");
+                Assert.Equal(new[] { "Network", op.GetLine(line).Name }, tabs.Documents.Select(d => d.Caption).ToArray());
+                Assert.Equal(op.GetLine(line).Name, tabs.ActiveDocument.Caption);
+                driver.Menu("Menu_TabSwitch_ItemClick");
+                Assert.Equal("Network", tabs.ActiveDocument.Caption);
+                driver.Menu("Menu_TileVert_ItemClick");
+                SplitContainer groups = Driver.Find<SplitContainer>(driver.Form).First(c => c.Panel2.Controls.OfType<TabControl>().Any());
+                Assert.Equal(Orientation.Vertical, groups.Orientation);
+                Assert.Equal(1, groups.Panel2.Controls.OfType<TabControl>().Single().TabCount);
+                driver.Menu("Menu_TileHori_ItemClick");
+                Assert.Equal(Orientation.Horizontal, groups.Orientation);
+
+                // Skins: the one clicked is set and checked alone.
+                BarSubItem skins = driver.Get<BarSubItem>("barSubItem_Skin");
+                BarCheckItem skin = (BarCheckItem)skins.ItemLinks.Select(l => l.Item).First(i => i.Caption == "Office 2010 Blue");
+                skin.PerformClick();
+                Assert.Equal("Office 2010 Blue", DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName);
+                Assert.Equal(new[] { "Office 2010 Blue" }, skins.ItemLinks.Select(l => (BarCheckItem)l.Item).Where(i => i.Checked).Select(i => i.Caption).ToArray());
+
+                foreach (var language in new[] { Tuple.Create("Menu_zhCN_ItemClick", "zh-CN"), Tuple.Create("Menu_zhTW_ItemClick", "zh-TW"), Tuple.Create("Menu_enUS_ItemClick", "en-US") })
+                {
+                    driver.Menu(language.Item1);
+                    Assert.Equal(language.Item2, ProjectInfo.LangCode);
+                    Assert.Equal(language.Item2, Infralution.Localization.CultureManager.ApplicationUICulture.Name);
+                }
+            }
+        }
+
+        [Fact]
+        public void PrintScreenSavesTheDiagramAndHelpOpens()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RevisionHistory.txt"), Path.Combine(driver.Folder, "RevisionHistory.txt"));
+                NewProject(driver, "Print");
+                driver.Form.AddStation(Product(driver, "Test Adapter"));
+                string png = Path.Combine(driver.Folder, "network.png");
+                driver.ExpectFile(png);
+                driver.Menu("Menu_PrintScreen_ItemClick");
+                using (System.Drawing.Image image = System.Drawing.Image.FromFile(png))
+                {
+                    Assert.Equal(System.Drawing.Imaging.ImageFormat.Png, image.RawFormat);
+                    Assert.True(image.Width > 100 && image.Height > 100);
+                }
+
+                driver.Menu("Menu_About_ItemClick");
+                Assert.Contains("EIP Builder", driver.Messages.Last());
+
+                string history = null;
+                driver.Expect("XtraForm", f =>
+                {
+                    history = f.Text + ": " + Driver.Find<TextBox>(f).First().Text;
+                    f.Close();
+                });
+                driver.Menu("Menu_RevHist_ItemClick");
+                Assert.StartsWith("Revision History: EIP Builder / ECAT Builder - revision history", history);
+            }
+        }
     }
 }
