@@ -99,6 +99,11 @@ namespace EIPBuilder.NetworkNode
         public ModuleBase ModuleBase { get; set; }
 
         /// <summary>
+        /// 參數備份的設定 (密碼, 相容性, 備份與還原的項目)
+        /// </summary>
+        public ParameterBackup.ParamBackupInfo ParamBackup { get; set; }
+
+        /// <summary>
         /// 節點支援埠數
         /// </summary>
         public int PortNum
@@ -160,6 +165,7 @@ namespace EIPBuilder.NetworkNode
             IsEnable = true;
             PortList = new List<PortInfo>();
             OnlineEditDic = new Dictionary<uint, OnlineEdit>();
+            ParamBackup = new ParameterBackup.ParamBackupInfo();
             // The 1 ms pause keeps CreateTime, which has millisecond precision, from repeating for
             // modules created back to back in one thread.
             Thread.Sleep(1);
