@@ -19,6 +19,7 @@ using DevExpress.XtraEditors;
 using ECATBuilder;
 using Delta.Communication.Protocol.EIPNET.EIP;
 using Delta.Communication.Protocol;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;
@@ -61,7 +62,11 @@ namespace EIPBuilder
             : this()
         {
             if (callingForm is MainForm)
+            {
                 mainForm = callingForm as MainForm;
+                // 編輯指令 (剪下, 複製, 貼上, 刪除) 由主視窗通知
+                mainForm.RegisterObserver(this);
+            }
 
             // The operator must be set before InitForm, which reads nodes through it.
             Operator = ProjectInfo.GetOperator();
@@ -91,6 +96,8 @@ namespace EIPBuilder
             // The diagram is a non-top-level child form created in InitForm, so it is closed here
             // together with this form.
             netForm.Close();
+            if (mainForm != null)
+                mainForm.RemoveObserver(this);
         }
         #endregion
 
@@ -608,7 +615,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -622,7 +629,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -634,7 +641,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -729,7 +736,7 @@ namespace EIPBuilder
             string respPortConfig2 = "004229008EE001100300000004000002BC0006000000000064FF5600000000000000000000000000000000000000000000000000000000000000010000000300000014000000000014001420008000000101000800000000040000035740000040100008000800004008000000000000000000000000000000000000000000000000000000000000000000000000000000000062";
             byte[] respPortConfigBytes2 = DataHandling.StringToByteArray(respPortConfig2);
 
-            Delta.Communication.Protocol.AHPacketFactory ahPktFac = new Delta.Communication.Protocol.AHPacketFactory();
+            AHPacketFactory ahPktFac = new AHPacketFactory();
             ahPktFac.Pack(reqBytes, 0);
             var lastError = ahPktFac.GetLastError();
             ahPktFac.Unpack(respBytes);
@@ -930,18 +937,22 @@ namespace EIPBuilder
 
         public void Delete()
         {
+            netForm.DeleteStation();
         }
 
         public void Copy()
         {
+            netForm.CopyStation();
         }
 
         public void Paste()
         {
+            netForm.PasteStation();
         }
 
         public void Cut()
         {
+            netForm.CutStation();
         }
         #endregion
 

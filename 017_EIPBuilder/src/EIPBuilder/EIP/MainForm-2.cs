@@ -6,27 +6,17 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using Delta.IO;
-using EIPBuilder.Communication;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Parameter;
 using EIPBuilder.Utility;
 using Resource.Resx;
 using FolderSelect;
-using EIPBuilder.NetworkDiagram;
 using System.Data;
 using System.Data.OleDb;
-using EXControl;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
-using Config;
-using Syncfusion.Windows.Forms;
-using Syncfusion.Windows.Forms.Diagram;
-using EIPBuilder.Dialog;
-using Syncfusion.Windows.Forms.Tools;
 using DevExpress.Utils;
-using EIPBuilder.NetworkDiagram.Browser;
-using EIPBuilder.USBCable;
 using System.Linq;
 using Obledex.ESIPaser;
 
@@ -943,7 +933,7 @@ namespace EIPBuilder.EIP
             List<ModuleInfo> modInfo_delete = null;
             List<ConnectionInfo> connInfo_delete = null;
             // The tables are reloaded from the Temp file only when CheckIsAdapter returns true.
-            if (CheckIsAdapter(connInfo, ref subnetIP_delete, ref modInfo_delete, ref connInfo_delete))
+            if (CheckIsAdapter(connInfo, out subnetIP_delete, out modInfo_delete, out connInfo_delete))
             {
                 DataMappingFile tmpMap = DataMappingFile.Temp;
                 DataExchangeReload(null, tmpMap);
