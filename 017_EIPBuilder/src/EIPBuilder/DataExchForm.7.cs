@@ -79,6 +79,22 @@ namespace EIPBuilder
         }
 
         /// <summary>
+        /// Allows or stops the table's editing commands (its context menu and buttons), as
+        /// monitoring ends or starts.
+        /// </summary>
+        public void EnableBtn(bool enable)
+        {
+            contextMenuStrip1.Enabled = enable;
+            foreach (Control control in splitContainer1.Panel1.Controls)
+            {
+                if (control is DevExpress.XtraEditors.SimpleButton)
+                {
+                    control.Enabled = enable;
+                }
+            }
+        }
+
+        /// <summary>
         /// Reloads the tags of the programming tool's project whenever its tag file is written, so
         /// the table checks tag names against the current list.
         /// </summary>

@@ -12,11 +12,40 @@ namespace Delta.IO
 {
     public class DDFParser
     {
+        private static DDFParser instance;
         private readonly string folder;
 
         public DDFParser(string ddfFolder)
         {
             this.folder = ddfFolder;
+        }
+
+        /// <summary>The parser of the DDF folder beside the program.</summary>
+        public static DDFParser Instance
+        {
+            get { return instance ?? (instance = new DDFParser(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DDF"))); }
+        }
+
+        /// <summary>
+        /// One value that the path names: "Product->Version->ProdDescr->ProdFuncName" is the
+        /// ProdFuncName attribute of the ProdDescr element of the Product part of that Version.
+        /// value stays as it was when the path leads nowhere.
+        /// </summary>
+        public void ApiForAll(ulong id, string path, string version, string language, ref string value)
+        {
+            string[] names = path.Split(new[] { "->" }, StringSplitOptions.None);
+            XElement element = this.Load(id).SelectMany(x => x.Root.Elements(names[0]))
+                .FirstOrDefault(x => (string)x.Attribute("Version") == version);
+            for (int i = 2; element != null && i < names.Length - 1; i++)
+            {
+                element = element.Element(names[i]);
+            }
+            string last = names[names.Length - 1];
+            string found = element == null ? null : (string)element.Attribute(last) ?? (string)element.Element(last);
+            if (found != null)
+            {
+                value = found;
+            }
         }
 
         /// <summary>The highest Version of the description's parts; version stays as it was when none.</summary>
