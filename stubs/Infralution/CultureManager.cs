@@ -29,8 +29,22 @@ namespace Infralution.Localization
             container?.Add(this);
         }
 
-        /// <summary>The control (form or user control) whose texts follow the culture.</summary>
-        public Control ManagedControl { get; set; }
+        private Control managedControl;
+
+        /// <summary>
+        /// The control (form or user control) whose texts follow the culture; the manager leaves off
+        /// when that control is disposed.
+        /// </summary>
+        public Control ManagedControl
+        {
+            get { return managedControl; }
+            set
+            {
+                managedControl = value;
+                if (value != null)
+                    value.Disposed += (s, e) => Dispose();
+            }
+        }
 
         public static CultureInfo ApplicationUICulture
         {

@@ -28,6 +28,13 @@ namespace EIPBuilder.Tests
         {
             Folder = Path.Combine(Path.GetTempPath(), "eipbuilder-" + Guid.NewGuid().ToString("N"));
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), Folder);
+            // What the program ships beside itself: the diagram's pictures and the revision history.
+            Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image"), Path.Combine(Folder, "Image"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RevisionHistory.txt"), Path.Combine(Folder, "RevisionHistory.txt"));
+            // The saved window layout goes to this run's folder, not the user's.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+            // The file dialogs open in this folder (under Mono they start on the desktop folder).
+            File.WriteAllText(Path.Combine(Folder, "user-dirs.dirs"), "XDG_DESKTOP_DIR=\"" + Folder + "\"\n");
             ProjectInfo.BuilderCode = mode;
             ProjectInfo.LangCode = "en-US";
             ProjectInfo.EipExePath = Folder;
@@ -113,6 +120,7 @@ namespace EIPBuilder.Tests
             Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
             if (top == null || top == scheduled)
                 return;
+            File.AppendAllText("/tmp/a17/driver.log", DateTime.Now.ToString("HH:mm:ss.fff") + " " + top.GetType().Name + " " + top.Text + " " + (top.GetType().Name == "MessageBoxForm" ? BoxText(top) : "") + "\n");
             Action<Form> answer;
             if (answers.Count > 0 && answers.Peek().Item1 == top.GetType().Name)
             {
@@ -134,7 +142,7 @@ namespace EIPBuilder.Tests
             top.BeginInvoke((Action)(() =>
             {
                 scheduled = null;
-                answer(top);
+                try { answer(top); } catch (Exception ex) { File.AppendAllText("/tmp/a17/driver.log", ex + "\n"); throw; }
             }));
         }
 

@@ -64,8 +64,7 @@ namespace EIPBuilder.Tests
             {
                 Assert.Equal(title, driver.Form.Text);
                 Bar menu = driver.Get<Bar>("bar_Main");
-                Assert.Equal(new[] { "File", "Edit", "View", "Tools", "Operate", "Window", "Help" },
-                    menu.ItemLinks.Select(l => l.Item.Caption).Where(c => c != "Skin").ToArray());
+                Assert.Equal(new[] { "File", "Edit", "View", "Tools", "Operate", "Help", "Skin" }, menu.ItemLinks.Select(l => l.Item.Caption).ToArray());
                 Assert.All(new[] { "standToolbar", "editToolbar", "devToolbar", "commToolbar" }, b => Assert.True(driver.Get<Bar>(b).Visible));
                 Assert.False(driver.Get<BarButtonItem>("Menu_Save").Enabled);
 
@@ -258,7 +257,6 @@ namespace EIPBuilder.Tests
         {
             using (Driver driver = new Driver(NodeProtocol.EIP))
             {
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RevisionHistory.txt"), Path.Combine(driver.Folder, "RevisionHistory.txt"));
                 NewProject(driver, "Print");
                 driver.Form.AddStation(Product(driver, "Test Adapter"));
                 string png = Path.Combine(driver.Folder, "network.png");

@@ -113,7 +113,7 @@ namespace EIPBuilder
             {
                 // The tabs are cleared before the null check, so a null line leaves the bottom
                 // panel empty rather than showing the previous selection.
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 if (lineInfo == null)
                     return;
@@ -144,7 +144,7 @@ namespace EIPBuilder
             splashScreenManager.ShowWaitForm();
             try
             {
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 // A null node returns here, inside the try block, so the close at the end of the
                 // method is not reached on this path. That is why the wait form is closed
@@ -196,7 +196,7 @@ namespace EIPBuilder
             splashScreenManager.ShowWaitForm();
             try
             {
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 if (nodeInfo == null || moduleInfo == null || lineInfo == null)
                 {
@@ -261,7 +261,7 @@ namespace EIPBuilder
         {
             try
             {
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 //add page 2
                 HwConfiguration COnfgTable = new HwConfiguration();
@@ -290,6 +290,13 @@ namespace EIPBuilder
         //
         public void ClearTabPages()
         {
+            // The pages' forms are disposed with them, so that a page no longer shown does not
+            // follow later language changes.
+            foreach (XtraTabPage page in NWtabCtrl.TabPages)
+            {
+                foreach (Control control in page.Controls.Cast<Control>().ToArray())
+                    control.Dispose();
+            }
             NWtabCtrl.TabPages.Clear();
         }
 

@@ -18,11 +18,11 @@ namespace EIPBuilder
         /// </summary>
         public void ShowBottomTab_Ecat(ECATBuilder.NodeECAT nodeECAT, string descFilePath, bool isMaster, string createTime)
         {
-            NWtabCtrl.TabPages.Clear();
             if (EcatSlaveForm != null)
             {
                 EcatSlaveForm.Save();
             }
+            ClearTabPages();
             EcatSlaveForm = null;
             EcatMasterForm = null;
 

@@ -248,7 +248,16 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
         public TabbedViewController Controller { get; }
         public TabbedViewDocumentProperties DocumentProperties { get; } = new TabbedViewDocumentProperties();
 
-        public BaseDocument ActiveDocument => Documents.FirstOrDefault(d => d.Page == Tabs.SelectedTab);
+        /// <summary>The document of the selected tab (Mono keeps a stale index after tabs are removed).</summary>
+        public BaseDocument ActiveDocument
+        {
+            get
+            {
+                int index = Tabs.SelectedIndex;
+                TabPage page = index >= 0 && index < Tabs.TabCount ? Tabs.TabPages[index] : null;
+                return page == null ? null : Documents.FirstOrDefault(d => d.Page == page);
+            }
+        }
 
         /// <summary>How document groups are placed: Horizontal side by side, Vertical one above the other.</summary>
         public Orientation Orientation { get; set; } = Orientation.Horizontal;
@@ -330,6 +339,8 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
                 return false;
             RemoveDocument(document);
             DocumentClosed?.Invoke(this, new DocumentEventArgs(document));
+            // A closed document's control (a form and what it shows) is disposed, as on .NET.
+            document.Control.Dispose();
             return true;
         }
 
