@@ -30,6 +30,7 @@ namespace EIPBuilder.Tests
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), Folder);
             // What the program ships beside itself: the diagram's pictures and the revision history.
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image"), Path.Combine(Folder, "Image"));
+            Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ENIBuilder", "EtherCATImage"), Path.Combine(Folder, "ENIBuilder", "EtherCATImage"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RevisionHistory.txt"), Path.Combine(Folder, "RevisionHistory.txt"));
             // The saved window layout goes to this run's folder, not the user's.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
@@ -120,7 +121,6 @@ namespace EIPBuilder.Tests
             Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
             if (top == null || top == scheduled)
                 return;
-            File.AppendAllText("/tmp/a17/driver.log", DateTime.Now.ToString("HH:mm:ss.fff") + " " + top.GetType().Name + " " + top.Text + " " + (top.GetType().Name == "MessageBoxForm" ? BoxText(top) : "") + "\n");
             Action<Form> answer;
             if (answers.Count > 0 && answers.Peek().Item1 == top.GetType().Name)
             {
@@ -142,7 +142,7 @@ namespace EIPBuilder.Tests
             top.BeginInvoke((Action)(() =>
             {
                 scheduled = null;
-                try { answer(top); } catch (Exception ex) { File.AppendAllText("/tmp/a17/driver.log", ex + "\n"); throw; }
+                answer(top);
             }));
         }
 

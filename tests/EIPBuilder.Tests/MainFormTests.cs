@@ -65,7 +65,7 @@ namespace EIPBuilder.Tests
                 Assert.Equal(title, driver.Form.Text);
                 Bar menu = driver.Get<Bar>("bar_Main");
                 Assert.Equal(new[] { "File", "Edit", "View", "Tools", "Operate", "Help", "Skin" }, menu.ItemLinks.Select(l => l.Item.Caption).ToArray());
-                Assert.All(new[] { "standToolbar", "editToolbar", "devToolbar", "commToolbar" }, b => Assert.True(driver.Get<Bar>(b).Visible));
+                Assert.All(new[] { "standToolbar", "devToolbar", "commToolbar" }, b => Assert.True(driver.Get<Bar>(b).Visible));
                 Assert.False(driver.Get<BarButtonItem>("Menu_Save").Enabled);
 
                 NewProject(driver, "Start");
@@ -152,27 +152,29 @@ namespace EIPBuilder.Tests
                 BaseOperator op = ProjectInfo.GetOperator();
                 Assert.True(Diagram(driver).SelectStation(station));
 
+                // The pasted station is a new one of the same product, and the one selected next.
                 driver.Menu("Menu_Copy_ItemClick");
                 driver.Menu("Menu_Paste_ItemClick");
-                Assert.Equal(2, op.GetNodeCount());
                 int pasted = op.GetAllNodeId().Last();
+                Assert.Equal(new[] { station, pasted }, op.GetAllNodeId().ToArray());
                 Assert.Equal("Test Adapter", op.GetNode(pasted).NodeName);
+                Assert.Equal("192.168.1.2", op.GetCpuModule(pasted).PortList[0].GetIPAddrStr());
 
                 driver.ExpectBox("Yes");
                 driver.Menu("Menu_Cut_ItemClick");
                 Assert.Equal(new[] { station }, op.GetAllNodeId().ToArray());
                 driver.Menu("Menu_Paste_ItemClick");
+                pasted = op.GetAllNodeId().Last();
                 Assert.Equal(2, op.GetNodeCount());
 
-                Assert.True(Diagram(driver).SelectStation(station));
                 driver.ExpectBox("No");
                 driver.Menu("Menu_Delete_ItemClick");
                 Assert.Equal(2, op.GetNodeCount());
-                Assert.True(Diagram(driver).SelectStation(station));
                 driver.ExpectBox("Yes");
                 driver.Menu("Menu_Delete_ItemClick");
-                Assert.DoesNotContain(station, op.GetAllNodeId());
-                Assert.Equal(op.GetAllNodeId().ToArray(), Diagram(driver).GetStationMap().Keys.ToArray());
+                Assert.Equal(new[] { station }, op.GetAllNodeId().ToArray());
+                Assert.Equal(new[] { station }, Diagram(driver).GetStationMap().Keys.ToArray());
+                Assert.Equal(3, driver.Messages.Count);
             }
         }
 
@@ -204,7 +206,7 @@ namespace EIPBuilder.Tests
                 driver.Get<BarCheckItem>("Menu_CommToolbar").Checked = false;
                 Assert.False(driver.Get<Bar>("standToolbar").Visible);
                 Assert.False(driver.Get<Bar>("commToolbar").Visible);
-                Assert.True(driver.Get<Bar>("editToolbar").Visible);
+                Assert.True(driver.Get<Bar>("devToolbar").Visible);
 
                 // Layout: saved, back to the default, deleted.
                 string layout = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),

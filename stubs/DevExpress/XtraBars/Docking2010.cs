@@ -350,7 +350,12 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
                 return;
             if (document.Page != null)
             {
-                ((TabControl)document.Page.Parent)?.TabPages.Remove(document.Page);
+                var tabs = (TabControl)document.Page.Parent;
+                // Mono keeps the selected index of a tab control that loses its last page and then
+                // fails to find that page; no page is selected before the last one goes.
+                if (tabs != null && tabs.TabCount == 1)
+                    tabs.SelectedIndex = -1;
+                tabs?.TabPages.Remove(document.Page);
                 document.Page.Controls.Remove(document.Control);
                 document.Page.Dispose();
                 document.Page = null;

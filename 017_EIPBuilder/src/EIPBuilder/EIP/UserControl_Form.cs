@@ -16,7 +16,16 @@ namespace EIPBuilder.EIP
             childForm.FormBorderStyle = FormBorderStyle.None;
             childForm.Dock = DockStyle.Fill;
             Controls.Add(childForm);
-            childForm.Show();
+        }
+
+        /// <summary>
+        /// The form is shown once the document is in place and its caller has filled it (its own tabs
+        /// added), not while it is being built.
+        /// </summary>
+        protected override void OnHandleCreated(System.EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            BeginInvoke(new System.Action(ChildForm.Show));
         }
     }
 }
