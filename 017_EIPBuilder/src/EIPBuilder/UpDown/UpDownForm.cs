@@ -68,6 +68,13 @@ namespace EIPBuilder.UpDown
             Operator = EIPBuilder.Utility.ProjectInfo.GetOperator();
             this.IsUpload = IsUpload;
             this.InitializeComponent();
+            // Transfers that cover several items (RTU settings) find the items and mark their
+            // nodes through these hooks.
+            Callback.UpDownFunc.GetUpDownItem = () => UpDownItemList.SelectMany(x => x.Value).ToList();
+            Callback.UpDownFunc.SetDownloadIcon = node => SetNodeImage(node, Assembly.GetExecutingAssembly().GetManifestResourceStream("EIPBuilder.Resources.Icons.Downloading.ico"));
+            Callback.UpDownFunc.SetUploadIcon = node => SetNodeImage(node, Assembly.GetExecutingAssembly().GetManifestResourceStream("EIPBuilder.Resources.Icons.Uploading.ico"));
+            Callback.UpDownFunc.SetSuccessIcon = node => SetNodeImage(node, Assembly.GetExecutingAssembly().GetManifestResourceStream("EIPBuilder.Resources.Icons.UpDownSuccess.ico"));
+            Callback.UpDownFunc.SetFailedIcon = node => SetNodeImage(node, Assembly.GetExecutingAssembly().GetManifestResourceStream("EIPBuilder.Resources.Icons.UpDownFailed.ico"));
             InitForm();
 
             mainForm.SaveNwListToIniForEip();
@@ -521,6 +528,7 @@ namespace EIPBuilder.UpDown
                     // SetNodeImage and ClearAllNodeStatus.
                     TreeListNode newNode = parentNode.Nodes.Add(new object[] { i.Name, null, i.CommentMessage });
                     newNode.Checked = i.Checked;
+                    i.Node = newNode;
 
                     // Disabled items are marked by the "ReadOnly" tag. The check handlers use this
                     // tag to block changes and to draw the checkbox as disabled.
