@@ -104,6 +104,7 @@ namespace EIPBuilder.EIP
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.diagram1);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "HwConfigDiagram";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.HwConfigDiagram_FormClosing);
             this.SizeChanged += new System.EventHandler(this.HwConfigDiagram_SizeChanged);

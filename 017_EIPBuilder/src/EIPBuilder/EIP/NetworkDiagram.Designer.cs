@@ -120,6 +120,7 @@ namespace EIPBuilder.EIP
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.diagram1);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "NetworkDiagram";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.NetworkDiagram_FormClosing);
             this.SizeChanged += new System.EventHandler(this.NetworkDiagram_SizeChanged);
