@@ -458,7 +458,7 @@ namespace FileManager.Eip
                             {
                                 File.Delete(fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + EIP.EdsFileName + ".png");
                             }
-                            EIP.NWimage.Save(fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + EIP.EdsFileName + ".png");
+                            EIP.NWimage.Save(Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdNetIcon", EIP.EdsFileName + ".png"));
 
                             if (EIP.IconContent != "")
                             {
@@ -471,11 +471,12 @@ namespace FileManager.Eip
                                 Byte[] b = System.Convert.FromBase64String(EIP.IconContent);
                                 MemoryStream ms = new MemoryStream(b);
                                 System.Drawing.Image im = Image.FromStream(ms);
-                                im.Save(fileRoot + "\\EIP_EDS\\Image\\ProdIcon\\" + EIP.EdsFileName + ".ico");
+                                // No encoder writes the icon format, so the icon is saved as PNG.
+                                im.Save(Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdIcon", EIP.EdsFileName + ".ico"), System.Drawing.Imaging.ImageFormat.Png);
                             }
                             else
                             {
-                                EIP.CreateIconImage().Save(fileRoot + "\\EIP_EDS\\Image\\ProdIcon\\" + EIP.EdsFileName + ".ico");
+                                EIP.CreateIconImage().Save(Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdIcon", EIP.EdsFileName + ".ico"));
 
                             }
 
@@ -863,7 +864,7 @@ namespace FileManager.Eip
                 // Only images the user replaced are written; the others stay as they are on disk.
                 if (it.NWimage != null && it.ImgChanged)
                 {
-                    string fileProdNetIcon = fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + it.EdsFileName + ".png";
+                    string fileProdNetIcon = Path.Combine(fileRoot, "EIP_EDS", "Image", "ProdNetIcon", it.EdsFileName + ".png");
                     if (File.Exists(fileProdNetIcon))
                     {
                         File.Delete(fileProdNetIcon);

@@ -1,14 +1,51 @@
 namespace Obledex.PLC.Define.Enum
 {
     /// <summary>
-    /// PLC register (device) type, from the DDF register keyword; the display name is the address prefix.
+    /// PLC register (device) type, from the DDF register keyword; the name is the address prefix. Bit and word spellings of the same register are aliases; the display name of each register is its prefix.
     /// </summary>
     public enum DataType
     {
         Invalid,
+        None = Invalid,
+        NONE = Invalid,
+        NULL = Invalid,
+        NO_USED = Invalid,
+        UNDEFINED = Invalid,
+        unknown = Invalid,
+        未指定 = Invalid,
+        [System.ComponentModel.DataAnnotations.Display(Name = "X")]
         X,
+        Bit = X,
+        I = X,
+        TYPE_X = X,
+        xDx = X,
+        InputBit = X,
+        readWriteBool = X,
+        [System.ComponentModel.DataAnnotations.Display(Name = "Y")]
         Y,
+        Coil = Y,
+        Bool = Y,
+        Q = Y,
+        TYPE_Y = Y,
+        yDy = Y,
+        OutputBit = Y,
+        readOnlyBool = Y,
+        [System.ComponentModel.DataAnnotations.Display(Name = "M")]
         M,
-        D
+        [System.ComponentModel.DataAnnotations.Display(Name = "D")]
+        D,
+        Word = D,
+        W = D,
+        ST = D,
+        TYPE_D = D,
+        DM = D,
+        DWORD = D,
+        DWord = D,
+        UINT = D,
+        O = D,
+        readWriteWord = D,
+        R,
+        INXX,
+        指定元件
     }
 }
