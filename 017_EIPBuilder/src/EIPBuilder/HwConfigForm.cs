@@ -297,6 +297,9 @@ namespace EIPBuilder
                 foreach (Control control in page.Controls.Cast<Control>().ToArray())
                     control.Dispose();
             }
+            // No page stays selected (under Mono the index would outlive the pages).
+            if (NWtabCtrl.TabPages.Count > 0)
+                NWtabCtrl.SelectedIndex = -1;
             NWtabCtrl.TabPages.Clear();
         }
 
