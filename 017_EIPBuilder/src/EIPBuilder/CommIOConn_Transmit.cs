@@ -11,7 +11,7 @@ using Resource.Resx;
 using DevExpress.Data;
 using System.IO;
 using EIPBuilder.EIP;
-using Delta.Communication.Function;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 namespace EIPBuilder
 {
     class CommIOConn_Transmit

@@ -1,6 +1,6 @@
 namespace EIPBuilder
 {
-    partial class HwConfigForm
+    partial class NWForm
     {
         /// <summary>
         /// 設計工具所需的變數。
@@ -29,7 +29,7 @@ namespace EIPBuilder
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HwConfigForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NWForm));
             this.splitContainerControl = new DevExpress.XtraEditors.SplitContainerControl();
             this.NWtabCtrl = new DevExpress.XtraTab.XtraTabControl();
             this.cultureManager1 = new Infralution.Localization.CultureManager(this.components);
@@ -48,13 +48,13 @@ namespace EIPBuilder
             // 
             // splitContainerControl.Panel1
             // 
-            this.splitContainerControl.Panel1.MinSize = 25;
+            this.splitContainerControl.Panel1MinSize = 25;
             resources.ApplyResources(this.splitContainerControl.Panel1, "splitContainerControl.Panel1");
             // 
             // splitContainerControl.Panel2
             // 
             this.splitContainerControl.Panel2.Controls.Add(this.NWtabCtrl);
-            this.splitContainerControl.Panel2.MinSize = 25;
+            this.splitContainerControl.Panel2MinSize = 25;
             resources.ApplyResources(this.splitContainerControl.Panel2, "splitContainerControl.Panel2");
             this.splitContainerControl.SplitterPosition = 229;
             // 

@@ -19,6 +19,7 @@ using DevExpress.XtraEditors;
 using ECATBuilder;
 using Delta.Communication.Protocol.EIPNET.EIP;
 using Delta.Communication.Protocol;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;
@@ -27,7 +28,7 @@ using Obledex.ESIPaser;
 
 namespace EIPBuilder
 {
-    public partial class HwConfigForm : DevExpress.XtraEditors.XtraForm, MessageWindow.ICheckingMsg_Observer, IMainForm_Observer
+    public partial class NWForm : DevExpress.XtraEditors.XtraForm, MessageWindow.ICheckingMsg_Observer, IMainForm_Observer
     {
         #region   -----     define variable     -----
         /// <summary>
@@ -37,7 +38,7 @@ namespace EIPBuilder
         public MainForm mainForm;
         public Parameter.EipParam EipParamForm = null;
         public Parameter.EdsParam EdsParamForm = null;
-        private HwConfigDiagram netForm;
+        private NetworkDiagram netForm;
         private HwConfigDiagram hwconfigForm;
         private BaseOperator Operator;
         public ECATBuilder.SlaveConfigForm EcatSlaveForm = null;
@@ -48,7 +49,7 @@ namespace EIPBuilder
         /* ＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊
          * function: 初始化
          * ＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊＊ */
-        public HwConfigForm()
+        public NWForm()
         {
             InitializeComponent();
         }
@@ -57,11 +58,15 @@ namespace EIPBuilder
         /// Use this constructor rather than the parameterless one: only this one fetches the
         /// operator and builds the diagram and the first tabs.
         /// </summary>
-        public HwConfigForm(System.Windows.Forms.Form callingForm)
+        public NWForm(System.Windows.Forms.Form callingForm)
             : this()
         {
             if (callingForm is MainForm)
+            {
                 mainForm = callingForm as MainForm;
+                // 編輯指令 (剪下, 複製, 貼上, 刪除) 由主視窗通知
+                mainForm.RegisterObserver(this);
+            }
 
             // The operator must be set before InitForm, which reads nodes through it.
             Operator = ProjectInfo.GetOperator();
@@ -91,6 +96,8 @@ namespace EIPBuilder
             // The diagram is a non-top-level child form created in InitForm, so it is closed here
             // together with this form.
             netForm.Close();
+            if (mainForm != null)
+                mainForm.RemoveObserver(this);
         }
         #endregion
 
@@ -106,7 +113,7 @@ namespace EIPBuilder
             {
                 // The tabs are cleared before the null check, so a null line leaves the bottom
                 // panel empty rather than showing the previous selection.
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 if (lineInfo == null)
                     return;
@@ -137,7 +144,7 @@ namespace EIPBuilder
             splashScreenManager.ShowWaitForm();
             try
             {
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 // A null node returns here, inside the try block, so the close at the end of the
                 // method is not reached on this path. That is why the wait form is closed
@@ -189,7 +196,7 @@ namespace EIPBuilder
             splashScreenManager.ShowWaitForm();
             try
             {
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 if (nodeInfo == null || moduleInfo == null || lineInfo == null)
                 {
@@ -254,7 +261,7 @@ namespace EIPBuilder
         {
             try
             {
-                NWtabCtrl.TabPages.Clear();
+                ClearTabPages();
 
                 //add page 2
                 HwConfiguration COnfgTable = new HwConfiguration();
@@ -283,6 +290,16 @@ namespace EIPBuilder
         //
         public void ClearTabPages()
         {
+            // The pages' forms are disposed with them, so that a page no longer shown does not
+            // follow later language changes.
+            foreach (XtraTabPage page in NWtabCtrl.TabPages)
+            {
+                foreach (Control control in page.Controls.Cast<Control>().ToArray())
+                    control.Dispose();
+            }
+            // No page stays selected (under Mono the index would outlive the pages).
+            if (NWtabCtrl.TabPages.Count > 0)
+                NWtabCtrl.SelectedIndex = -1;
             NWtabCtrl.TabPages.Clear();
         }
 
@@ -296,8 +313,8 @@ namespace EIPBuilder
             // The form has no control box, so it cannot be closed from its own title bar.
             this.ControlBox = false;
             
-            //加入HwConfigDiagram表單
-            HwConfigDiagram f = new HwConfigDiagram(this);
+            //加入NetworkDiagram表單
+            NetworkDiagram f = new NetworkDiagram(this);
             f.TopLevel = false;
             this.splitContainerControl.Panel1.Controls.Add(f);
             f.Dock = DockStyle.Fill;
@@ -608,7 +625,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -622,7 +639,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -634,7 +651,7 @@ namespace EIPBuilder
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
-            EIP.EIPCommLib EIPNET = new EIPBuilder.EIP.EIPCommLib();
+            EIPCommLib EIPNET = new EIPCommLib();
             EIPNET.RegisterSession(ref sessionInfo, "172.16.155.220");
             EIPNET.ForwardOpen(ref sessionInfo, 0);
 
@@ -729,7 +746,7 @@ namespace EIPBuilder
             string respPortConfig2 = "004229008EE001100300000004000002BC0006000000000064FF5600000000000000000000000000000000000000000000000000000000000000010000000300000014000000000014001420008000000101000800000000040000035740000040100008000800004008000000000000000000000000000000000000000000000000000000000000000000000000000000000062";
             byte[] respPortConfigBytes2 = DataHandling.StringToByteArray(respPortConfig2);
 
-            Delta.Communication.Protocol.AHPacketFactory ahPktFac = new Delta.Communication.Protocol.AHPacketFactory();
+            AHPacketFactory ahPktFac = new AHPacketFactory();
             ahPktFac.Pack(reqBytes, 0);
             var lastError = ahPktFac.GetLastError();
             ahPktFac.Unpack(respBytes);
@@ -930,18 +947,22 @@ namespace EIPBuilder
 
         public void Delete()
         {
+            netForm.DeleteStation();
         }
 
         public void Copy()
         {
+            netForm.CopyStation();
         }
 
         public void Paste()
         {
+            netForm.PasteStation();
         }
 
         public void Cut()
         {
+            netForm.CutStation();
         }
         #endregion
 

@@ -9,13 +9,11 @@ using System.Windows.Forms;
 using Delta.IO;
 using EIPBuilder.Utility;
 using EIPBuilder.Callback;
-using EIPBuilder.Platform;
 using EIPBuilder.Parameter;
 using EIPBuilder.NetworkNode;
-using EIPBuilder.Variables;
 using Delta.General;
-using Delta.ESIParser;
 using Resource.Resx;
+using DataHandling = EIPBuilder.Utility.DataHandling;
 
 
 namespace EIPBuilder.EIP
@@ -809,7 +807,7 @@ namespace EIPBuilder.EIP
                         int slotIdx = 0;
                         // The port address is split into a backplane index and a slot index for
                         // the AIO entry.
-                        DataHandling.FindRTUBackandSlot(_portAddress, ref backIdx, ref slotIdx);
+                        DataHandling.FindRTUBackandSlot(_portAddress, out backIdx, out slotIdx);
 
                         string dlhwPath = ProjectInfo.ProjectPath + "\\" + conModuleInfo.CreateTime + "\\RIO.dlhw";
                         Ini ini = new Ini(dlhwPath);
@@ -833,7 +831,7 @@ namespace EIPBuilder.EIP
         /// Maps a master device code to its device letter prefix. Unknown codes give "", so the
         /// address becomes digits only.
         /// </summary>
-        private static string GetMasterDev(ushort devNum)
+        internal static string GetMasterDev(ushort devNum)
         {
             string _dev = "";
             switch (devNum)

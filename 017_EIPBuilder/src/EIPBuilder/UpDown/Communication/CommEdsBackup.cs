@@ -1,7 +1,6 @@
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Parameter;
 using EIPBuilder.Utility;
-using EIPBuilder.Utility.CIP;
 using Delta.IO;
 using System;
 using System.IO;
@@ -351,6 +350,14 @@ namespace EIPBuilder.UpDown.Communication
         public int StationSlot = 0;
         public string RtuHwPath = "";
         //============================================================
+
+        /// <summary>
+        /// isEip: the transfer goes to an EtherNet/IP station, as every RTU transfer does.
+        /// </summary>
+        protected RtuCommManger(NodeInfo nodeInfo, int rtuTableIndex, bool isEip)
+            : this(nodeInfo, rtuTableIndex)
+        {
+        }
 
         protected RtuCommManger(NodeInfo nodeInfo, int rtuTableIndex)
             : base(nodeInfo.Id, true)       // is Eip

@@ -4,11 +4,10 @@ using EIPBuilder.Parameter;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using EIPBuilder.UpDown;
-using EIPBuilder.Network;
 using EIPBuilder.EIP;
 
 using DevExpress.XtraEditors;
-using EIPBuilder.DeviceOnline;
+using Resource.Resx;
 
 namespace EIPBuilder.UpDown.Communication
 {
@@ -39,7 +38,7 @@ namespace EIPBuilder.UpDown.Communication
             //Check IP can usable..
             CommSetInfo.DriverType driverType;
             // The return value is not checked; only the driver type drives the ping step.
-            int RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
+            bool RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
 
             string ipAddr;
             int portIndex = 0;
@@ -79,7 +78,7 @@ namespace EIPBuilder.UpDown.Communication
 
             //Check IP can usable..
             CommSetInfo.DriverType driverType;
-            int RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
+            bool RetValue = CommSetInfo.GetDriverType(CommSetInfo.GetDriverId(), out driverType);
 
             string ipAddr;
             int portIndex = 0;

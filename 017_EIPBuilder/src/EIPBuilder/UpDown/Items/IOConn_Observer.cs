@@ -5,7 +5,6 @@ using System.Text;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;
 using EIPBuilder.Utility;
-using EIPBuilder.Network;
 
 namespace EIPBuilder.UpDown.Items
 {
@@ -72,7 +71,7 @@ namespace EIPBuilder.UpDown.Items
             {
                 // The module arrays may hold null slots, which are skipped.
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {
@@ -99,7 +98,7 @@ namespace EIPBuilder.UpDown.Items
             foreach (var moduleInfo in TNodeInfo.LeftModualAry)
             {
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {
@@ -161,7 +160,7 @@ namespace EIPBuilder.UpDown.Items
             foreach (var moduleInfo in TNodeInfo.RightModualAry)
             {
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {
@@ -184,7 +183,7 @@ namespace EIPBuilder.UpDown.Items
             foreach (var moduleInfo in TNodeInfo.LeftModualAry)
             {
                 if (moduleInfo != null)
-                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleInfo.ModuleType.PowerModule))
+                    if ((moduleInfo.PortNum > 0) && (moduleInfo.Type != ModuleType.PowerModule))
                     {
                         for (int i = 0; i < moduleInfo.PortNum; i++)
                         {

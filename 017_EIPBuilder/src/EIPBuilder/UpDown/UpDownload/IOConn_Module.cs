@@ -2,7 +2,6 @@ using Delta.Communication.Protocol;
 using Delta.IO;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
-using EIPBuilder.UpDown.Base;
 using EIPBuilder.Utility;
 using NLog;
 using System;
@@ -12,6 +11,7 @@ using System.Text;
 using DevExpress.XtraEditors;
 using Delta.General;
 using System.Windows.Forms;
+using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder.UpDown.UpDownload
 {
