@@ -19,7 +19,7 @@ using static Obledex.PLC.DescriptionFile.Manager.DiaReader;
 
 namespace Obledex.PLC.Network.DeviceBase
 {
-    public abstract class As300VariantCpuBase : HardwareConfigurationImp, IAsCpuParameter, IModuleEnable
+    public abstract class As300VariantCpuBase : HardwareConfigurationImp, IAsCpuParameter, IModuleEnable, IProductCatalog, IDeviceRangeRule
     {
         #region Constants
 
@@ -132,9 +132,15 @@ namespace Obledex.PLC.Network.DeviceBase
                                                (x.ProductType == DetailModuleType.CtLink && x.ProductName != DiaReader.As00ScmFEN02) ||
                                                x.ProductType == DetailModuleType.EthercatSlave);
 
+                case ModulePosition.Left:
+                case ModulePosition.Right:
+                    return Catalogs.Where(x => DiaReader.GetInstallRestrictionsFromFile(x.DeviceId).Any(y => y?.Position == position));
+
+                case ModulePosition.All:
+                    return Catalogs;
+
                 default:
-                    // Only the CPU slot and the first network slot have install rules. Any other
-                    // position throws.
+                    // Any other position throws.
                     throw new ArgumentOutOfRangeException();
             }
         }

@@ -279,27 +279,62 @@ namespace Network.Tests
             return string.Join(",", node.GetAllModuleBasesInRack(rackId).Select(m => m.FieldBus.HardwareConfiguration.ProductInfo.Name));
         }
 
+        /// <summary>
+        /// The input and output ranges of the rack's modules that have them, in module order.
+        /// </summary>
+        private static string Ranges(NodeOperator node, Guid rackId)
+        {
+            return string.Join(",", node.GetAllModuleBasesInRack(rackId).Select(m => m.FieldBus.HardwareConfiguration.Register.DeviceRange)
+                .SelectMany(x => new[] { x.Input, x.Output }).Where(x => x.Size > 0));
+        }
+
         [Fact]
-        public void AsNodeAppendsAndDeletesModulesAndKeepsItsCardAndIoLinkDevices()
+        public void AsNodeEditsModulesAndTheirRangesAndKeepsItsCardAndIoLinkDevices()
         {
             var station = new Station_AS(Guid.Empty, DeviceId("0x0003032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
             station.AddStation(false);
             var node = station.GetNodeOperatorAS(station.MasterNodeId);
             var rack = node.GetAllRackId().Single();
-            Assert.True(node.AddModuleToTail(rack, DeviceId("0x0004004"), true).Result);
-            Assert.True(node.AppendModule(rack, DeviceId("0x0004A40"), Obledex.PLC.Define.Enum.AppendDirection.Right, true).Result);
-            Assert.Equal("AS332T-A,AS04AD-A,AS04SIL-A", Names(node, rack));
-            var analog = node.GetAllModuleBasesInRack(rack).ElementAt(1).Id;
-            Assert.True(node.CopyDevice(rack, analog, null).Result);
+            var analog = DeviceId("0x0004004");
+            var digital = DeviceId("0x0006016");
+            Guid Module(int index) => node.GetAllModuleBasesInRack(rack).ElementAt(index).Id;
+
+            // Modules go right of the CPU, as its catalog and their DDFs allow; the CPU takes none on its left.
+            Assert.True(node.AddModuleToTail(rack, analog, false).Result);
+            Assert.True(node.AppendModule(rack, DeviceId("0x0004A40"), Obledex.PLC.Define.Enum.AppendDirection.Right, false).Result);
+            Assert.False(node.AddModuleToFront(rack, analog, false).Result);
+            Assert.True(node.InsertBeforeModule(rack, Module(1), digital).Result);
+            Assert.True(node.InsertSameModule(rack, Module(2), Obledex.PLC.Define.Enum.AppendDirection.Right).Result);
+            Assert.Equal("AS332T-A,AS16AP11T-A,AS04AD-A,AS04AD-A,AS04SIL-A", Names(node, rack));
+            // X and Y from 0, D from the CPU's D area, where a module with X or Y keeps a block too.
+            Assert.Equal("X0,Y0,D28020 - D28023,D28024 - D28027", Ranges(node, rack));
+
+            Assert.True(node.MoveModule(rack, Module(1), rack, Module(4), Obledex.PLC.Define.Enum.AppendDirection.Right, true).Result);
+            Assert.Equal("AS332T-A,AS04AD-A,AS04AD-A,AS04SIL-A,AS16AP11T-A", Names(node, rack));
+            Assert.Equal("D28000 - D28003,D28004 - D28007,X0,Y0", Ranges(node, rack));
+
+            Assert.True(node.CopyDevice(rack, Module(1), null).Result);
             Assert.True(node.ClipboardEnabled());
-            Assert.True(node.DeleteDevice(rack, analog, null).Result);
-            Assert.Equal("AS332T-A,AS04SIL-A", Names(node, rack));
+            Assert.True(node.PasteDevice(rack, Module(3), null, Obledex.PLC.Define.Enum.AppendDirection.Right, true).Result);
+            Assert.True(node.CutDevice(rack, Module(5), null).Result);
+            Assert.True(node.PasteDevice(rack, Module(1), null, Obledex.PLC.Define.Enum.AppendDirection.Left, true).Result);
+            Assert.Equal("AS332T-A,AS16AP11T-A,AS04AD-A,AS04AD-A,AS04SIL-A,AS04AD-A", Names(node, rack));
+            Assert.True(node.ReplaceModule(node.GetBuildingBlockByModuleBase(node.GetAllModuleBasesInRack(rack).ElementAt(3)), digital, true).Result);
+            Assert.True(node.DeleteDevice(rack, Module(2), null).Result);
+            Assert.Equal("AS332T-A,AS16AP11T-A,AS16AP11T-A,AS04SIL-A,AS04AD-A", Names(node, rack));
+            Assert.Equal("X0,Y0,X1,Y1,D28040 - D28043", Ranges(node, rack));
+
+            // A range moved off its place, as an older project may hold, is laid out again.
+            node.GetAllModuleBasesInRack(rack).Last().FieldBus.HardwareConfiguration.Register.DeviceRange.Input.StartValue = 28100;
+            node.DeviceRange.RearrangeDeviceRegister();
+            Assert.Equal("X0,Y0,X1,Y1,D28040 - D28043", Ranges(node, rack));
+            Assert.True(station.CompileHardwareConfiguration().Result);
 
             // An RS-232 card in the CPU's second card slot; two IO-Link ports in digital modes.
             var cpu = node.GetMainModuleBase();
             var box = cpu.FieldBus.HardwareConfiguration.FunctionCardBehavior.FunctionCardBox;
             Assert.True(node.ReplaceFunctionCardSlot(rack, cpu.Id, box.GetFunctionCardPortId(Obledex.PLC.Define.Enum.FunctionCardBoxSlot.Slot2), Obledex.PLC.Define.Enum.FunctionCardSlotType.Rs232, true));
-            var ioLink = (Obledex.PLC.Network.DeviceBase.As04Sil)node.GetAllModuleBasesInRack(rack).Last().FieldBus.HardwareConfiguration;
+            var ioLink = (Obledex.PLC.Network.DeviceBase.As04Sil)node.GetAllModuleBasesInRack(rack).ElementAt(3).FieldBus.HardwareConfiguration;
             ioLink.IoLinkMaster.AddDefaultSensor(1, Obledex.PLC.Define.Enum.OperatingMode.DigitalInput);
             ioLink.IoLinkMaster.AddDefaultSensor(2, Obledex.PLC.Define.Enum.OperatingMode.DigitalOutput);
 
@@ -307,10 +342,11 @@ namespace Network.Tests
             var loaded = new Station_AS(Guid.Empty, DeviceId("0x0003032"), (caption, text) => true, id => Path.GetTempPath(), new BindingList<ProjectTreeCustomNode>(), Guid.Empty);
             var loadedNode = loaded.GetNodeOperatorAS(loaded.MasterNodeId);
             Assert.Empty(loadedNode.LoadNodeProjectAndReturnMessage(node.GetProjectNode(), parameter => true));
-            Assert.Equal("AS332T-A,AS04SIL-A", Names(loadedNode, rack));
+            Assert.Equal("AS332T-A,AS16AP11T-A,AS16AP11T-A,AS04SIL-A,AS04AD-A", Names(loadedNode, rack));
+            Assert.Equal("X0,Y0,X1,Y1,D28040 - D28043", Ranges(loadedNode, rack));
             Assert.Equal(box.FunctionCardSlotList.Select(x => x.Type), loadedNode.GetMainModuleBase().FieldBus.HardwareConfiguration.FunctionCardBehavior.FunctionCardBox.FunctionCardSlotList.Select(x => x.Type));
             Assert.Equal(Obledex.PLC.Define.Enum.FunctionCardSlotType.Rs232, box.FunctionCardSlotList.Last().Type);
-            var loadedIoLink = (Obledex.PLC.Network.DeviceBase.As04Sil)loadedNode.GetAllModuleBasesInRack(rack).Last().FieldBus.HardwareConfiguration;
+            var loadedIoLink = (Obledex.PLC.Network.DeviceBase.As04Sil)loadedNode.GetAllModuleBasesInRack(rack).ElementAt(3).FieldBus.HardwareConfiguration;
             Assert.Equal(new[] { "None", "DigitalInput", "DigitalOutput", "None" }, loadedIoLink.IoLinkMaster.DeviceList.Select(x => x.OperatingMode.ToString()));
         }
 
