@@ -7,6 +7,7 @@ using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraTreeList.Nodes;
 using System.ComponentModel;
 using Obledex.ESIPaser;
+using EIPBuilder.Utility;
 
 namespace ECATBuilder
 {
