@@ -179,9 +179,10 @@ namespace DevExpress.XtraTreeList
             node.SetValues(nodeData);
             (parentNode == null ? Nodes : parentNode.Nodes).AddNode(node);
             OnStructureChanged();
-            // The first node of an empty tree takes the focus.
+            // The first node of an empty tree takes the focus (FocusedNodeChanged only: AfterFocusNode
+            // follows a focus that the user or the code moves).
             if (focusedNode == null && parentNode == null && Nodes.Count == 1)
-                SetFocus(node, focusedColumn ?? Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).FirstOrDefault());
+                SetFocus(node, focusedColumn ?? Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).FirstOrDefault(), false);
             return node;
         }
 
@@ -615,7 +616,7 @@ namespace DevExpress.XtraTreeList
 
         #region focus
 
-        private void SetFocus(TreeListNode node, TreeListColumn column)
+        private void SetFocus(TreeListNode node, TreeListColumn column, bool afterFocus = true)
         {
             var oldNode = focusedNode;
             focusedColumn = column;
@@ -624,7 +625,7 @@ namespace DevExpress.XtraTreeList
             CloseEditor(true);
             focusedNode = node;
             FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(oldNode, node));
-            if (node != null)
+            if (node != null && afterFocus)
                 AfterFocusNode?.Invoke(this, new NodeEventArgs(node));
         }
 
@@ -966,6 +967,10 @@ namespace DevExpress.XtraTreeList
                 int x = checkItem.GlyphAlignment == HorzAlignment.Near ? bounds.X + 2 : bounds.X + (bounds.Width - CheckSize) / 2;
                 ControlPaint.DrawCheckBox(e.Graphics, x, bounds.Y + (bounds.Height - CheckSize) / 2, CheckSize, CheckSize,
                     ButtonState.Flat | (state == CheckState.Unchecked ? ButtonState.Normal : ButtonState.Checked));
+                // The caption stands beside the check box.
+                if (!string.IsNullOrEmpty(checkItem.Caption))
+                    TextRenderer.DrawText(e.Graphics, checkItem.Caption, e.Appearance.Font, new Rectangle(x + CheckSize + 4, bounds.Y, Math.Max(0, bounds.Right - x - CheckSize - 4), bounds.Height),
+                        e.Appearance.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
                 return;
             }
             var image = e.Node.GetValue(e.Column) as Image;
