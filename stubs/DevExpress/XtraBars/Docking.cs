@@ -63,7 +63,7 @@ namespace DevExpress.XtraBars.Docking
     public class DockPanel : Panel
     {
         private readonly Label caption = new Label { Dock = DockStyle.Top, Height = 20, TextAlign = ContentAlignment.MiddleLeft, BackColor = SystemColors.ActiveCaption, ForeColor = SystemColors.ActiveCaptionText };
-        private readonly Button closeButton = new Button { Text = "x", Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat, TabStop = false, BackColor = SystemColors.Control, ForeColor = SystemColors.ControlText };
+        private readonly Button closeButton = new Button { Text = "x", Padding = Padding.Empty, Font = new Font(FontFamily.GenericSansSerif, 7f), Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat, TabStop = false, BackColor = SystemColors.Control, ForeColor = SystemColors.ControlText };
 
         internal DockPanel(DockManager manager)
         {
