@@ -43,7 +43,7 @@ namespace ECATBuilder
                     return false;
                 }
 
-                string eniPath = ProjectInfo.EcatProjectPath + "\\ENIBuilder\\EniBuilder.exe";
+                string eniPath = Path.Combine(ProjectInfo.EcatProjectPath, "ENIBuilder", "EniBuilder.exe");
                 if (!File.Exists(eniPath))
                 {
                     return false;
