@@ -6,9 +6,9 @@ using EIPBuilder.Utility;
 namespace EIPBuilder.EIP
 {
     /// <summary>
-    /// 專案樹 (主視窗左側): 專案, 其網路線路與站點
+    /// 專案樹 (主視窗左側): 專案, 其網路線路與站點; 網路資料改變時重建
     /// </summary>
-    public class ProjTreeForm : XtraForm
+    public class ProjTreeForm : XtraForm, INetwork_Observer
     {
         private readonly MainForm mainForm;
         private readonly TreeView treeView_Project = new TreeView { Dock = DockStyle.Fill };
@@ -18,6 +18,8 @@ namespace EIPBuilder.EIP
             this.mainForm = mainForm;
             Text = "Project";
             Controls.Add(treeView_Project);
+            ProjectInfo.GetOperator().Register(this);
+            FormClosing += (s, e) => ProjectInfo.GetOperator().UnRegister(this);
         }
 
         public TreeView GetProjectTree()
@@ -41,6 +43,15 @@ namespace EIPBuilder.EIP
                 project.Nodes.Add(op.GetNode(nodeId).CpuModule.Name);
             treeView_Project.ExpandAll();
             treeView_Project.EndUpdate();
+        }
+
+        /// <summary>
+        /// 刪除的通知在刪除之前送出, 所以回到訊息迴圈後才重建
+        /// </summary>
+        void INetwork_Observer.NetworkDataChanged(NwEventArgs e)
+        {
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(InitForm));
         }
     }
 }
