@@ -1,6 +1,6 @@
 // Stand-in for the EtherCAT ENI engine (see README, "Stand-ins"): writes a device and its slaves as a plain ENI
-// document (EtherCATConfig): master, slaves with their process data, mailbox init commands, topology and DC,
-// the cycle time and the process image.
+// document under the root EncryptedEtherCATConfig, the name 017 reads it by (its content is plain XML): master,
+// slaves with their process data, mailbox init commands, topology and DC, the cycle time and the process image.
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -32,7 +32,7 @@ namespace EcEniEngine
                         new XElement("SrcBitOffs", l.Source.InputBitOffs + l.SrcBitOffs),
                         new XElement("DstBitOffs", l.Destination.OutputBitOffs + l.DstBitOffs),
                         new XElement("BitSize", l.BitSize))))));
-            return new XDocument(new XElement("EtherCATConfig", new XAttribute("Version", "1.3"), config));
+            return new XDocument(new XElement("EncryptedEtherCATConfig", new XAttribute("Version", "1.3"), config));
         }
 
         private static XElement WriteSlave(EcEniDevice device, EcEniSlave slave, List<XElement> inputs, List<XElement> outputs)
