@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using EIPBuilder.Utility;
 using Delta.Communication.Protocol;
 using Delta.IO;
+using EIPBuilder.DataExg;
 using EIPBuilder.EIP;
 using DevExpress.XtraEditors;
 using System.Windows.Forms;
 using Resource;
-using Resx = Resource.Resx;
 using EIPBuilder.NetworkNode;
 using System.IO;
-using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder
 {

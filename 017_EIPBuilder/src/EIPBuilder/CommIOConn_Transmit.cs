@@ -11,7 +11,7 @@ using Resource.Resx;
 using DevExpress.Data;
 using System.IO;
 using EIPBuilder.EIP;
-using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
+using Delta.Communication.Function;
 namespace EIPBuilder
 {
     class CommIOConn_Transmit

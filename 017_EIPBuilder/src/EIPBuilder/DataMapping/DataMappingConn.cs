@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
+using EIPBuilder.IO;
 using EIPBuilder.UpDown;
 using Delta.Communication.Protocol;
 using NLog;
@@ -9,7 +10,6 @@ using EIPBuilder.Utility;
 using Resource.Resx;
 using EIPBuilder.EIP;
 using Delta.IO;
-using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 
 namespace EIPBuilder.DataMapping

@@ -8,6 +8,7 @@ using DevExpress.XtraEditors;
 using Delta.IO;
 using EIPBuilder.Utility;
 using EIPBuilder;
+using Delta.Communication.EIP.SpecificMessages;
 
 namespace EIPBuilder.EIP
 {

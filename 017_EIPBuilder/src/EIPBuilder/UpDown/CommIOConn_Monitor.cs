@@ -11,7 +11,6 @@ using Delta.Communication;
 using Delta.Communication.Protocol;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.EIP;      
-using AHPacketFactory = Obledex.PLC.Common.Communication.AhPacketFactory;
 
 namespace EIPBuilder.UpDown  
 {

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using EIPBuilder.Utility;
 using EIPBuilder.NetworkNode;
+using Delta.Communication.Models;
+using Delta.Communication.Device.RTU;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
 using System.Linq;

@@ -7,6 +7,8 @@ using EIPBuilder.Utility;
 using System.Windows.Forms;
 using Resource.Resx;
 using DevExpress.XtraEditors;
+using EIPBuilder.ToolManager;
+using EIPBuilder.Parameter.Eds;
 using Delta.IO;
 
 namespace EIPBuilder.UpDown.Items
