@@ -23,15 +23,12 @@ namespace Obledex.PLC.Tools.LCWizard.View.MainUI
 
         public UserControl_TabPage(IEnumerable<IDdfParameterValue> ddfParameterValueList, IGroupBase group)
         {
-            DdfParameterValueList = ddfParameterValueList;
             Group = group;
         }
 
         #endregion Constructors
 
         #region Properties
-
-        public IEnumerable<IDdfParameterValue> DdfParameterValueList { get; protected set; }
 
         public IGroupBase Group { get; protected set; }
 

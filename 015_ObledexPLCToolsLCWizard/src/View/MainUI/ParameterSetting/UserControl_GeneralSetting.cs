@@ -46,7 +46,6 @@ namespace Obledex.PLC.Tools.LCWizard.View.MainUI.ParameterSetting
         /// </summary>
         public void SetDataSource(IEnumerable<IDdfParameterValue> ddfParameterValueList, IGroupBase group)
         {
-            DdfParameterValueList = ddfParameterValueList;
             Group = group;
             _parameterList = group.ParamNo.SplitParamNoToList().Select(x => ddfParameterValueList.First(y => y.Param_N == x)).ToList();
             _isShowingValues = true;
