@@ -111,9 +111,7 @@ namespace EIPBuilder.EIP
         /// <summary>資料交換分頁的連線燈號 (NWDEForm 分頁圖示的索引)</summary>
         public enum StatusLight
         {
-            OFFLINE = UIDefine.LIGHT_STOPONLINE,
-            ONLINE = UIDefine.LIGHT_SUCCESS,
-            ERROR = UIDefine.LIGHT_ERROR
+            OFFLINE = UIDefine.LIGHT_STOPONLINE
         }
 
         private BaseOperator Operator;

@@ -22,11 +22,6 @@ namespace EIPBuilder.EIP
             FormClosing += (s, e) => ProjectInfo.GetOperator().UnRegister(this);
         }
 
-        public TreeView GetProjectTree()
-        {
-            return treeView_Project;
-        }
-
         /// <summary>
         /// 依目前的網路重建專案樹
         /// </summary>

@@ -25,11 +25,6 @@ namespace EIPBuilder.MessageWindow
             Controls.Add(listView);
         }
 
-        public int MessageCount
-        {
-            get { return listView.Items.Count; }
-        }
-
         public Boolean AddMessages(List<T> messages)
         {
             if (InvokeRequired)

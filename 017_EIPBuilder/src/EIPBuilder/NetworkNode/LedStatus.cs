@@ -5,10 +5,7 @@ namespace EIPBuilder.NetworkNode
     /// </summary>
     public enum LedStatus
     {
-        OFF = 0,
         GREEN = 1,
-        GREEN_FLASH = 2,
-        RED_FLASH = 3,
         RED = 4,
         UNKNOW = 5
     }

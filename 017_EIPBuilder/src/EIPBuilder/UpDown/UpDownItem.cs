@@ -20,8 +20,7 @@ namespace EIPBuilder.UpDown
             RTU_DISCONN,
             DATAEXCHANGE,
             EDS_PARAM,
-            BACK_PARAM,
-            RTU_ERROR_HANDLING
+            BACK_PARAM
         }
 
         /// <summary>
@@ -63,12 +62,6 @@ namespace EIPBuilder.UpDown
             : this(name, owner)
         {
             UpDownFunc = upDownFunc;
-        }
-
-        public UpDownItem(string name, UpDownType owner, UpDownHandler upDownFunc, bool enable)
-            : this(name, owner, upDownFunc)
-        {
-            Enable = enable;
         }
     }
 }
