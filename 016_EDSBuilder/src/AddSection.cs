@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -14,7 +13,6 @@ namespace EDS_Builder
     /// </summary>
     public class AddSection : DevExpress.XtraEditors.XtraForm
     {
-        private IContainer components;
         private Label label_Section;
         private ComboBoxEdit comboBoxEdit_Section;
         private SimpleButton btn_Ok;
@@ -59,15 +57,6 @@ namespace EDS_Builder
 
             SectionName = name;
             XP.AddSection(name);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

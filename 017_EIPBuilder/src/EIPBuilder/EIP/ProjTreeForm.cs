@@ -10,12 +10,10 @@ namespace EIPBuilder.EIP
     /// </summary>
     public class ProjTreeForm : XtraForm, INetwork_Observer
     {
-        private readonly MainForm mainForm;
         private readonly TreeView treeView_Project = new TreeView { Dock = DockStyle.Fill };
 
         public ProjTreeForm(MainForm mainForm)
         {
-            this.mainForm = mainForm;
             Text = "Project";
             Controls.Add(treeView_Project);
             ProjectInfo.GetOperator().Register(this);
