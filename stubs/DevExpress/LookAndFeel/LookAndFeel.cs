@@ -1,7 +1,6 @@
 // Stand-in for DevExpress.LookAndFeel, DevExpress.Skins and DevExpress.UserSkins (DevExpress WinForms),
-// written from how the parts call them. Skins can't be had, so the stand-in keeps the skin names that
-// the code sets, registers and reads; the controls keep the standard Windows Forms look.
-using System;
+// written from how the parts call them. Skins can't be had, so the stand-in lists only the skin names
+// that the parts themselves set, and keeps the one chosen; the controls keep the standard Windows Forms look.
 using System.Collections.Generic;
 
 namespace DevExpress.LookAndFeel
@@ -15,19 +14,11 @@ namespace DevExpress.LookAndFeel
         public string SkinName
         {
             get { return skinName; }
-            set
-            {
-                if (skinName == value)
-                    return;
-                skinName = value;
-                StyleChanged?.Invoke(this, EventArgs.Empty);
-            }
+            set { skinName = value; }
         }
 
         public bool UseDefaultLookAndFeel { get; set; } = true;
         public bool UseWindowsXPTheme { get; set; }
-
-        public event EventHandler StyleChanged;
     }
 }
 
@@ -64,17 +55,15 @@ namespace DevExpress.Skins
 
         private SkinManager()
         {
-            foreach (var name in new[] { "DevExpress Style", "Office 2010 Blue", "Office 2010 Black", "Office 2010 Silver" })
+            foreach (var name in new[] { "DevExpress Style", "Office 2010 Blue" })
                 Skins.Add(name);
         }
 
         public SkinContainerCollection Skins { get; } = new SkinContainerCollection();
 
-        public static bool AllowFormSkins { get; private set; }
-
+        /// <summary>Form skins can't be had: nothing to enable.</summary>
         public static void EnableFormSkins()
         {
-            AllowFormSkins = true;
         }
     }
 }
@@ -83,10 +72,9 @@ namespace DevExpress.UserSkins
 {
     public class BonusSkins
     {
+        /// <summary>The bonus skins can't be had: none is registered.</summary>
         public static void Register()
         {
-            foreach (var name in new[] { "Blue", "Caramel", "Coffee", "Lilian", "Money Twins", "Seven", "Springtime" })
-                DevExpress.Skins.SkinManager.Default.Skins.Add(name);
         }
     }
 }

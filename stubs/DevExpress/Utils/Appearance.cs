@@ -11,9 +11,9 @@ namespace DevExpress.Utils
 
     public enum HorzAlignment { Default, Near, Center, Far }
 
-    public enum VertAlignment { Default, Top, Center, Bottom }
+    public enum VertAlignment { Center }
 
-    public enum GroupStyle { Default, Standard, Light, Title, Card }
+    public enum GroupStyle { Light }
 
     public class AppearanceOptions
     {
@@ -21,8 +21,6 @@ namespace DevExpress.Utils
         public bool UseForeColor { get; set; }
         public bool UseFont { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseBorderColor { get; set; }
-        public bool UseImage { get; set; }
     }
 
     public class TextOptions
@@ -66,8 +64,6 @@ namespace DevExpress.Utils
             set { font = value; Options.UseFont = value != null; Changed?.Invoke(this, EventArgs.Empty); }
         }
 
-        public Color BackColor2 { get; set; }
-        public Color BorderColor { get; set; }
         public int FontSizeDelta { get; set; }
         public FontStyle FontStyleDelta { get; set; }
         public LinearGradientMode GradientMode { get; set; }

@@ -5,9 +5,9 @@ using System.Drawing;
 
 namespace DevExpress.Utils.Drawing
 {
-    public enum ObjectState { Normal, Hot, Pressed, Disabled, Selected }
+    public enum ObjectState { Normal, Disabled }
 
-    public enum HeaderPositionKind { Center, Left, Right, Special }
+    public enum HeaderPositionKind { Center, Left }
 
     public class GraphicsCache : IDisposable
     {

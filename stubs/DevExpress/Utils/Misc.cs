@@ -10,10 +10,7 @@ namespace DevExpress.Utils
     {
         public KeyShortcut(Keys key)
         {
-            Key = key;
         }
-
-        public Keys Key { get; }
     }
 
     /// <summary>Thrown by an event handler to stop the control from handling the event further.</summary>

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindLogo }
+    public enum ToolTipIconType { None }
 
     public class SuperToolTip
     {

@@ -16,23 +16,22 @@ using DevExpress.XtraBars.Docking;
 
 namespace DevExpress.XtraBars
 {
-    public enum BarAutoPopupMode { Default, All, OnlyMenus, None }
+    public enum BarAutoPopupMode { OnlyMenus, None }
+
+    public enum BarCanDockStyle { Bottom }
+
+    public enum BarDockStyle { Left, Top, Right, Bottom }
+
+    public enum BarItemLinkAlignment { Default, Right }
+
+    public enum BarItemPaintStyle { Standard, CaptionInMenu }
+
+    public enum BarItemVisibility { Always, Never }
 
     [Flags]
-    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
+    public enum BarLinkUserDefines { None = 0, PaintStyle = 1 }
 
-    public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-
-    public enum BarItemLinkAlignment { Default, Left, Right }
-
-    public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-
-    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
-
-    [Flags]
-    public enum BarLinkUserDefines { None = 0, Caption = 1, Glyph = 2, PaintStyle = 4, Width = 8, KeyTip = 16 }
-
-    public enum BarStaticItemSize { None, Content, Spring }
+    public enum BarStaticItemSize { Content, Spring }
 
     public class BarShortcut
     {
@@ -46,14 +45,12 @@ namespace DevExpress.XtraBars
 
     public class ItemClickEventArgs : EventArgs
     {
-        public ItemClickEventArgs(BarItem item, BarItemLink link)
+        public ItemClickEventArgs(BarItem item)
         {
             Item = item;
-            Link = link;
         }
 
         public BarItem Item { get; }
-        public BarItemLink Link { get; }
     }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
@@ -108,9 +105,6 @@ namespace DevExpress.XtraBars
         private readonly List<BarItemLink> links = new List<BarItemLink>();
 
         internal event EventHandler Changed;
-
-        public int Count => links.Count;
-        public BarItemLink this[int index] => links[index];
 
         public BarItemLink Add(BarItem item)
         {
@@ -174,7 +168,6 @@ namespace DevExpress.XtraBars
         private bool enabled = true;
         private BarItemVisibility visibility;
         private int imageIndex = -1;
-        private Image glyph;
 
         public BarManager Manager { get; set; }
         public int Id { get; set; }
@@ -182,7 +175,6 @@ namespace DevExpress.XtraBars
         public BarShortcut ItemShortcut { get; set; }
         public BarItemPaintStyle PaintStyle { get; set; }
         public BarItemLinkAlignment Alignment { get; set; }
-        public string Hint { get; set; }
 
         public string Caption
         {
@@ -208,22 +200,16 @@ namespace DevExpress.XtraBars
             set { imageIndex = value; UpdateViews(); }
         }
 
-        public Image Glyph
-        {
-            get { return glyph; }
-            set { glyph = value; UpdateViews(); }
-        }
-
         public event ItemClickEventHandler ItemClick;
 
         public void PerformClick()
         {
-            OnClick(null);
+            OnClick();
         }
 
-        protected virtual void OnClick(BarItemLink link)
+        protected virtual void OnClick()
         {
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this));
         }
 
         /// <summary>Makes the standard strip item that shows this item in a menu or a bar.</summary>
@@ -232,7 +218,7 @@ namespace DevExpress.XtraBars
             Manager = Manager ?? manager;
             var view = CreateStripItem(inMenu);
             view.Tag = link;
-            view.Click += (s, e) => OnClick(link);
+            view.Click += (s, e) => OnClick();
             if (Alignment == BarItemLinkAlignment.Right)
                 view.Alignment = ToolStripItemAlignment.Right;
             views.Add(view);
@@ -258,8 +244,8 @@ namespace DevExpress.XtraBars
         {
             view.Text = caption;
             view.Enabled = enabled;
-            view.Visible = visibility != BarItemVisibility.Never && visibility != BarItemVisibility.OnlyInCustomizing;
-            view.Image = glyph ?? Manager?.GetImage(imageIndex);
+            view.Visible = visibility != BarItemVisibility.Never;
+            view.Image = Manager?.GetImage(imageIndex);
             var menuItem = view as ToolStripMenuItem;
             if (menuItem != null && ItemShortcut != null && ItemShortcut.Key != Keys.None)
             {
@@ -272,7 +258,7 @@ namespace DevExpress.XtraBars
                 }
             }
             var button = view as ToolStripButton;
-            if (button != null && view.Image != null && PaintStyle != BarItemPaintStyle.CaptionGlyph && PaintStyle != BarItemPaintStyle.Caption)
+            if (button != null && view.Image != null)
                 button.DisplayStyle = ToolStripItemDisplayStyle.Image;
             if (button != null && !string.IsNullOrEmpty(caption))
                 button.ToolTipText = caption;
@@ -296,7 +282,7 @@ namespace DevExpress.XtraBars
                     return;
                 isChecked = value;
                 UpdateViews();
-                CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null));
+                CheckedChanged?.Invoke(this, new ItemClickEventArgs(this));
             }
         }
 
@@ -308,10 +294,10 @@ namespace DevExpress.XtraBars
 
         public event ItemClickEventHandler CheckedChanged;
 
-        protected override void OnClick(BarItemLink link)
+        protected override void OnClick()
         {
             Checked = !Checked;
-            base.OnClick(link);
+            base.OnClick();
         }
 
         protected override void UpdateView(ToolStripItem view)
@@ -354,7 +340,7 @@ namespace DevExpress.XtraBars
 
         public event EventHandler Popup;
 
-        protected override void OnClick(BarItemLink link)
+        protected override void OnClick()
         {
         }
 
@@ -403,7 +389,7 @@ namespace DevExpress.XtraBars
         public int DockCol { get; set; }
         public int DockRow { get; set; }
         public BarDockStyle DockStyle { get; set; } = BarDockStyle.Top;
-        public BarCanDockStyle CanDockStyle { get; set; } = BarCanDockStyle.All;
+        public BarCanDockStyle CanDockStyle { get; set; }
         public Point FloatLocation { get; set; }
         public BarOptions OptionsBar { get; } = new BarOptions();
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
@@ -431,12 +417,7 @@ namespace DevExpress.XtraBars
             Height = 0;
         }
 
-        public BarManager Manager { get; internal set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-    }
-
-    public class StandaloneBarDockControl : BarDockControl
-    {
     }
 
     public class BarAndDockingControllerPropertiesBar
@@ -511,18 +492,15 @@ namespace DevExpress.XtraBars
     public class BarDockControls : Collection<BarDockControl>
     {
         private static readonly DockStyle[] Sides = { DockStyle.Top, DockStyle.Bottom, DockStyle.Left, DockStyle.Right };
-        private readonly BarManager manager;
 
-        internal BarDockControls(BarManager manager)
+        internal BarDockControls()
         {
-            this.manager = manager;
         }
 
         /// <summary>The dock controls come in the order top, bottom, left, right.</summary>
         protected override void InsertItem(int index, BarDockControl item)
         {
-            item.Manager = manager;
-            if (Count < Sides.Length && !(item is StandaloneBarDockControl))
+            if (Count < Sides.Length)
                 item.Dock = Sides[Count];
             base.InsertItem(index, item);
         }
@@ -538,7 +516,7 @@ namespace DevExpress.XtraBars
         {
             Bars = new BarCollection(this);
             Items = new BarItems(this);
-            DockControls = new BarDockControls(this);
+            DockControls = new BarDockControls();
         }
 
         public BarManager(IContainer container) : this()
@@ -584,22 +562,6 @@ namespace DevExpress.XtraBars
             Build();
         }
 
-        public void BeginUpdate()
-        {
-        }
-
-        public void EndUpdate()
-        {
-        }
-
-        /// <summary>Shows the bars again, for example after the form was hidden.</summary>
-        private void Activate()
-        {
-            if (!built)
-                Build();
-            LayoutDockControls();
-        }
-
         /// <summary>Saves the bars' names, places and visibility, and the dock panels' captions.</summary>
         public void SaveLayoutToXml(string xmlFile)
         {
@@ -608,7 +570,7 @@ namespace DevExpress.XtraBars
                     new XAttribute("DockRow", b.DockRow), new XAttribute("DockCol", b.DockCol), new XAttribute("Visible", b.Visible))));
             if (DockManager != null)
                 root.Add(DockManager.Panels.Select(p => new XElement("Panel", new XAttribute("Text", p.Text ?? ""),
-                    new XAttribute("Dock", p.Dock), new XAttribute("Visible", p.Visibility != DockVisibility.Hidden))));
+                    new XAttribute("Dock", p.Dock), new XAttribute("Visible", p.Visible))));
             root.Save(xmlFile);
         }
 

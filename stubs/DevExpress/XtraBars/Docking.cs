@@ -11,9 +11,7 @@ using DevExpress.Utils.Menu;
 
 namespace DevExpress.XtraBars.Docking
 {
-    public enum DockingStyle { Float, Top, Bottom, Left, Right, Fill }
-
-    public enum DockVisibility { Visible, Hidden, AutoHide }
+    public enum DockingStyle { Bottom, Left, Right }
 
     public class DockPanelEventArgs : EventArgs
     {
@@ -86,18 +84,6 @@ namespace DevExpress.XtraBars.Docking
         public DockPanelOptions Options { get; }
         internal Splitter Splitter { get; set; }
 
-        public DockVisibility Visibility
-        {
-            get { return Visible ? DockVisibility.Visible : DockVisibility.Hidden; }
-            set
-            {
-                if (value == DockVisibility.Hidden)
-                    Close();
-                else
-                    Show();
-            }
-        }
-
         public override string Text
         {
             get { return base.Text; }
@@ -149,7 +135,6 @@ namespace DevExpress.XtraBars.Docking
         public BarManager MenuManager { get; set; }
         public List<string> TopZIndexControls { get; } = new List<string>();
         public IEnumerable<DockPanel> Panels => panels.ToArray();
-        public IEnumerable<DockPanel> RootPanels => panels.ToArray();
 
         public event DockPanelEventHandler ClosedPanel;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
@@ -158,9 +143,8 @@ namespace DevExpress.XtraBars.Docking
         public DockPanel AddPanel(DockingStyle style)
         {
             var panel = new DockPanel(this) { Size = new Size(200, 150) };
-            panel.Dock = ToDock(style);
-            if (panel.Dock != DockStyle.Fill && panel.Dock != DockStyle.None)
-                panel.Splitter = new Splitter { Dock = panel.Dock };
+            panel.Dock = style == DockingStyle.Bottom ? DockStyle.Bottom : style == DockingStyle.Left ? DockStyle.Left : DockStyle.Right;
+            panel.Splitter = new Splitter { Dock = panel.Dock };
             panels.Add(panel);
             if (Form != null)
             {
@@ -168,20 +152,18 @@ namespace DevExpress.XtraBars.Docking
                 // Bars dock first (higher index), then the panels, then the filling control.
                 int barIndex = controls.Cast<Control>().Where(c => c is BarDockControl || c is ToolStrip)
                     .Select(c => controls.GetChildIndex(c)).DefaultIfEmpty(-1).Min();
-                if (panel.Splitter != null)
-                    controls.Add(panel.Splitter);
+                controls.Add(panel.Splitter);
                 controls.Add(panel);
                 if (barIndex >= 0)
                 {
                     controls.SetChildIndex(panel, barIndex);
-                    if (panel.Splitter != null)
-                        controls.SetChildIndex(panel.Splitter, barIndex);
+                    controls.SetChildIndex(panel.Splitter, barIndex);
                 }
             }
             return panel;
         }
 
-        public void RemovePanel(DockPanel panel)
+        private void RemovePanel(DockPanel panel)
         {
             panels.Remove(panel);
             panel.Splitter?.Dispose();
@@ -223,19 +205,6 @@ namespace DevExpress.XtraBars.Docking
             PopupMenuShowing?.Invoke(this, e2);
             if (!e2.Cancel)
                 menu.Show(control, point);
-        }
-
-        private static DockStyle ToDock(DockingStyle style)
-        {
-            switch (style)
-            {
-                case DockingStyle.Top: return DockStyle.Top;
-                case DockingStyle.Bottom: return DockStyle.Bottom;
-                case DockingStyle.Left: return DockStyle.Left;
-                case DockingStyle.Right: return DockStyle.Right;
-                case DockingStyle.Fill: return DockStyle.Fill;
-                default: return DockStyle.None;
-            }
         }
     }
 }

@@ -62,7 +62,6 @@ namespace DevExpress.XtraBars.Docking2010.Views
         }
 
         public Control Control { get; }
-        public Form Form => Control as Form;
         internal TabPage Page { get; set; }
 
         public string Caption
@@ -102,14 +101,12 @@ namespace DevExpress.XtraBars.Docking2010.Views
 
     public class PopupMenuShowingEventArgs : CancelEventArgs
     {
-        public PopupMenuShowingEventArgs(DXPopupMenu menu, BaseDocument document)
+        public PopupMenuShowingEventArgs(DXPopupMenu menu)
         {
             Menu = menu;
-            Document = document;
         }
 
         public DXPopupMenu Menu { get; }
-        public BaseDocument Document { get; }
     }
 
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
@@ -176,7 +173,6 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
     public class TabbedViewDocumentProperties
     {
         public bool AllowPin { get; set; }
-        public bool AllowClose { get; set; } = true;
     }
 
     /// <summary>Activates and closes the documents of a TabbedView.</summary>
@@ -195,11 +191,6 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
                 return false;
             ((TabControl)document.Page.Parent).SelectedTab = document.Page;
             return true;
-        }
-
-        public bool Close(BaseDocument document)
-        {
-            return view.CloseDocument(document);
         }
 
         /// <summary>Moves the document into a second group beside the first, placed by the view's Orientation.</summary>
@@ -285,7 +276,6 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
 
         public event DocumentEventHandler DocumentActivated;
         public event DocumentCancelEventHandler DocumentClosing;
-        public event DocumentEventHandler DocumentClosed;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
 
         /// <summary>Shows the control (a form is shown without its frame) as a new tab.</summary>
@@ -338,7 +328,6 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
             if (e.Cancel)
                 return false;
             RemoveDocument(document);
-            DocumentClosed?.Invoke(this, new DocumentEventArgs(document));
             // A closed document's control (a form and what it shows) is disposed, as on .NET.
             document.Control.Dispose();
             return true;
@@ -376,7 +365,7 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
                 var menu = new DXPopupMenu();
                 menu.Items.Add(new DXMenuItem("Close", (s, a) => CloseDocument(document)));
                 menu.Items.Add(new DXMenuItem("Close All But This", (s, a) => Controller.CloseAllButThis(document)));
-                var args = new PopupMenuShowingEventArgs(menu, document);
+                var args = new PopupMenuShowingEventArgs(menu);
                 PopupMenuShowing?.Invoke(this, args);
                 if (!args.Cancel)
                     menu.Show(Tabs, e.Location);

@@ -10,9 +10,9 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, Ellipsis, OK, Plus, Minus, Redo, Undo, Delete, Search, Clear, Separator, DropDown, Combo, SpinUp, SpinDown, SpinRight, SpinLeft }
+    public enum ButtonPredefines { Glyph, Ellipsis, Search, Clear, Combo }
 
-    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
+    public enum BorderStyles { NoBorder, Simple, Style3D }
 
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
 
@@ -86,16 +86,9 @@ namespace DevExpress.XtraEditors.Controls
                     return Caption;
                 switch (Kind)
                 {
-                    case ButtonPredefines.Combo:
-                    case ButtonPredefines.DropDown:
-                    case ButtonPredefines.Down: return "\u25BC";
-                    case ButtonPredefines.Clear:
-                    case ButtonPredefines.Close:
-                    case ButtonPredefines.Delete: return "\u00D7";
+                    case ButtonPredefines.Combo: return "\u25BC";
+                    case ButtonPredefines.Clear: return "\u00D7";
                     case ButtonPredefines.Search: return "\u2315";
-                    case ButtonPredefines.Plus: return "+";
-                    case ButtonPredefines.Minus: return "-";
-                    case ButtonPredefines.OK: return "OK";
                     case ButtonPredefines.Glyph: return "";
                     default: return "...";
                 }

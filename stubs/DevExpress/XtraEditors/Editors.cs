@@ -204,10 +204,6 @@ namespace DevExpress.XtraEditors
     {
         private readonly FlowLayoutPanel buttonPanel = new FlowLayoutPanel { Dock = DockStyle.Right, AutoSize = true, WrapContents = false, Padding = Padding.Empty, Margin = Padding.Empty };
 
-        public ButtonEdit() : this(new RepositoryItemButtonEdit())
-        {
-        }
-
         internal ButtonEdit(RepositoryItem properties) : base(properties)
         {
             Controls.Add(buttonPanel);
@@ -267,7 +263,6 @@ namespace DevExpress.XtraEditors
                     return;
                 SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
                 SelectedValueChanged?.Invoke(this, EventArgs.Empty);
-                Properties.RaiseSelectedIndexChanged(this);
             };
             Combo.TextUpdate += (s, e) => SetValueFromUser(Combo.Text);
             FillItems();
@@ -296,12 +291,6 @@ namespace DevExpress.XtraEditors
 
         public event EventHandler SelectedIndexChanged;
         public event EventHandler SelectedValueChanged;
-
-        /// <summary>Opens the list, as the combo button does.</summary>
-        public void ShowPopup()
-        {
-            Combo.DroppedDown = true;
-        }
 
         protected override void ShowValue(object value)
         {
@@ -358,7 +347,6 @@ namespace DevExpress.XtraEditors
                 if (Silent)
                     return;
                 CheckedChanged?.Invoke(this, EventArgs.Empty);
-                CheckStateChanged?.Invoke(this, EventArgs.Empty);
                 Properties.RaiseCheckedChanged(this);
             };
             base.EditValue = Properties.ValueUnchecked;
@@ -374,12 +362,6 @@ namespace DevExpress.XtraEditors
             set { Box.Checked = value; }
         }
 
-        public CheckState CheckState
-        {
-            get { return Box.CheckState; }
-            set { Box.CheckState = value; }
-        }
-
         public override string Text
         {
             get { return Properties.Caption; }
@@ -387,7 +369,6 @@ namespace DevExpress.XtraEditors
         }
 
         public event EventHandler CheckedChanged;
-        public event EventHandler CheckStateChanged;
 
         private object ValueOf(CheckState state)
         {
@@ -420,19 +401,6 @@ namespace DevExpress.XtraEditors
         public new RepositoryItemRadioGroup Properties => (RepositoryItemRadioGroup)base.Properties;
 
         private TableLayoutPanel Panel => (TableLayoutPanel)Inner;
-
-        public int SelectedIndex
-        {
-            get { return selectedIndex; }
-            set
-            {
-                if (value < -1 || value >= Properties.Items.Count)
-                    value = -1;
-                if (selectedIndex == value)
-                    return;
-                base.EditValue = value < 0 ? null : Properties.Items[value].Value;
-            }
-        }
 
         public event EventHandler SelectedIndexChanged;
 
@@ -507,11 +475,6 @@ namespace DevExpress.XtraEditors
         public void PerformStep()
         {
             Position += Properties.Step;
-        }
-
-        public void Increment(int value)
-        {
-            Position += value;
         }
 
         protected override void ShowValue(object value)

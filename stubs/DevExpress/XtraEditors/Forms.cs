@@ -10,9 +10,9 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors
 {
-    public enum ImageLocation { Default, TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
+    public enum ImageLocation { MiddleCenter }
 
-    public enum SplitCollapsePanel { None, Panel1, Panel2 }
+    public enum SplitCollapsePanel { Panel1, Panel2 }
 
     public class XtraForm : Form
     {
@@ -21,7 +21,6 @@ namespace DevExpress.XtraEditors
             Font = AppearanceObject.DefaultFont;
         }
 
-        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
@@ -30,11 +29,6 @@ namespace DevExpress.XtraEditors
         public static DialogResult Show(string text)
         {
             return MessageBox.Show(text);
-        }
-
-        public static DialogResult Show(string text, string caption)
-        {
-            return MessageBox.Show(text, caption);
         }
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
@@ -50,11 +44,6 @@ namespace DevExpress.XtraEditors
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
             return MessageBox.Show(text, caption, buttons, icon, defaultButton);
-        }
-
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
-        {
-            return MessageBox.Show(owner, text, caption, buttons, icon);
         }
     }
 
@@ -109,12 +98,6 @@ namespace DevExpress.XtraEditors
 
     public class GroupControl : GroupBox, ISupportInitialize
     {
-        public GroupControl()
-        {
-            AppearanceCaption.Changed += (s, e) => AppearanceCaption.ApplyTo(this);
-        }
-
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public GroupStyle GroupStyle { get; set; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
 

@@ -7,9 +7,9 @@ using System.Text.RegularExpressions;
 
 namespace DevExpress.XtraEditors.Mask
 {
-    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple, Custom, TimeSpan, TimeSpanAdvancingCaret }
+    public enum MaskType { None, Numeric, RegEx }
 
-    public enum AutoCompleteType { Default, None, Strong, Optimistic }
+    public enum AutoCompleteType { Default }
 
     public class MaskProperties
     {
@@ -34,7 +34,6 @@ namespace DevExpress.XtraEditors.Mask
                     decimal number;
                     return decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out number);
                 case MaskType.RegEx:
-                case MaskType.Regular:
                     if (string.IsNullOrEmpty(EditMask))
                         return true;
                     try

@@ -142,13 +142,6 @@ namespace DevExpress.XtraEditors.Repository
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
         public int DropDownRows { get; set; } = 7;
 
-        public event EventHandler SelectedIndexChanged;
-
-        internal void RaiseSelectedIndexChanged(object editor)
-        {
-            SelectedIndexChanged?.Invoke(editor, EventArgs.Empty);
-        }
-
         public override BaseEdit CreateEditor()
         {
             return new ComboBoxEdit(this);
@@ -215,7 +208,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemPictureEdit : RepositoryItem
     {
-        public PictureBoxSizeMode SizeMode { get; set; } = PictureBoxSizeMode.Zoom;
     }
 
     public class RepositoryItemRadioGroup : RepositoryItem
@@ -238,7 +230,6 @@ namespace DevExpress.XtraEditors.Repository
         public int Maximum { get { return maximum; } set { maximum = value; OnChanged(); } }
         public int Step { get { return step; } set { step = value; OnChanged(); } }
         public bool ShowTitle { get; set; }
-        public bool PercentView { get; set; } = true;
     }
 
     public class RepositoryItemSearchControl : RepositoryItemButtonEdit
@@ -250,19 +241,10 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemCollection : ChangingCollection<RepositoryItem>
     {
-        /// <summary>Adds a new repository item for the editor with the given name, such as "CheckEdit".</summary>
+        /// <summary>Adds a new repository item for the editor with the given name: "CheckEdit", else a text edit.</summary>
         public RepositoryItem Add(string editorName)
         {
-            RepositoryItem item;
-            switch (editorName)
-            {
-                case "CheckEdit": item = new RepositoryItemCheckEdit(); break;
-                case "ComboBoxEdit": item = new RepositoryItemComboBox(); break;
-                case "ButtonEdit": item = new RepositoryItemButtonEdit(); break;
-                case "MemoEdit": item = new RepositoryItemMemoEdit(); break;
-                case "PictureEdit": item = new RepositoryItemPictureEdit(); break;
-                default: item = new RepositoryItemTextEdit(); break;
-            }
+            RepositoryItem item = editorName == "CheckEdit" ? new RepositoryItemCheckEdit() : (RepositoryItem)new RepositoryItemTextEdit();
             Add(item);
             return item;
         }

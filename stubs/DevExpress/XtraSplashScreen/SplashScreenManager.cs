@@ -103,11 +103,6 @@ namespace DevExpress.XtraWaitForm
             Controls.Add(caption);
         }
 
-        public virtual void SetCaption(string text)
-        {
-            caption.Text = text;
-        }
-
         public virtual void SetDescription(string text)
         {
             description.Text = text;

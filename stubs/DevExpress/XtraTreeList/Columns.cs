@@ -11,12 +11,10 @@ namespace DevExpress.XtraTreeList.Columns
     public class TreeListOptionsColumn
     {
         public bool AllowEdit { get; set; } = true;
-        public bool AllowFocus { get; set; } = true;
         public bool AllowMove { get; set; } = true;
         public bool AllowMoveToCustomizationForm { get; set; } = true;
         public bool AllowSort { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool FixedWidth { get; set; }
     }
 
     public class TreeListColumn
@@ -126,11 +124,6 @@ namespace DevExpress.XtraTreeList.Columns
                 ?? this.FirstOrDefault(c => string.IsNullOrEmpty(c.FieldName) && c.Caption == fieldName);
         }
 
-        public TreeListColumn ColumnByName(string name)
-        {
-            return this.FirstOrDefault(c => c.Name == name);
-        }
-
         protected override void InsertItem(int index, TreeListColumn item)
         {
             item.TreeList = treeList;
@@ -157,5 +150,5 @@ namespace DevExpress.XtraTreeList.Columns
 
 namespace DevExpress.XtraGrid
 {
-    public enum ColumnSortMode { Default, Value, DisplayText, Custom }
+    public enum ColumnSortMode { DisplayText }
 }

@@ -12,11 +12,11 @@ using DevExpress.XtraTreeList.ViewInfo;
 
 namespace DevExpress.XtraTreeList
 {
-    public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
+    public enum DrawFocusRectStyle { None }
 
-    public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
+    public enum ShowButtonModeEnum { ShowAlways }
 
-    public enum HitInfoType { None, Empty, Cell, Column, ColumnEdge, Button, StateImage, SelectImage, NodeCheckBox, RowIndicator, HScrollBar, VScrollBar }
+    public enum HitInfoType { None, Empty, Cell, Column, Button, StateImage, NodeCheckBox, RowIndicator }
 
     public class TreeListOptionsBehavior
     {
@@ -62,7 +62,7 @@ namespace DevExpress.XtraTreeList
 
     public class TreeListOptionsView
     {
-        public DrawFocusRectStyle FocusRectStyle { get; set; } = DrawFocusRectStyle.CellFocus;
+        public DrawFocusRectStyle FocusRectStyle { get; set; }
         public bool ShowCheckBoxes { get; set; }
         public bool ShowIndentAsRowStyle { get; set; }
         public bool ShowIndicator { get; set; } = true;
@@ -77,7 +77,6 @@ namespace DevExpress.XtraTreeList
         public AppearanceObject FocusedCell { get; } = new AppearanceObject();
         public AppearanceObject FocusedRow { get; } = new AppearanceObject();
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
-        public AppearanceObject Row { get; } = new AppearanceObject();
     }
 
     public class NodeEventArgs : EventArgs
@@ -94,13 +93,11 @@ namespace DevExpress.XtraTreeList
 
     public class CheckNodeEventArgs : NodeEventArgs
     {
-        public CheckNodeEventArgs(TreeListNode node, System.Windows.Forms.CheckState prevState, System.Windows.Forms.CheckState state) : base(node)
+        public CheckNodeEventArgs(TreeListNode node, System.Windows.Forms.CheckState state) : base(node)
         {
-            PrevState = prevState;
             State = state;
         }
 
-        public System.Windows.Forms.CheckState PrevState { get; }
         public System.Windows.Forms.CheckState State { get; set; }
         public bool CanCheck { get; set; } = true;
     }
@@ -109,12 +106,9 @@ namespace DevExpress.XtraTreeList
 
     public class FocusedNodeChangedEventArgs : NodeEventArgs
     {
-        public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node) : base(node)
+        public FocusedNodeChangedEventArgs(TreeListNode node) : base(node)
         {
-            OldNode = oldNode;
         }
-
-        public TreeListNode OldNode { get; }
     }
 
     public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);

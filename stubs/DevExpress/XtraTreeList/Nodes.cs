@@ -147,7 +147,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public int Count => list.Count;
         public TreeListNode this[int index] => list[index];
         public TreeListNode FirstNode => list.Count > 0 ? list[0] : null;
-        public TreeListNode LastNode => list.Count > 0 ? list[list.Count - 1] : null;
 
         /// <summary>Adds a node holding the given column values.</summary>
         public TreeListNode Add(object nodeData)

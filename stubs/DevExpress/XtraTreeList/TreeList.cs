@@ -193,11 +193,6 @@ namespace DevExpress.XtraTreeList
             return node;
         }
 
-        public TreeListNode AppendNode(object nodeData, int parentNodeId)
-        {
-            return AppendNode(nodeData, FindNodeByID(parentNodeId));
-        }
-
         public void DeleteNode(TreeListNode node)
         {
             if (node == null || node.TreeList != this)
@@ -265,14 +260,6 @@ namespace DevExpress.XtraTreeList
             EndUpdate();
         }
 
-        public void CollapseAll()
-        {
-            BeginUpdate();
-            foreach (var node in GetNodeList())
-                node.Expanded = false;
-            EndUpdate();
-        }
-
         private static bool IsDescendant(TreeListNode node, TreeListNode ancestor)
         {
             for (var parent = node.ParentNode; parent != null; parent = parent.ParentNode)
@@ -290,7 +277,6 @@ namespace DevExpress.XtraTreeList
         public void BeginUnboundLoad() { updateLock++; }
         public void EndUnboundLoad() { EndLock(); }
         public void BeginDelete() { updateLock++; }
-        public void EndDelete() { EndLock(); }
         public void BeginInit() { updateLock++; }
         public void EndInit() { EndLock(); }
 
@@ -624,7 +610,7 @@ namespace DevExpress.XtraTreeList
                 return;
             CloseEditor(true);
             focusedNode = node;
-            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(oldNode, node));
+            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(node));
             if (node != null && afterFocus)
                 AfterFocusNode?.Invoke(this, new NodeEventArgs(node));
         }
@@ -796,7 +782,7 @@ namespace DevExpress.XtraTreeList
         private void ToggleNodeCheck(TreeListNode node)
         {
             var state = node.Checked ? CheckState.Unchecked : CheckState.Checked;
-            var e = new CheckNodeEventArgs(node, node.CheckState, state);
+            var e = new CheckNodeEventArgs(node, state);
             BeforeCheckNode?.Invoke(this, e);
             if (!e.CanCheck)
                 return;

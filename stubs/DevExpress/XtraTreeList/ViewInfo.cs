@@ -50,12 +50,10 @@ namespace DevExpress.XtraTreeList.ViewInfo
         {
             Node = node;
             Column = column;
-            Object = obj;
         }
 
         public TreeListNode Node { get; }
         public TreeListColumn Column { get; }
-        public object Object { get; }
 
         public override bool Equals(object obj)
         {

@@ -12,8 +12,6 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraWizard
 {
-    public enum Direction { Forward, Backward }
-
     public class BaseWizardPage : Panel
     {
         public bool AllowBack { get; set; } = true;
@@ -45,16 +43,12 @@ namespace DevExpress.XtraWizard
 
     public class WizardPageChangedEventArgs : EventArgs
     {
-        public WizardPageChangedEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction)
+        public WizardPageChangedEventArgs(BaseWizardPage page)
         {
-            PrevPage = prevPage;
             Page = page;
-            Direction = direction;
         }
 
-        public BaseWizardPage PrevPage { get; }
         public BaseWizardPage Page { get; }
-        public Direction Direction { get; }
     }
 
     public delegate void WizardPageChangedEventHandler(object sender, WizardPageChangedEventArgs e);
@@ -138,7 +132,7 @@ namespace DevExpress.XtraWizard
         public BaseWizardPage SelectedPage
         {
             get { return selectedPage; }
-            set { Select(value, Pages.IndexOf(value) < Pages.IndexOf(selectedPage) ? Direction.Backward : Direction.Forward); }
+            set { Select(value); }
         }
 
         public event WizardPageChangedEventHandler SelectedPageChanged;
@@ -153,7 +147,7 @@ namespace DevExpress.XtraWizard
                 Controls.Add(page);
             page.Visible = page == selectedPage;
             if (selectedPage == null)
-                Select(page, Direction.Forward);
+                Select(page);
         }
 
         private void Step(int delta)
@@ -167,20 +161,19 @@ namespace DevExpress.XtraWizard
                 return;
             int index = Pages.IndexOf(selectedPage) + delta;
             if (index >= 0 && index < Pages.Count)
-                Select(Pages[index], delta > 0 ? Direction.Forward : Direction.Backward);
+                Select(Pages[index]);
         }
 
-        private void Select(BaseWizardPage page, Direction direction)
+        private void Select(BaseWizardPage page)
         {
             if (page == null || page == selectedPage || !Pages.Contains(page))
                 return;
-            var previous = selectedPage;
             selectedPage = page;
             foreach (var other in Pages)
                 other.Visible = other == page;
             UpdateBands();
             PerformLayout();
-            SelectedPageChanged?.Invoke(this, new WizardPageChangedEventArgs(previous, page, direction));
+            SelectedPageChanged?.Invoke(this, new WizardPageChangedEventArgs(page));
         }
 
         private void UpdateBands()
