@@ -1,10 +1,5 @@
 // Stand-in for Syncfusion WinForms namespaces that 017 names in using directives but takes no type from.
 // Each holds one internal marker so that the directive compiles.
-namespace Syncfusion.Windows.Forms
-{
-    internal static class NamespaceMarker { }
-}
-
 namespace Syncfusion.Windows.Forms.Tools
 {
     internal static class NamespaceMarker { }

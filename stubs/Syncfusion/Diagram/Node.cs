@@ -301,8 +301,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 
         public Node First => items.Count > 0 ? items[0] : null;
 
-        public Node this[int index] => items[index];
-
         public void Add(Node node)
         {
             if (owner != null)
@@ -337,11 +335,6 @@ namespace Syncfusion.Windows.Forms.Diagram
                     node.Parent = null;
             items.Clear();
             OnChanged();
-        }
-
-        public bool Contains(Node node)
-        {
-            return items.Contains(node);
         }
 
         public int IndexOf(Node node)
@@ -431,8 +424,6 @@ namespace Syncfusion.Windows.Forms.Diagram
         {
             this.owner = owner;
         }
-
-        public int Count => items.Count;
 
         public Label this[int index] => items[index];
 

@@ -83,12 +83,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 
     public class NodeMouseEventArgs : EventArgs
     {
-        public NodeMouseEventArgs(Node node)
-        {
-            Node = node;
-        }
-
-        public Node Node { get; }
     }
 
     public delegate void NodeMouseEventHandler(NodeMouseEventArgs evtArgs);
@@ -98,14 +92,14 @@ namespace Syncfusion.Windows.Forms.Diagram
         public event NodeMouseEventHandler NodeMouseEnter;
         public event NodeMouseEventHandler NodeMouseLeave;
 
-        internal void RaiseNodeMouseEnter(Node node)
+        internal void RaiseNodeMouseEnter()
         {
-            NodeMouseEnter?.Invoke(new NodeMouseEventArgs(node));
+            NodeMouseEnter?.Invoke(new NodeMouseEventArgs());
         }
 
-        internal void RaiseNodeMouseLeave(Node node)
+        internal void RaiseNodeMouseLeave()
         {
-            NodeMouseLeave?.Invoke(new NodeMouseEventArgs(node));
+            NodeMouseLeave?.Invoke(new NodeMouseEventArgs());
         }
     }
 }

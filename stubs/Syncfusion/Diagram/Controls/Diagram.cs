@@ -142,10 +142,10 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
             if (node != hovered)
             {
                 if (hovered != null)
-                    EventSink.RaiseNodeMouseLeave(hovered);
+                    EventSink.RaiseNodeMouseLeave();
                 hovered = node;
                 if (node != null)
-                    EventSink.RaiseNodeMouseEnter(node);
+                    EventSink.RaiseNodeMouseEnter();
             }
             base.OnMouseMove(e);
         }
