@@ -29,10 +29,6 @@ namespace EcEniEngine
         public class SlotModulePair
         {
             public Slot Slot { get; internal set; }
-            public Module Module
-            {
-                get { return Slot.Module; }
-            }
         }
 
         private readonly EcEniSlave _slave;

@@ -1,7 +1,8 @@
 // Stand-in for the maker's EtherNet/IP library, written from how the suite calls it: EtherNet/IP
 // encapsulation over TCP port 44818 (RegisterSession, UnRegisterSession, SendRRData, SendUnitData),
 // a class 3 connection to the device's Message Router (Forward_Open, Forward_Close) and, on that
-// connection, the CIP request that sets the IP mode. Numbers on the wire are little-endian. A
+// connection, the CIP requests that the suite sends (IP mode, identity, TCP/IP interface, Ethernet
+// link and DLR attributes, and attributes named by a path). Numbers on the wire are little-endian. A
 // device that does not answer gives false or null, never an exception.
 using System;
 using System.Collections.Generic;
@@ -196,7 +197,7 @@ namespace Delta.Communication.Protocol.EIPNET.EIP
             {
                 text = new[] { "Status 0x" + status.ToString("X2"), "Unknown CIP general status" };
             }
-            return new EIPErrorInfo { Status = status, Name = text[0], Description = text[1] };
+            return new EIPErrorInfo { Name = text[0], Description = text[1] };
         }
 
         private static readonly Dictionary<byte, string[]> StatusTexts = new Dictionary<byte, string[]>

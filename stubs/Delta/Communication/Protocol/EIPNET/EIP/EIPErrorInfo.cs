@@ -4,7 +4,6 @@ namespace Delta.Communication.Protocol.EIPNET.EIP
 {
     public class EIPErrorInfo
     {
-        public byte Status { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
     }
