@@ -5,8 +5,5 @@ namespace Obledex.PLC.Define.Enum
     /// </summary>
     public enum ComType
     {
-        RS232 = 0,
-        RS485,
-        RS422
     }
 }

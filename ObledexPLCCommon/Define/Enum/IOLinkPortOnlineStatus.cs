@@ -6,12 +6,9 @@ namespace Obledex.PLC.Define.Enum
     public enum IOLinkPortOnlineStatus
     {
         NONE = 0,
-        None = NONE,
         OK,
         WARN,
-        Warn = WARN,
         ERROR,
-        Error = ERROR,
         Offline,
         DisConnect
     }

@@ -5,7 +5,6 @@ namespace Obledex.PLC.Define.Enum
     /// </summary>
     public enum ModuleSupportGroup
     {
-        All = 0,
         Master = 1,
         OnlyMainGroup = Master,
         Remote = 2,

@@ -13,10 +13,8 @@ namespace Obledex.PLC.Define.Project
         string TagComment { get; set; }
         string TagAddress { get; set; }
         Guid TagGuid { get; set; }
-        Guid TargetGuid { get; set; }
         string TagDataType { get; set; }
         long TagLength { get; set; }
         string TagDescription { get; }
-        string TagLocation { get; set; }
     }
 }

@@ -10,10 +10,6 @@ namespace Obledex.PLC.ProjectFile.V0003
     /// </summary>
     public class ProjectIoLinkDevice
     {
-        public ProjectIoLinkDevice()
-        {
-        }
-
         public ProjectIoLinkDevice(byte portIndex)
         {
             PortIndex = portIndex;

@@ -8,10 +8,6 @@ namespace Obledex.PLC.ProjectFile.V0003
     /// </summary>
     public class ProjectLine
     {
-        public ProjectLine()
-        {
-        }
-
         public ProjectLine(ProtocolType protocol)
         {
             Protocol = protocol;

@@ -55,10 +55,8 @@ namespace Obledex.PLC.Define.Protocol.HWCONFIG
 
         public string TagAddress { get; set; } = string.Empty;
         public Guid TagGuid { get; set; }
-        public Guid TargetGuid { get; set; }
         public string TagDataType { get; set; } = string.Empty;
         public long TagLength { get; set; }
         public string TagDescription => Name.Trim();
-        public string TagLocation { get; set; }
     }
 }

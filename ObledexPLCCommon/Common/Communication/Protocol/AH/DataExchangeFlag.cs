@@ -5,7 +5,6 @@ namespace Obledex.PLC.Common.Communication.Protocol.AH
     /// </summary>
     public enum DataExchangeFlag
     {
-        Disable = 0,
         Enable = 1
     }
 }

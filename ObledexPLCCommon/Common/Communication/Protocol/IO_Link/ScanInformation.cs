@@ -20,12 +20,6 @@ namespace Obledex.PLC.Common.Communication.Protocol.IO_Link
 
         public byte IoLinkRevision { get; set; }
 
-        public byte MinCycleTime { get; set; }
-
-        public byte ProcessDataInputLength { get; set; }
-
-        public byte ProcessDataOutputLength { get; set; }
-
         public static ScanInformation Unpack(byte[] data)
         {
             if (data == null || data.Length < DATA_LENGTH)
@@ -37,9 +31,6 @@ namespace Obledex.PLC.Common.Communication.Protocol.IO_Link
                 VendorId = (ushort)((data[0] << 8) | data[1]),
                 DeviceId = (uint)((data[2] << 16) | (data[3] << 8) | data[4]),
                 IoLinkRevision = data[5],
-                MinCycleTime = data[6],
-                ProcessDataInputLength = data[7],
-                ProcessDataOutputLength = data[8],
             };
         }
     }
