@@ -900,7 +900,7 @@ namespace Obledex.PLC.Network.Structure
 
             // An empty upload means the controller held no tag data. This counts as success and
             // changes nothing.
-            if (tagRawData == null || tagRawData.Length == 0)
+            if (tagRawData.Length == 0)
             {
                 myResult.Result = true;
                 return myResult;

@@ -655,9 +655,8 @@ namespace Obledex.PLC.Network.Structure
         private MyResult ImplementAllNodeUploadTagInfo(byte[] tagRawData)
         {
             MyResult result = new MyResult();
-            // An empty payload (none at all from a PLC without tags) counts as success and leaves
-            // all tags unchanged.
-            if (tagRawData == null || tagRawData.Length == 0)
+            // An empty payload counts as success and leaves all tags unchanged.
+            if (tagRawData.Length == 0)
             {
                 result.Result = true;
                 return result;

@@ -5,7 +5,7 @@ namespace Obledex.PLC.Common.Communication.Protocol.AS
     /// </summary>
     public class TagRawData
     {
-        public byte[] TotalTagRawData { get; set; }
+        public byte[] TotalTagRawData { get; set; } = new byte[0];
 
         public bool IsAllTagEmpty { get; set; } = true;
     }
