@@ -9,12 +9,6 @@ namespace Obledex.PLC.Common.Communication
     /// </summary>
     public class AhPacketFactory : PacketFactory
     {
-        /// <summary>Multiple non-continuous register read; the payload lists address and length pairs.</summary>
-        public void Set4202FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4202, 0);
-        }
-
         /// <summary>Program read of the tag area (program type 0x0404), by byte offset and length.</summary>
         public void Set4211FuncParamsProgramType0404(int slaveId, int beginByte, int byteLength)
         {
@@ -43,50 +37,9 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x4222, 0, W(accessCode), W(0x0003), L(0), W(0));
         }
 
-        public void Set4224FuncParams(int slaveId, OperationStatus status, int bid, int sid)
-        {
-            SetRequest(slaveId, 0x4224, 0, W((int)status), W(bid), W(sid));
-        }
-
-        /// <summary>Asks for an access code.</summary>
-        public void Set4228FuncParamsActionType0000(int slaveId)
-        {
-            SetRequest(slaveId, 0x4228, 0, W(0x0000));
-        }
-
-        /// <summary>Gives an access code back.</summary>
-        public void Set4228FuncParamsActionType0001(int slaveId, ushort accessCode)
-        {
-            SetRequest(slaveId, 0x4228, 0, W(0x0001), W(accessCode));
-        }
-
-        /// <summary>System data of the CPU.</summary>
-        public void Set4229FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4229, 0);
-        }
-
         public void Set422AFuncParams(int slaveId, int requestCount)
         {
             SetRequest(slaveId, 0x422A, 0, W(requestCount));
-        }
-
-        /// <summary>Forces one coil; the payload holds its address and the command.</summary>
-        public void Set4241FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4241, 0);
-        }
-
-        /// <summary>Cancels every forced coil.</summary>
-        public void Set4242FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4242, 0);
-        }
-
-        /// <summary>Reads the forced coils from beginIndex on.</summary>
-        public void Set4243FuncParams(int slaveId, int beginIndex, int amount)
-        {
-            SetRequest(slaveId, 0x4243, 0, W(beginIndex), W(amount));
         }
 
         /// <summary>Passes the payload, a complete request frame, on to a module.</summary>
@@ -124,17 +77,6 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x4257, 0, W(0x0001), W(rackNo), W(rackId), W(powerId));
         }
 
-        public void Set4257FuncParamsAreaCode0002(int slaveId, int ioConfigChecksum, int ioConfigQuantity)
-        {
-            SetRequest(slaveId, 0x4257, 0, W(0x0002), W(ioConfigChecksum), W(ioConfigQuantity));
-        }
-
-        /// <summary>One module's configuration; the payload holds its words.</summary>
-        public void Set4257FuncParamsAreaCode0003(int slaveId, int bid, int sid, int configDataLength, int configDataChecksum)
-        {
-            SetRequest(slaveId, 0x4257, 0, W(0x0003), W(bid), W(sid), W(configDataLength), W(configDataChecksum));
-        }
-
         public void Set4257FuncParamsAreaCode0004(int slaveId, int ioMStoDChecksum, int ioMStoDQuantity)
         {
             SetRequest(slaveId, 0x4257, 0, W(0x0004), W(ioMStoDChecksum), W(ioMStoDQuantity));
@@ -146,31 +88,9 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x4257, 0, W(0x0005), W(bid), W(sid), W(msToDAmount));
         }
 
-        /// <summary>Asks whether the CPU has checked the downloaded I/O table.</summary>
-        public void Set4257FuncParamsAreaCode0100(int slaveId)
-        {
-            SetRequest(slaveId, 0x4257, 0, W(0x0100));
-        }
-
-        /// <summary>I/O table summary: checksum, code and rack count.</summary>
-        public void Set4258FuncParamsAreaCode0000(int slaveId)
-        {
-            SetRequest(slaveId, 0x4258, 0, W(0x0000));
-        }
-
         public void Set4258FuncParamsAreaCode0001(int slaveId, int bid)
         {
             SetRequest(slaveId, 0x4258, 0, W(0x0001), W(bid));
-        }
-
-        public void Set4258FuncParamsAreaCode0002(int slaveId)
-        {
-            SetRequest(slaveId, 0x4258, 0, W(0x0002));
-        }
-
-        public void Set4258FuncParamsAreaCode0003(int slaveId, int bid, int sid)
-        {
-            SetRequest(slaveId, 0x4258, 0, W(0x0003), W(bid), W(sid));
         }
 
         public void Set4258FuncParamsAreaCode0004(int slaveId)
@@ -187,11 +107,6 @@ namespace Obledex.PLC.Common.Communication
         public void Set42E1FuncParams(int slaveId, int accessCode, int areaCode)
         {
             SetRequest(slaveId, 0x42E1, 0, W(accessCode), W(areaCode));
-        }
-
-        public void Set42E2FuncParams(int slaveId, int requestType)
-        {
-            SetRequest(slaveId, 0x42E2, 0, W(requestType));
         }
 
         /// <summary>

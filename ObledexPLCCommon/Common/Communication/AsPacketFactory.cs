@@ -18,12 +18,6 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x4201, 0);
         }
 
-        /// <summary>Multiple register read; the payload lists address and length pairs.</summary>
-        public void Set4202FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4202, 0);
-        }
-
         /// <summary>Bit write; the payload holds the start address, bit and byte counts and the bits.</summary>
         public void Set4203FuncParams(int slaveId)
         {
@@ -46,11 +40,6 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x4222, 0, W(accessCode), W(0x0003), L(0), W(0));
         }
 
-        public void Set4224FuncParams(int slaveId, OperationStatus status, int bid, int sid)
-        {
-            SetRequest(slaveId, 0x4224, 0, W((int)status), W(bid), W(sid));
-        }
-
         /// <summary>Reads amount error log records.</summary>
         public void Set4226FuncParams(int slaveId, int beginIndex, int filter, int amount)
         {
@@ -61,36 +50,6 @@ namespace Obledex.PLC.Common.Communication
         public void Set4227FuncParams(int slaveId, int logType)
         {
             SetRequest(slaveId, 0x4227, 0, W(logType));
-        }
-
-        public void Set4228FuncParamsActionType0000(int slaveId)
-        {
-            SetRequest(slaveId, 0x4228, 0, W(0x0000));
-        }
-
-        public void Set4228FuncParamsActionType0001(int slaveId, ushort accessCode)
-        {
-            SetRequest(slaveId, 0x4228, 0, W(0x0001), W(accessCode));
-        }
-
-        public void Set4229FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4229, 0);
-        }
-
-        public void Set4241FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4241, 0);
-        }
-
-        public void Set4242FuncParams(int slaveId)
-        {
-            SetRequest(slaveId, 0x4242, 0);
-        }
-
-        public void Set4243FuncParams(int slaveId, int beginIndex, int amount)
-        {
-            SetRequest(slaveId, 0x4243, 0, W(beginIndex), W(amount));
         }
 
         /// <summary>Module counts: of the CPU rack, then one byte per remote rack from BID 2 on.</summary>
@@ -150,16 +109,6 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x4257, 0, W(0x0001), W(bid), W(slot), W(powerModuleId), W(amount));
         }
 
-        public void Set4257FuncParamsAreaCode0002(int slaveId, int ioConfigChecksum, int ioConfigQuantity)
-        {
-            SetRequest(slaveId, 0x4257, 0, W(0x0002), W(ioConfigChecksum), W(ioConfigQuantity));
-        }
-
-        public void Set4257FuncParamsAreaCode0003(int slaveId, int bid, int sid, int configDataLength, int configDataChecksum)
-        {
-            SetRequest(slaveId, 0x4257, 0, W(0x0003), W(bid), W(sid), W(configDataLength), W(configDataChecksum));
-        }
-
         /// <summary>Settings of one IO-Link master port.</summary>
         public void Set4257FuncParamsAreaCode0004(int slaveId, int bid, int sid, byte port)
         {
@@ -177,29 +126,9 @@ namespace Obledex.PLC.Common.Communication
             SetRequest(slaveId, 0x4257, 0, W(0x0008), W(bid), W(sid));
         }
 
-        public void Set4257FuncParamsAreaCode0100(int slaveId)
-        {
-            SetRequest(slaveId, 0x4257, 0, W(0x0100));
-        }
-
-        public void Set4258FuncParamsAreaCode0000(int slaveId)
-        {
-            SetRequest(slaveId, 0x4258, 0, W(0x0000));
-        }
-
         public void Set4258FuncParamsAreaCode0001(int slaveId, int bid, int slot, int amount)
         {
             SetRequest(slaveId, 0x4258, 0, W(0x0001), W(bid), W(slot), W(amount));
-        }
-
-        public void Set4258FuncParamsAreaCode0002(int slaveId)
-        {
-            SetRequest(slaveId, 0x4258, 0, W(0x0002));
-        }
-
-        public void Set4258FuncParamsAreaCode0003(int slaveId, int bid, int sid)
-        {
-            SetRequest(slaveId, 0x4258, 0, W(0x0003), W(bid), W(sid));
         }
 
         public void Set4258FuncParamsAreaCode0004(int slaveId, int bid, int sid, byte port)
@@ -221,11 +150,6 @@ namespace Obledex.PLC.Common.Communication
         public void Set42E1FuncParams(int slaveId, ushort areaCode)
         {
             SetRequest(slaveId, 0x42E1, 0, W(areaCode));
-        }
-
-        public void Set42E2FuncParams(int slaveId, int requestType)
-        {
-            SetRequest(slaveId, 0x42E2, 0, W(requestType));
         }
 
         public void Set42E8FuncParams(int slaveId, ushort status)

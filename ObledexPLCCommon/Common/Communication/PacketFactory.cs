@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Obledex.PLC.Common.Utility.Extension;
+using Obledex.PLC.Define.Enum;
 
 namespace Obledex.PLC.Common.Communication
 {
@@ -92,6 +93,93 @@ namespace Obledex.PLC.Common.Communication
             }
             lastError = string.Empty;
             return true;
+        }
+
+        // The requests below are the same for the AH and the AS CPU.
+
+        /// <summary>Multiple non-continuous register read; the payload lists address and length pairs.</summary>
+        public void Set4202FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4202, 0);
+        }
+
+        public void Set4224FuncParams(int slaveId, OperationStatus status, int bid, int sid)
+        {
+            SetRequest(slaveId, 0x4224, 0, W((int)status), W(bid), W(sid));
+        }
+
+        /// <summary>Asks for an access code.</summary>
+        public void Set4228FuncParamsActionType0000(int slaveId)
+        {
+            SetRequest(slaveId, 0x4228, 0, W(0x0000));
+        }
+
+        /// <summary>Gives an access code back.</summary>
+        public void Set4228FuncParamsActionType0001(int slaveId, ushort accessCode)
+        {
+            SetRequest(slaveId, 0x4228, 0, W(0x0001), W(accessCode));
+        }
+
+        /// <summary>System data of the CPU.</summary>
+        public void Set4229FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4229, 0);
+        }
+
+        /// <summary>Forces one coil; the payload holds its address and the command.</summary>
+        public void Set4241FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4241, 0);
+        }
+
+        /// <summary>Cancels every forced coil.</summary>
+        public void Set4242FuncParams(int slaveId)
+        {
+            SetRequest(slaveId, 0x4242, 0);
+        }
+
+        /// <summary>Reads the forced coils from beginIndex on.</summary>
+        public void Set4243FuncParams(int slaveId, int beginIndex, int amount)
+        {
+            SetRequest(slaveId, 0x4243, 0, W(beginIndex), W(amount));
+        }
+
+        public void Set4257FuncParamsAreaCode0002(int slaveId, int ioConfigChecksum, int ioConfigQuantity)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0002), W(ioConfigChecksum), W(ioConfigQuantity));
+        }
+
+        /// <summary>One module's configuration; the payload holds its words.</summary>
+        public void Set4257FuncParamsAreaCode0003(int slaveId, int bid, int sid, int configDataLength, int configDataChecksum)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0003), W(bid), W(sid), W(configDataLength), W(configDataChecksum));
+        }
+
+        /// <summary>Asks whether the CPU has checked the downloaded I/O table.</summary>
+        public void Set4257FuncParamsAreaCode0100(int slaveId)
+        {
+            SetRequest(slaveId, 0x4257, 0, W(0x0100));
+        }
+
+        /// <summary>I/O table summary: checksum, code and rack count.</summary>
+        public void Set4258FuncParamsAreaCode0000(int slaveId)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0000));
+        }
+
+        public void Set4258FuncParamsAreaCode0002(int slaveId)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0002));
+        }
+
+        public void Set4258FuncParamsAreaCode0003(int slaveId, int bid, int sid)
+        {
+            SetRequest(slaveId, 0x4258, 0, W(0x0003), W(bid), W(sid));
+        }
+
+        public void Set42E2FuncParams(int slaveId, int requestType)
+        {
+            SetRequest(slaveId, 0x42E2, 0, W(requestType));
         }
 
         /// <summary>Reads the fields that the function's answer carries before its data.</summary>
