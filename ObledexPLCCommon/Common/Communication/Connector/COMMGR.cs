@@ -103,9 +103,9 @@ namespace Obledex.PLC.Common.Communication.Connector
             frame.CopyTo(request, HEADER_LENGTH);
             stream.Write(request, 0, request.Length);
 
-            byte[] header = Read(ANSWER_HEADER_LENGTH);
+            byte[] header = ModbusTcpConnector.Read(stream, ANSWER_HEADER_LENGTH, TimeoutMs);
             int status = (header[0] << 8) | header[1];
-            byte[] data = Read((header[2] << 8) | header[3]);
+            byte[] data = ModbusTcpConnector.Read(stream, (header[2] << 8) | header[3], TimeoutMs);
             if (status != 0)
             {
                 throw new IOException(string.Format(Language.CommgrError, status));
@@ -115,29 +115,6 @@ namespace Obledex.PLC.Common.Communication.Connector
                 throw new TimeoutException(string.Format(Language.NoResponse, TimeoutMs));
             }
             return data;
-        }
-
-        private byte[] Read(int count)
-        {
-            byte[] buffer = new byte[count];
-            for (int offset = 0; offset < count;)
-            {
-                int read;
-                try
-                {
-                    read = stream.Read(buffer, offset, count - offset);
-                }
-                catch (IOException)
-                {
-                    throw new TimeoutException(string.Format(Language.NoResponse, TimeoutMs));
-                }
-                if (read == 0)
-                {
-                    throw new IOException(Language.ConnectionClosed);
-                }
-                offset += read;
-            }
-            return buffer;
         }
     }
 }

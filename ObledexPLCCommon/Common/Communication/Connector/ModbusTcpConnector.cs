@@ -78,8 +78,8 @@ namespace Obledex.PLC.Common.Communication.Connector
         {
             while (true)
             {
-                byte[] header = Read(6);
-                byte[] frame = Read((header[4] << 8) | header[5]);
+                byte[] header = Read(stream, 6, TimeoutMs);
+                byte[] frame = Read(stream, (header[4] << 8) | header[5], TimeoutMs);
                 if (((header[0] << 8) | header[1]) == transactionId)
                 {
                     return frame;
@@ -87,7 +87,11 @@ namespace Obledex.PLC.Common.Communication.Connector
             }
         }
 
-        private byte[] Read(int count)
+        /// <summary>
+        /// Reads count bytes; a read that times out gives TimeoutException, a closed link
+        /// IOException. COMMGR reads its answers the same way.
+        /// </summary>
+        internal static byte[] Read(Stream stream, int count, int timeoutMs)
         {
             byte[] buffer = new byte[count];
             for (int offset = 0; offset < count;)
@@ -99,7 +103,7 @@ namespace Obledex.PLC.Common.Communication.Connector
                 }
                 catch (IOException)
                 {
-                    throw NoResponse();
+                    throw new TimeoutException(string.Format(Language.NoResponse, timeoutMs));
                 }
                 if (read == 0)
                 {
