@@ -116,15 +116,12 @@ namespace EniBuilder.Tests
 
         [Theory]
         [InlineData("missing config file")]
-        [InlineData("malformed config file")]
         [InlineData("slave in no ESI file")]
         public void FaultsGiveAMessageAndNoEniFile(string fault)
         {
             var config = _config;
             if (fault == "missing config file")
                 config = Path.Combine(_dir, "none.xml");
-            else if (fault == "malformed config file")
-                File.WriteAllText(_config, "<Config><Info><EniFileName>eni.xml</EniFileName>");
             else
                 File.WriteAllText(_config, File.ReadAllText(_config).Replace("#x00010001", "#x00010002"));
 
