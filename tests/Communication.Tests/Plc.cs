@@ -92,31 +92,5 @@ namespace Communication.Tests
             return new AhStructureDownload(project.CpuCode, project.ProductInfoName, project.CurrentDdfVersion, project.ConfiguredCpuLabelName,
                 100, project.AhStructureGetLabelName.Param, project.AhStructureGetLabelName.ValueParam, false);
         }
-
-        private sealed class ParamRW : IParamRW
-        {
-            public ushort Id { get; set; }
-            public string Name { get; set; }
-            public string ReadFunc { get; set; }
-            public string WriteFunc { get; set; }
-            public string AreaCode { get; set; }
-            public string Address { get; set; }
-            public string ParamNo { get; set; }
-            public string Checksum { get; set; }
-            public string WriteLimit { get; set; }
-        }
-
-        private sealed class DataExchange : IDataExchange
-        {
-            public ushort Id { get; set; }
-            public string Name { get; set; }
-            public string ReadFunc { get; set; }
-            public string WriteFunc { get; set; }
-            public string AreaCode { get; set; }
-            public string Address { get; set; }
-            public ProtocolType ProtocolType { get; set; }
-            public string Connections { get; set; }
-            public string DupData { get; set; }
-        }
     }
 }
