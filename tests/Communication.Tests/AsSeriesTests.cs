@@ -19,6 +19,7 @@ namespace Communication.Tests
         [InlineData(Type.AS200_VARIANT)]
         [InlineData(Type.AS100_VARIANT)]
         [InlineData(Type.AS524c)]
+        [InlineData(Type.MsgPort)]
         public void ScanReturnsTheRack(Type type)
         {
             using (Plc plc = new Plc())

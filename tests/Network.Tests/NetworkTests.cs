@@ -446,7 +446,7 @@ namespace Network.Tests
         }
 
         [Fact]
-        public void NetworkConnectsAsAndAhCpus()
+        public void NetworkConnectsAsAndAhCpusAndKeepsNodePositions()
         {
             var network = new NetworkOperator(new Obledex.PLC.Network.Structure.Network(Guid.Empty, Guid.NewGuid(), 0, ProtocolType.EtherNet_IP), (caption, text) => true);
             var asNode = network.Node.AddNode(DeviceId("0x0003032")).Value;
@@ -469,12 +469,23 @@ namespace Network.Tests
             Assert.False(network.Connection.AddConnection(CpuPort(network, asNode, 3, ProtocolType.TcpIp), CpuPort(network, ahNode, 1, ProtocolType.Com)));
             Assert.Equal(1, network.Line.LineCount);
 
+            network.Ui.SetPosition(ahNode, 120, 40);
+            Assert.True(network.Ui.HasNodePosition(ahNode));
+            network.Ui.GetPosition(ahNode, out var x, out var y);
+            Assert.Equal(120f, x);
+            Assert.Equal(40f, y);
+            network.Ui.PushDragAndDropPosition(new NodePositionKeeper.Coord(5, 6));
+            Assert.Equal(6f, network.Ui.PopDragAndDropPosition().Y);
+            Assert.Null(network.Ui.PopDragAndDropPosition());
+
             Assert.True(network.Line.RemoveLine(line));
             Assert.Equal(0, network.Line.LineCount);
             Assert.Equal(0, network.Connection.GetConnectionCount());
             Assert.True(network.Node.RemoveNode(secondAsNode));
             Assert.False(network.Node.RemoveNode(secondAsNode));
             Assert.Equal(2, network.Node.GetAllNodeCount());
+            network.Ui.RemovePosition(ahNode);
+            Assert.False(network.Ui.HasNodePosition(ahNode));
         }
     }
 }
