@@ -702,6 +702,8 @@ namespace DevExpress.XtraTreeList
             var focusedBefore = focusedNode;
             var columnBefore = focusedColumn;
             var hit = CalcHitInfo(e.Location);
+            // The list takes the input focus before its node events run (HasFocus in their handlers).
+            grid.Focus();
             if (hit.Node != null)
             {
                 SetFocus(hit.Node, hit.Column ?? focusedColumn);

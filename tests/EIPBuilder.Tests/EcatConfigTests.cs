@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using ECATBuilder;
+using EIPBuilder.EIP;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.Utility;
+using Xunit;
+
+namespace EIPBuilder.Tests
+{
+    /// <summary>
+    /// The ECAT slave and master settings and the PLC tool's tag files, each through the bottom panel
+    /// that a click on a station opens, saved, reopened and written to the ENI.
+    /// </summary>
+    public class EcatConfigTests
+    {
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(form);
+        }
+
+        /// <summary>A new ECAT project (its master) with one Test Drive slave, whose panel is shown as a click on it does.</summary>
+        private static int NewLineWithDrive(Driver driver)
+        {
+            // The ENI generator that the build puts beside the program.
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "017_EIPBuilder", "bin", "Debug", "ENIBuilder")))
+                File.Copy(file, Path.Combine(driver.Folder, "ENIBuilder", Path.GetFileName(file)));
+            Directory.CreateDirectory(Path.Combine(driver.Folder, "ENIBuilder", "ENI"));
+            driver.ExpectFile(Path.Combine(driver.Folder, "Line.ecat"));
+            driver.Menu("Menu_New_ItemClick");
+            TreeNode product = driver.Form.GetProdListForm().GetProductList().Nodes.Find("TD-100", true).First();
+            int slave = driver.Form.AddStation(product);
+            ShowStation(driver, slave);
+            return slave;
+        }
+
+        private static void ShowStation(Driver driver, int id)
+        {
+            NodeInfo info = ProjectInfo.GetOperator().GetNode(id);
+            driver.Form.GetNWForm().ShowBottomTab_Ecat((NodeECAT)info.NodeBase, info.CpuModule.DescFilePath, info.IsMaster, info.CpuModule.CreateTime);
+            Application.DoEvents();
+        }
+
+        private static void ShowTab(Form form, string page)
+        {
+            Field<TabControl>(form, "tabControl").SelectedTab = Field<TabPage>(form, page);
+            Application.DoEvents();
+        }
+
+        /// <summary>A left click on the first cell of a node's row, through the list's grid.</summary>
+        private static void Click(TreeList list, TreeListNode node)
+        {
+            DataGridView grid = Driver.Find<DataGridView>(list).First();
+            list.FindForm().WindowState = FormWindowState.Maximized;
+            foreach (TreeListNode root in list.Nodes)
+                root.Expanded = false;
+            Driver.Pump(() => grid.RowCount == list.Nodes.Count);
+            System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false);
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, cell.Right - 10, cell.Y + cell.Height / 2, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
+            Application.DoEvents();
+        }
+
+        private static XElement ExportEni(Driver driver, string name)
+        {
+            string eni = Path.Combine(driver.Folder, name);
+            driver.ExpectFile(eni);
+            driver.Menu("barBtn_ExportENI_ItemClick");
+            return XElement.Load(eni).Descendants("Slave").Single();
+        }
+
+        [Fact]
+        public void SlavePdoChoiceAndAnEntryFromTheDictionaryReachSaveAndEni()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                NewLineWithDrive(driver);
+                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_PdoMapping");
+                TreeList inputs = Field<TreeList>(slave, "cellMergeTreeList_Input");
+                // Edit waits for a PDO row.
+                Assert.False(Field<Control>(slave, "btnPdoMappingEdit").Enabled);
+
+                // TxPDO 2 checked: TxPDO 1, which it excludes, is unchecked.
+                TreeListNode second = inputs.Nodes.First(n => n.GetValue(3).ToString() == "TxPdo_1");
+                Click(inputs, second);
+                Assert.Equal(new[] { "TxPDO 1,-1", "TxPDO 2,3" }, inputs.Nodes.Select(n => n.GetValue(0).ToString()).ToArray());
+
+                // Edit: an object of the CoE dictionary added to TxPDO 2.
+                string[] dictionary = null;
+                driver.Expect("PdoSettingForm", f =>
+                {
+                    driver.Expect("AddPdoEntryForm", a =>
+                    {
+                        TreeList objects = Field<TreeList>(a, "treeListCoEObjDic");
+                        dictionary = objects.Nodes.Select(n => n.GetValue(0).ToString()).ToArray();
+                        objects.FocusedNode = objects.Nodes.First(n => n.GetValue(0).ToString() == "0x606C");
+                        Field<Control>(a, "tbSubIndex").Text = "0";
+                        Field<Button>(a, "btnOk").PerformClick();
+                    });
+                    Field<Button>(f, "btnAddEntry").PerformClick();
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Field<Button>(slave, "btnPdoMappingEdit").PerformClick();
+                Assert.Equal(new[] { "0x6041", "0x6064", "0x606C" }, dictionary);
+
+                driver.Menu("Menu_Save_ItemClick");
+                driver.Menu("Menu_Close_ItemClick");
+                driver.ExpectFile(Path.Combine(driver.Folder, "Line", "Line.ecat"));
+                driver.Menu("Menu_Open_ItemClick");
+
+                XElement eni = ExportEni(driver, "eni.xml");
+                Assert.Equal("#x00001a01", (string)eni.Descendants("Sm3").Single().Element("Pdo"));
+                XElement pdo = eni.Descendants("TxPdo").Single(p => (string)p.Attribute("Sm") == "3");
+                Assert.Equal(new[] { "Statusword", "Velocity actual value" }, pdo.Elements("Entry").Select(e => (string)e.Element("Name")).ToArray());
+            }
+        }
+    }
+}
