@@ -121,5 +121,69 @@ namespace EIPBuilder.Tests
                 Assert.Equal(new[] { "Statusword", "Velocity actual value" }, pdo.Elements("Entry").Select(e => (string)e.Element("Name")).ToArray());
             }
         }
+
+        [Fact]
+        public void InitCommandAddedAndCopiedAndAParameterAreKeptAndTheCommandsReachTheEni()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                int first = NewLineWithDrive(driver);
+                TreeNode product = driver.Form.GetProdListForm().GetProductList().Nodes.Find("TD-100", true).First();
+                int second = driver.Form.AddStation(product);
+                ShowStation(driver, first);
+                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_InitCmd");
+
+                // New: Target position from the dictionary, written in Pre-Op to Safe-Op.
+                driver.Expect("AddCoEInitCommandForm", f =>
+                {
+                    TreeList objects = Field<TreeList>(f, "treeList_CoEObjectDic");
+                    objects.FocusedNode = objects.Nodes.First(n => n.GetValue(0).ToString() == "0x607A");
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(objects, new object[] { EventArgs.Empty });
+                    Field<TextBox>(f, "tB_Data").Text = "1000";
+                    Field<CheckBox>(f, "cB_PS").Checked = true;
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Field<Button>(slave, "btnInitCmdNew").PerformClick();
+                Assert.Equal(2, Field<TreeList>(slave, "treeList_InitCmd").Nodes.Count);
+
+                // Copy: to the other drive.
+                driver.Expect("CopyInitCmdForm", f =>
+                {
+                    Field<TreeList>(f, "treeList_CopyInitCmd").Nodes.Single().Checked = true;
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Field<Button>(slave, "btnInitCmdCopy").PerformClick();
+
+                // Parameter: Position actual value to monitor.
+                ShowTab(slave, "tabPage_Para");
+                driver.Expect("AddSlaveParameterForm", f =>
+                {
+                    Field<TreeList>(f, "treeList_Parameter").Nodes.First(n => n.GetValue(0).ToString() == "0x6064").Checked = true;
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Field<Button>(slave, "btnParaAdd").PerformClick();
+
+                driver.Menu("Menu_Save_ItemClick");
+                driver.Menu("Menu_Close_ItemClick");
+                driver.ExpectFile(Path.Combine(driver.Folder, "Line", "Line.ecat"));
+                driver.Menu("Menu_Open_ItemClick");
+
+                ShowStation(driver, first);
+                slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_Para");
+                Assert.Equal("0x6064:000", Field<TreeList>(slave, "treeList_Parameter").Nodes.Single().GetValue(0));
+
+                string eni = Path.Combine(driver.Folder, "eni.xml");
+                driver.ExpectFile(eni);
+                driver.Menu("barBtn_ExportENI_ItemClick");
+                foreach (XElement drive in XElement.Load(eni).Descendants("Slave"))
+                {
+                    XElement[] commands = drive.Descendants("InitCmd").ToArray();
+                    Assert.Equal(new[] { "#x00006060", "#x0000607a" }, commands.Select(c => (string)c.Element("Index")).ToArray());
+                    Assert.Contains("PS", commands[1].Elements("Transition").Select(t => t.Value));
+                }
+            }
+        }
     }
 }

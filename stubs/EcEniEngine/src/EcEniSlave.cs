@@ -67,7 +67,7 @@ namespace EcEniEngine
             PdosData = new EcEniSlavePdo(esiDevice);
             DcData = new EcEniSlaveDc(esiDevice.Element("Dc"));
             MdpData = new EcEniSlaveMdp(this, esiDevice);
-            CoeData = new EcEniSlaveCoe();
+            CoeData = new EcEniSlaveCoe(esiDevice.Element("Mailbox")?.Element("CoE"));
             EoeData = new EcEniSlaveEoe();
             XmlSlaveData = new EcEniSlaveXml(esiDevice.Element("Profile"));
             VariablesData = new EcEniSlaveVariables();

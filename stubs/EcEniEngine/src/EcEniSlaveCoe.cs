@@ -1,6 +1,8 @@
 // Stand-in for the EtherCAT ENI engine (see README, "Stand-ins"): a slave's CoE init commands (SDO accesses run
-// in state transitions) and the object dictionary data type.
+// in state transitions), first those of the ESI device, and the object dictionary data type.
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace EcEniEngine
 {
@@ -22,6 +24,26 @@ namespace EcEniEngine
         }
 
         private readonly List<InitCmd> _initCmds = new List<InitCmd>();
+
+        internal EcEniSlaveCoe(XElement esiCoe)
+        {
+            if (esiCoe == null)
+                return;
+            foreach (var esi in esiCoe.Elements("InitCmd"))
+            {
+                var initCmd = new InitCmd
+                {
+                    Index = EcBaseXMLUtility.ParseHexInt((string)esi.Element("Index"), null, null),
+                    SubIndex = EcBaseXMLUtility.ParseHexInt((string)esi.Element("SubIndex") ?? "0", null, null),
+                    Ccs = EcBaseXMLUtility.ParseHexInt((string)esi.Element("Ccs") ?? "1", null, null),
+                    Data = EcBaseXMLUtility.ParseHexBinary((string)esi.Element("Data")),
+                    CompleteAccess = EcBaseXMLUtility.ParseBoolean((string)esi.Attribute("CompleteAccess")),
+                    Comment = (string)esi.Element("Comment"),
+                };
+                initCmd.Transition.AddRange(esi.Elements("Transition").Select(t => EcEniSlaveInitCmd.ETransitionHelper.Parse(t.Value)));
+                _initCmds.Add(initCmd);
+            }
+        }
 
         public IEnumerable<InitCmd> InitCmds
         {
