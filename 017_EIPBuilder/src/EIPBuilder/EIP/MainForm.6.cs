@@ -410,15 +410,32 @@ namespace EIPBuilder.EIP
                 return;
             }
             string arg = ProjectInfo.BuilderCode == NodeProtocol.ECAT
-                ? ProjectInfo.LangCode + ",ECAT'" + ProjectInfo.EcatProjectPath + "'"
-                : ProjectInfo.LangCode + ",EIP'" + ProjectInfo.GetDescrFilePath().TrimEnd('\\') + "'";
-            using (Process process = Process.Start(path, arg))
+                ? new CultureInfo(ProjectInfo.LangCode).LCID + ",ECAT'" + ProjectInfo.EcatProjectPath + "'"
+                : new CultureInfo(ProjectInfo.LangCode).LCID + ",EIP'" + ProjectInfo.GetDescrFilePath().TrimEnd('\\') + "'";
+            // 先關閉選單 (放開它抓住的滑鼠), 等待期間 File Manager 才收得到點擊
+            Application.DoEvents();
+            // 整個參數以雙引號包住: 單引號才會原樣傳到 File Manager (Mono 像 shell 一樣拆解命令列)
+            using (Process process = Process.Start(path, "\"" + arg + "\""))
             {
                 process.WaitForExit();
             }
             MergeXML();
             if (m_prodListForm != null)
                 m_prodListForm.ParseProductList(null);
+        }
+
+        /// <summary>
+        /// 單獨執行的 File Manager 完成時送 1229 給標題為 "EIP Builder"/"ECAT Builder" 的視窗: 重新載入產品清單
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == 1229)
+            {
+                MergeXML();
+                if (m_prodListForm != null)
+                    m_prodListForm.ParseProductList(null);
+            }
+            base.WndProc(ref m);
         }
 
         /// <summary>
