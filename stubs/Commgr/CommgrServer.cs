@@ -107,9 +107,10 @@ namespace Commgr
                         }
                         answer = Forward(device.GetStream(), ++transactionId, data);
                     }
-                    catch (Exception ex) when (ex is SocketException || ex is IOException || ex is InvalidOperationException)
+                    catch (Exception ex) when (ex is SocketException || ex is IOException || ex is InvalidOperationException || ex is ArgumentException)
                     {
-                        // No connection, or no answer in time: the next request connects anew.
+                        // No connection (also to an address that names no host, such as 0.0.0.0), or no answer in
+                        // time: the next request connects anew.
                         status = devices[address].Connected ? (ushort)0 : TARGET_UNREACHABLE;
                         devices[address].Close();
                         devices.Remove(address);

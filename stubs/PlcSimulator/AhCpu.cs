@@ -7,7 +7,8 @@ namespace PlcSimulator
     /// <summary>
     /// An AH CPU on one rack (BID 1). Its parameters are word areas; the label is stored in area
     /// 0x0100 after a word that gives its byte length, as UTF-16 or, when LabelAnsi is set, one
-    /// byte a character. Slots lists every I/O slot of the rack, empty ones too.
+    /// byte a character. Slots lists every I/O slot of the rack, empty ones too. Ecat is its
+    /// EtherCAT master (scan area and program transfers).
     /// </summary>
     internal sealed class AhCpu : Cpu
     {
@@ -42,6 +43,8 @@ namespace PlcSimulator
 
         public List<AhSlot> Slots { get; set; } = new List<AhSlot>();
 
+        public EcatMaster Ecat { get; set; } = new EcatMaster();
+
         public override void Load()
         {
             base.Load();
@@ -54,6 +57,15 @@ namespace PlcSimulator
         {
             switch (frame.Function)
             {
+                case 0x4211:
+                    Log.Add("4211");
+                    return Ecat.Read(frame);
+                case 0x4212:
+                    Log.Add("4212");
+                    return IsAccessCode(frame.Word()) ? Ecat.Write(frame) : frame.Exception(ACCESS_CODE_INVALID);
+                case 0x4253:
+                    Log.Add("4253");
+                    return Ecat.WriteScan(frame);
                 case 0x4229:
                     Log.Add("4229");
                     return frame.Put((ushort)Hex.Number(ModelCode), (ushort)Hex.Number(Firmware), (ushort)(Running ? 1 : 0), 0, RedundantMode, (ushort)Hex.Number(DdfVersion)).PutLong(0).Answer();
@@ -70,9 +82,9 @@ namespace PlcSimulator
                     ushort bid = frame.Word();
                     ushort sid = frame.Word();
                     ushort request = frame.Word();
-                    frame.Long();
+                    uint begin = frame.Long();
                     ushort count = frame.Word();
-                    ushort[] words = bid == 1 && sid == 0 && request == 0x0001 ? Hex.Words(CoProcessor) : new ushort[0];
+                    ushort[] words = bid == 1 && sid == 0 && request == 0x0001 ? Hex.Words(CoProcessor) : request == EcatMaster.SCAN_AREA ? Ecat.ReadScan(begin, count) : new ushort[0];
                     return frame.Put(count).Put(Enumerable.Range(0, count).Select(i => i < words.Length ? words[i] : (ushort)0).ToArray()).Answer();
                 }
                 case 0x4255:

@@ -91,7 +91,7 @@ namespace EIPBuilder.EIP
 		}
 
 		/// <summary>
-		/// ESI 快取: ESICache / Devices / Device (VendorID, Name, Physics, GroupID, IniPath, XmlPath), 依廠商與群組分類
+		/// ESI 快取: ESICache / Devices / Device (VendorID, ProductCode, RevisionNo, DeviceIdx, Name, Physics, GroupID, IniPath, XmlPath), 依廠商與群組分類
 		/// </summary>
 		void ParseEsiList(TreeView tree)
 		{
@@ -117,7 +117,9 @@ namespace EIPBuilder.EIP
 					: tree.Nodes.Add(vendorName, vendorName, ICON_TYPE, ICON_TYPE);
 				TreeNode groupNode = vendorNode.Nodes.ContainsKey(group) ? vendorNode.Nodes[group]
 					: vendorNode.Nodes.Add(group, group, ICON_TYPE, ICON_TYPE);
-				TreeNode deviceNode = groupNode.Nodes.Add(name, name, ICON_UNKNOW, ICON_UNKNOW);
+				// 鍵: 裝置序號_廠商碼產品碼版本 (十進位), 掃描加入從站時以此尋找 (ECATScanForm)
+				string key = (string)device.Element("DeviceIdx") + "_" + vendorId + (string)device.Element("ProductCode") + (string)device.Element("RevisionNo");
+				TreeNode deviceNode = groupNode.Nodes.Add(key, name, ICON_UNKNOW, ICON_UNKNOW);
 				Dictionary<string, string> pathDict = new Dictionary<string, string>();
 				pathDict[TAGMAP_ESI_INI_FILE_PATH] = ProjectInfo.EcatProjectPath + (string)device.Element("IniPath");
 				pathDict[TAGMAP_ESI_XML_FILE_PATH] = ProjectInfo.EcatProjectPath + (string)device.Element("XmlPath");

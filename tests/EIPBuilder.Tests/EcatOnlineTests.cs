@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Commgr;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.Utility;
+using PlcSimulator;
+using Xunit;
+
+namespace EIPBuilder.Tests
+{
+    /// <summary>
+    /// ECAT online jobs through the COMMGR to the AH CPU's EtherCAT master: scan, diagnose, download and
+    /// upload. The PLC stand-in (stubs/PlcSimulator/plc.json: AH CPU at station 2, two slaves of the test
+    /// coupler) and the COMMGR stand-in, whose route sends port 502 of 127.0.0.1 to it, run on loopback.
+    /// </summary>
+    public class EcatOnlineTests
+    {
+        private sealed class Online : IDisposable
+        {
+            public readonly PlcServer Plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "plc.json"));
+            public readonly CommgrServer Commgr;
+            public readonly Driver Driver;
+
+            public Online()
+            {
+                int plcPort = Plc.Start(0);
+                Commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plcPort } });
+                int commgrPort = Commgr.Start(0);
+                Driver = new Driver(NodeProtocol.ECAT);
+                File.WriteAllText(Path.Combine(Driver.Folder, "EIPConfig.ini"),
+                    "[COMMGR]\nPORT=" + commgrPort + "\n[COMMGR_DRIVER]\n0=Ethernet,ETHERNET_PORT,127.0.0.1\n");
+                // Communication Setting not yet filled, as at the program's start.
+                CommSetInfo.SetDriverName("");
+                CommSetInfo.SetIpAddress("0.0.0.0");
+                Driver.ExpectFile(Path.Combine(Driver.Folder, "Line.ecat"));
+                Driver.Menu("Menu_New_ItemClick");
+            }
+
+            /// <summary>Tools > Communication Setting: the Ethernet driver, 127.0.0.1, the station.</summary>
+            public void CommSetting(int station)
+            {
+                Driver.Expect("CommSetForm", f =>
+                {
+                    Field<ComboBoxEdit>(f, "comboBox_Driver").Text = "Ethernet";
+                    Field<ComboBoxEdit>(f, "comboBox_IPAddr").Text = "127.0.0.1";
+                    Field<ComboBoxEdit>(f, "comboBox_StationNo").Text = station.ToString();
+                    Field<SimpleButton>(f, "button_OK").PerformClick();
+                });
+                Driver.Menu("Menu_CommSetting_ItemClick");
+            }
+
+            /// <summary>Operate > Scan: Scan, then Join (its question answered Yes) or Cancel; the rows listed.</summary>
+            public string[][] Scan(bool join)
+            {
+                string[][] rows = null;
+                Driver.Expect("ECATScanForm", f =>
+                {
+                    Field<SimpleButton>(f, "btnScan").PerformClick();
+                    rows = Rows(Field<TreeList>(f, "treeList_Scan"), 5);
+                    Field<SimpleButton>(f, join ? "btnJoin" : "btnCancel").PerformClick();
+                });
+                Driver.Menu("Menu_ScanNW_ItemClick");
+                return rows;
+            }
+
+            public string[] Slaves()
+            {
+                BaseOperator op = ProjectInfo.GetOperator();
+                return op.GetAllNodeId().Select(op.GetNode).Where(n => !n.IsMaster)
+                    .Select(n => n.NodeName + " " + ((ECATBuilder.NodeECAT)n.NodeBase).NodeId).ToArray();
+            }
+
+            public void Dispose()
+            {
+                Driver.Dispose();
+                Commgr.Dispose();
+                Plc.Dispose();
+            }
+        }
+
+        private static T Field<T>(Form form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static string[][] Rows(TreeList list, int columns)
+        {
+            return list.Nodes.Select(n => Enumerable.Range(0, columns).Select(c => n.GetValue(c)?.ToString()).ToArray()).ToArray();
+        }
+
+        [Fact]
+        public void ScanListsTheMastersSlaves()
+        {
+            using (Online online = new Online())
+            {
+                online.CommSetting(2);
+                string[][] rows = online.Scan(false);
+                Assert.Equal(new[] { "1001 (auto)", "1002 (auto)" }, rows.Select(r => r[1]).ToArray());
+                Assert.All(rows, r => Assert.Equal(new[] { "Test Coupler", "Test Vendor", "0x1000(4096)", "0x1(1)" }, new[] { r[0], r[2], r[3], r[4] }));
+            }
+        }
+
+        [Fact]
+        public void DiagnoseShowsTheScannedSlavesBesideTheConfiguredOnes()
+        {
+            using (Online online = new Online())
+            {
+                online.CommSetting(2);
+                string[][] software = null, hardware = null;
+                online.Driver.Expect("ECATDiagnoseForm", f =>
+                {
+                    software = Rows(Field<TreeList>(f, "treeList_SW"), 5);
+                    hardware = Rows(Field<TreeList>(f, "treeList_HW"), 5);
+                    f.Close();
+                });
+                online.Driver.Menu("Menu_Diagnose_ItemClick");
+                Assert.Empty(software);
+                Assert.Equal(new[] { "Test Coupler 1001 (auto)", "Test Coupler 1002 (auto)" }, hardware.Select(r => r[0] + " " + r[1]).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ScanBeforeTheCommunicationSettingFailsAndTheCommgrServesTheNext()
+        {
+            using (Online online = new Online())
+            {
+                Assert.Empty(online.Scan(false));
+                Assert.Contains("Failed to start the scan", online.Driver.Messages.Last());
+                Assert.Contains("0.0.0.0:502", online.Commgr.Log.Single());
+                online.CommSetting(2);
+                Assert.Equal(2, online.Scan(false).Length);
+            }
+        }
+    }
+}
