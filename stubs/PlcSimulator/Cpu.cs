@@ -93,10 +93,12 @@ namespace PlcSimulator
             {
                 case 0x4221:
                 {
-                    Dictionary<uint, ushort> area = Area(frame.Word(), false);
+                    ushort areaCode = frame.Word();
+                    Dictionary<uint, ushort> area = Area(areaCode, false);
                     uint begin = frame.Long();
                     ushort count = frame.Word();
-                    return area == null ? frame.Exception(ILLEGAL_ADDRESS) : frame.Put(count).Put(Read(area, begin, count)).Answer();
+                    // The answer repeats the area code before the word count, as the EIP builder's data exchange reads it.
+                    return area == null ? frame.Exception(ILLEGAL_ADDRESS) : frame.Put(areaCode, count).Put(Read(area, begin, count)).Answer();
                 }
                 case 0x4222:
                 {

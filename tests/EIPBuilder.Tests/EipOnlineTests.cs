@@ -1,9 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Commgr;
 using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
+using PlcSimulator;
 using Xunit;
 
 namespace EIPBuilder.Tests
@@ -64,6 +71,71 @@ namespace EIPBuilder.Tests
                 driver.Menu("Menu_CommSetting_ItemClick");
                 Assert.Equal("Ethernet 2 127.0.0.1", shown);
             }
+        }
+
+        /// <summary>
+        /// Runs the test on the builder opened from the ISP project Data/IspProject/PLC1 (AH CPU at 127.0.0.1, AH10EN at
+        /// 127.0.0.2), with the PLC stand-in (Data/Plc/eip-line.json) behind the COMMGR stand-in's route for 127.0.0.1:502.
+        /// </summary>
+        private static void OnLine(Action<Driver, CommgrServer> test)
+        {
+            string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(isp);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IspProject", "PLC1.ini"), Path.Combine(isp, "PLC1.ini"));
+            ProjectInfo.IsOpenFromHw = true;
+            ProjectInfo.IspProjectPath = isp;
+            ProjectInfo.IspProjectName = "PLC1";
+            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Plc", "eip-line.json")))
+            using (CommgrServer commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plc.Start(0) } }))
+            {
+                try
+                {
+                    using (Driver driver = new Driver(NodeProtocol.EIP))
+                    {
+                        File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"),
+                            "[COMMGR]\nPORT=" + commgr.Start(0) + "\n[COMMGR_DRIVER]\n3=Ethernet,ETHERNET_PORT\n");
+                        CommSetInfo.SetDriverName("Ethernet");
+                        CommSetInfo.SetStationNo(2);
+                        test(driver, commgr);
+                    }
+                }
+                finally
+                {
+                    ProjectInfo.IsOpenFromHw = false;
+                    Directory.Delete(isp, true);
+                }
+            }
+        }
+
+        /// <summary>Checks the port row of the scan form, as a click on its box does, and presses Next.</summary>
+        private static void ScanPort(Driver driver, string port)
+        {
+            driver.Expect("PortScanForm", f =>
+            {
+                TreeList tree = Control<TreeList>(f, "treeList1");
+                TreeListNode node = tree.Nodes[0].Nodes.Cast<TreeListNode>().Single(n => (string)n.GetValue(0) == port);
+                typeof(TreeList).GetMethod("ToggleNodeCheck", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { node });
+                Control<SimpleButton>(f, "nextBtn").PerformClick();
+            });
+            driver.Menu("Menu_ScanNW_ItemClick");
+        }
+
+        [Fact]
+        public void ScanFindsTheDevicesOnThePortsLineAndReportsAPortThatDoesNotAnswer()
+        {
+            OnLine((driver, commgr) =>
+            {
+                ScanPort(driver, "Port0");
+                BaseOperator op = ProjectInfo.GetOperator();
+                Assert.Contains("3 127.0.0.1:502", commgr.Log);
+                NodeInfo adapter = op.GetAllNodeId().Select(op.GetNode).Single(n => n.Id != 0);
+                Assert.Equal("127.0.0.3", adapter.CpuModule.PortList[0].GetIPAddrStr());
+                Assert.Empty(driver.Messages);
+
+                ScanPort(driver, op.GetModule(0, true, 0, ModuleType.NORMAL).Name + ": Port0");
+                Assert.Contains("3 127.0.0.2:502", commgr.Log);
+                Assert.StartsWith(Resource.Resx.MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL"), driver.Messages.Single());
+            });
         }
     }
 }

@@ -192,6 +192,10 @@ namespace Obledex.PLC.Common.Communication
                     ResponseBlock.RestoreQuantity = Word(reader);
                     break;
                 case 0x4221:
+                    // The area code that the answer repeats.
+                    Word(reader);
+                    ResponseBlock.WordCount = Word(reader);
+                    break;
                 case 0x4254:
                     ResponseBlock.WordCount = Word(reader);
                     break;

@@ -473,7 +473,21 @@ namespace EIPBuilder.EIP
             else
             {
                 using (PortScanForm form = new PortScanForm())
-                    form.ShowDialog();
+                {
+                    if (form.ShowDialog() != DialogResult.OK)
+                        return;
+                    // 讀出所選埠的資料交換表, 表中的裝置由 UpdateAfterUploadTable 加到網路上
+                    foreach (PortScanData data in form.returnList)
+                    {
+                        EIPBuilder.UpDown.ReturnMessage message;
+                        NodeInfo nodeInfo = Operator.GetNode(data.nodeId);
+                        bool result = data.moduleInfo.Type == ModuleType.CPU
+                            ? new EIPBuilder.UpDown.UpDownload.IOConn(data.moduleInfo, data.portIdx, this, data.nodeId, nodeInfo).Upload(true, out message)
+                            : new EIPBuilder.UpDown.UpDownload.IOConn_Module(data.moduleInfo, data.portIdx, this, nodeInfo).Upload(true, out message);
+                        if (!result)
+                            XtraMessageBox.Show(message.ErrorMessage, MultiLanguage.GetString("Common", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
+                }
             }
         }
 

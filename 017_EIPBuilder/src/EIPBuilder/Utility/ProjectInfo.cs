@@ -150,7 +150,7 @@ namespace EIPBuilder.Utility
         {
             string id = GetIspIni().ReadIni("SLOT00", "MODULE_ID", 500);
             ushort value;
-            ushort.TryParse(id, System.Globalization.NumberStyles.HexNumber, null, out value);
+            ushort.TryParse(id.Replace("0x", ""), System.Globalization.NumberStyles.HexNumber, null, out value);
             return value;
         }
 

@@ -147,7 +147,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 // the open connection.
                 if (TCPConnctor.IsConnected() == false)
                 {
-                    TCPConnctor.Open("127.0.0.1", 8895);
+                    TCPConnctor.Open("127.0.0.1", CommSetInfo.GetCommgrPort());
                 }
                 TCPConnctor.Send(CommandBufferEx, CommandBufferEx.Length);
                 RecvCommandPackage = TCPConnctor.Recv();
