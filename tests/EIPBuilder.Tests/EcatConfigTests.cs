@@ -34,7 +34,7 @@ namespace EIPBuilder.Tests
             Directory.CreateDirectory(Path.Combine(driver.Folder, "ENIBuilder", "ENI"));
             driver.ExpectFile(Path.Combine(driver.Folder, "Line.ecat"));
             driver.Menu("Menu_New_ItemClick");
-            TreeNode product = driver.Form.GetProdListForm().GetProductList().Nodes.Find("TD-100", true).First();
+            TreeNode product = driver.Form.GetProdListForm().GetProductList().Nodes.Find("0_381931", true).First();
             int slave = driver.Form.AddStation(product);
             ShowStation(driver, slave);
             return slave;
@@ -128,7 +128,7 @@ namespace EIPBuilder.Tests
             using (Driver driver = new Driver(NodeProtocol.ECAT))
             {
                 int first = NewLineWithDrive(driver);
-                TreeNode product = driver.Form.GetProdListForm().GetProductList().Nodes.Find("TD-100", true).First();
+                TreeNode product = driver.Form.GetProdListForm().GetProductList().Nodes.Find("0_381931", true).First();
                 int second = driver.Form.AddStation(product);
                 ShowStation(driver, first);
                 SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
