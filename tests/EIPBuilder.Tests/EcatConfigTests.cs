@@ -123,6 +123,36 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void MasterCycleTimeChosenIsSavedReopenedAndInTheEni()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                NewLineWithDrive(driver);
+                BaseOperator op = ProjectInfo.GetOperator();
+                int master = op.GetAllNodeId().Single(id => op.GetNode(id).IsMaster);
+                ShowStation(driver, master);
+                MasterConfigForm form = driver.Form.GetNWForm().EcatMasterForm;
+                DevExpress.XtraEditors.ComboBoxEdit cycle = Field<DevExpress.XtraEditors.ComboBoxEdit>(form, "comboBoxCycleTime");
+                cycle.SelectedIndex = cycle.Properties.Items.IndexOf("4000");
+                Application.DoEvents();
+
+                driver.Menu("Menu_Save_ItemClick");
+                driver.Menu("Menu_Close_ItemClick");
+                driver.ExpectFile(Path.Combine(driver.Folder, "Line", "Line.ecat"));
+                driver.Menu("Menu_Open_ItemClick");
+
+                op = ProjectInfo.GetOperator();
+                ShowStation(driver, master);
+                Assert.Equal(4000u, ((NodeECAT)op.GetNode(master).NodeBase).CycleTimeUs);
+                Assert.Equal("4000", Field<DevExpress.XtraEditors.ComboBoxEdit>(driver.Form.GetNWForm().EcatMasterForm, "comboBoxCycleTime").Text);
+                string eni = Path.Combine(driver.Folder, "eni.xml");
+                driver.ExpectFile(eni);
+                driver.Menu("barBtn_ExportENI_ItemClick");
+                Assert.Equal("4000", (string)XElement.Load(eni).Descendants("CycleTime").Single());
+            }
+        }
+
+        [Fact]
         public void InitCommandAddedAndCopiedAndAParameterAreKeptAndTheCommandsReachTheEni()
         {
             using (Driver driver = new Driver(NodeProtocol.ECAT))

@@ -259,6 +259,9 @@ namespace DevExpress.XtraEditors
             {
                 if (!Updating)
                     SetValueFromUser(Combo.SelectedItem ?? Combo.Text);
+                // The shown text follows the choice; a list-only combo box under Mono does not say so itself.
+                if (Combo.DropDownStyle == ComboBoxStyle.DropDownList && Combo.SelectedIndex >= 0)
+                    OnTextChanged(EventArgs.Empty);
                 if (Silent)
                     return;
                 SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
