@@ -53,7 +53,7 @@ namespace EIPBuilder.Tests
             Application.DoEvents();
         }
 
-        /// <summary>A left click on the first cell of a node's row, through the list's grid.</summary>
+        /// <summary>A left click on the first cell (its check box) of a root node's row, through the list's grid.</summary>
         private static void Click(TreeList list, TreeListNode node)
         {
             DataGridView grid = Driver.Find<DataGridView>(list).First();
@@ -65,6 +65,27 @@ namespace EIPBuilder.Tests
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, cell.Right - 10, cell.Y + cell.Height / 2, 0);
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
             Application.DoEvents();
+        }
+
+        /// <summary>Edit on the focused PDO, Add, an object of the dictionary; gives the objects that the dictionary listed.</summary>
+        private static string[] AddEntry(Driver driver, SlaveConfigForm slave, string index)
+        {
+            string[] dictionary = null;
+            driver.Expect("PdoSettingForm", f =>
+            {
+                driver.Expect("AddPdoEntryForm", a =>
+                {
+                    TreeList objects = Field<TreeList>(a, "treeListCoEObjDic");
+                    dictionary = objects.Nodes.Select(n => n.GetValue(0).ToString()).ToArray();
+                    objects.FocusedNode = objects.Nodes.First(n => n.GetValue(0).ToString() == index);
+                    Field<Control>(a, "tbSubIndex").Text = "0";
+                    Field<Button>(a, "btnOk").PerformClick();
+                });
+                Field<Button>(f, "btnAddEntry").PerformClick();
+                Field<Button>(f, "btnOk").PerformClick();
+            });
+            Field<Button>(slave, "btnPdoMappingEdit").PerformClick();
+            return dictionary;
         }
 
         private static XElement ExportEni(Driver driver, string name)
@@ -93,22 +114,7 @@ namespace EIPBuilder.Tests
                 Assert.Equal(new[] { "TxPDO 1,-1", "TxPDO 2,3" }, inputs.Nodes.Select(n => n.GetValue(0).ToString()).ToArray());
 
                 // Edit: an object of the CoE dictionary added to TxPDO 2.
-                string[] dictionary = null;
-                driver.Expect("PdoSettingForm", f =>
-                {
-                    driver.Expect("AddPdoEntryForm", a =>
-                    {
-                        TreeList objects = Field<TreeList>(a, "treeListCoEObjDic");
-                        dictionary = objects.Nodes.Select(n => n.GetValue(0).ToString()).ToArray();
-                        objects.FocusedNode = objects.Nodes.First(n => n.GetValue(0).ToString() == "0x606C");
-                        Field<Control>(a, "tbSubIndex").Text = "0";
-                        Field<Button>(a, "btnOk").PerformClick();
-                    });
-                    Field<Button>(f, "btnAddEntry").PerformClick();
-                    Field<Button>(f, "btnOk").PerformClick();
-                });
-                Field<Button>(slave, "btnPdoMappingEdit").PerformClick();
-                Assert.Equal(new[] { "0x6041", "0x6064", "0x606C" }, dictionary);
+                Assert.Equal(new[] { "0x6041", "0x6064", "0x606C" }, AddEntry(driver, slave, "0x606C"));
 
                 driver.Menu("Menu_Save_ItemClick");
                 driver.Menu("Menu_Close_ItemClick");
@@ -213,6 +219,31 @@ namespace EIPBuilder.Tests
                     Assert.Equal(new[] { "#x00006060", "#x0000607a" }, commands.Select(c => (string)c.Element("Index")).ToArray());
                     Assert.Contains("PS", commands[1].Elements("Transition").Select(t => t.Value));
                 }
+            }
+        }
+
+        [Fact]
+        public void SaveWritesTagsAndIoMappingOfThePdoEntriesWithAnAddedOne()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                NewLineWithDrive(driver);
+                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_PdoMapping");
+                TreeList inputs = Field<TreeList>(slave, "cellMergeTreeList_Input");
+                Click(inputs, inputs.Nodes[1]);
+                AddEntry(driver, slave, "0x606C");
+                ShowTab(slave, "tabPage_IOMapping");
+                Field<Button>(slave, "btnAutoFillSymbol").PerformClick();
+                driver.Menu("Menu_Save_ItemClick");
+
+                string[] names = { "TxPDO 2.Statusword", "TxPDO 2.Velocity actual value", "RxPDO 1.Controlword", "RxPDO 1.Target position" };
+                XElement tags = XElement.Load(Path.Combine(driver.Folder, "Line", "tag.xml"));
+                Assert.Equal(names.OrderBy(n => n), tags.Descendants("Name").Select(n => n.Value).OrderBy(n => n));
+                Delta.IO.Ini mapping = new Delta.IO.Ini(Path.Combine(driver.Folder, "Line", "IOMapping.ini"));
+                Assert.Equal(4, mapping.ReadInteger("IOMappingInfo", "IOMappingCount", 0));
+                Assert.Equal(names, Enumerable.Range(0, 4).Select(i => mapping.ReadString(i.ToString(), "Name", "", 100)).ToArray());
+                Assert.Equal("_1001_TxPDO_2_Velocity_actual_value", mapping.ReadString("1", "Variable", "", 100));
             }
         }
     }
