@@ -28,10 +28,11 @@ namespace EIPBuilder.Tests
         {
             Folder = Path.Combine(Path.GetTempPath(), "eipbuilder-" + Guid.NewGuid().ToString("N"));
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), Folder);
-            // What the program ships beside itself: the diagram's pictures and the revision history.
+            // What the program ships beside itself: the diagram's pictures, the revision history and the device map.
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image"), Path.Combine(Folder, "Image"));
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ENIBuilder", "EtherCATImage"), Path.Combine(Folder, "ENIBuilder", "EtherCATImage"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RevisionHistory.txt"), Path.Combine(Folder, "RevisionHistory.txt"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceMapping.ini"), Path.Combine(Folder, "DeviceMapping.ini"));
             // The saved window layout goes to this run's folder, not the user's.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
             // The file dialogs open in this folder (under Mono they start on the desktop folder).

@@ -10,6 +10,7 @@ namespace EIPBuilder
     {
         /// <summary>
         /// 程式進入點. 第一個參數選擇模式: EIP (預設) 或 ECAT.
+        /// 由 PLC 程式編輯軟體的硬體設定開啟時, 第二與第三個參數是 ISP 專案的資料夾與名稱.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
@@ -17,6 +18,12 @@ namespace EIPBuilder
             ProjectInfo.BuilderCode = NodeProtocol.EIP;
             if (args.Length > 0 && args[0].Equals("ECAT", StringComparison.OrdinalIgnoreCase))
                 ProjectInfo.BuilderCode = NodeProtocol.ECAT;
+            if (args.Length > 2)
+            {
+                ProjectInfo.IsOpenFromHw = true;
+                ProjectInfo.IspProjectPath = args[1];
+                ProjectInfo.IspProjectName = args[2];
+            }
 
             // 介面語系跟隨系統, 只支援簡中, 繁中與英文
             string culture = CultureInfo.CurrentUICulture.Name;

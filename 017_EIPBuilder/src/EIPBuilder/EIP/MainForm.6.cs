@@ -46,6 +46,8 @@ namespace EIPBuilder.EIP
             InitToolbar();
             MergeXML();
             LoadLayout();
+            if (ProjectInfo.IsOpenFromHw && !isEcat)
+                OpenHwProject();
         }
 
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -211,6 +213,34 @@ namespace EIPBuilder.EIP
             }
             InitForms();
             ProjectInfo.IsOperated = false;
+            UpdateTitle();
+        }
+
+        /// <summary>
+        /// 由硬體設定開啟: 專案是 ISP 專案資料夾中的 &lt;ISP 專案名稱&gt;_EIP. 存過的專案就開啟,
+        /// 否則由 ISP 專案的 ini 建立 CPU 站 (LoadingHWConfig 填好新的 operator 後換進來)
+        /// </summary>
+        private void OpenHwProject()
+        {
+            CloseProject();
+            string projectFile = Path.Combine(ProjectInfo.IspProjectPath, ProjectInfo.IspProjectName + "_EIP",
+                ProjectInfo.IspProjectName + "." + this.saveFileDialog.DefaultExt);
+            SetProjectPath(projectFile, false);
+            if (File.Exists(projectFile) && Operator.Load(projectFile, true))
+            {
+                LoadTabs();
+                UpdateProjectUnsetProperty();
+            }
+            else
+            {
+                BaseOperator tempOp = new EIPOperator();
+                if (LoadingHWConfig(ref tempOp) != -1)
+                {
+                    ProjectInfo.SetOperator(tempOp);
+                    Operator = tempOp;
+                }
+            }
+            InitForms();
             UpdateTitle();
         }
 

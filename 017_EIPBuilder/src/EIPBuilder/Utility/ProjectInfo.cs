@@ -66,6 +66,12 @@ namespace EIPBuilder.Utility
             return _operator;
         }
 
+        /// <summary>換成另一個 operator (由硬體設定建立專案時, 填好的 operator 換進來)</summary>
+        public static void SetOperator(BaseOperator op)
+        {
+            _operator = op;
+        }
+
         public static string GetEipExePath()
         {
             return EipExePath;

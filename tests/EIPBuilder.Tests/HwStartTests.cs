@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.Utility;
+using Xunit;
+
+namespace EIPBuilder.Tests
+{
+    /// <summary>
+    /// The builder opened from the PLC tool's hardware configuration: started on an ISP project (folder and
+    /// name, as Program.Main takes them from the command line) whose ini holds the CPU and its modules.
+    /// </summary>
+    public class HwStartTests : IDisposable
+    {
+        private readonly string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
+
+        public HwStartTests()
+        {
+            Directory.CreateDirectory(isp);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IspProject", "PLC1.ini"), Path.Combine(isp, "PLC1.ini"));
+            ProjectInfo.IsOpenFromHw = true;
+            ProjectInfo.IspProjectPath = isp;
+            ProjectInfo.IspProjectName = "PLC1";
+        }
+
+        public void Dispose()
+        {
+            ProjectInfo.IsOpenFromHw = false;
+            ProjectInfo.IspProjectPath = "";
+            ProjectInfo.IspProjectName = "";
+            Directory.Delete(isp, true);
+        }
+
+        [Fact]
+        public void HwStartLoadsTheCpuStationFromTheIspIni()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                // The network tab's form is shown once the window's messages run.
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                Assert.Equal("EIP Builder - PLC1", driver.Form.Text);
+                Assert.Equal(Path.Combine(isp, "PLC1_EIP"), ProjectInfo.ProjectPath);
+                BaseOperator op = ProjectInfo.GetOperator();
+                NodeInfo cpu = op.GetNode(0);
+                Assert.False(cpu.IsDrag);
+                Assert.True(cpu.IsMaster);
+                Assert.Equal("AH CPU", cpu.NodeName);
+                Assert.Equal("0x0000E000", cpu.CpuModule.DeltaModuleId);
+                Assert.Equal("PLC1", cpu.CpuModule.Name);
+                Assert.Equal("127.0.0.1", cpu.CpuModule.PortList[0].GetIPAddrStr());
+                ModuleInfo en = op.GetModule(0, true, 0, ModuleType.NORMAL);
+                Assert.Equal("0x00005881", en.DeltaModuleId);
+                Assert.Equal("127.0.0.2", en.PortList[0].GetIPAddrStr());
+            }
+        }
+    }
+}
