@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
 using Xunit;
@@ -51,6 +55,40 @@ namespace EIPBuilder.Tests
                 ModuleInfo en = op.GetModule(0, true, 0, ModuleType.NORMAL);
                 Assert.Equal("0x00005881", en.DeltaModuleId);
                 Assert.Equal("127.0.0.2", en.PortList[0].GetIPAddrStr());
+            }
+        }
+
+        private static DataExchForm Table(Driver driver)
+        {
+            DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
+            Assert.True(Driver.Pump(() => table.Visible));
+            return table;
+        }
+
+        [Fact]
+        public void DataExchangeRowAddedSavedAndReopened()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                // An adapter with an EDS connection on the HW CPU's line: the CPU port's data exchange table
+                // gets a row for it, with the EDS connection's RPI and sizes.
+                BaseOperator op = ProjectInfo.GetOperator();
+                int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExBlock row = Table(driver).DeTable.Blocks.Single();
+                Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
+                driver.Menu("Menu_Save_ItemClick");
+                string station = op.GetCpuModule(0).CreateTime.ToString();
+                Assert.True(File.Exists(Path.Combine(ProjectInfo.ProjectPath, station, station + "_P0.dmp")));
+            }
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                DataExBlock row = Table(driver).DeTable.Blocks.Single();
+                Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
             }
         }
     }
