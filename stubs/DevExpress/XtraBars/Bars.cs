@@ -601,6 +601,12 @@ namespace DevExpress.XtraBars
             }
         }
 
+        /// <summary>Non-public, as in DevExpress: lays the bars out again when their form is shown (017's EdsParam calls it by reflection).</summary>
+        internal void Activate()
+        {
+            Build();
+        }
+
         internal Image GetImage(int index)
         {
             if (index < 0)

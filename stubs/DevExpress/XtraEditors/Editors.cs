@@ -318,7 +318,10 @@ namespace DevExpress.XtraEditors
             if (Combo.Items.Cast<object>().SequenceEqual(Properties.Items))
                 return;
             var selected = EditValue;
+            // A new item list keeps the value, so the refill raises no events (the selection passes through -1).
+            bool silent = Silent;
             Updating = true;
+            Silent = true;
             try
             {
                 Combo.Items.Clear();
@@ -328,6 +331,7 @@ namespace DevExpress.XtraEditors
             finally
             {
                 Updating = false;
+                Silent = silent;
             }
         }
     }

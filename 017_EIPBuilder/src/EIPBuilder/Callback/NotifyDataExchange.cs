@@ -10,7 +10,8 @@ namespace EIPBuilder.Callback
     public class NotifyDataExchange
     {
         public static Action RepaintDataExchTable;
-        public static Action<NodeInfo, ModuleInfo, ConfigurationData> UpdateConfigSetting;
+        /// <summary>未由硬體設定開啟時不指定, 設定頁 (ConfigurationEdit) 照樣呼叫: 預設不做事</summary>
+        public static Action<NodeInfo, ModuleInfo, ConfigurationData> UpdateConfigSetting = delegate { };
         public static Action<NodeInfo, ModuleInfo, ConnectionInfo> RepaintDeltaRtuDataExchTable;
     }
 }

@@ -70,6 +70,8 @@ namespace EIPBuilder.EIP
         {
             NotifyObservers_MainFormClosed();
             CloseForms();
+            if (ProjectInfo.BuilderCode == NodeProtocol.EIP)
+                Parameter.EdsParam.DeleteTempFile();
         }
 
         /// <summary>
@@ -159,6 +161,9 @@ namespace EIPBuilder.EIP
             CloseForms();
             m_nwForm = null;
             CloseNWFormFlag = false;
+            // 未儲存的 EDS 參數暫存檔不留給下次開啟
+            if (ProjectInfo.BuilderCode == NodeProtocol.EIP)
+                Parameter.EdsParam.DeleteTempFile();
             Operator.ClearNetwork();
             ProjectInfo.ProjectPath = "";
             ProjectInfo.ProjectName = "";

@@ -70,7 +70,7 @@ namespace EIPBuilder.Parameter
             var edsXmlPath = ProjectInfo.GetEdsXmlListPath();
             var xd = XElement.Load(edsXmlPath);
 
-            var eds = from e in xd.Elements().Elements() where (e.Name == ("EdsName" + Path.GetFileNameWithoutExtension(edsFile))) select e;
+            var eds = from e in xd.Elements().Elements().Elements() where (e.Name == ("EdsName" + Path.GetFileNameWithoutExtension(edsFile))) select e;
 
             if (eds.Any())
             {
@@ -81,7 +81,7 @@ namespace EIPBuilder.Parameter
                         var edsName = rack.Name.ToString();
                         // Removes the "EdsName" prefix, in the same way as LoadChassisList.
                         edsName = edsName.Substring(7);
-                        var query = from e in xd.Elements().Elements()
+                        var query = from e in xd.Elements().Elements().Elements()
                                     where (e.Name == ("EdsName" + edsName))
                                     select e;
                         if (query.Any())
@@ -184,7 +184,7 @@ namespace EIPBuilder.Parameter
             var edsXmlPath = ProjectInfo.GetEdsXmlListPath();
             var xd = XElement.Load(edsXmlPath);
 
-            var eds = from e in xd.Elements().Elements()
+            var eds = from e in xd.Elements().Elements().Elements()
                 where (e.Name == ("EdsName" + Path.GetFileNameWithoutExtension(EdsPath)))
                 select e;
 
@@ -199,7 +199,7 @@ namespace EIPBuilder.Parameter
                         // name without its extension. That name is the key of ChassisList and is
                         // later joined with ".eds" to form the chassis path.
                         edsName = edsName.Substring(7);
-                        var query = from e in xd.Elements().Elements()
+                        var query = from e in xd.Elements().Elements().Elements()
                                     where (e.Name == ("EdsName" + edsName))
                                     select e;
                         if (query.Any())
@@ -316,7 +316,7 @@ namespace EIPBuilder.Parameter
             }
 
             var edsxmllist = ProjectInfo.GetEdsXmlListPath(); var xd = XElement.Load(edsxmllist);
-            var query = from el in xd.Elements().Elements().Elements()
+            var query = from el in xd.Elements().Elements().Elements().Elements()
                 where (el.Name == ("RackEds" + rackEds))
                 select el;
             if (query.Any())

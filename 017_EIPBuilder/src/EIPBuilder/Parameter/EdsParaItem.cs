@@ -357,7 +357,7 @@ namespace EIPBuilder.Parameter
         /// <summary>
         /// 从字符串得到数据值
         /// </summary>
-        public object ParseStringToValue(string str)
+        public dynamic ParseStringToValue(string str)
         {
             // The first two characters are dropped, so "0x" must lead the text. The test is a
             // case-insensitive Contains, so a marker placed later in the text still takes this

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTab;
+using DevExpress.XtraTreeList;
+using EIPBuilder.EIP;
+using EIPBuilder.Parameter;
+using EIPBuilder.Utility;
+using Xunit;
+
+namespace EIPBuilder.Tests
+{
+    /// <summary>
+    /// A station's parameter tabs: the EDS parameters and the rack configuration of a modular adapter, each
+    /// edited, saved and shown again after the project is opened.
+    /// </summary>
+    public class ParameterTests
+    {
+        /// <summary>
+        /// The EIP builder on a new project, with the devices of Data/Param installed (as the File Manager
+        /// installs them): an adapter with parameters that sits in slot 0 of a four-slot rack, the rack and
+        /// an input module for slots 1 to 3.
+        /// </summary>
+        private static Driver Start(string project)
+        {
+            Driver driver = new Driver(NodeProtocol.EIP);
+            driver.ExpectFile(Path.Combine(driver.Folder, project + ".eip"));
+            driver.Menu("Menu_New_ItemClick");
+            string source = Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS");
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+                File.Copy(file, Path.Combine(driver.Folder, "DescrFile", "EIP_EDS", file.Substring(source.Length + 1)), true);
+            driver.Form.GetProdListForm().ReLoadProductList(null);
+            // A double click on the product adds the station and shows its tabs.
+            TreeView list = driver.Form.GetProdListForm().GetProductList();
+            TreeNode adapter = list.Nodes.Find("Test RTU Adapter", true).First();
+            typeof(HwProdListForm).GetMethod("treeView_ProdList_NodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(driver.Form.GetProdListForm(), new object[] { list, new TreeNodeMouseClickEventArgs(adapter, MouseButtons.Left, 2, 0, 0) });
+            return driver;
+        }
+
+        private static void SaveCloseAndOpen(Driver driver, string project)
+        {
+            driver.Menu("Menu_Save_ItemClick");
+            driver.Menu("Menu_Close_ItemClick");
+            driver.ExpectFile(Path.Combine(driver.Folder, project, project + ".eip"));
+            driver.Menu("Menu_Open_ItemClick");
+        }
+
+        /// <summary>Shows the station tab of that title and returns its form.</summary>
+        private static T Tab<T>(Driver driver, string title) where T : Form
+        {
+            XtraTabControl tabs = (XtraTabControl)typeof(NWForm).GetField("NWtabCtrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(driver.Form.GetNWForm());
+            XtraTabPage page = tabs.TabPages.Cast<XtraTabPage>().Single(p => p.Text == title);
+            tabs.SelectedTabPage = page;
+            Application.DoEvents();
+            return page.Controls.OfType<T>().Single();
+        }
+
+        /// <summary>Types value into a cell of the list, as the cell's editor does.</summary>
+        private static void Edit(TreeList list, int row, int column, Action<BaseEdit> type)
+        {
+            Application.DoEvents();
+            list.FocusedNode = list.Nodes[row];
+            list.FocusedColumn = list.Columns[column];
+            list.ShowEditor();
+            type(list.ActiveEditor);
+            list.CloseEditor();
+        }
+
+        [Fact]
+        public void AnEdsParameterIsSavedAndShownAgain()
+        {
+            using (Driver driver = Start("Eds"))
+            {
+                TreeList parameters = Driver.Find<TreeList>(Tab<EdsParam>(driver, "Eds Param")).Single();
+                Assert.Equal("Scan Time", parameters.Nodes[0].GetDisplayText(2));
+                Edit(parameters, 0, 3, editor => editor.EditValue = "250");
+                Assert.Equal("250", parameters.Nodes[0].GetDisplayText(3));
+
+                SaveCloseAndOpen(driver, "Eds");
+
+                parameters = Driver.Find<TreeList>(Tab<EdsParam>(driver, "Eds Param")).Single();
+                Assert.Equal("250", parameters.Nodes[0].GetDisplayText(3));
+                Assert.Empty(driver.Messages);
+            }
+        }
+
+        [Fact]
+        public void TheAdaptersRackIsConfiguredAndSaved()
+        {
+            using (Driver driver = Start("Rack"))
+            {
+                ConfigurationEdit configuration = Tab<ConfigurationEdit>(driver, "Configuration Edit");
+                Driver.Find<ComboBoxEdit>(configuration).Single().SelectedIndex = 1;
+                TreeList slots = Driver.Find<TreeList>(configuration).Single();
+                Assert.Equal(4, slots.Nodes.Count);
+                Edit(slots, 1, 1, editor => ((ComboBoxEdit)editor).SelectedIndex = 1);
+
+                SaveCloseAndOpen(driver, "Rack");
+
+                Assert.Single(Directory.GetFiles(Path.Combine(driver.Folder, "Rack"), "2*.conf", SearchOption.AllDirectories));
+                configuration = Tab<ConfigurationEdit>(driver, "Configuration Edit");
+                Assert.Equal("Test Rack 4 Slot Rev1.1", Driver.Find<ComboBoxEdit>(configuration).Single().Text);
+                Assert.Equal("Test DI Module Rev1.2", Driver.Find<TreeList>(configuration).Single().Nodes[1].GetDisplayText(1));
+                Assert.Empty(driver.Messages);
+            }
+        }
+    }
+}
