@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -9,6 +10,7 @@ using DevExpress.XtraTreeList;
 using EIPBuilder.EIP;
 using EIPBuilder.Parameter;
 using EIPBuilder.Utility;
+using Syncfusion.Windows.Forms.Diagram;
 using Xunit;
 
 namespace EIPBuilder.Tests
@@ -106,6 +108,55 @@ namespace EIPBuilder.Tests
                 Assert.Equal("Test Rack 4 Slot Rev1.1", Driver.Find<ComboBoxEdit>(configuration).Single().Text);
                 Assert.Equal("Test DI Module Rev1.2", Driver.Find<TreeList>(configuration).Single().Nodes[1].GetDisplayText(1));
                 Assert.Empty(driver.Messages);
+            }
+        }
+
+        [Fact]
+        public void TheHwStationsModuleShowsItsHardwareParameters()
+        {
+            // Opened from the PLC tool's HW config (as HwStartTests): the CPU station of the ISP ini, module id 0xE000.
+            string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(isp);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IspProject", "PLC1.ini"), Path.Combine(isp, "PLC1.ini"));
+            ProjectInfo.IsOpenFromHw = true;
+            ProjectInfo.IspProjectPath = isp;
+            ProjectInfo.IspProjectName = "PLC1";
+            try
+            {
+                using (Driver driver = new Driver(NodeProtocol.EIP))
+                {
+                    // The CPU's description (DDF) and the DDF product catalog, where the program keeps them.
+                    string source = Path.Combine(driver.Folder, "Param", "DescrFile", "DDF");
+                    foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+                    {
+                        string target = Path.Combine(driver.Folder, "DescrFile", "DDF", file.Substring(source.Length + 1));
+                        Directory.CreateDirectory(Path.GetDirectoryName(target));
+                        File.Copy(file, target);
+                    }
+                    // A double click on the CPU module's button.
+                    NetworkDiagram network = driver.Form.GetNWForm().GetNetworkDiagram();
+                    Syncfusion.Windows.Forms.Diagram.Controls.Diagram diagram = Driver.Find<Syncfusion.Windows.Forms.Diagram.Controls.Diagram>(network).Single();
+                    Node button = ((Group)network.GetStationMap()[0]).Nodes.OfType<Group>().Select(m => m.Nodes.FindNodeByName("bnModule")).First(b => b != null);
+                    RectangleF bounds = button.BoundingRectangle;
+                    Point at = Point.Round(new PointF(bounds.X + bounds.Width / 2 - diagram.Origin.X, bounds.Y + bounds.Height / 2 - diagram.Origin.Y));
+                    diagram.Controller.OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+                    typeof(NetworkDiagram).GetMethod("diagram1_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(network, new object[] { diagram, new MouseEventArgs(MouseButtons.Left, 2, at.X, at.Y, 0) });
+
+                    Tab<HwConfiguration>(driver, "Configuration Table");
+                    HwParam parameters = Tab<HwParam>(driver, "Parameter");
+                    Assert.Equal("Scan", Driver.Find<TreeView>(parameters).Single().Nodes[0].Text);
+                    TreeList list = Driver.Find<TreeList>(parameters).Single();
+                    Assert.Equal(new[] { "Watchdog Time", "Fixed Scan Time" }, list.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0)).ToArray());
+                    Assert.Empty(driver.Messages);
+                }
+            }
+            finally
+            {
+                ProjectInfo.IsOpenFromHw = false;
+                ProjectInfo.IspProjectPath = "";
+                ProjectInfo.IspProjectName = "";
+                Directory.Delete(isp, true);
             }
         }
     }

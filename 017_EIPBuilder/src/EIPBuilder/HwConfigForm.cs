@@ -269,7 +269,7 @@ namespace EIPBuilder
                 // visible even if loading the parameters throws.
                 AddNewTab("Configuration Table", COnfgTable);
                 
-                string descFilePath = "D:\\ECAT\\Project\\EIPBuilder\\bin\\Debug\\DescrFile\\DDF\\";
+                string descFilePath = ProjectInfo.GetDdfPath();
                 HardwareConfig.DdfOperator ddfOpertor = new HardwareConfig.DdfOperator(descFilePath, DdfFileName);
                 Parameter.HwParam HwParam = new Parameter.HwParam(ddfOpertor);
                 AddNewTab("Parameter", HwParam);
@@ -318,6 +318,8 @@ namespace EIPBuilder
             f.TopLevel = false;
             this.splitContainerControl.Panel1.Controls.Add(f);
             f.Dock = DockStyle.Fill;
+            // 模組的硬體設定 (DDF 產品清單與參數) 屬於由硬體設定開啟的專案
+            f.HWCONFIG_Enable = ProjectInfo.IsOpenFromHw;
             f.Show();
             this.netForm = f;
 
