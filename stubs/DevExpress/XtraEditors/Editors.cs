@@ -321,7 +321,10 @@ namespace DevExpress.XtraEditors
             if (Combo.Items.Cast<object>().SequenceEqual(Properties.Items))
                 return;
             var selected = EditValue;
+            // A new item list keeps the value, so the refill raises no events (the selection passes through -1).
+            bool silent = Silent;
             Updating = true;
+            Silent = true;
             try
             {
                 Combo.Items.Clear();
@@ -331,6 +334,7 @@ namespace DevExpress.XtraEditors
             finally
             {
                 Updating = false;
+                Silent = silent;
             }
         }
     }
