@@ -137,5 +137,36 @@ namespace EIPBuilder.Tests
                 Assert.StartsWith(Resource.Resx.MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL"), driver.Messages.Single());
             });
         }
+
+        [Fact]
+        public void DiagnoseReportsAStationThatDoesNotAnswerAndListsTheScannedSlavesOfOneThatDoes()
+        {
+            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "plc.json")))
+            using (CommgrServer commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plc.Start(0) } }))
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"),
+                    "[COMMGR]\nPORT=" + commgr.Start(0) + "\n[COMMGR_DRIVER]\n0=Ethernet,ETHERNET_PORT,127.0.0.1;127.0.0.2\n");
+                driver.ExpectFile(Path.Combine(driver.Folder, "Line.ecat"));
+                driver.Menu("Menu_New_ItemClick");
+                CommSetInfo.SetDriverName("Ethernet");
+                CommSetInfo.SetStationNo(2);
+                int[] slaves = new int[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    // 127.0.0.2 has no device; 127.0.0.1 is the AH CPU with its EtherCAT master.
+                    CommSetInfo.SetIpAddress(i == 0 ? "127.0.0.2" : "127.0.0.1");
+                    driver.Expect("ECATDiagnoseForm", f =>
+                    {
+                        slaves[i] = Control<TreeList>(f, "treeList_HW").Nodes.Count;
+                        f.Close();
+                    });
+                    driver.Menu("Menu_Diagnose_ItemClick");
+                }
+
+                Assert.StartsWith(Resource.Resx.MultiLanguage.GetString("ECATMsg", "DiagnoseErr"), driver.Messages.Single());
+                Assert.Equal(new[] { 0, 2 }, slaves);
+            }
+        }
     }
 }
