@@ -9,6 +9,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
+using Obledex.ESIPaser;
 using PlcSimulator;
 using Xunit;
 
@@ -35,6 +36,15 @@ namespace EIPBuilder.Tests
                 Driver = new Driver(NodeProtocol.ECAT);
                 File.WriteAllText(Path.Combine(Driver.Folder, "EIPConfig.ini"),
                     "[COMMGR]\nPORT=" + commgrPort + "\n[COMMGR_DRIVER]\n0=Ethernet,ETHERNET_PORT,127.0.0.1\n");
+                // The coupler's device database, as the File Manager writes it beside its .ini.
+                ESI esi = new ESI();
+                esi.Parse(Path.Combine(Driver.Folder, "ENIBuilder", "EtherCAT", "EcatCoupler.xml"), "", false);
+                esi.WriteDb(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ENIBuilder", "ESIIni", "schema.db"),
+                    Path.Combine(Driver.Folder, "ENIBuilder", "ESIIni", "2.4096.1.db"), esi.Devices[0]);
+                // The ENI generator (018) that a save runs, as the build puts it beside the program.
+                Directory.CreateDirectory(Path.Combine(Driver.Folder, "ENIBuilder", "ENI"));
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "018_EniBuilder", "bin", "Debug")))
+                    File.Copy(file, Path.Combine(Driver.Folder, "ENIBuilder", Path.GetFileName(file)));
                 // Communication Setting not yet filled, as at the program's start.
                 CommSetInfo.SetDriverName("");
                 CommSetInfo.SetIpAddress("0.0.0.0");
@@ -103,6 +113,37 @@ namespace EIPBuilder.Tests
                 string[][] rows = online.Scan(false);
                 Assert.Equal(new[] { "1001 (auto)", "1002 (auto)" }, rows.Select(r => r[1]).ToArray());
                 Assert.All(rows, r => Assert.Equal(new[] { "Test Coupler", "Test Vendor", "0x1000(4096)", "0x1(1)" }, new[] { r[0], r[2], r[3], r[4] }));
+            }
+        }
+
+        [Fact]
+        public void ScanJoinsTheSlavesToTheProject()
+        {
+            using (Online online = new Online())
+            {
+                online.CommSetting(2);
+                online.Scan(true);
+                Assert.Equal(new[] { "Test Coupler 1001", "Test Coupler 1002" }, online.Slaves());
+            }
+        }
+
+        [Fact]
+        public void DownloadThenUploadGivesBackTheProject()
+        {
+            using (Online online = new Online())
+            {
+                online.CommSetting(2);
+                online.Scan(true);
+                online.Driver.Menu("Menu_Downloader_ItemClick");
+                Assert.Contains("Download", online.Driver.Messages.Last());
+
+                // A new project, without slaves, then the upload.
+                online.Driver.Menu("Menu_Close_ItemClick");
+                online.Driver.ExpectFile(Path.Combine(online.Driver.Folder, "Back.ecat"));
+                online.Driver.Menu("Menu_New_ItemClick");
+                Assert.Empty(online.Slaves());
+                online.Driver.Menu("Menu_Uploader_ItemClick");
+                Assert.Equal(new[] { "Test Coupler 1001", "Test Coupler 1002" }, online.Slaves());
             }
         }
 

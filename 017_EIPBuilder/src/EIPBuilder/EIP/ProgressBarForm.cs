@@ -6,7 +6,7 @@ using DevExpress.XtraEditors;
 namespace EIPBuilder.EIP
 {
     /// <summary>
-    /// 上傳/下載的進度視窗: 定時讀取進度 (getValue, 0 到 100); 取消時呼叫 finish, 作業結束時呼叫 SetProgressClose
+    /// 上傳/下載的進度視窗: 定時讀取進度 (getValue, 0 到 100); 取消時呼叫 finish; 進度到 100 時呼叫 finish(100) 並關閉, 作業失敗時呼叫 SetProgressClose
     /// </summary>
     public class ProgressBarForm : XtraForm
     {
@@ -33,7 +33,16 @@ namespace EIPBuilder.EIP
             button_Cancel.Click += (s, e) => this.finish(-1);
             Controls.AddRange(new Control[] { label_Text, progressBar, button_Cancel });
 
-            timer.Tick += (s, e) => progressBar.Value = Math.Max(0, Math.Min(100, this.getValue()));
+            timer.Tick += (s, e) =>
+            {
+                progressBar.Value = Math.Max(0, Math.Min(100, this.getValue()));
+                if (progressBar.Value == 100)
+                {
+                    timer.Stop();
+                    this.finish(100);
+                    Close();
+                }
+            };
             timer.Start();
         }
 
