@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
@@ -79,8 +80,32 @@ namespace EIPBuilder.Tests
                 Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
                 Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
                 driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
-                DataExBlock row = Table(driver).DeTable.Blocks.Single();
+                DataExchForm table = Table(driver);
+                DataExBlock row = table.DeTable.Blocks.Single();
                 Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
+
+                // The Help button: the EDS connection picked again in HelpForm.
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                bool shown = false;
+                driver.Expect("HelpForm", f =>
+                {
+                    shown = true;
+                    Driver.Find<Button>(f).First(b => b.Name == "Btn_OK").PerformClick();
+                });
+                grid.GetType().GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(table.GetColumnIndex(ColumnInfo.SetSlaveModule), 0) });
+                Assert.True(shown);
+                Assert.Equal("Connection1", row.ConnectionKey);
+
+                // The row's Property button: the RPI set to 20 ms.
+                driver.Expect("PropertyFrm", f =>
+                {
+                    Driver.Find<NumericUpDown>(f).Single().Value = 20;
+                    Driver.Find<Button>(f).First(b => b.Name == "Btn_OK").PerformClick();
+                });
+                grid.GetType().GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Rows[0].Cells.OfType<DataGridViewButtonCell>().Last().ColumnIndex, 0) });
+                Assert.Equal(20000u, row.RPI);
                 driver.Menu("Menu_Save_ItemClick");
                 string station = op.GetCpuModule(0).CreateTime.ToString();
                 Assert.True(File.Exists(Path.Combine(ProjectInfo.ProjectPath, station, station + "_P0.dmp")));
@@ -88,7 +113,7 @@ namespace EIPBuilder.Tests
             using (Driver driver = new Driver(NodeProtocol.EIP))
             {
                 DataExBlock row = Table(driver).DeTable.Blocks.Single();
-                Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
+                Assert.Equal(new object[] { "192.168.1.1", "Connection1", 20000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
             }
         }
     }

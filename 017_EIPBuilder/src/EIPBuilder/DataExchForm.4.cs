@@ -661,6 +661,40 @@ namespace EIPBuilder
             }
         }
 
+        /// <summary>
+        /// 區塊的按鈕: Help 欄選擇連線 (有 EDS 用 HelpForm, 沒有 EDS 的裝置用 HelpForm_NonEDS, 沒有組態資料),
+        /// Property 欄設定連線屬性 (RPI, 觸發方式, PropertyFrm)
+        /// </summary>
+        private void DEGridView_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            DataGridViewDisableButtonCell button = e.RowIndex < 0 ? null : DEGridView[e.ColumnIndex, e.RowIndex] as DataGridViewDisableButtonCell;
+            if (button == null || !button.Enabled || e.RowIndex / 2 >= DeTable.Blocks.Count)
+            {
+                return;
+            }
+            DataExBlock block = DeTable.Blocks[e.RowIndex / 2];
+            Form form;
+            if (e.ColumnIndex == GetColumnIndex(ColumnInfo.SetSlaveModule))
+            {
+                if (block.HasEds)
+                    form = new HelpForm(ref block, DeLenthDefine.CFG_DATA_LENGTH);
+                else
+                    form = new HelpForm_NonEDS(TModuleInfo, 0, ref block, DeLenthDefine.CFG_DATA_LENGTH);
+            }
+            else
+            {
+                form = new PropertyFrm(block.AdapterEdsName, ref block);
+            }
+            using (form)
+            {
+                if (form.ShowDialog() == DialogResult.OK)
+                {
+                    AddDataToTable(e.RowIndex / 2, 1);
+                    ProjectInfo.IsOperated = true;
+                }
+            }
+        }
+
         private void MenuItem_Clean_Click(object sender, EventArgs e)
         {
             int currentBlockIndex = DEGridView.CurrentCell.RowIndex / 2;

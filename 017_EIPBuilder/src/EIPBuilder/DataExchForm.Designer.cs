@@ -100,6 +100,7 @@ namespace EIPBuilder
             this.DEGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
             this.DEGridView.TabIndex = 0;
             this.DEGridView.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.DEGridView_CellEndEdit);
+            this.DEGridView.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.DEGridView_CellContentClick);
             this.DEGridView.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.DEGridView_CellFormatting);
             this.DEGridView.CellPainting += new System.Windows.Forms.DataGridViewCellPaintingEventHandler(this.DEGridView_CellPainting);
             this.DEGridView.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.DEGridView_EditingControlShowing);
