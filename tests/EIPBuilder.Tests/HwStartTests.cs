@@ -104,8 +104,21 @@ namespace EIPBuilder.Tests
                     Driver.Find<Button>(f).First(b => b.Name == "Btn_OK").PerformClick();
                 });
                 grid.GetType().GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Rows[0].Cells.OfType<DataGridViewButtonCell>().Last().ColumnIndex, 0) });
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(table.GetColumnIndex(ColumnInfo.InputAssemble), 0) });
                 Assert.Equal(20000u, row.RPI);
+
+                // A scanner address that is no device address: Check lists the row in the Checking window; put back, none.
+                int addressColumn = table.GetColumnIndex(ColumnInfo.InputAmount);
+                ListView checking = Driver.Find<ListView>(driver.Get<Form>("m_checkingMsgForm")).Single();
+                foreach (string address in new[] { "D1X", "D0" })
+                {
+                    grid[addressColumn, 0].Value = address;
+                    grid.GetType().GetMethod("OnCellEndEdit", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(grid, new object[] { new DataGridViewCellEventArgs(addressColumn, 0) });
+                    driver.Menu("Menu_Check_ItemClick");
+                    Assert.Equal(address == "D0" ? 0 : 1, checking.Items.Count);
+                }
+                Assert.Equal(new[] { "The project check found no errors." }, driver.Messages);
                 driver.Menu("Menu_Save_ItemClick");
                 string station = op.GetCpuModule(0).CreateTime.ToString();
                 Assert.True(File.Exists(Path.Combine(ProjectInfo.ProjectPath, station, station + "_P0.dmp")));

@@ -22,7 +22,7 @@ namespace EIPBuilder
             this.button5 = new DevExpress.XtraEditors.SimpleButton();
             this.button6 = new DevExpress.XtraEditors.SimpleButton();
             this.btnSort = new DevExpress.XtraEditors.SimpleButton();
-            this.DEGridView = new System.Windows.Forms.DataGridView();
+            this.DEGridView = new EIPBuilder.DataExGridView();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.MenuItem_Insert = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_Clean = new System.Windows.Forms.ToolStripMenuItem();

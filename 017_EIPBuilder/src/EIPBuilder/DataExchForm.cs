@@ -25,7 +25,7 @@ namespace EIPBuilder
     public partial class DataExchForm : DevExpress.XtraEditors.XtraForm
     {
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.DataGridView DEGridView;
+        private EIPBuilder.DataExGridView DEGridView;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_MoveUp;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_MoveDown;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_Delete;
