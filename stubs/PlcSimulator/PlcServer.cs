@@ -15,7 +15,7 @@ namespace PlcSimulator
 {
     /// <summary>
     /// A Modbus TCP server on 127.0.0.1 that holds one AS rack and one AH rack (which a file may
-    /// leave out), read from a JSON file. Each frame goes to the CPU whose slave id is its unit id; a frame for any other unit
+    /// leave out), read from a JSON file. Each frame goes to the CPU or device whose slave id is its unit id; a frame for any other unit
     /// gets no answer, as on a line with no such device.
     /// </summary>
     public sealed class PlcServer : IDisposable
@@ -28,6 +28,10 @@ namespace PlcSimulator
 
         [JsonProperty]
         internal AhCpu AH { get; set; }
+
+        /// <summary>Devices with a parameter backup area on the line (BackupDevice.cs).</summary>
+        [JsonProperty]
+        internal List<BackupDevice> Devices { get; set; } = new List<BackupDevice>();
 
         public static PlcServer Load(string configPath)
         {
@@ -89,11 +93,11 @@ namespace PlcSimulator
                         byte[] header = Read(stream, 6);
                         byte[] frame = Read(stream, (header[4] << 8) | header[5]);
                         Cpu cpu = frame[0] == AS.SlaveId ? AS : frame[0] == AH?.SlaveId ? (Cpu)AH : null;
-                        if (cpu == null)
+                        byte[] answer = cpu != null ? cpu.Answer(frame) : BackupDevice.Answer(Devices, frame);
+                        if (answer == null)
                         {
                             continue;
                         }
-                        byte[] answer = cpu.Answer(frame);
                         byte[] adu = new byte[6 + answer.Length];
                         adu[0] = header[0];
                         adu[1] = header[1];

@@ -169,6 +169,10 @@ namespace EIPBuilder
                 EdsParamForm = new Parameter.EdsParam(nodeInfo, moduleInfo);
                 AddNewTab(EdsParamForm.Text, EdsParamForm);
 
+                //show parameter backup
+                ParameterBackup.ParamBackupForm ParamBackup = new ParameterBackup.ParamBackupForm(nodeInfo, moduleInfo);
+                AddNewTab(ParamBackup.Text, ParamBackup);
+
                 //show Configuration
                 if (Parameter.ConfigurationEdit.IsSupported(moduleInfo))
                 {

@@ -80,8 +80,9 @@ namespace DevExpress.Utils
         /// <summary>Applies the colours and font in use to a standard control.</summary>
         public void ApplyTo(Control control)
         {
+            // A text box takes no transparent colour: it shows the dialog colour behind it instead.
             if (Options.UseBackColor && !backColor.IsEmpty)
-                control.BackColor = backColor;
+                control.BackColor = backColor.A < 255 && control is TextBoxBase ? SystemColors.Control : backColor;
             if (Options.UseForeColor && !foreColor.IsEmpty)
                 control.ForeColor = foreColor;
             if (Options.UseFont && font != null)

@@ -19,7 +19,6 @@ namespace EIPBuilder.ParameterBackup
         public ParamBackupInfo()
         {
             BackupPath = "";
-            RestorePath = "";
             Password = "";
             StationId = 1;
             CompatibilityCheck = new CompatibilityCheck();

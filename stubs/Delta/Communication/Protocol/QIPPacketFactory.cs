@@ -174,6 +174,11 @@ namespace Delta.Communication.Protocol
                 {
                     this.ResponseBlock.OperationResult = (ushort)((this.ResponseBlock.Data[0] << 8) | this.ResponseBlock.Data[1]);
                 }
+                // A passed-on identification answer (0x07) counts its objects as a direct one does.
+                if (this.ResponseBlock.CommandNo == 0x07 && this.ResponseBlock.Data.Length >= 7 && this.ResponseBlock.Data[0] == FuncIdentification)
+                {
+                    this.ResponseBlock.ObjectCount = this.ResponseBlock.Data[6];
+                }
             }
             else if (func == FuncIdentification)
             {

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Commgr;
+using DevExpress.XtraTab;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.ParameterBackup;
+using EIPBuilder.Utility;
+using PlcSimulator;
+using Xunit;
+
+namespace EIPBuilder.Tests
+{
+    /// <summary>
+    /// A station's parameter backup page (ParamBackupForm) against the PLC stand-in's backup device at
+    /// station 3 (stubs/PlcSimulator/plc.json), reached through the COMMGR stand-in on loopback: the
+    /// station's IP is 127.0.0.1, and the COMMGR sends its port 502 to the PLC stand-in.
+    /// </summary>
+    public class ParamBackupTests : IDisposable
+    {
+        private const string DeviceParameters = "0001000200030004000500060007000800090010001100120013001400150016";
+        private readonly PlcServer plc;
+        private readonly CommgrServer commgr;
+        private readonly Driver driver = new Driver(NodeProtocol.EIP);
+        private ModuleInfo module;
+
+        public ParamBackupTests()
+        {
+            plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "plc.json"));
+            int plcPort = plc.Start(0);
+            commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plcPort } });
+            File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"),
+                "[COMMGR]\nPORT=" + commgr.Start(0) + "\n[COMMGR_DRIVER]\n0=Ethernet,ETHERNET_PORT,127.0.0.1\n");
+        }
+
+        public void Dispose()
+        {
+            driver.Dispose();
+            commgr.Dispose();
+            plc.Dispose();
+        }
+
+        /// <summary>A new project with one station at 127.0.0.1 whose page opens as a click on the station opens it.</summary>
+        private ParamBackupForm OpenPage(string password, string backupFile)
+        {
+            driver.ExpectFile(Path.Combine(driver.Folder, "Backup.eip"));
+            driver.Menu("Menu_New_ItemClick");
+            int id = driver.Form.AddStation(driver.Form.GetProdListForm().GetProductList().Nodes.Find("Test Adapter", true).First());
+            module = ProjectInfo.GetOperator().GetCpuModule(id);
+            module.PortList[0].IPAddr = DataHandling.IpStrToUint("127.0.0.1");
+            module.ParamBackup.Password = password;
+            module.ParamBackup.BackupPath = backupFile;
+            driver.Form.GetNWForm().ShowBottomTab_StationInfo(ProjectInfo.GetOperator().GetNode(id), module);
+            ParamBackupForm page = Driver.Find<ParamBackupForm>(driver.Form.GetNWForm()).Single();
+            XtraTabControl tabs = Driver.Find<XtraTabControl>(driver.Form.GetNWForm()).Single();
+            tabs.SelectedTabPage = (XtraTabPage)page.Parent;
+            Application.DoEvents();
+            Control("textEditStationId", page).Text = "3";
+            return page;
+        }
+
+        private static Control Control(string name, Control page)
+        {
+            return Driver.Find<Control>(page).First(c => c.Name == name);
+        }
+
+        private string Click(string button, ParamBackupForm page)
+        {
+            int count = driver.Messages.Count;
+            ((Button)Control(button, page)).PerformClick();
+            Assert.True(Driver.Pump(() => driver.Messages.Count > count));
+            return driver.Messages.Last();
+        }
+
+        private static string Param(string file)
+        {
+            return File.ReadAllLines(file).First(l => l.StartsWith("Param=")).Substring(6);
+        }
+
+        [Fact]
+        public void BackupThenRestoreWritesTheFilesParametersToTheDevice()
+        {
+            string first = Path.Combine(driver.Folder, "3_first.par");
+            ParamBackupForm page = OpenPage("1234", first);
+
+            Assert.Equal("All done.", Click("btn_Upload", page));
+            Assert.Equal(DeviceParameters, Param(first));
+            Assert.Equal(first, module.ParamBackup.RestorePath);
+
+            // The file's parameters changed, restored, then backed up again into a second file.
+            string changed = "FFEE" + DeviceParameters.Substring(4);
+            File.WriteAllText(first, File.ReadAllText(first).Replace(DeviceParameters, changed));
+            Assert.Equal("All done.", Click("btn_Download", page));
+            string second = Path.Combine(driver.Folder, "3_second.par");
+            module.ParamBackup.BackupPath = second;
+            Assert.Equal("All done.", Click("btn_Upload", page));
+            Assert.Equal(changed, Param(second));
+        }
+
+        [Fact]
+        public void BackupWithAWrongPasswordSaysSo()
+        {
+            ParamBackupForm page = OpenPage("9999", Path.Combine(driver.Folder, "3_wrong.par"));
+
+            Assert.Contains("The password does not match.", Click("btn_Upload", page));
+        }
+
+        [Fact]
+        public void RestoreOfAnotherVersionsBackupFailsTheCompatibilityCheck()
+        {
+            string file = Path.Combine(driver.Folder, "3_other.par");
+            File.WriteAllText(file, "[Backup]\nProductCode=00DC0001000000000000000000000001\nVersion=1.3.0.0\nID=3\nFileSize=2\nParam=ABCD\n");
+            ParamBackupForm page = OpenPage("1234", "");
+            module.ParamBackup.RestorePath = file;
+
+            Assert.Contains("compatibility check failed", Click("btn_Download", page));
+        }
+    }
+}
