@@ -3,7 +3,8 @@
 // address it is given: it registers sessions, accepts Forward_Open and Forward_Close of a class 3
 // connection and, on that connection, Set_Attribute_Single of the Configuration Control attribute
 // of its one TCP/IP Interface object (class 0xF5, instance 1, attribute 3). It records that value
-// (0 stored address, 1 BOOTP, 2 DHCP) and prints it. Any other request gets an error status.
+// (0 stored address, 1 BOOTP, 2 DHCP) and prints it. The other objects it answers are in Objects.cs;
+// any other request gets an error status.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,7 +14,7 @@ using System.Threading;
 
 namespace EipDevice
 {
-    public class Device
+    public partial class Device
     {
         public const int Port = 44818;
         private static readonly byte[] ConfigurationControlPath = { 0x20, 0xF5, 0x24, 0x01, 0x30, 0x03 };
@@ -140,6 +141,7 @@ namespace EipDevice
         {
             byte[] cip = data.Skip(22).ToArray();
             byte status = 0x08;  // service not supported
+            byte[] value = new byte[0];
             if (cip[0] == 0x10)
             {
                 status = 0x05;   // path destination unknown
@@ -150,7 +152,11 @@ namespace EipDevice
                     status = 0;
                 }
             }
-            byte[] reply = { (byte)(cip[0] | 0x80), 0, status, 0 };
+            if (status != 0)
+            {
+                status = this.Answer(cip, ref value);  // the other objects (Objects.cs)
+            }
+            byte[] reply = new byte[] { (byte)(cip[0] | 0x80), 0, status, 0 }.Concat(value).ToArray();
             return new byte[8] { 0, 0, 0, 0, 0, 0, 2, 0 }.Concat(new byte[] { 0xA1, 0, 4, 0 }).Concat(BitConverter.GetBytes(toId))
                 .Concat(new byte[] { 0xB1, 0 }).Concat(BitConverter.GetBytes((ushort)(reply.Length + 2)))
                 .Concat(data.Skip(20).Take(2)).Concat(reply).ToArray();

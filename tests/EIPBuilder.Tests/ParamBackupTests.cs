@@ -2,9 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using System.Windows.Forms;
 using Commgr;
+using DevExpress.XtraBars;
 using DevExpress.XtraTab;
+using EIPBuilder.Parameter;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.ParameterBackup;
 using EIPBuilder.Utility;
@@ -116,6 +120,72 @@ namespace EIPBuilder.Tests
             module.ParamBackup.RestorePath = file;
 
             Assert.Contains("compatibility check failed", Click("btn_Download", page));
+        }
+    }
+
+    /// <summary>
+    /// A station's EtherNet/IP parameter page in online mode (EipParam) against the EtherNet/IP device
+    /// stand-in on 127.0.0.1:44818, the station's IP on its line.
+    /// </summary>
+    public class EipParamTests : IDisposable
+    {
+        private readonly EipDevice.Device device = new EipDevice.Device(IPAddress.Loopback);
+        private readonly Driver driver = new Driver(NodeProtocol.EIP);
+
+        public EipParamTests()
+        {
+            device.Start();
+            // The value texts of the page beside the program.
+            string reference = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "reference");
+            Directory.CreateDirectory(Path.Combine(driver.Folder, "reference"));
+            foreach (string file in Directory.GetFiles(reference))
+                File.Copy(file, Path.Combine(driver.Folder, "reference", Path.GetFileName(file)));
+        }
+
+        public void Dispose()
+        {
+            driver.Dispose();
+            device.Stop();
+        }
+
+        private static void Click(EipParam page, string item)
+        {
+            ((BarItem)typeof(EipParam).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void RefreshReadsTheIpSettingsAndSetWritesThemToTheDevice()
+        {
+            driver.ExpectFile(Path.Combine(driver.Folder, "Online.eip"));
+            driver.Menu("Menu_New_ItemClick");
+            BaseOperator op = ProjectInfo.GetOperator();
+            int station = driver.Form.AddStation(driver.Form.GetProdListForm().GetProductList().Nodes.Find("Test Adapter", true).First());
+            int line = op.AddLine();
+            op.AddConnection(line, station, ModuleType.CPU, 0);
+            op.SetConnectionPortIp(station, ModuleType.CPU, 0, DataHandling.IpStrToUint("127.0.0.1"));
+            // What a click on the station does in online mode.
+            driver.Form.GetNWForm().ShowBottomTab_EipOnline(op.GetNode(station), op.GetCpuModule(station), op.GetLine(line));
+            EipParam page = Driver.Find<EipParam>(driver.Form.GetNWForm()).Single();
+            Driver.Find<XtraTabControl>(driver.Form.GetNWForm()).Single().SelectedTabPage = (XtraTabPage)page.Parent;
+            Application.DoEvents();
+            TreeView topics = Driver.Find<TreeView>(page).Single();
+            topics.SelectedNode = topics.Nodes["1"];
+            DevExpress.XtraTreeList.TreeList tree = Driver.Find<DevExpress.XtraTreeList.TreeList>(page).Single();
+
+            Click(page, "barButtonItem_Refresh");
+            Func<int, object> value = row => tree.Nodes[0].Nodes[row].GetValue(1);
+            Assert.Equal(new object[] { "Static", "127.0.0.1", "255.0.0.0", "127.0.0.254", "eipdevice" }, Enumerable.Range(0, 5).Select(value).ToArray());
+
+            tree.Nodes[0].Nodes[3].SetValue(1, "127.0.0.100");
+            tree.Nodes[0].Nodes[4].SetValue(1, "press-7");
+            Click(page, "barButtonItem_Set");
+            Assert.Equal("press-7", device.HostName);
+
+            tree.Nodes[0].Nodes[4].SetValue(1, "");
+            Click(page, "barButtonItem_Refresh");
+            Assert.Equal(new object[] { "Static", "127.0.0.1", "255.0.0.0", "127.0.0.100", "press-7" }, Enumerable.Range(0, 5).Select(value).ToArray());
+            Assert.Empty(driver.Messages);
         }
     }
 }

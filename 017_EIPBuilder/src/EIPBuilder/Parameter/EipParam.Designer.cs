@@ -83,10 +83,11 @@ namespace EIPBuilder.Parameter
             this.treeList.CellValueChanged += new DevExpress.XtraTreeList.CellValueChangedEventHandler(this.treeList_CellValueChanged);
             this.treeList.ShowingEditor += new System.ComponentModel.CancelEventHandler(this.treeList_ShowingEditor);
             // 
-            // repository items: the IP mode, on/off, key and port choices are filled from this
-            // form's resources when a page is shown (treeList_ChangeLanguage)
+            // repository items: the IP mode, on/off, key and port choices come from this form's
+            // resources (treeList_ChangeLanguage fills them again for another language)
             // 
             this.repositoryItemComboBox_IP.Name = "repositoryItemComboBox_IP";
+            this.repositoryItemComboBox_IP.Items.AddRange(new object[] { resources.GetString("repositoryItemComboBox_IP.Items"), resources.GetString("repositoryItemComboBox_IP.Items1"), resources.GetString("repositoryItemComboBox_IP.Items2") });
             this.repositoryItemComboBox_IP.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.repositoryItemButtonEdit.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Glyph)});
@@ -97,8 +98,10 @@ namespace EIPBuilder.Parameter
             this.repositoryItemTextEdit_ReadOnly.Name = "repositoryItemTextEdit_ReadOnly";
             this.repositoryItemTextEdit_ReadOnly.ReadOnly = true;
             this.repositoryItemComboBox_On.Name = "repositoryItemComboBox_On";
+            this.repositoryItemComboBox_On.Items.AddRange(new object[] { resources.GetString("repositoryItemComboBox_On.Items"), resources.GetString("repositoryItemComboBox_On.Items1") });
             this.repositoryItemComboBox_On.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.repositoryItemComboBox_Key.Name = "repositoryItemComboBox_Key";
+            this.repositoryItemComboBox_Key.Items.AddRange(new object[] { resources.GetString("repositoryItemComboBox_Key.Items"), resources.GetString("repositoryItemComboBox_Key.Items1"), resources.GetString("repositoryItemComboBox_Key.Items2") });
             this.repositoryItemComboBox_Key.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.repositoryItemTextEdit_IPMask.Mask.EditMask = "(25[0-5]|2[0-4][0-9]|1[0-9]{2}|[1-9]?[0-9])(\\.(25[0-5]|2[0-4][0-9]|1[0-9]{2}|[1-9]?[0-9])){3}";
             this.repositoryItemTextEdit_IPMask.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.RegEx;
@@ -110,6 +113,7 @@ namespace EIPBuilder.Parameter
             this.repositoryItemComboBox_OutFormat.Name = "repositoryItemComboBox_OutFormat";
             this.repositoryItemComboBox_OutFormat.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.repositoryItemComboBox_PortEnable.Name = "repositoryItemComboBox_PortEnable";
+            this.repositoryItemComboBox_PortEnable.Items.AddRange(new object[] { resources.GetString("repositoryItemComboBox_PortEnable.Items"), resources.GetString("repositoryItemComboBox_PortEnable.Items1") });
             this.repositoryItemComboBox_PortEnable.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             // 
             // barManager
