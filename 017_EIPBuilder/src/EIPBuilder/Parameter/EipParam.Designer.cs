@@ -176,6 +176,7 @@ namespace EIPBuilder.Parameter
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(784, 461);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Controls.Add(this.splitContainerControl);
             this.Name = "EipParam";
             resources.ApplyResources(this, "$this");
