@@ -1306,9 +1306,7 @@ namespace ECATBuilder.Communication
                     }
                 }
 
-                // This adds the byte length to a word address, so reads after the first batch
-                // start at twice the offset a word step would give.
-                beginAddr += (int)(actualGetCount * ScanInfo.SCAN_NODE_INFO_LENGTH); //word address (1 word = ( 2 byte))
+                beginAddr += (int)(actualGetCount * (ScanInfo.SCAN_NODE_INFO_LENGTH / 2)); //word address (1 word = ( 2 byte))
 
                 remainCount -= actualGetCount;
             }
