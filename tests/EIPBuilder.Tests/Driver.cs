@@ -119,7 +119,9 @@ namespace EIPBuilder.Tests
 
         private void Answer(object sender, EventArgs e)
         {
-            Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+            // A message box first: a progress window that its worker shows may lie above it in the list.
+            List<Form> modal = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList();
+            Form top = modal.LastOrDefault(f => f.GetType().Name == "MessageBoxForm") ?? modal.LastOrDefault();
             if (top == null || top == scheduled)
                 return;
             Action<Form> answer;
