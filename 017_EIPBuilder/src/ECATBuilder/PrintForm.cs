@@ -55,15 +55,15 @@ namespace ECATBuilder
                 Directory.CreateDirectory(ProjectInfo.ProjectPath);
             }
 
-            if (!Directory.Exists(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName)))
+            if (!Directory.Exists(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName));
+                Directory.CreateDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
             }
 
             // The templates are looked up in the ReportTemplet folder next to the running
             // executable.
-            string TempletMaster = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\ReportTemplet\\Master.templet";
-            string TempletSlave = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\ReportTemplet\\Slave.templet";
+            string TempletMaster = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\ReportTemplet\\Master.templet";
+            string TempletSlave = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\ReportTemplet\\Slave.templet";
 
             // The filled copies are written in the project folder with a "~" prefix, so the
             // cleanup patterns below match them.

@@ -273,6 +273,12 @@ namespace EIPBuilder.EIP
         {
             if (m_nwForm == null)
                 return;
+            if (ProjectInfo.BuilderCode == NodeProtocol.ECAT)
+            {
+                using (ECATBuilder.PrintForm form = new ECATBuilder.PrintForm(m_nwForm))
+                    form.ShowDialog();
+                return;
+            }
             using (SaveFileDialog dialog = new SaveFileDialog())
             {
                 dialog.Filter = "PNG (*.png)|*.png";
