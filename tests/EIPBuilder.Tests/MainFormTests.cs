@@ -57,8 +57,8 @@ namespace EIPBuilder.Tests
 
         [Theory]
         [InlineData(NodeProtocol.EIP, "EIP Builder", @"Test Vendor\Communications Adapter\Test Adapter")]
-        [InlineData(NodeProtocol.ECAT, "ECAT Builder", @"Test Vendor\Couplers\Test Coupler")]
-        public void StartsWithMenusToolbarsNetworkTabPanelsAndProductList(NodeProtocol mode, string title, string product)
+        [InlineData(NodeProtocol.ECAT, "ECAT Builder", @"Test Drives\Drives\TD-100", @"Test Vendor\Couplers\Test Coupler")]
+        public void StartsWithMenusToolbarsNetworkTabPanelsAndProductList(NodeProtocol mode, string title, params string[] products)
         {
             using (Driver driver = new Driver(mode))
             {
@@ -76,7 +76,7 @@ namespace EIPBuilder.Tests
                 DockManager docks = driver.Get<DockManager>("dockManager");
                 Assert.Equal(new[] { "OUTPUT", "CONNMSG", "CHECKMSG", "PJTREE", "PDLIST" }, docks.Panels.Select(p => (string)p.Tag).ToArray());
                 Assert.Equal(new[] { false, false, false, true, true }, docks.Panels.Select(p => p.Visible).ToArray());
-                Assert.Equal(new[] { product }, Products(driver));
+                Assert.Equal(products, Products(driver));
             }
         }
 
