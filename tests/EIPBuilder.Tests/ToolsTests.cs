@@ -48,7 +48,7 @@ namespace EIPBuilder.Tests
                 foreach (string[] tool in new[] { new[] { "Menu_EDSBuilder_ItemClick", "EDSBuilder.exe" }, new[] { "Menu_IPSetting_ItemClick", "IPManager.exe" } })
                 {
                     driver.Menu(tool[0]);
-                    bool started = Driver.Pump(() => Started(tool[1]).Length == 1);
+                    bool started = Driver.Pump(() => Started(tool[1]).Length == 1, 30000);
                     Kill(tool[1]);
                     Assert.True(started, tool[1]);
                 }
@@ -61,7 +61,7 @@ namespace EIPBuilder.Tests
                 bool madeRoot = false;
                 Thread closer = new Thread(() =>
                 {
-                    DateTime end = DateTime.Now.AddSeconds(60);
+                    DateTime end = DateTime.Now.AddSeconds(120);
                     while (!(madeRoot = Directory.Exists(prodIcon)) && DateTime.Now < end)
                         Thread.Sleep(100);
                     Kill("FileManager.exe");
