@@ -110,7 +110,7 @@ namespace EIPBuilder.Tests
                 // A scanner address that is no device address: Check lists the row in the Checking window; put back, none.
                 int addressColumn = table.GetColumnIndex(ColumnInfo.InputAmount);
                 ListView checking = Driver.Find<ListView>(driver.Get<Form>("m_checkingMsgForm")).Single();
-                foreach (string address in new[] { "D1X", "D0" })
+                foreach (string address in new[] { "D1X", "Q5", "D0" })
                 {
                     grid[addressColumn, 0].Value = address;
                     grid.GetType().GetMethod("OnCellEndEdit", BindingFlags.NonPublic | BindingFlags.Instance)

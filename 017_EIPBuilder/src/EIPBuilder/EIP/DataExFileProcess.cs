@@ -326,7 +326,7 @@ namespace EIPBuilder.EIP
             }
             string dev = address.Substring(0, digits);
             int code = dev.Length == 0 ? 0 : Array.IndexOf(MasterDevs, dev) + 1;
-            if (code < 0 || !uint.TryParse(address.Substring(digits), out fwValue))
+            if ((code == 0 && dev.Length > 0) || !uint.TryParse(address.Substring(digits), out fwValue))
             {
                 return false;
             }
