@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
+using Syncfusion.Windows.Forms.Diagram;
+using Syncfusion.Windows.Forms.Diagram.Controls;
 using Xunit;
 
 namespace EIPBuilder.Tests
@@ -79,7 +82,18 @@ namespace EIPBuilder.Tests
                 int line = op.AddLine();
                 Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
                 Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
-                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                // A right click on the CPU's port, and Data Exchange in the port's menu.
+                NetworkDiagram network = driver.Form.GetNWForm().GetNetworkDiagram();
+                Diagram diagram = Driver.Find<Diagram>(network).Single();
+                Node port = ((Group)network.GetStationMap()[0]).Nodes.OfType<Group>().Select(m => m.Nodes.FindNodeByName("Port0")).First(p => p != null);
+                RectangleF bounds = port.BoundingRectangle;
+                Point at = Point.Round(new PointF(bounds.X + bounds.Width / 2 - diagram.Origin.X, bounds.Y + bounds.Height / 2 - diagram.Origin.Y));
+                diagram.Controller.OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+                typeof(NetworkDiagram).GetMethod("diagram1_MouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(network, new object[] { diagram, new MouseEventArgs(MouseButtons.Right, 1, at.X, at.Y, 0) });
+                ToolStripMenuItem item = (ToolStripMenuItem)typeof(NetworkDiagram).GetField("dataExchangeToolStripMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(network);
+                Assert.True(item.Visible);
+                item.PerformClick();
                 DataExchForm table = Table(driver);
                 DataExBlock row = table.DeTable.Blocks.Single();
                 Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
