@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
+using DevExpress.XtraEditors;
 using Syncfusion.Windows.Forms.Diagram;
 using Syncfusion.Windows.Forms.Diagram.Controls;
 using Xunit;
@@ -141,6 +142,42 @@ namespace EIPBuilder.Tests
             {
                 DataExBlock row = Table(driver).DeTable.Blocks.Single();
                 Assert.Equal(new object[] { "192.168.1.1", "Connection1", 20000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
+            }
+        }
+
+        [Fact]
+        public void AsRtuReservedRangeAskedEditedAndSaved()
+        {
+            // An AH RTU of the ISP project uses X0-X499 and D0-D99 of the CPU: the default X range (32) no longer fits.
+            Directory.CreateDirectory(Path.Combine(isp, "PLC1_EIP_AHRTU_USED_DEVICE"));
+            File.WriteAllText(Path.Combine(isp, "PLC1_EIP_AHRTU_USED_DEVICE", "1.ini"), "[EIP_AHRTU_USED_DEVICE]\nModuleInst=2\nDevice0=0,0,500,65535,0,0\nDevice1=5,0,100,65535,0,0\n");
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Directory.CreateDirectory(Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU"));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Hardware_Configuration_ASRTU", "DevUpBound.ini"), Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU", "DevUpBound.ini"));
+                // An AS RTU on the CPU's line, its hardware configuration at the default ranges.
+                BaseOperator op = ProjectInfo.GetOperator();
+                int rtu = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "031F000C410000010001.eds") });
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                Assert.True(op.AddConnection(line, rtu, ModuleType.CPU, 0));
+                string station = Path.Combine(ProjectInfo.ProjectPath, op.GetCpuModule(rtu).CreateTime.ToString());
+                Directory.CreateDirectory(station);
+                File.WriteAllText(Path.Combine(station, "RIO.dlhw"), "[RTUpkt]\nDefault=1\n");
+
+                // The network list asks for the range, offering 50 D and no X, Y; 100 D are reserved after the used ones.
+                string offered = null;
+                driver.Expect("RTUDeviceRangeSettingForm", f =>
+                {
+                    TextEdit d = Driver.Find<TextEdit>(f).First(t => t.Name == "textEditTypeD");
+                    offered = d.Text;
+                    d.Text = "100";
+                    Driver.Find<Button>(f).First(b => b.Name == "simpleButtonOk").PerformClick();
+                });
+                driver.Menu("Menu_NWList_ItemClick");
+                Assert.Equal("50", offered);
+                Delta.IO.Ini list = new Delta.IO.Ini(Path.Combine(ProjectInfo.ProjectPath, "EIPNodeList.ini"));
+                Assert.Equal(new[] { 100, 199 }, new[] { list.ReadInteger("RTU_" + rtu, "StartAddr", -1), list.ReadInteger("RTU_" + rtu, "FinalAddr", -1) });
             }
         }
     }

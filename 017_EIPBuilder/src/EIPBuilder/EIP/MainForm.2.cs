@@ -513,6 +513,14 @@ namespace EIPBuilder.EIP
                 handle.Write(id.ToString(), "FilePath", nodeInfo.CpuModule.CreateTime);
                 string path = smPath + "\\" + nodeInfo.CpuModule.CreateTime;
                 if (!Directory.Exists(path)) Directory.CreateDirectory(path);
+
+                // AS RTU of the HW project: its reserved D/X/Y ranges of the CPU (node 0), asked for when the default ones do not fit
+                if (EIPCommon.IsASRTU(cpuModuleInfo.DeltaModuleId) && ProjectInfo.IsOpenFromHw)
+                {
+                    RTUDeviceRangeSettingForm rangeForm = new RTUDeviceRangeSettingForm(Operator.GetCpuModule(0).DeltaModuleId, id, cpuModuleInfo);
+                    if (!rangeForm.CanSetMaxReservedDeviceRange() && rangeForm.LastRTUDeviceRange)
+                        rangeForm.ShowDialog();
+                }
             }
         }
         
