@@ -146,6 +146,34 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void DeviceWithoutEdsConnectionShowsItsConfigurationBytes()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                // A general device (no EDS connection) whose connection, as uploaded, has 4 configuration bytes.
+                BaseOperator op = ProjectInfo.GetOperator();
+                int device = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "03880000000100010001.eds") });
+                ((NodeEIP)op.GetNode(device).NodeBase).cfg_size = 4;
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                Assert.True(op.AddConnection(line, device, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = Table(driver);
+                int rows = -1;
+                driver.Expect("HelpForm_NonEDS", f =>
+                {
+                    rows = Driver.Find<DataGridView>(f).Single(g => g.Name == "Dgv_cfg").RowCount;
+                    f.Close();
+                });
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                grid.GetType().GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(table.GetColumnIndex(ColumnInfo.SetSlaveModule), 0) });
+                Assert.Equal(4, rows);
+            }
+        }
+
+        [Fact]
         public void AsRtuReservedRangeAskedEditedAndSaved()
         {
             // An AH RTU of the ISP project uses X0-X499 and D0-D99 of the CPU: the default X range (32) no longer fits.

@@ -662,7 +662,7 @@ namespace EIPBuilder
         }
 
         /// <summary>
-        /// 區塊的按鈕: Help 欄選擇連線 (有 EDS 用 HelpForm, 沒有 EDS 的裝置用 HelpForm_NonEDS, 沒有組態資料),
+        /// 區塊的按鈕: Help 欄選擇連線 (有 EDS 用 HelpForm, 沒有 EDS 的裝置用 HelpForm_NonEDS, 組態大小取自同 IP 節點上載的 cfg_size),
         /// Property 欄設定連線屬性 (RPI, 觸發方式, PropertyFrm)
         /// </summary>
         private void DEGridView_CellContentClick(object sender, DataGridViewCellEventArgs e)
@@ -679,7 +679,7 @@ namespace EIPBuilder
                 if (block.HasEds)
                     form = new HelpForm(ref block, DeLenthDefine.CFG_DATA_LENGTH);
                 else
-                    form = new HelpForm_NonEDS(TModuleInfo, 0, ref block, DeLenthDefine.CFG_DATA_LENGTH);
+                    form = new HelpForm_NonEDS(TModuleInfo, ((NodeEIP)TEipOp.GetNode(TEipOp.GetAllConnectionFromIP(block.IpAddress)[0].NodeId).NodeBase).cfg_size, ref block, DeLenthDefine.CFG_DATA_LENGTH);
             }
             else
             {
