@@ -2,11 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
 using EIPBuilder.Utility;
+using DevExpress.XtraEditors;
+using Syncfusion.Windows.Forms.Diagram;
+using Syncfusion.Windows.Forms.Diagram.Controls;
 using Xunit;
 
 namespace EIPBuilder.Tests
@@ -79,7 +83,18 @@ namespace EIPBuilder.Tests
                 int line = op.AddLine();
                 Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
                 Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
-                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                // A right click on the CPU's port, and Data Exchange in the port's menu.
+                NetworkDiagram network = driver.Form.GetNWForm().GetNetworkDiagram();
+                Diagram diagram = Driver.Find<Diagram>(network).Single();
+                Node port = ((Group)network.GetStationMap()[0]).Nodes.OfType<Group>().Select(m => m.Nodes.FindNodeByName("Port0")).First(p => p != null);
+                RectangleF bounds = port.BoundingRectangle;
+                Point at = Point.Round(new PointF(bounds.X + bounds.Width / 2 - diagram.Origin.X, bounds.Y + bounds.Height / 2 - diagram.Origin.Y));
+                diagram.Controller.OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+                typeof(NetworkDiagram).GetMethod("diagram1_MouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(network, new object[] { diagram, new MouseEventArgs(MouseButtons.Right, 1, at.X, at.Y, 0) });
+                ToolStripMenuItem item = (ToolStripMenuItem)typeof(NetworkDiagram).GetField("dataExchangeToolStripMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(network);
+                Assert.True(item.Visible);
+                item.PerformClick();
                 DataExchForm table = Table(driver);
                 DataExBlock row = table.DeTable.Blocks.Single();
                 Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
@@ -110,7 +125,7 @@ namespace EIPBuilder.Tests
                 // A scanner address that is no device address: Check lists the row in the Checking window; put back, none.
                 int addressColumn = table.GetColumnIndex(ColumnInfo.InputAmount);
                 ListView checking = Driver.Find<ListView>(driver.Get<Form>("m_checkingMsgForm")).Single();
-                foreach (string address in new[] { "D1X", "D0" })
+                foreach (string address in new[] { "D1X", "Q5", "D0" })
                 {
                     grid[addressColumn, 0].Value = address;
                     grid.GetType().GetMethod("OnCellEndEdit", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -127,6 +142,70 @@ namespace EIPBuilder.Tests
             {
                 DataExBlock row = Table(driver).DeTable.Blocks.Single();
                 Assert.Equal(new object[] { "192.168.1.1", "Connection1", 20000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
+            }
+        }
+
+        [Fact]
+        public void DeviceWithoutEdsConnectionShowsItsConfigurationBytes()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                // A general device (no EDS connection) whose connection, as uploaded, has 4 configuration bytes.
+                BaseOperator op = ProjectInfo.GetOperator();
+                int device = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "03880000000100010001.eds") });
+                ((NodeEIP)op.GetNode(device).NodeBase).cfg_size = 4;
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                Assert.True(op.AddConnection(line, device, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = Table(driver);
+                int rows = -1;
+                driver.Expect("HelpForm_NonEDS", f =>
+                {
+                    rows = Driver.Find<DataGridView>(f).Single(g => g.Name == "Dgv_cfg").RowCount;
+                    f.Close();
+                });
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                grid.GetType().GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(table.GetColumnIndex(ColumnInfo.SetSlaveModule), 0) });
+                Assert.Equal(4, rows);
+            }
+        }
+
+        [Fact]
+        public void AsRtuReservedRangeAskedEditedAndSaved()
+        {
+            // An AH RTU of the ISP project uses X0-X499 and D0-D99 of the CPU: the default X range (32) no longer fits.
+            Directory.CreateDirectory(Path.Combine(isp, "PLC1_EIP_AHRTU_USED_DEVICE"));
+            File.WriteAllText(Path.Combine(isp, "PLC1_EIP_AHRTU_USED_DEVICE", "1.ini"), "[EIP_AHRTU_USED_DEVICE]\nModuleInst=2\nDevice0=0,0,500,65535,0,0\nDevice1=5,0,100,65535,0,0\n");
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Directory.CreateDirectory(Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU"));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Hardware_Configuration_ASRTU", "DevUpBound.ini"), Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU", "DevUpBound.ini"));
+                // An AS RTU on the CPU's line, its hardware configuration at the default ranges.
+                BaseOperator op = ProjectInfo.GetOperator();
+                int rtu = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "031F000C410000010001.eds") });
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                Assert.True(op.AddConnection(line, rtu, ModuleType.CPU, 0));
+                string station = Path.Combine(ProjectInfo.ProjectPath, op.GetCpuModule(rtu).CreateTime.ToString());
+                Directory.CreateDirectory(station);
+                File.WriteAllText(Path.Combine(station, "RIO.dlhw"), "[RTUpkt]\nDefault=1\n");
+
+                // The network list asks for the range, offering 50 D and no X, Y; 100 D are reserved after the used ones.
+                string offered = null;
+                driver.Expect("RTUDeviceRangeSettingForm", f =>
+                {
+                    TextEdit d = Driver.Find<TextEdit>(f).First(t => t.Name == "textEditTypeD");
+                    offered = d.Text;
+                    d.Text = "100";
+                    Driver.Find<Button>(f).First(b => b.Name == "simpleButtonOk").PerformClick();
+                });
+                driver.Menu("Menu_NWList_ItemClick");
+                Assert.Equal("50", offered);
+                Delta.IO.Ini list = new Delta.IO.Ini(Path.Combine(ProjectInfo.ProjectPath, "EIPNodeList.ini"));
+                Assert.Equal(new[] { 100, 199 }, new[] { list.ReadInteger("RTU_" + rtu, "StartAddr", -1), list.ReadInteger("RTU_" + rtu, "FinalAddr", -1) });
             }
         }
     }
