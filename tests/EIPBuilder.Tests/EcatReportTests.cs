@@ -21,7 +21,7 @@ namespace EIPBuilder.Tests
             {
                 driver.ExpectFile(Path.Combine(driver.Folder, "Plant.ecat"));
                 driver.Menu("Menu_New_ItemClick");
-                TreeNode drive = driver.Form.GetProdListForm().GetProductList().Nodes.Find("TD-100", true).First();
+                TreeNode drive = driver.Form.GetProdListForm().GetProductList().Nodes.Find("0_381931", true).First();
                 driver.Form.AddStation(drive);
                 driver.Form.AddStation(drive);
 
