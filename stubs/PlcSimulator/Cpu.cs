@@ -129,7 +129,7 @@ namespace PlcSimulator
                     if (frame.Word() == 0x0000)
                     {
                         accessCode = ++lastAccessCode;
-                        return frame.Put(0x0000, accessCode).Answer();
+                        return frame.Put(accessCode).Answer();
                     }
                     frame.Word();
                     accessCode = 0;

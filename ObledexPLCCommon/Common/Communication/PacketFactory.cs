@@ -203,10 +203,8 @@ namespace Obledex.PLC.Common.Communication
                     ResponseBlock.Status = Word(reader);
                     break;
                 case 0x4228:
-                    if (Word(reader) == 0x0000)
-                    {
-                        ResponseBlock.AccessCode = Word(reader);
-                    }
+                    // The access code right after the byte count, where the EIP builder's data exchange reads it.
+                    ResponseBlock.AccessCode = Word(reader);
                     break;
             }
         }
