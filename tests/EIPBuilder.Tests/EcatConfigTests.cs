@@ -60,7 +60,8 @@ namespace EIPBuilder.Tests
             list.FindForm().WindowState = FormWindowState.Maximized;
             foreach (TreeListNode root in list.Nodes)
                 root.Expanded = false;
-            Driver.Pump(() => grid.RowCount == list.Nodes.Count);
+            // The rows laid out in the maximized window before the click finds its cell.
+            Driver.Pump(() => grid.RowCount == list.Nodes.Count && !grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false).IsEmpty);
             System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false);
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, cell.Right - 10, cell.Y + cell.Height / 2, 0);
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
