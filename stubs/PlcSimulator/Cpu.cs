@@ -12,7 +12,7 @@ namespace PlcSimulator
     /// identification) and the 0x42xx requests. Its word memory is a set of areas, each a map from
     /// word address to word; a write must carry the access code that 0x4228 handed out.
     /// </summary>
-    internal abstract class Cpu
+    internal abstract partial class Cpu
     {
         public const ushort ILLEGAL_FUNCTION = 0x8001;
         public const ushort ILLEGAL_ADDRESS = 0x8002;
@@ -70,6 +70,8 @@ namespace PlcSimulator
                         Log.Add("2B");
                         byte[] name = Encoding.ASCII.GetBytes(ProductName ?? string.Empty);
                         return new byte[] { request[0], 0x2B, 0x0E, 0x02, 0x02, 0x00, 0x00, 0x01, 0x05, (byte)name.Length }.Concat(name).ToArray();
+                    case 0x47:
+                        return Status(request);
                     case 0x42:
                         Frame frame = new Frame(request);
                         try

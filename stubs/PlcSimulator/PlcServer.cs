@@ -92,7 +92,7 @@ namespace PlcSimulator
                     {
                         byte[] header = Read(stream, 6);
                         byte[] frame = Read(stream, (header[4] << 8) | header[5]);
-                        Cpu cpu = frame[0] == AS.SlaveId ? AS : frame[0] == AH?.SlaveId ? (Cpu)AH : null;
+                        Cpu cpu = frame[0] == AS.SlaveId ? AS : frame[0] == AH?.SlaveId ? (Cpu)AH : Cpu.IsStatus(frame) ? (Cpu)AH ?? AS : null;
                         byte[] answer = cpu != null ? cpu.Answer(frame) : BackupDevice.Answer(Devices, frame);
                         if (answer == null)
                         {

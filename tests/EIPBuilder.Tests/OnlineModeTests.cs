@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Commgr;
+using DevExpress.XtraBars;
+using EIPBuilder.EIP;
+using EIPBuilder.NetworkNode;
+using EIPBuilder.Utility;
+using PlcSimulator;
+using Syncfusion.Windows.Forms.Diagram;
+using Xunit;
+
+namespace EIPBuilder.Tests
+{
+    /// <summary>
+    /// Operate > Online Mode on the builder opened from the HW project Data/IspProject/PLC1 (AH CPU at 127.0.0.1),
+    /// against the PLC stand-in (Data/Plc/eip-line.json) behind the COMMGR stand-in's route for 127.0.0.1:502.
+    /// </summary>
+    public class OnlineModeTests
+    {
+        private static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static void OnLine(Action<Driver, int> test)
+        {
+            string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(isp);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IspProject", "PLC1.ini"), Path.Combine(isp, "PLC1.ini"));
+            ProjectInfo.IsOpenFromHw = true;
+            ProjectInfo.IspProjectPath = isp;
+            ProjectInfo.IspProjectName = "PLC1";
+            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Plc", "eip-line.json")))
+            using (CommgrServer commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plc.Start(0) } }))
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                try
+                {
+                    File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"),
+                        "[COMMGR]\nPORT=" + commgr.Start(0) + "\n[COMMGR_DRIVER]\n3=Ethernet,ETHERNET_PORT\n");
+                    CommSetInfo.SetDriverName("Ethernet");
+                    CommSetInfo.SetStationNo(2);
+                    Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                    BaseOperator op = ProjectInfo.GetOperator();
+                    int line = op.AddLine();
+                    Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                    test(driver, line);
+                }
+                finally
+                {
+                    driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = false;
+                    driver.Menu("Menu_OnlineMode_ItemClick");
+                    ProjectInfo.IsOpenFromHw = false;
+                    Directory.Delete(isp, true);
+                }
+            }
+        }
+
+        /// <summary>Selects the line on the network diagram and checks Operate > Online Mode.</summary>
+        private static void StartOnline(Driver driver, int line)
+        {
+            NetworkDiagram diagram = driver.Form.GetNWForm().GetNetworkDiagram();
+            Group network = (Group)((Dictionary<int, Node>)Field(diagram, "_networkMap"))[line];
+            ((Syncfusion.Windows.Forms.Diagram.Controls.Diagram)Field(diagram, "diagram1")).Controller.SelectionList.Add(network.Nodes.FindNodeByName("networkLine"));
+            driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = true;
+            driver.Menu("Menu_OnlineMode_ItemClick");
+        }
+
+        [Fact]
+        public void OnlineModeLightsTheRunLedOfTheStationThatThePlcReportsRunning()
+        {
+            OnLine((driver, line) =>
+            {
+                Group station = (Group)((Dictionary<int, Node>)Field(driver.Form.GetNWForm().GetNetworkDiagram(), "_stationMap"))[0];
+                RoundRect run = station.Nodes.OfType<Group>().Where(g => g.Name.Contains("Module")).Select(g => (RoundRect)g.Nodes.FindNodeByName("RLED")).First();
+                Assert.NotEqual(Color.Lime, run.FillStyle.Color);
+                StartOnline(driver, line);
+                Assert.True(ProjectInfo.IsMonitor);
+                Assert.True(Driver.Pump(() => run.FillStyle.Color == Color.Lime, 10000));
+            });
+        }
+    }
+}
