@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Commgr;
 using DevExpress.XtraBars;
 using EIPBuilder.EIP;
@@ -53,7 +54,6 @@ namespace EIPBuilder.Tests
                 finally
                 {
                     driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = false;
-                    driver.Menu("Menu_OnlineMode_ItemClick");
                     ProjectInfo.IsOpenFromHw = false;
                     Directory.Delete(isp, true);
                 }
@@ -66,8 +66,8 @@ namespace EIPBuilder.Tests
             NetworkDiagram diagram = driver.Form.GetNWForm().GetNetworkDiagram();
             Group network = (Group)((Dictionary<int, Node>)Field(diagram, "_networkMap"))[line];
             ((Syncfusion.Windows.Forms.Diagram.Controls.Diagram)Field(diagram, "diagram1")).Controller.SelectionList.Add(network.Nodes.FindNodeByName("networkLine"));
+            // A click checks the item, and its CheckedChanged runs Menu_OnlineMode_ItemClick.
             driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = true;
-            driver.Menu("Menu_OnlineMode_ItemClick");
         }
 
         [Fact]
@@ -81,6 +81,25 @@ namespace EIPBuilder.Tests
                 StartOnline(driver, line);
                 Assert.True(ProjectInfo.IsMonitor);
                 Assert.True(Driver.Pump(() => run.FillStyle.Color == Color.Lime, 10000));
+            });
+        }
+
+        [Fact]
+        public void OnlineModeStopsTheTableMonitorWhenThePlcsTableDiffers()
+        {
+            OnLine((driver, line) =>
+            {
+                BaseOperator op = ProjectInfo.GetOperator();
+                int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
+                Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
+                Assert.True(Driver.Pump(() => table.Visible));
+                StartOnline(driver, line);
+                // The PLC stand-in's table (area 0x0610) holds another verify code than the project's table: the monitor
+                // of the table stops.
+                System.Threading.Thread monitor = (System.Threading.Thread)Field(table, "MonitorThread");
+                Assert.True(Driver.Pump(() => !monitor.IsAlive, 20000));
             });
         }
     }

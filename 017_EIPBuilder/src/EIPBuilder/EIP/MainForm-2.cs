@@ -139,7 +139,6 @@ namespace EIPBuilder.EIP
             {
                 monitor_nwdeForm.GetNetworkDiagram().MonitorStopForFilter();                
             }
-            monitor_nwdeForm = null;
             if (m_nwdeFormList.Count > 0)
             {
                 foreach (NWDEForm nwdeForm in m_nwdeFormList)

@@ -613,6 +613,15 @@ namespace EIPBuilder.EIP
                     }
                     ProjectInfo.IsMonitor = true;
                     Menu_EDSImporter.Enabled = false;
+                    monitor_nwdeForm = m_nwdeFormList.Find(f => f.TLineId == ProjectInfo.MonitorNetworkId);
+                    if (monitor_nwdeForm != null)
+                    {
+                        foreach (DataExchForm f in monitor_nwdeForm.ConnectionToTable.Values)
+                        {
+                            f.EnableBtn(false);
+                            f.EnableMonitor();
+                        }
+                    }
                     NotifyObservers_Monitor();
                 }
                 else

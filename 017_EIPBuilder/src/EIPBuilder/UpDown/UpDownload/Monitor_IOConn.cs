@@ -414,7 +414,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     if (VerifyCodeRecord[i] != VerifyCodeFromFile[i])
                     {
                         ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "TABLE_INCONSISTENT");
-                        step = (ushort)2;
+                        step = (ushort)FailureCategory.DIFFERENT;
                         return false;
                     }
 
@@ -430,7 +430,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 if (BlockCount == 0)
                 {
                     ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "TABLE_INCONSISTENT");
-                    step = (ushort)2;
+                    step = (ushort)FailureCategory.DIFFERENT;
                     return false;
                 }
                 try

@@ -395,7 +395,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     if (VerifyCodeRecord[i] != VerifyCodeFromFile[i])
                     {
                         ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "TABLE_INCONSISTENT");
-                        step = (ushort)2;
+                        step = (ushort)FailureCategory.DIFFERENT;
                         return false;
                     }
 
@@ -411,7 +411,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 if (BlockCount == 0)
                 {
                     ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "TABLE_INCONSISTENT");
-                    step = (ushort)2;
+                    step = (ushort)FailureCategory.DIFFERENT;
                     return false;
                 }
                 try
