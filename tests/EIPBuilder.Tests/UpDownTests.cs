@@ -8,6 +8,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using EIPBuilder.EIP;
 using EIPBuilder.NetworkNode;
+using EIPBuilder.Parameter;
 using EIPBuilder.Utility;
 using PlcSimulator;
 using Xunit;
@@ -116,6 +117,27 @@ namespace EIPBuilder.Tests
                     driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
                     DataExBlock row = Table(driver).DeTable.Blocks.Single();
                     Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
+                }
+            });
+        }
+
+        [Fact]
+        public void AParameterBackupIsDownloadedToThePlc()
+        {
+            OnLine((start, plc, commgr) =>
+            {
+                using (Driver driver = start())
+                {
+                    // A station whose EDS has parameters, and a backup of one of them (as the EDS backup window saves it).
+                    string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C200000010001.eds");
+                    File.Copy(Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS", "0388000C200000010001.eds"), eds, true);
+                    int adapter = driver.Form.AddStation(new TreeNode { Tag = eds });
+                    EdsBackupOperator backup = new EdsBackupOperator();
+                    backup.AddParameter(new BackupModuleInfo { NodeId = adapter, PortIndex = 1 }, 1, new EdsParaItem { Number = 1, DataType = 0xC7, DataSize = 2, Value = 25 });
+                    using (Delta.IO.XmlSerializer serializer = new Delta.IO.XmlSerializer { SerializationIgnoredAttributeType = null })
+                        serializer.Serialize(backup, Path.Combine(ProjectInfo.ProjectPath, "~Backup.para"));
+                    UpDown(driver, "Menu_Downloader_ItemClick", Resource.Resx.MultiLanguage.GetString("EdsParam", "BACKUP"));
+                    Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
                 }
             });
         }

@@ -464,6 +464,9 @@ namespace EIPBuilder.UpDown
                 subject.RegisterObserver(ioConnObserver);
             }
 
+            BackupUpDownItemObserver backupObserver = new BackupUpDownItemObserver();
+            subject.RegisterObserver(backupObserver);
+
             if (IsUpload)
             {
                 subject.NotifyObservers_CreatUploadItem();
