@@ -46,7 +46,8 @@ namespace EIPBuilder.Tests
             ProjectInfo.IsOperated = false;
             // One operator a run of the program: a new one for the mode of this run.
             typeof(ProjectInfo).GetField("_operator", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            // and one connection to the COMMGR, which an earlier run's COMMGR stand-in no longer serves.
+            // and one connection to the COMMGR, which an earlier run's COMMGR stand-in no longer serves, and no I/O mapping yet.
+            ECATBuilder.TagForIsp.ClearIOMappingDic();
             typeof(MainForm).Assembly.GetType("EIPBuilder.UpDown.UpDownload.Communication").GetField("TCPConnctor", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Form = new MainForm();
             timer.Tick += Answer;
