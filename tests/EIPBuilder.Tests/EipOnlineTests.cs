@@ -79,32 +79,11 @@ namespace EIPBuilder.Tests
         /// </summary>
         private static void OnLine(Action<Driver, CommgrServer> test)
         {
-            string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(isp);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IspProject", "PLC1.ini"), Path.Combine(isp, "PLC1.ini"));
-            ProjectInfo.IsOpenFromHw = true;
-            ProjectInfo.IspProjectPath = isp;
-            ProjectInfo.IspProjectName = "PLC1";
-            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Plc", "eip-line.json")))
-            using (CommgrServer commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plc.Start(0) } }))
+            UpDownTests.OnLine((start, plc, commgr) =>
             {
-                try
-                {
-                    using (Driver driver = new Driver(NodeProtocol.EIP))
-                    {
-                        File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"),
-                            "[COMMGR]\nPORT=" + commgr.Start(0) + "\n[COMMGR_DRIVER]\n3=Ethernet,ETHERNET_PORT\n");
-                        CommSetInfo.SetDriverName("Ethernet");
-                        CommSetInfo.SetStationNo(2);
-                        test(driver, commgr);
-                    }
-                }
-                finally
-                {
-                    ProjectInfo.IsOpenFromHw = false;
-                    Directory.Delete(isp, true);
-                }
-            }
+                using (Driver driver = start())
+                    test(driver, commgr);
+            });
         }
 
         /// <summary>Checks the port row of the scan form, as a click on its box does, and presses Next.</summary>

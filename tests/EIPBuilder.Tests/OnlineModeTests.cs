@@ -29,35 +29,23 @@ namespace EIPBuilder.Tests
 
         private static void OnLine(Action<Driver, int> test)
         {
-            string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(isp);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IspProject", "PLC1.ini"), Path.Combine(isp, "PLC1.ini"));
-            ProjectInfo.IsOpenFromHw = true;
-            ProjectInfo.IspProjectPath = isp;
-            ProjectInfo.IspProjectName = "PLC1";
-            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Plc", "eip-line.json")))
-            using (CommgrServer commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plc.Start(0) } }))
-            using (Driver driver = new Driver(NodeProtocol.EIP))
+            UpDownTests.OnLine((start, plc, commgr) =>
             {
-                try
+                using (Driver driver = start())
                 {
-                    File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"),
-                        "[COMMGR]\nPORT=" + commgr.Start(0) + "\n[COMMGR_DRIVER]\n3=Ethernet,ETHERNET_PORT\n");
-                    CommSetInfo.SetDriverName("Ethernet");
-                    CommSetInfo.SetStationNo(2);
-                    Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
-                    BaseOperator op = ProjectInfo.GetOperator();
-                    int line = op.AddLine();
-                    Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
-                    test(driver, line);
+                    try
+                    {
+                        BaseOperator op = ProjectInfo.GetOperator();
+                        int line = op.AddLine();
+                        Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                        test(driver, line);
+                    }
+                    finally
+                    {
+                        driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = false;
+                    }
                 }
-                finally
-                {
-                    driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = false;
-                    ProjectInfo.IsOpenFromHw = false;
-                    Directory.Delete(isp, true);
-                }
-            }
+            });
         }
 
         /// <summary>Selects the line on the network diagram and checks Operate > Online Mode.</summary>

@@ -26,7 +26,8 @@ namespace EIPBuilder.Tests
             return (T)form.Controls.Find(name, true).Single();
         }
 
-        private static void OnLine(Action<Func<Driver>, PlcServer, CommgrServer> test)
+        /// <summary>Runs the test with the stand-ins; each start opens the builder on the HW project (also for the other online tests).</summary>
+        internal static void OnLine(Action<Func<Driver>, PlcServer, CommgrServer> test)
         {
             string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(isp);
