@@ -569,7 +569,7 @@ namespace EIPBuilder.UpDown
                         {
                             IsPause = true;
                             StopWatch.Stop();
-                            timer1.Enabled = false;
+                            Invoke(new MethodInvoker(() => timer1.Enabled = false));
                             SetStartBtnText(Resource.Resx.MultiLanguage.GetString("UpDownForm", "CONTINUE"));
                             SetStartBtnEnabled(true);
                         }
@@ -727,7 +727,7 @@ namespace EIPBuilder.UpDown
             SetStartBtnText(Resource.Resx.MultiLanguage.GetString("UpDownForm", "START"));
             SetAllElementsEnabled(true);
             StopWatch.Stop();
-            timer1.Enabled = false;
+            Invoke(new MethodInvoker(() => timer1.Enabled = false));
 
             // The auto-close setting is read from the worker thread. The close itself is
             // marshalled by CloseForm, where IsStart is already false, so FormClosing allows it.
