@@ -142,5 +142,63 @@ namespace EIPBuilder.Tests
                 }
             });
         }
+    
+
+        [Fact]
+        public void AnEditedEdsParameterIsDownloadedAndComesBackOnUploadIntoANewProject()
+        {
+            EipDevice.Device device = new EipDevice.Device(System.Net.IPAddress.Loopback);
+            device.Start();
+            string item = Resource.Resx.MultiLanguage.GetString("EdsParam", "EDS_PARAM_UPDOWN");
+            // The adapter whose EDS has parameters, at 127.0.0.1 (the EtherNet/IP device stand-in) on a line of its own.
+            Func<Driver, NodeInfo> station = driver =>
+            {
+                string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C200000010001.eds");
+                File.Copy(Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS", "0388000C200000010001.eds"), eds, true);
+                BaseOperator op = ProjectInfo.GetOperator();
+                int adapter = driver.Form.AddStation(new TreeNode { Tag = eds });
+                Assert.True(op.AddConnection(op.AddLine(), adapter, ModuleType.CPU, 0));
+                op.SetConnectionPortIp(adapter, ModuleType.CPU, 0, DataHandling.IpStrToUint("127.0.0.1"));
+                return op.GetNode(adapter);
+            };
+            // Its Eds Param page, as a click on the station shows it.
+            Func<Driver, NodeInfo, TreeList> page = (driver, node) =>
+            {
+                driver.Form.GetNWForm().ShowBottomTab_StationInfo(node, node.CpuModule);
+                DevExpress.XtraTab.XtraTabControl tabs = Driver.Find<DevExpress.XtraTab.XtraTabControl>(driver.Form.GetNWForm()).Single();
+                tabs.SelectedTabPage = tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Single(p => p.Controls.OfType<EdsParam>().Any());
+                Application.DoEvents();
+                return Driver.Find<TreeList>(Driver.Find<EdsParam>(tabs).Single()).Single();
+            };
+            try
+            {
+                OnLine((start, plc, commgr) =>
+                {
+                    using (Driver driver = start())
+                    {
+                        TreeList parameters = page(driver, station(driver));
+                        parameters.FocusedNode = parameters.Nodes[0];
+                        parameters.FocusedColumn = parameters.Columns[3];
+                        parameters.ShowEditor();
+                        parameters.ActiveEditor.EditValue = "250";
+                        parameters.CloseEditor();
+                        UpDown(driver, "Menu_Downloader_ItemClick", item);
+                        Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                        Assert.Equal(new byte[] { 250, 0 }, device.ParameterValues[1]);
+                    }
+                    using (Driver driver = start())
+                    {
+                        NodeInfo node = station(driver);
+                        UpDown(driver, "Menu_Uploader_ItemClick", item);
+                        Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                        Assert.Equal("250", page(driver, node).Nodes[0].GetDisplayText(3));
+                    }
+                });
+            }
+            finally
+            {
+                device.Stop();
+            }
+        }
     }
 }
