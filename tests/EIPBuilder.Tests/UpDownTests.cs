@@ -123,22 +123,40 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
-        public void AParameterBackupIsDownloadedToThePlc()
+        public void ADownloadedParameterBackupComesBackOnUploadIntoANewProject()
         {
+            // A station whose EDS has parameters.
+            int Station(Driver driver)
+            {
+                string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C200000010001.eds");
+                File.Copy(Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS", "0388000C200000010001.eds"), eds, true);
+                return driver.Form.AddStation(new TreeNode { Tag = eds });
+            }
             OnLine((start, plc, commgr) =>
             {
+                string file = null;
                 using (Driver driver = start())
                 {
-                    // A station whose EDS has parameters, and a backup of one of them (as the EDS backup window saves it).
-                    string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C200000010001.eds");
-                    File.Copy(Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS", "0388000C200000010001.eds"), eds, true);
-                    int adapter = driver.Form.AddStation(new TreeNode { Tag = eds });
+                    // A backup of one parameter of the station (as the EDS backup window saves it).
                     EdsBackupOperator backup = new EdsBackupOperator();
-                    backup.AddParameter(new BackupModuleInfo { NodeId = adapter, PortIndex = 1 }, 1, new EdsParaItem { Number = 1, DataType = 0xC7, DataSize = 2, Value = 25 });
+                    backup.AddParameter(new BackupModuleInfo { NodeId = Station(driver), PortIndex = 1 }, 1, new EdsParaItem { Number = 1, DataType = 0xC7, DataSize = 2, Value = 25 });
+                    file = Path.Combine(ProjectInfo.ProjectPath, "~Backup.para");
                     using (Delta.IO.XmlSerializer serializer = new Delta.IO.XmlSerializer { SerializationIgnoredAttributeType = null })
-                        serializer.Serialize(backup, Path.Combine(ProjectInfo.ProjectPath, "~Backup.para"));
+                        serializer.Serialize(backup, file);
                     UpDown(driver, "Menu_Downloader_ItemClick", Resource.Resx.MultiLanguage.GetString("EdsParam", "BACKUP"));
                     Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                }
+                File.Delete(file);
+                using (Driver driver = start())
+                {
+                    // A new project with the same station and no backup: the upload brings the PLC's, as its EDS describes it.
+                    Station(driver);
+                    UpDown(driver, "Menu_Uploader_ItemClick", Resource.Resx.MultiLanguage.GetString("EdsParam", "BACKUP"));
+                    Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                    EdsParaItem item;
+                    using (Delta.IO.XmlDeserializer deserializer = new Delta.IO.XmlDeserializer())
+                        item = ((EdsBackupOperator)deserializer.Deserialize(file)).Modules.Single().Parameters[1];
+                    Assert.Equal(25, (int)item.Value);
                 }
             });
         }

@@ -552,11 +552,11 @@ namespace EIPBuilder.UpDown
         {
             foreach (TreeListNode node in nodeList)
             {
-                // Tree nodes are matched to items by display name, not by reference. If two
-                // siblings share a name, both nodes map to the first matching item.
-                if (items.Exists(u => u!=null && u.Name == node.GetDisplayText(0)))
+                // Tree nodes are matched to the items that RecursiveAddNodes showed in them, so
+                // same-named groups of different observers keep their own items.
+                if (items.Exists(u => u!=null && u.Node == node))
                 {
-                    UpDownItem item = items.Find(u => u != null && u.Name == node.GetDisplayText(0));
+                    UpDownItem item = items.Find(u => u != null && u.Node == node);
 
                     if (item.UpDownFunc != null
                                 && node.Checked) //When user uncheck function, don't upDown this item!

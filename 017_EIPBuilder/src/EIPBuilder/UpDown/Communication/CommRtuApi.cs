@@ -129,7 +129,7 @@ namespace EIPBuilder.UpDown.Communication
             return Exchange(factory.Pack(null, 0), ref buffer);
         }
 
-        /// <summary>The controller's id is the first long word of its system data.</summary>
+        /// <summary>The controller's id is the first word of its system data.</summary>
         public bool Check4229_Id(ref byte[] buffer, int id)
         {
             byte[] data = Payload(buffer);
@@ -137,7 +137,7 @@ namespace EIPBuilder.UpDown.Communication
             {
                 return false;
             }
-            int deviceId = data.Length >= 4 ? (data[0] << 24) | (data[1] << 16) | (data[2] << 8) | data[3] : -1;
+            int deviceId = data.Length >= 2 ? Word(data, 0) : -1;
             if (deviceId != id)
             {
                 manager.ErrorMessage = Resource.Resx.MultiLanguage.GetString("IOConn", "PLC_ERROR");
@@ -439,7 +439,7 @@ namespace EIPBuilder.UpDown.Communication
             module = backup.Modules.Find(x => x.NodeId == nodeId && x.SlotIndex == slot && x.IsRightModule == (side == 1) && x.PortIndex == port);
             if (module == null)
             {
-                module = new BackupModuleInfo { NodeId = nodeId, SlotIndex = slot, IsRightModule = side == 1, PortIndex = port, Parameters = new Dictionary<uint, EdsParaItem>() };
+                module = new BackupModuleInfo { NodeId = nodeId, SlotIndex = slot, IsRightModule = side == 1, PortIndex = port, ModuleType = slot == 0 && side != 1 ? ModuleType.CPU : ModuleType.NORMAL, Parameters = new Dictionary<uint, EdsParaItem>() };
                 backup.Modules.Add(module);
             }
             return true;
@@ -447,7 +447,7 @@ namespace EIPBuilder.UpDown.Communication
 
         public bool Send4221_ReadBackupParamList(ref byte[] buffer, int index) { return Read(AreaBackupParam + index, ref buffer); }
 
-        /// <summary>One parameter: its number, its size and its value bytes.</summary>
+        /// <summary>One parameter: its number, its size and its value bytes; it joins the module as its EDS describes it.</summary>
         public bool Save4221_ReadBackupParamList(ref byte[] buffer, EdsBackupOperator backup, BackupModuleInfo module)
         {
             byte[] data = Payload(buffer);
@@ -458,8 +458,9 @@ namespace EIPBuilder.UpDown.Communication
             uint number = (uint)Word(data, 0);
             int size = Math.Min(Word(data, 1), Math.Max(data.Length - 4, 0));
             EdsParaItem item;
-            if (module != null && module.Parameters != null && module.Parameters.TryGetValue(number, out item))
+            if (module != null && module.Parameters != null && module.GetParamHandling() != null && module.GetParamHandling().Parameters.TryGetValue(number, out item))
             {
+                item = module.Parameters[number] = DataHandling.DeepClone(item);
                 item.Value = item.ByteToValue(data.Skip(4).Take(size).ToArray());
             }
             return true;
