@@ -74,7 +74,7 @@ namespace EIPBuilder.Tests
             driver.Expect("UpDownForm", f =>
             {
                 foreach (DevExpress.XtraTreeList.Nodes.TreeListNode n in Control<TreeList>(f, "treeList1").GetNodeList())
-                    n.Checked = items.Contains(n.GetValue(0));
+                    n.Checked = items.Contains(n.GetValue(0)) && (string)n.Tag != "ReadOnly"; // as a click, which the form refuses on read-only items
                 Control<SimpleButton>(f, "btn_Start").PerformClick();
                 Timer wait = new Timer { Interval = 100 };
                 wait.Tick += (o, e) =>

@@ -52,10 +52,12 @@ namespace EIPBuilder.UpDown
         {
         }
 
+        /// <summary>An item that the user can check, as the observers that set its fields one by one make it.</summary>
         public UpDownItem(string name, UpDownType owner)
         {
             Name = name;
             Owner = owner;
+            Enable = true;
         }
 
         public UpDownItem(string name, UpDownType owner, UpDownHandler upDownFunc)
