@@ -77,9 +77,10 @@ namespace EIPBuilder.Tests
                     n.Checked = items.Contains(n.GetValue(0)) && (string)n.Tag != "ReadOnly"; // as a click, which the form refuses on read-only items
                 Control<SimpleButton>(f, "btn_Start").PerformClick();
                 Timer wait = new Timer { Interval = 100 };
+                DateTime end = DateTime.Now.AddSeconds(40); // a failed item shows no box: the window closes all the same
                 wait.Tick += (o, e) =>
                 {
-                    if (driver.Messages.Count == 0)
+                    if (driver.Messages.Count == 0 && DateTime.Now < end)
                         return;
                     wait.Stop();
                     f.Close();
