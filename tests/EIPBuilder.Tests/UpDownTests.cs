@@ -74,12 +74,13 @@ namespace EIPBuilder.Tests
             driver.Expect("UpDownForm", f =>
             {
                 foreach (DevExpress.XtraTreeList.Nodes.TreeListNode n in Control<TreeList>(f, "treeList1").GetNodeList())
-                    n.Checked = items.Contains(n.GetValue(0));
+                    n.Checked = items.Contains(n.GetValue(0)) && (string)n.Tag != "ReadOnly"; // as a click, which the form refuses on read-only items
                 Control<SimpleButton>(f, "btn_Start").PerformClick();
                 Timer wait = new Timer { Interval = 100 };
+                DateTime end = DateTime.Now.AddSeconds(40); // a failed item shows no box: the window closes all the same
                 wait.Tick += (o, e) =>
                 {
-                    if (driver.Messages.Count == 0)
+                    if (driver.Messages.Count == 0 && DateTime.Now < end)
                         return;
                     wait.Stop();
                     f.Close();
@@ -123,22 +124,40 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
-        public void AParameterBackupIsDownloadedToThePlc()
+        public void ADownloadedParameterBackupComesBackOnUploadIntoANewProject()
         {
+            // A station whose EDS has parameters.
+            int Station(Driver driver)
+            {
+                string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C200000010001.eds");
+                File.Copy(Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS", "0388000C200000010001.eds"), eds, true);
+                return driver.Form.AddStation(new TreeNode { Tag = eds });
+            }
             OnLine((start, plc, commgr) =>
             {
+                string file = null;
                 using (Driver driver = start())
                 {
-                    // A station whose EDS has parameters, and a backup of one of them (as the EDS backup window saves it).
-                    string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C200000010001.eds");
-                    File.Copy(Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS", "0388000C200000010001.eds"), eds, true);
-                    int adapter = driver.Form.AddStation(new TreeNode { Tag = eds });
+                    // A backup of one parameter of the station (as the EDS backup window saves it).
                     EdsBackupOperator backup = new EdsBackupOperator();
-                    backup.AddParameter(new BackupModuleInfo { NodeId = adapter, PortIndex = 1 }, 1, new EdsParaItem { Number = 1, DataType = 0xC7, DataSize = 2, Value = 25 });
+                    backup.AddParameter(new BackupModuleInfo { NodeId = Station(driver), PortIndex = 1 }, 1, new EdsParaItem { Number = 1, DataType = 0xC7, DataSize = 2, Value = 25 });
+                    file = Path.Combine(ProjectInfo.ProjectPath, "~Backup.para");
                     using (Delta.IO.XmlSerializer serializer = new Delta.IO.XmlSerializer { SerializationIgnoredAttributeType = null })
-                        serializer.Serialize(backup, Path.Combine(ProjectInfo.ProjectPath, "~Backup.para"));
+                        serializer.Serialize(backup, file);
                     UpDown(driver, "Menu_Downloader_ItemClick", Resource.Resx.MultiLanguage.GetString("EdsParam", "BACKUP"));
                     Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                }
+                File.Delete(file);
+                using (Driver driver = start())
+                {
+                    // A new project with the same station and no backup: the upload brings the PLC's, as its EDS describes it.
+                    Station(driver);
+                    UpDown(driver, "Menu_Uploader_ItemClick", Resource.Resx.MultiLanguage.GetString("EdsParam", "BACKUP"));
+                    Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                    EdsParaItem item;
+                    using (Delta.IO.XmlDeserializer deserializer = new Delta.IO.XmlDeserializer())
+                        item = ((EdsBackupOperator)deserializer.Deserialize(file)).Modules.Single().Parameters[1];
+                    Assert.Equal(25, (int)item.Value);
                 }
             });
         }
