@@ -29,6 +29,10 @@ namespace PlcSimulator
         [JsonProperty]
         internal AhCpu AH { get; set; }
 
+        /// <summary>An AH RTU (AhRtu.cs), which a file may hold in place of the racks.</summary>
+        [JsonProperty]
+        internal AhRtu Rtu { get; set; }
+
         /// <summary>Devices with a parameter backup area on the line (BackupDevice.cs).</summary>
         [JsonProperty]
         internal List<BackupDevice> Devices { get; set; } = new List<BackupDevice>();
@@ -36,8 +40,9 @@ namespace PlcSimulator
         public static PlcServer Load(string configPath)
         {
             PlcServer server = JsonConvert.DeserializeObject<PlcServer>(File.ReadAllText(configPath));
-            server.AS.Load();
+            server.AS?.Load();
             server.AH?.Load();
+            server.Rtu?.Load();
             return server;
         }
 
@@ -92,7 +97,7 @@ namespace PlcSimulator
                     {
                         byte[] header = Read(stream, 6);
                         byte[] frame = Read(stream, (header[4] << 8) | header[5]);
-                        Cpu cpu = frame[0] == AS.SlaveId ? AS : frame[0] == AH?.SlaveId ? (Cpu)AH : Cpu.IsStatus(frame) ? (Cpu)AH ?? AS : null;
+                        Cpu cpu = frame[0] == AS?.SlaveId ? AS : frame[0] == AH?.SlaveId ? (Cpu)AH : frame[0] == Rtu?.SlaveId ? Rtu : Cpu.IsStatus(frame) ? (Cpu)AH ?? AS : null;
                         byte[] answer = cpu != null ? cpu.Answer(frame) : BackupDevice.Answer(Devices, frame);
                         if (answer == null)
                         {

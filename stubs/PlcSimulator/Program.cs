@@ -19,7 +19,7 @@ namespace PlcSimulator
             using (PlcServer server = PlcServer.Load(config))
             {
                 port = server.Start(port);
-                Console.WriteLine($"PLC stand-in on 127.0.0.1:{port}: AS CPU at slave id {server.AS.SlaveId}, AH CPU at slave id {server.AH?.SlaveId}. Ctrl+C stops it.");
+                Console.WriteLine($"PLC stand-in on 127.0.0.1:{port}: AS CPU at slave id {server.AS?.SlaveId}, AH CPU at slave id {server.AH?.SlaveId}, AH RTU at slave id {server.Rtu?.SlaveId}. Ctrl+C stops it.");
                 ManualResetEvent stop = new ManualResetEvent(false);
                 Console.CancelKeyPress += (sender, e) =>
                 {

@@ -142,5 +142,53 @@ namespace EIPBuilder.Tests
                 }
             });
         }
+
+        [Fact]
+        public void RtuParametersDownloadedComeBackOnUploadIntoANewProject()
+        {
+            OnLine((start, plc, commgr) =>
+            {
+                // An AH RTU at 127.0.0.5 on the CPU's line, reached through its own COMMGR stand-in's route to the RTU stand-in.
+                using (PlcServer rtuPlc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Plc", "ah-rtu.json")))
+                using (CommgrServer toRtu = new CommgrServer(new Dictionary<string, string> { { "127.0.0.5:502", "127.0.0.1:" + rtuPlc.Start(0) } }))
+                {
+                    string config = "[COMMGR]\nPORT=" + toRtu.Start(0) + "\n[COMMGR_DRIVER]\n3=Ethernet,ETHERNET_PORT\n";
+                    string[] items = { Resource.Resx.MultiLanguage.GetString("RtuUpDown", "RTU_ETH_BASIC"), Resource.Resx.MultiLanguage.GetString("RtuUpDown", "RTU_ETH_ADV") };
+                    Func<Driver, Delta.IO.IniHelper> addRtu = driver =>
+                    {
+                        File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"), config);
+                        BaseOperator op = ProjectInfo.GetOperator();
+                        int rtu = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "031F000C68C100010001.eds") });
+                        op.SetConnectionPortIp(rtu, ModuleType.CPU, 0, DataHandling.IpStrToUint("127.0.0.5"));
+                        int line = op.AddLine();
+                        Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                        Assert.True(op.AddConnection(line, rtu, ModuleType.CPU, 0));
+                        Rtu.RtuCommon.AskUserToSetOwner(driver.Form, op.GetNode(rtu), false);
+                        return new Delta.IO.IniHelper(Path.Combine(ProjectInfo.ProjectPath, op.GetCpuModule(rtu).CreateTime, "RIO.dlhw"));
+                    };
+                    // The RTU's settings as its hardware configuration keeps them: one area of 100 words each.
+                    byte[] basic = Enumerable.Range(0, 200).Select(i => (byte)i).ToArray(), adv = Enumerable.Reverse(basic).ToArray(), read = null;
+                    using (Driver driver = start())
+                    {
+                        Delta.IO.IniHelper dlhw = addRtu(driver);
+                        dlhw.WriteMultiKey("RtuArea", "EthernetBasic", basic, basic.Length);
+                        dlhw.WriteMultiKey("RtuArea", "EthernetAdv", adv, adv.Length);
+                        UpDown(driver, "Menu_Downloader_ItemClick", items);
+                        Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                    }
+                    using (Driver driver = start())
+                    {
+                        Delta.IO.IniHelper dlhw = addRtu(driver);
+                        Assert.Equal(0, dlhw.ReadMultiKey("RtuArea", "EthernetBasic", ref read));
+                        UpDown(driver, "Menu_Uploader_ItemClick", items);
+                        Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                        Assert.Equal(basic.Length, dlhw.ReadMultiKey("RtuArea", "EthernetBasic", ref read));
+                        Assert.Equal(basic, read);
+                        Assert.Equal(adv.Length, dlhw.ReadMultiKey("RtuArea", "EthernetAdv", ref read));
+                        Assert.Equal(adv, read);
+                    }
+                }
+            });
+        }
     }
 }
