@@ -14,7 +14,7 @@ using Newtonsoft.Json;
 namespace PlcSimulator
 {
     /// <summary>
-    /// A Modbus TCP server on 127.0.0.1 that holds one AS rack and one AH rack (which a file may
+    /// A Modbus TCP server on 127.0.0.1 that holds one AS rack and one AH rack (either of which a file may
     /// leave out), read from a JSON file. Each frame goes to the CPU or device whose slave id is its unit id; a frame for any other unit
     /// gets no answer, as on a line with no such device.
     /// </summary>
