@@ -7,8 +7,8 @@ namespace PlcSimulator
     /// <summary>
     /// An AH RTU at its slave id. Its settings are word areas (0x0B01 Ethernet basic, 0x0B02
     /// advanced, ...) that the EIP builder reads (0x4221) and writes (0x4222, under the access code
-    /// of 0x4228) as a CPU's; its system data (0x4229) is its module id (ModelCode) as a long word
-    /// and a byte, 1 while Running. Its I/O table is the frames that 0x4257 writes (area 0: checksum,
+    /// of 0x4228) as a CPU's; its system data (0x4229) is, as a CPU's, its module id (ModelCode), a firmware
+    /// word 0 and a word 1 while Running. Its I/O table is the frames that 0x4257 writes (area 0: checksum,
     /// frame count, table code; area 1: frame index and its bytes; area 0x0100: the check, done) and
     /// 0x4258 reads back (area 0: checksum, code, frame count; area 1: the frame of an index).
     /// </summary>
@@ -24,7 +24,7 @@ namespace PlcSimulator
             {
                 case 0x4229:
                     Log.Add("4229");
-                    return frame.PutLong(Hex.Number(ModelCode)).PutBytes(new[] { (byte)(Running ? 1 : 0) }).Answer();
+                    return frame.Put((ushort)Hex.Number(ModelCode), 0, (ushort)(Running ? 1 : 0)).Answer();
                 case 0x4257:
                 {
                     ushort areaCode = frame.Word();
