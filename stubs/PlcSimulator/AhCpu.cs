@@ -84,8 +84,8 @@ namespace PlcSimulator
                     ushort request = frame.Word();
                     uint begin = frame.Long();
                     ushort count = frame.Word();
-                    ushort[] words = bid == 1 && sid == 0 && request == 0x0001 ? Hex.Words(CoProcessor) : request == EcatMaster.SCAN_AREA ? Ecat.ReadScan(begin, count) : new ushort[0];
-                    return frame.Put(count).Put(Enumerable.Range(0, count).Select(i => i < words.Length ? words[i] : (ushort)0).ToArray()).Answer();
+                    ushort[] words = bid == 1 && sid == 0 && request == 0x0001 ? Hex.Words(CoProcessor) : request == EcatMaster.SCAN_AREA ? Ecat.ReadScan(begin, count) : request == CONNECTION_STATUS ? ConnectionStatus(count) : new ushort[0];
+                    return frame.Put(request, count).Put(Enumerable.Range(0, count).Select(i => i < words.Length ? words[i] : (ushort)0).ToArray()).Answer();
                 }
                 case 0x4255:
                     Log.Add("4255");

@@ -264,12 +264,13 @@ namespace PlcSimulator
         {
             Log.Add(frame.Function.ToString("X4"));
             AsModule module = Module(frame);
-            Dictionary<uint, ushort> area = module.Area(frame.Word());
+            ushort areaCode = frame.Word();
+            Dictionary<uint, ushort> area = module.Area(areaCode);
             uint begin = frame.Long();
             ushort count = frame.Word();
             if (frame.Function == 0x4254)
             {
-                return frame.Put(count).Put(Read(area, begin, count)).Answer();
+                return frame.Put(areaCode, count).Put(Read(area, begin, count)).Answer();
             }
             Write(area, begin, Words(frame.Rest()).Take(count).ToArray());
             if (begin == AsModule.SCAN_COMMAND_ADDRESS)

@@ -114,6 +114,7 @@ namespace PlcSimulator
                     if (areaCode == 0x0003)
                     {
                         Log[Log.Count - 1] = "4222/0003";
+                        TakeOverTable();
                         return frame.Answer();
                     }
                     Dictionary<uint, ushort> area = Area(areaCode, false);

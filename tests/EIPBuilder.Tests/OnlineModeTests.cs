@@ -90,5 +90,24 @@ namespace EIPBuilder.Tests
                 Assert.True(Driver.Pump(() => !monitor.IsAlive, 20000));
             });
         }
+
+        [Fact]
+        public void TheTableMonitorShowsTheConnectionsThatThePlcRunsFromItsDownloadedTable()
+        {
+            OnLine((driver, line) =>
+            {
+                BaseOperator op = ProjectInfo.GetOperator();
+                int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
+                Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
+                Assert.True(Driver.Pump(() => table.Visible));
+                UpDownTests.UpDown(driver, "Menu_Downloader_ItemClick", "PLC1 (P0)");
+                StartOnline(driver, line);
+                // The PLC stand-in runs the one connection of the downloaded table (general status 1): its row shows OK.
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                Assert.True(Driver.Pump(() => grid.Rows.Count > 0 && grid.Rows[0].Cells.Cast<DataGridViewCell>().Any(c => "OK".Equals(c.Value)), 20000));
+            });
+        }
     }
 }

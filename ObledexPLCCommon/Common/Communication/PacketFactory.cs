@@ -192,11 +192,9 @@ namespace Obledex.PLC.Common.Communication
                     ResponseBlock.RestoreQuantity = Word(reader);
                     break;
                 case 0x4221:
-                    // The area code that the answer repeats.
-                    Word(reader);
-                    ResponseBlock.WordCount = Word(reader);
-                    break;
                 case 0x4254:
+                    // The area code (request value) that the answer repeats.
+                    Word(reader);
                     ResponseBlock.WordCount = Word(reader);
                     break;
                 case 0x4224:
