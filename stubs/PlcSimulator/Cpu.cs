@@ -122,6 +122,11 @@ namespace PlcSimulator
                         return frame.Exception(ILLEGAL_ADDRESS);
                     }
                     Write(area, begin, Words(frame.Rest()).Take(count).ToArray());
+                    // A data exchange block (area 0x0601, a 0x1000-word page each) leaves its verify code (words 1-2) in area 0x0610, two words a block.
+                    if (areaCode == 0x0601 && begin % 0x1000 == 0)
+                    {
+                        Write(Area(0x0610, true), begin / 0x1000 * 2, Read(area, begin + 1, 2));
+                    }
                     return frame.Answer();
                 }
                 case 0x4224:

@@ -90,5 +90,57 @@ namespace EIPBuilder.Tests
                 Assert.True(Driver.Pump(() => !monitor.IsAlive, 20000));
             });
         }
+
+        [Fact]
+        public void OnlineDownloadPutsTheChangedTableOnThePlc()
+        {
+            UpDownTests.OnLine((start, plc, commgr) =>
+            {
+                using (Driver driver = start())
+                {
+                    try
+                    {
+                        BaseOperator op = ProjectInfo.GetOperator();
+                        int line = op.AddLine();
+                        int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
+                        Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0) && op.AddConnection(line, adapter, ModuleType.CPU, 0));
+                        driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                        DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
+                        Assert.True(Driver.Pump(() => table.Visible));
+                        UpDownTests.UpDown(driver, "Menu_Downloader_ItemClick", "PLC1 (P0)");
+                        // The row's RPI set to 20 ms with its Property button; the PLC still holds 10 ms.
+                        driver.Expect("PropertyFrm", f =>
+                        {
+                            Driver.Find<NumericUpDown>(f).Single().Value = 20;
+                            Driver.Find<Button>(f).First(b => b.Name == "Btn_OK").PerformClick();
+                        });
+                        DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                        grid.GetType().GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(grid, new object[] { new DataGridViewCellEventArgs(table.GetColumnIndex(ColumnInfo.InputAssemble), 0) });
+                        Assert.Equal(20000u, table.DeTable.Blocks.Single().RPI);
+                        StartOnline(driver, line);
+                        // Online Edit and Online Download (never shown in the Operate bar): checking the one enables the other.
+                        driver.Get<BarCheckItem>("Menu_OnlineModeEdit").Checked = true;
+                        Assert.True(driver.Get<BarButtonItem>("Menu_OnlineDownload").Enabled);
+                        driver.Messages.Clear();
+                        UpDownTests.UpDown(driver, "Menu_OnlineDownload_ItemClick", "PLC1 (P0)");
+                        Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                    }
+                    finally
+                    {
+                        driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = false;
+                    }
+                }
+                using (Driver driver = start())
+                {
+                    UpDownTests.UpDown(driver, "Menu_Uploader_ItemClick", "PLC1 (P0)");
+                    BaseOperator op = ProjectInfo.GetOperator();
+                    driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                    DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
+                    Assert.True(Driver.Pump(() => table.Visible));
+                    Assert.Equal(20000u, table.DeTable.Blocks.Single().RPI);
+                }
+            });
+        }
     }
 }

@@ -68,7 +68,7 @@ namespace EIPBuilder.Tests
         }
 
         /// <summary>Checks the named items of the upload or download window, presses Start and closes it when all is done.</summary>
-        private static void UpDown(Driver driver, string menu, params string[] items)
+        internal static void UpDown(Driver driver, string menu, params string[] items)
         {
             bool done = false;
             driver.Expect("UpDownForm", f =>

@@ -577,6 +577,10 @@ namespace EIPBuilder.EIP
             }
             else
             {
+                // a download sends the tables' temp files (IOConn.ReadIniFile): the open tables' edits go there first
+                string msg = "";
+                if (!isUpload)
+                    SaveIOConnToTemp(ref msg, true);
                 using (EIPBuilder.UpDown.UpDownForm form = new EIPBuilder.UpDown.UpDownForm(this, isUpload))
                     form.ShowDialog();
             }
