@@ -161,13 +161,14 @@ namespace IPManager.Tests
         [Fact]
         public void ModeButtonsSetTheIPModeOfTheSelectedDevice()
         {
-            EipDevice.Device device = new EipDevice.Device(IPAddress.Loopback);
+            // At 127.0.0.2: the EIP builder's tests, which run beside these, have their device at 127.0.0.1.
+            EipDevice.Device device = new EipDevice.Device(IPAddress.Parse("127.0.0.2"));
             device.Start();
             try
             {
                 using (new Documents())
                 {
-                    Documents.Write("02AABBCC0001,127.0.0.1,1", "02AABBCC0002,127.0.0.1,2");
+                    Documents.Write("02AABBCC0001,127.0.0.2,1", "02AABBCC0002,127.0.0.2,2");
                     using (FormDriver ui = new FormDriver())
                     {
                         Assert.True(ui.Started());
