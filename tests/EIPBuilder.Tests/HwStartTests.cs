@@ -174,6 +174,32 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void AdapterWithoutEdsConnectionGetsNoRow()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                // An adapter whose EDS has no I/O connection, on the CPU's line: its table opens empty, and its IP
+                // picked by hand in the empty row adds no row.
+                BaseOperator op = ProjectInfo.GetOperator();
+                int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C123400010001.eds") });
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = Table(driver);
+                Assert.Empty(table.DeTable.Blocks);
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                int ipColumn = table.GetColumnIndex(ColumnInfo.IpAddr);
+                grid[ipColumn, 0].Value = "192.168.1.1";
+                grid.GetType().GetMethod("OnCellEndEdit", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(ipColumn, 0) });
+                Assert.Empty(table.DeTable.Blocks);
+                Assert.Equal("", grid[ipColumn, 0].Value);
+            }
+        }
+
+        [Fact]
         public void AsRtuReservedRangeAskedEditedAndSaved()
         {
             // An AH RTU of the ISP project uses X0-X499 and D0-D99 of the CPU: the default X range (32) no longer fits.

@@ -682,8 +682,9 @@ namespace EIPBuilder
 
         /// <summary>
         /// Fills this block's defaults for a plain EIP adapter. With a readable description file,
-        /// values come from its first free connection. Without one, fixed defaults are used and the
-        /// block may become user-defined.
+        /// values come from its first free connection; a file without a connection marks the block
+        /// EDSNotComplete and fails. Without one, fixed defaults are used and the block may become
+        /// user-defined.
         /// </summary>
         public override bool SetDefaultData(ConnectionInfo connInfo, BaseOperator eipOp, ModuleInfo modInfo, int index, List<DataExBlock> blocks, string edsFileName)
         {
@@ -1079,6 +1080,11 @@ namespace EIPBuilder
                             this.WriteAddress = writeAdd;
                         }//if(CIPVendCode!=0x31F)
                     }
+                }
+                else// an EDS without a connection: the block is incomplete and left out
+                {
+                    this.EDSNotComplete = true;
+                    return false;
                 }
 
             }
