@@ -133,31 +133,45 @@ namespace EIPBuilder.Tests
                 File.Copy(Path.Combine(driver.Folder, "Param", "DescrFile", "EIP_EDS", "0388000C200000010001.eds"), eds, true);
                 return driver.Form.AddStation(new TreeNode { Tag = eds });
             }
+            // The master CPU's Eds Backup page, as a click on the CPU shows it.
+            Func<Driver, EdsBackup> page = driver =>
+            {
+                NodeInfo master = ProjectInfo.GetOperator().GetMasterNode();
+                driver.Form.GetNWForm().ShowBottomTab_StationInfo(master, master.CpuModule);
+                DevExpress.XtraTab.XtraTabControl tabs = Driver.Find<DevExpress.XtraTab.XtraTabControl>(driver.Form.GetNWForm()).Single();
+                tabs.SelectedTabPage = tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Single(p => p.Controls.OfType<EdsBackup>().Any());
+                Application.DoEvents();
+                return Driver.Find<EdsBackup>(tabs).Single();
+            };
             OnLine((start, plc, commgr) =>
             {
-                string file = null;
+                string folder = null;
                 using (Driver driver = start())
                 {
-                    // A backup of one parameter of the station (as the EDS backup window saves it).
-                    EdsBackupOperator backup = new EdsBackupOperator();
-                    backup.AddParameter(new BackupModuleInfo { NodeId = Station(driver), PortIndex = 1 }, 1, new EdsParaItem { Number = 1, DataType = 0xC7, DataSize = 2, Value = 25 });
-                    file = Path.Combine(ProjectInfo.ProjectPath, "~Backup.para");
-                    using (Delta.IO.XmlSerializer serializer = new Delta.IO.XmlSerializer { SerializationIgnoredAttributeType = null })
-                        serializer.Serialize(backup, file);
+                    // The station's parameter put in the backup with the value 25, and the project saved.
+                    Station(driver);
+                    EdsBackup backup = page(driver);
+                    Control<TreeList>(backup, "treeList_Device").Nodes[0].Checked = true;
+                    Control<SimpleButton>(backup, "simpleButton_Add").PerformClick();
+                    TreeList list = Control<TreeList>(backup, "treeList_Backup");
+                    list.FocusedNode = list.Nodes[0];
+                    list.FocusedColumn = list.Columns[3];
+                    list.ShowEditor();
+                    list.ActiveEditor.EditValue = "25";
+                    list.CloseEditor();
+                    driver.Menu("Menu_Save_ItemClick");
+                    folder = ProjectInfo.ProjectPath;
                     UpDown(driver, "Menu_Downloader_ItemClick", Resource.Resx.MultiLanguage.GetString("EdsParam", "BACKUP"));
                     Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
                 }
-                File.Delete(file);
+                Directory.Delete(folder, true);
                 using (Driver driver = start())
                 {
                     // A new project with the same station and no backup: the upload brings the PLC's, as its EDS describes it.
                     Station(driver);
                     UpDown(driver, "Menu_Uploader_ItemClick", Resource.Resx.MultiLanguage.GetString("EdsParam", "BACKUP"));
                     Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
-                    EdsParaItem item;
-                    using (Delta.IO.XmlDeserializer deserializer = new Delta.IO.XmlDeserializer())
-                        item = ((EdsBackupOperator)deserializer.Deserialize(file)).Modules.Single().Parameters[1];
-                    Assert.Equal(25, (int)item.Value);
+                    Assert.Equal("25", Control<TreeList>(page(driver), "treeList_Backup").Nodes[0].GetDisplayText(3));
                 }
             });
         }

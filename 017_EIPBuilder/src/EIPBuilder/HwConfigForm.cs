@@ -158,7 +158,8 @@ namespace EIPBuilder
                 //show information page   
                 StationInfoPage StationInfo = new StationInfoPage(nodeInfo);
                 // Tabs appear in the order they are added: information, EIP parameters, EDS
-                // parameters, then the optional configuration tab.
+                // parameters, the EDS parameter backup (master CPU only), parameter backup, then
+                // the optional configuration tab.
                 AddNewTab(StationInfo.Text, StationInfo);
 
                 //show EIP parameter
@@ -168,6 +169,13 @@ namespace EIPBuilder
                 //show EDS parameter
                 EdsParamForm = new Parameter.EdsParam(nodeInfo, moduleInfo);
                 AddNewTab(EdsParamForm.Text, EdsParamForm);
+
+                //show EDS parameter backup (the master CPU's backup table)
+                if (nodeInfo.IsMaster)
+                {
+                    Parameter.EdsBackup EdsBackup = new Parameter.EdsBackup();
+                    AddNewTab(EdsBackup.Text, EdsBackup);
+                }
 
                 //show parameter backup
                 ParameterBackup.ParamBackupForm ParamBackup = new ParameterBackup.ParamBackupForm(nodeInfo, moduleInfo);
