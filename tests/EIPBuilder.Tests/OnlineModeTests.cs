@@ -48,6 +48,18 @@ namespace EIPBuilder.Tests
             });
         }
 
+        /// <summary>The IO adapter on the line and the open data exchange table of the CPU's port.</summary>
+        private static DataExchForm AdapterTable(Driver driver, int line)
+        {
+            BaseOperator op = ProjectInfo.GetOperator();
+            int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
+            Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
+            driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+            DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
+            Assert.True(Driver.Pump(() => table.Visible));
+            return table;
+        }
+
         /// <summary>Selects the line on the network diagram and checks Operate > Online Mode.</summary>
         private static void StartOnline(Driver driver, int line)
         {
@@ -77,12 +89,7 @@ namespace EIPBuilder.Tests
         {
             OnLine((driver, line) =>
             {
-                BaseOperator op = ProjectInfo.GetOperator();
-                int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
-                Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
-                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
-                DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
-                Assert.True(Driver.Pump(() => table.Visible));
+                DataExchForm table = AdapterTable(driver, line);
                 StartOnline(driver, line);
                 // The PLC stand-in's table (area 0x0610) holds another verify code than the project's table: the monitor
                 // of the table stops.
@@ -96,12 +103,7 @@ namespace EIPBuilder.Tests
         {
             OnLine((driver, line) =>
             {
-                BaseOperator op = ProjectInfo.GetOperator();
-                int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
-                Assert.True(op.AddConnection(line, adapter, ModuleType.CPU, 0));
-                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
-                DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
-                Assert.True(Driver.Pump(() => table.Visible));
+                DataExchForm table = AdapterTable(driver, line);
                 UpDownTests.UpDown(driver, "Menu_Downloader_ItemClick", "PLC1 (P0)");
                 StartOnline(driver, line);
                 // The PLC stand-in runs the one connection of the downloaded table (general status 1): its row shows OK.
@@ -119,13 +121,9 @@ namespace EIPBuilder.Tests
                 {
                     try
                     {
-                        BaseOperator op = ProjectInfo.GetOperator();
-                        int line = op.AddLine();
-                        int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
-                        Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0) && op.AddConnection(line, adapter, ModuleType.CPU, 0));
-                        driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
-                        DataExchForm table = driver.Get<List<NWDEForm>>("m_nwdeFormList").Single().ConnectionToTable["PLC1 (P0)"];
-                        Assert.True(Driver.Pump(() => table.Visible));
+                        int line = ProjectInfo.GetOperator().AddLine();
+                        Assert.True(ProjectInfo.GetOperator().AddConnection(line, 0, ModuleType.CPU, 0));
+                        DataExchForm table = AdapterTable(driver, line);
                         UpDownTests.UpDown(driver, "Menu_Downloader_ItemClick", "PLC1 (P0)");
                         // The row's RPI set to 20 ms with its Property button; the PLC still holds 10 ms.
                         driver.Expect("PropertyFrm", f =>
