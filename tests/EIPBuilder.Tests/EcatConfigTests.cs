@@ -68,8 +68,9 @@ namespace EIPBuilder.Tests
             Application.DoEvents();
         }
 
-        /// <summary>Edit on the focused PDO, Add, an object of the dictionary; gives the objects that the dictionary listed.</summary>
-        private static string[] AddEntry(Driver driver, SlaveConfigForm slave, string index)
+        /// <summary>Edit on the focused PDO, Add, an object of the dictionary, then what else is given on the PDO's
+        /// window, OK; gives the objects that the dictionary listed.</summary>
+        private static string[] AddEntry(Driver driver, SlaveConfigForm slave, string index, Action<Form> more = null)
         {
             string[] dictionary = null;
             driver.Expect("PdoSettingForm", f =>
@@ -83,6 +84,7 @@ namespace EIPBuilder.Tests
                     Field<Button>(a, "btnOk").PerformClick();
                 });
                 Field<Button>(f, "btnAddEntry").PerformClick();
+                more?.Invoke(f);
                 Field<Button>(f, "btnOk").PerformClick();
             });
             Field<Button>(slave, "btnPdoMappingEdit").PerformClick();
@@ -114,8 +116,25 @@ namespace EIPBuilder.Tests
                 Click(inputs, second);
                 Assert.Equal(new[] { "TxPDO 1,-1", "TxPDO 2,3" }, inputs.Nodes.Select(n => n.GetValue(0).ToString()).ToArray());
 
-                // Edit: an object of the CoE dictionary added to TxPDO 2.
-                Assert.Equal(new[] { "0x6041", "0x6064", "0x606C" }, AddEntry(driver, slave, "0x606C"));
+                // Edit: an object of the CoE dictionary added to TxPDO 2 and renamed; another added and deleted again.
+                Assert.Equal(new[] { "0x6041", "0x6064", "0x606C" }, AddEntry(driver, slave, "0x606C", f =>
+                {
+                    TreeList entries = Field<TreeList>(f, "treeListEntry");
+                    entries.FocusedNode = entries.Nodes.Last();
+                    driver.Expect("EditPdoEntryForm", e =>
+                    {
+                        Field<Control>(e, "textBoxName").Text = "Speed";
+                        Field<Button>(e, "btnOk").PerformClick();
+                    });
+                    Field<Button>(f, "btnEditEntry").PerformClick();
+                }));
+                AddEntry(driver, slave, "0x6064", f =>
+                {
+                    TreeList entries = Field<TreeList>(f, "treeListEntry");
+                    entries.FocusedNode = entries.Nodes.Last();
+                    driver.ExpectBox("Yes");
+                    Field<Button>(f, "btnDeleteEntry").PerformClick();
+                });
 
                 driver.Menu("Menu_Save_ItemClick");
                 driver.Menu("Menu_Close_ItemClick");
@@ -125,7 +144,7 @@ namespace EIPBuilder.Tests
                 XElement eni = ExportEni(driver, "eni.xml");
                 Assert.Equal("#x00001a01", (string)eni.Descendants("Sm3").Single().Element("Pdo"));
                 XElement pdo = eni.Descendants("TxPdo").Single(p => (string)p.Attribute("Sm") == "3");
-                Assert.Equal(new[] { "Statusword", "Velocity actual value" }, pdo.Elements("Entry").Select(e => (string)e.Element("Name")).ToArray());
+                Assert.Equal(new[] { "Statusword", "Speed" }, pdo.Elements("Entry").Select(e => (string)e.Element("Name")).ToArray());
             }
         }
 

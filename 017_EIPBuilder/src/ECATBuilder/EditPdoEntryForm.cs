@@ -56,7 +56,9 @@ namespace ECATBuilder
             // IsOperated untouched.
             if (strRenameEntryName != InitEntryName)
             {
-                DeviceIni.WriteString(EntrySectionName, "Symbol", "Edit");
+                // An entry added from the dictionary stays Add: the Add takes its new name to the ENI.
+                if (!DeviceIni.ReadString(EntrySectionName, "Symbol", "", 500).Contains("Add"))
+                    DeviceIni.WriteString(EntrySectionName, "Symbol", "Edit");
                 DeviceIni.WriteString(EntrySectionName, "Name", strRenameEntryName);
                 //update network data map
                 int pdoIndex = DeviceIni.ReadInteger(PdoSectionName, "Index", -1);

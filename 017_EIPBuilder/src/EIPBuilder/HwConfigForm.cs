@@ -556,9 +556,12 @@ namespace EIPBuilder
                 entryIndex = (ushort)esiIni.ReadInteger(strEntrySection, "Index", 0);
                 subIndex = (ushort)esiIni.ReadInteger(strEntrySection, "SubIndex", 0);
                 symbol = esiIni.ReadString(strEntrySection, "Symbol", "", 500);
+                // An entry added from the dictionary (MyNativePdo=F) and removed again is not in the
+                // ESI: it is left out.
                 if (symbol.Contains("Remove"))
                 {
-                    configSlave.RemovePdoEntry(pdoIndex, entryIndex, subIndex);
+                    if (esiIni.ReadString(strEntrySection, "MyNativePdo", "", 500) != "F")
+                        configSlave.RemovePdoEntry(pdoIndex, entryIndex, subIndex);
                 }
                 else if (symbol.Contains("Edit"))
                 {
