@@ -53,8 +53,9 @@ namespace EIPBuilder.Tests
             Application.DoEvents();
         }
 
-        /// <summary>A left click on the first cell (its check box) of a root node's row, through the list's grid.</summary>
-        private static void Click(TreeList list, TreeListNode node)
+        /// <summary>A left click on the first cell of a root node's row, through the list's grid: on its check box
+        /// (after the expand button) or on the name beside it.</summary>
+        private static void Click(TreeList list, TreeListNode node, bool box = true)
         {
             DataGridView grid = Driver.Find<DataGridView>(list).First();
             list.FindForm().WindowState = FormWindowState.Maximized;
@@ -63,7 +64,8 @@ namespace EIPBuilder.Tests
             // The rows laid out in the maximized window before the click finds its cell.
             Driver.Pump(() => grid.RowCount == list.Nodes.Count && !grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false).IsEmpty);
             System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false);
-            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, cell.Right - 10, cell.Y + cell.Height / 2, 0);
+            // Near the row's top: the list's scroll bar covers the rest of a first row in the test's small screen.
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, box ? cell.X + 24 : cell.Right - 10, cell.Y + 3, 0);
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
             Application.DoEvents();
         }
@@ -250,6 +252,16 @@ namespace EIPBuilder.Tests
                 NewLineWithDrive(driver);
                 SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
                 ShowTab(slave, "tabPage_PdoMapping");
+                // RxPDO 1: a click on its name leaves it checked, one on its box unchecks it, Edit > OK keeps it so.
+                TreeList outputs = Field<TreeList>(slave, "cellMergeTreeList_Output");
+                Click(outputs, outputs.Nodes[0], false);
+                Assert.Equal("RxPDO 1,2", outputs.Nodes[0].GetValue(0));
+                Click(outputs, outputs.Nodes[0]);
+                Assert.Equal("RxPDO 1,-1", outputs.Nodes[0].GetValue(0));
+                driver.Expect("PdoSettingForm", f => Field<Button>(f, "btnOk").PerformClick());
+                Field<Button>(slave, "btnPdoMappingEdit").PerformClick();
+                ShowTab(slave, "tabPage_IOMapping");
+                ShowTab(slave, "tabPage_PdoMapping");
                 TreeList inputs = Field<TreeList>(slave, "cellMergeTreeList_Input");
                 Click(inputs, inputs.Nodes[1]);
                 AddEntry(driver, slave, "0x606C");
@@ -257,12 +269,12 @@ namespace EIPBuilder.Tests
                 Field<Button>(slave, "btnAutoFillSymbol").PerformClick();
                 driver.Menu("Menu_Save_ItemClick");
 
-                string[] names = { "TxPDO 2.Statusword", "TxPDO 2.Velocity actual value", "RxPDO 1.Controlword", "RxPDO 1.Target position" };
+                string[] names = { "TxPDO 2.Statusword", "TxPDO 2.Velocity actual value" };
                 XElement tags = XElement.Load(Path.Combine(driver.Folder, "Line", "tag.xml"));
                 Assert.Equal(names.OrderBy(n => n), tags.Descendants("Name").Select(n => n.Value).OrderBy(n => n));
                 Delta.IO.Ini mapping = new Delta.IO.Ini(Path.Combine(driver.Folder, "Line", "IOMapping.ini"));
-                Assert.Equal(4, mapping.ReadInteger("IOMappingInfo", "IOMappingCount", 0));
-                Assert.Equal(names, Enumerable.Range(0, 4).Select(i => mapping.ReadString(i.ToString(), "Name", "", 100)).ToArray());
+                Assert.Equal(2, mapping.ReadInteger("IOMappingInfo", "IOMappingCount", 0));
+                Assert.Equal(names, Enumerable.Range(0, 2).Select(i => mapping.ReadString(i.ToString(), "Name", "", 100)).ToArray());
                 Assert.Equal("_1001_TxPDO_2_Velocity_actual_value", mapping.ReadString("1", "Variable", "", 100));
             }
         }

@@ -1550,6 +1550,8 @@ namespace ECATBuilder
 
                     int index = DeviceIni.ReadInteger(CurrFocusTreeListNode.GetValue(PDO_MAPPING_COL_SECTION_NAME).ToString(), "Index", -1);
                     TagForIsp.RemoveIOMappingDic(NodeECAT.NodeId.Value, type, index);
+                    // The INI drops the PDO with its mapping entries, as the check below saves it.
+                    Save();
                 }
                 // 2, check
                 else

@@ -718,11 +718,30 @@ namespace DevExpress.XtraTreeList
             else if (hit.HitInfoType == HitInfoType.Cell && CanEdit(hit.Column))
             {
                 var item = GetColumnEdit(hit.Node, hit.Column) as RepositoryItemCheckEdit;
+                // A check box cell turns over only on its box; a click on its caption only focuses the row.
                 if (item != null)
-                    ToggleCheckCell(hit.Node, hit.Column, item);
+                {
+                    if (OnCheckBox(e.Location, hit.Node, hit.Column, item))
+                        ToggleCheckCell(hit.Node, hit.Column, item);
+                }
                 else if (focusedBefore == hit.Node && columnBefore == hit.Column)
                     BeginInvoke(new Action(ShowEditor));
             }
+        }
+
+        /// <summary>Whether the point lies on the check box of the node's cell, where DrawCellContent draws the box.</summary>
+        private bool OnCheckBox(Point point, TreeListNode node, TreeListColumn column, RepositoryItemCheckEdit item)
+        {
+            int col = shownColumns.IndexOf(column);
+            var cell = grid.GetCellDisplayRectangle(col, visibleNodes.IndexOf(node), false);
+            int offset = col == 0 ? ContentOffset(node) : 0;
+            int x = CheckBoxLeft(new Rectangle(cell.X + offset, cell.Y, Math.Max(0, cell.Width - offset), cell.Height), item);
+            return point.X >= x && point.X < x + CheckSize;
+        }
+
+        private static int CheckBoxLeft(Rectangle bounds, RepositoryItemCheckEdit item)
+        {
+            return item.GlyphAlignment == HorzAlignment.Near ? bounds.X + 2 : bounds.X + (bounds.Width - CheckSize) / 2;
         }
 
         private void Grid_DoubleClick(object sender, EventArgs e)
@@ -952,7 +971,7 @@ namespace DevExpress.XtraTreeList
             if (checkItem != null)
             {
                 var state = checkItem.GetCheckState(e.Node.GetValue(e.Column));
-                int x = checkItem.GlyphAlignment == HorzAlignment.Near ? bounds.X + 2 : bounds.X + (bounds.Width - CheckSize) / 2;
+                int x = CheckBoxLeft(bounds, checkItem);
                 ControlPaint.DrawCheckBox(e.Graphics, x, bounds.Y + (bounds.Height - CheckSize) / 2, CheckSize, CheckSize,
                     ButtonState.Flat | (state == CheckState.Unchecked ? ButtonState.Normal : ButtonState.Checked));
                 // The caption stands beside the check box.
