@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using EIPBuilder.Utility;
 using Xunit;
 
@@ -39,7 +40,7 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
-        public void EachLauncherStartsItsToolAndTheFileManagerReadsItsRoot()
+        public void EachLauncherStartsItsToolAndTheFileManagerInstallsOnItsRoot()
         {
             using (Driver driver = new Driver(NodeProtocol.EIP))
             {
@@ -54,22 +55,36 @@ namespace EIPBuilder.Tests
                 }
 
                 // The File Manager makes the folders of its EIP root once it has read its argument; the launcher
-                // waits for it, so it is closed from another thread once they are there.
-                string prodIcon = Path.Combine(ProjectInfo.EipExePath, "DescrFile", "EIP_EDS", "Image", "ProdIcon");
-                if (Directory.Exists(prodIcon))
-                    Directory.Delete(prodIcon);
+                // waits for it, so it is closed from another thread once they are there, and its root is taken from
+                // its command line.
+                string eds = Path.Combine(ProjectInfo.EipExePath, "DescrFile", "EIP_EDS");
+                foreach (string made in new[] { "Index_Table", "Image/ProdIcon" })
+                    if (Directory.Exists(Path.Combine(eds, made)))
+                        Directory.Delete(Path.Combine(eds, made), true);
                 bool madeRoot = false;
+                string root = null;
                 Thread closer = new Thread(() =>
                 {
                     DateTime end = DateTime.Now.AddSeconds(120);
-                    while (!(madeRoot = Directory.Exists(prodIcon)) && DateTime.Now < end)
+                    while (!(madeRoot = Directory.Exists(Path.Combine(eds, "Image", "ProdIcon"))) && DateTime.Now < end)
                         Thread.Sleep(100);
+                    root = Started("FileManager.exe").Select(pid => File.ReadAllText("/proc/" + pid + "/cmdline").Split('\'')[1]).FirstOrDefault();
                     Kill("FileManager.exe");
                 });
                 closer.Start();
                 driver.Menu("Menu_EDSImporter_ItemClick");
                 closer.Join();
                 Assert.True(madeRoot);
+
+                // An EDS installed on that root by the File Manager's wizard is in the catalog, with its picture.
+                using (FileManager.Tests.Wizard wizard = new FileManager.Tests.Wizard("EIP", root))
+                {
+                    wizard.ImportFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DescrFile", "EIP_EDS", "0388000C123400010001.eds"));
+                    wizard.Next();
+                    Assert.Empty(wizard.Messages);
+                }
+                Assert.Single(XElement.Load(Path.Combine(eds, "Index_Table", "ProdCatalog.edsit")).Descendants("EdsName0388000C123400010001"));
+                Assert.True(File.Exists(Path.Combine(eds, "Image", "ProdNetIcon", "0388000C123400010001.png")));
                 Assert.Empty(driver.Messages);
             }
         }

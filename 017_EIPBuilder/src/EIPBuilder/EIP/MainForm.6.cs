@@ -452,7 +452,7 @@ namespace EIPBuilder.EIP
             }
             string arg = ProjectInfo.BuilderCode == NodeProtocol.ECAT
                 ? new CultureInfo(ProjectInfo.LangCode).LCID + ",ECAT'" + ProjectInfo.EcatProjectPath + "'"
-                : new CultureInfo(ProjectInfo.LangCode).LCID + ",EIP'" + ProjectInfo.GetDescrFilePath().TrimEnd('\\') + "'";
+                : new CultureInfo(ProjectInfo.LangCode).LCID + ",EIP'" + Path.Combine(ProjectInfo.GetEipExePath(), "DescrFile") + "'";
             // 先關閉選單 (放開它抓住的滑鼠), 等待期間 File Manager 才收得到點擊
             Application.DoEvents();
             // 整個參數以雙引號包住: 單引號才會原樣傳到 File Manager (Mono 像 shell 一樣拆解命令列)
