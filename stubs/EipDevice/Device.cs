@@ -25,6 +25,7 @@ namespace EipDevice
         public Device(IPAddress address)
         {
             this.listener = new TcpListener(address, Port);
+            address.GetAddressBytes().CopyTo(this.InterfaceConfiguration, 0);
         }
 
         /// <summary>The last IP mode set on the TCP/IP interface, null before the first.</summary>

@@ -125,11 +125,11 @@ namespace EIPBuilder.Tests
 
     /// <summary>
     /// A station's EtherNet/IP parameter page in online mode (EipParam) against the EtherNet/IP device
-    /// stand-in on 127.0.0.1:44818, the station's IP on its line.
+    /// stand-in on 127.0.0.4:44818, the station's IP on its line.
     /// </summary>
     public class EipParamTests : IDisposable
     {
-        private readonly EipDevice.Device device = new EipDevice.Device(IPAddress.Loopback);
+        private readonly EipDevice.Device device = new EipDevice.Device(IPAddress.Parse("127.0.0.4"));
         private readonly Driver driver = new Driver(NodeProtocol.EIP);
 
         public EipParamTests()
@@ -163,7 +163,7 @@ namespace EIPBuilder.Tests
             int station = driver.Form.AddStation(driver.Form.GetProdListForm().GetProductList().Nodes.Find("Test Adapter", true).First());
             int line = op.AddLine();
             op.AddConnection(line, station, ModuleType.CPU, 0);
-            op.SetConnectionPortIp(station, ModuleType.CPU, 0, DataHandling.IpStrToUint("127.0.0.1"));
+            op.SetConnectionPortIp(station, ModuleType.CPU, 0, DataHandling.IpStrToUint("127.0.0.4"));
             // What a click on the station does in online mode.
             driver.Form.GetNWForm().ShowBottomTab_EipOnline(op.GetNode(station), op.GetCpuModule(station), op.GetLine(line));
             EipParam page = Driver.Find<EipParam>(driver.Form.GetNWForm()).Single();
@@ -175,7 +175,7 @@ namespace EIPBuilder.Tests
 
             Click(page, "barButtonItem_Refresh");
             Func<int, object> value = row => tree.Nodes[0].Nodes[row].GetValue(1);
-            Assert.Equal(new object[] { "Static", "127.0.0.1", "255.0.0.0", "127.0.0.254", "eipdevice" }, Enumerable.Range(0, 5).Select(value).ToArray());
+            Assert.Equal(new object[] { "Static", "127.0.0.4", "255.0.0.0", "127.0.0.254", "eipdevice" }, Enumerable.Range(0, 5).Select(value).ToArray());
 
             tree.Nodes[0].Nodes[3].SetValue(1, "127.0.0.100");
             tree.Nodes[0].Nodes[4].SetValue(1, "press-7");
@@ -184,7 +184,7 @@ namespace EIPBuilder.Tests
 
             tree.Nodes[0].Nodes[4].SetValue(1, "");
             Click(page, "barButtonItem_Refresh");
-            Assert.Equal(new object[] { "Static", "127.0.0.1", "255.0.0.0", "127.0.0.100", "press-7" }, Enumerable.Range(0, 5).Select(value).ToArray());
+            Assert.Equal(new object[] { "Static", "127.0.0.4", "255.0.0.0", "127.0.0.100", "press-7" }, Enumerable.Range(0, 5).Select(value).ToArray());
             Assert.Empty(driver.Messages);
         }
     }

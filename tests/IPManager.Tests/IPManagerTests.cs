@@ -161,7 +161,7 @@ namespace IPManager.Tests
         [Fact]
         public void ModeButtonsSetTheIPModeOfTheSelectedDevice()
         {
-            // At 127.0.0.2: the EIP builder's tests, which run beside these, have their device at 127.0.0.1.
+            // At 127.0.0.2: the EIP builder's tests, which run beside these, have theirs at 127.0.0.1 and 127.0.0.4.
             EipDevice.Device device = new EipDevice.Device(IPAddress.Parse("127.0.0.2"));
             device.Start();
             try
