@@ -148,6 +148,14 @@ namespace EIPBuilder.Tests
                     Assert.Equal("Scan", Driver.Find<TreeView>(parameters).Single().Nodes[0].Text);
                     TreeList list = Driver.Find<TreeList>(parameters).Single();
                     Assert.Equal(new[] { "Watchdog Time", "Fixed Scan Time" }, list.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => n.GetDisplayText(0)).ToArray());
+                    // The DDF product list while the module is edited; a click on the station brings the EDS list back.
+                    Control products = driver.Get<DevExpress.XtraBars.Docking.DockPanel>("prodListPanel").ControlContainer;
+                    Assert.IsType<HwProdListForm>(products.Controls.Cast<Control>().Single());
+                    diagram.Controller.OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+                    typeof(NetworkDiagram).GetMethod("diagram1_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(network, new object[] { diagram, new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+                    Tab<StationInfoPage>(driver, "Information");
+                    Assert.Same(driver.Form.GetProdListForm(), products.Controls.Cast<Control>().Single());
                     Assert.Empty(driver.Messages);
                 }
             }

@@ -313,6 +313,9 @@ namespace EIPBuilder
             if (NWtabCtrl.TabPages.Count > 0)
                 NWtabCtrl.SelectedIndex = -1;
             NWtabCtrl.TabPages.Clear();
+            // The selection has left the module: the product list is the EDS one again.
+            if (mainForm != null)
+                mainForm.SetProdListForm();
         }
 
         #region   -----     private function      -----

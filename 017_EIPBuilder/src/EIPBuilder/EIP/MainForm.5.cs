@@ -168,6 +168,17 @@ namespace EIPBuilder.EIP
             m_hwProdListForm.Show();
         }
 
+        /// <summary>
+        /// 產品清單換回 EDS 產品清單 (選取離開擴充模組時)
+        /// </summary>
+        public void SetProdListForm()
+        {
+            if (m_hwProdListForm == null || m_hwProdListForm.IsDisposed)
+                return;
+            m_hwProdListForm.Dispose();
+            prodListPanel.ControlContainer.Controls.Add(m_prodListForm);
+        }
+
         public void EnabledProjectUpDownloader(bool enabled)
         {
             this.Menu_Uploader.Enabled = enabled;

@@ -117,10 +117,10 @@ namespace EIPBuilder.EIP
                                         
                                         if (HWCONFIG_Enable)  // 如果不是 AH16AM10N-5B
                                         {
-                                            mainForm.SetHwProdListForm();
                                             // 模組的硬體設定與參數: DDF 以模組 ID (十六進位, 不含 0x) 命名, 只有本廠模組有
                                             if (!String.IsNullOrEmpty(moduleInfo.DeltaModuleId))
                                                 nwForm.ShowBottomTab_HwConfig(moduleInfo.DeltaModuleId.Substring(2), sNode);
+                                            mainForm.SetHwProdListForm();
                                             diagram1.Focus();
                                         }
                                     }
