@@ -100,7 +100,7 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
-        public void ScanFindsTheDevicesOnThePortsLineAndReportsAPortThatDoesNotAnswer()
+        public void ScanFindsTheDevicesOnThePortsLineAndReportsAPortOrAStationThatDoesNotAnswer()
         {
             OnLine((driver, commgr) =>
             {
@@ -114,6 +114,12 @@ namespace EIPBuilder.Tests
                 ScanPort(driver, op.GetModule(0, true, 0, ModuleType.NORMAL).Name + ": Port0");
                 Assert.Contains("3 127.0.0.2:502", commgr.Log);
                 Assert.StartsWith(Resource.Resx.MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL"), driver.Messages.Single());
+
+                // Station 5 is no unit of the PLC: the COMMGR's empty answer is its silence.
+                driver.Messages.Clear();
+                CommSetInfo.SetStationNo(5);
+                ScanPort(driver, "Port0");
+                Assert.Equal(Resource.Resx.MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL") + "\t" + Resource.Resx.MultiLanguage.GetString("Main", "TIMEOUT"), driver.Messages.Single());
             });
         }
 

@@ -65,7 +65,8 @@ namespace EIPBuilder
 
         /// <summary>
         /// Reads an answer frame into Data. False, with the reason in GetLastError, for a frame
-        /// too short or a status other than success.
+        /// too short, a status other than success or no data (the device did not answer, as with
+        /// a frame too short).
         /// </summary>
         public bool Unpack(byte[] frame)
         {
@@ -82,11 +83,12 @@ namespace EIPBuilder
                 lastError = "COMMGR error 0x" + status.ToString("X4");
                 return false;
             }
-            if (length > 0)
+            if (length == 0)
             {
-                Data = new byte[Math.Min(length, frame.Length - AnswerHeaderSize)];
-                Array.Copy(frame, AnswerHeaderSize, Data, 0, Data.Length);
+                return Unpack(null);
             }
+            Data = new byte[Math.Min(length, frame.Length - AnswerHeaderSize)];
+            Array.Copy(frame, AnswerHeaderSize, Data, 0, Data.Length);
             lastError = "";
             return true;
         }
