@@ -85,7 +85,7 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
-        public void OnlineModeStopsTheTableMonitorWhenThePlcsTableDiffers()
+        public void OnlineModeStopsTheTableMonitorWhenThePlcsTableDiffersAndSaysWhy()
         {
             OnLine((driver, line) =>
             {
@@ -95,6 +95,14 @@ namespace EIPBuilder.Tests
                 // of the table stops.
                 System.Threading.Thread monitor = (System.Threading.Thread)Field(table, "MonitorThread");
                 Assert.True(Driver.Pump(() => !monitor.IsAlive, 20000));
+                // The Connection window says why; released and pressed again, Online Mode checks the table anew.
+                ListView messages = Driver.Find<ListView>(driver.Get<Form>("m_connMsgForm")).Single();
+                string why = Resource.Resx.MultiLanguage.GetString("IOConnMonitor", "TABLE_INCONSISTENT");
+                Assert.Equal(new[] { why }, messages.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+                driver.Get<BarCheckItem>("Menu_OnlineMode").Checked = false;
+                Assert.False(ProjectInfo.IsMonitor);
+                StartOnline(driver, line);
+                Assert.True(Driver.Pump(() => messages.Items.Count == 2, 20000));
             });
         }
 

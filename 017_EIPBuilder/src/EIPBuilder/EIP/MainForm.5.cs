@@ -183,6 +183,11 @@ namespace EIPBuilder.EIP
         public void StopMonitorByDifferentTable()
         {
             OnlineModeStop();
+            Callback.ConnectionMsgWindow.AddMessages(new List<ConnectionMessage> { new ConnectionMessage
+            {
+                MsgType = ConnectionMessage.MessageType.Error,
+                Description = Resource.Resx.MultiLanguage.GetString("IOConnMonitor", "TABLE_INCONSISTENT")
+            } });
             Callback.ConnectionMsgWindow.Show();
         }
 
