@@ -169,9 +169,11 @@ namespace EIPBuilder.Tests
             EipParam page = Driver.Find<EipParam>(driver.Form.GetNWForm()).Single();
             Driver.Find<XtraTabControl>(driver.Form.GetNWForm()).Single().SelectedTabPage = (XtraTabPage)page.Parent;
             Application.DoEvents();
+            // The parameter grid fills the page beside the topic list.
+            DevExpress.XtraTreeList.TreeList tree = Driver.Find<DevExpress.XtraTreeList.TreeList>(page).Single();
+            Assert.True(tree.Width > page.Width / 2);
             TreeView topics = Driver.Find<TreeView>(page).Single();
             topics.SelectedNode = topics.Nodes["1"];
-            DevExpress.XtraTreeList.TreeList tree = Driver.Find<DevExpress.XtraTreeList.TreeList>(page).Single();
 
             Click(page, "barButtonItem_Refresh");
             Func<int, object> value = row => tree.Nodes[0].Nodes[row].GetValue(1);

@@ -42,6 +42,7 @@ namespace EIPBuilder.Parameter
             // 
             // splitContainerControl
             // 
+            resources.ApplyResources(this.splitContainerControl, "splitContainerControl");
             this.splitContainerControl.CollapsePanel = DevExpress.XtraEditors.SplitCollapsePanel.Panel1;
             this.splitContainerControl.Dock = System.Windows.Forms.DockStyle.Fill;
             this.splitContainerControl.Name = "splitContainerControl";
