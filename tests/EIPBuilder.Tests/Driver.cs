@@ -123,7 +123,8 @@ namespace EIPBuilder.Tests
         private void Answer(object sender, EventArgs e)
         {
             // A message box first: a progress window that its worker shows may lie above it in the list.
-            List<Form> modal = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList();
+            // Only the UI thread's: as for a user, a box of another thread takes no click.
+            List<Form> modal = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !f.InvokeRequired).ToList();
             Form top = modal.LastOrDefault(f => f.GetType().Name == "MessageBoxForm") ?? modal.LastOrDefault();
             if (top == null || top == scheduled)
                 return;

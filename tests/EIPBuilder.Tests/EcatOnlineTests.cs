@@ -134,8 +134,14 @@ namespace EIPBuilder.Tests
             {
                 online.CommSetting(2);
                 online.Scan(true);
+                // Saved first (Yes); the PLC runs: its question, asked by the transfer's thread, answered No downloads nothing, then Yes.
+                online.Driver.ExpectBox("Yes");
+                online.Driver.ExpectBox("No");
                 online.Driver.Menu("Menu_Downloader_ItemClick");
-                Assert.Contains("Download", online.Driver.Messages.Last());
+                Assert.Equal("The PLC is running. Stop it and continue?", online.Driver.Messages[online.Driver.Messages.Count - 2]);
+                Assert.StartsWith("Failed to download the project", online.Driver.Messages.Last());
+                online.Driver.Menu("Menu_Downloader_ItemClick");
+                Assert.Equal(new[] { "The PLC is running. Stop it and continue?", "Download completed." }, online.Driver.Messages.Skip(online.Driver.Messages.Count - 2));
 
                 // A new project, without slaves, then the upload.
                 online.Driver.Menu("Menu_Close_ItemClick");

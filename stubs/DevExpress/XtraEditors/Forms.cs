@@ -1,6 +1,6 @@
 // Stand-in for the DevExpress.XtraEditors forms, buttons, labels and containers (DevExpress WinForms),
 // written from how the parts call them: each is the matching standard control with the appearance
-// settings the code sets; XtraMessageBox shows a standard MessageBox.
+// settings the code sets; XtraMessageBox shows a standard MessageBox on the UI thread.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -28,22 +28,32 @@ namespace DevExpress.XtraEditors
     {
         public static DialogResult Show(string text)
         {
-            return MessageBox.Show(text);
+            return OnUiThread(() => MessageBox.Show(text));
         }
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
         {
-            return MessageBox.Show(text, caption, buttons);
+            return OnUiThread(() => MessageBox.Show(text, caption, buttons));
         }
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            return MessageBox.Show(text, caption, buttons, icon);
+            return OnUiThread(() => MessageBox.Show(text, caption, buttons, icon));
         }
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
-            return MessageBox.Show(text, caption, buttons, icon, defaultButton);
+            return OnUiThread(() => MessageBox.Show(text, caption, buttons, icon, defaultButton));
+        }
+
+        /// <summary>
+        /// A box asked from another thread is shown on the UI thread, which the caller waits on for the answer
+        /// (under Mono a box shown on a worker thread takes no click or key).
+        /// </summary>
+        private static DialogResult OnUiThread(Func<DialogResult> show)
+        {
+            Form main = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+            return main != null && main.InvokeRequired ? (DialogResult)main.Invoke(show) : show();
         }
     }
 
