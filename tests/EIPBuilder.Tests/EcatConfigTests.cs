@@ -245,6 +245,13 @@ namespace EIPBuilder.Tests
                 Assert.Equal(4, mapping.ReadInteger("IOMappingInfo", "IOMappingCount", 0));
                 Assert.Equal(names, Enumerable.Range(0, 4).Select(i => mapping.ReadString(i.ToString(), "Name", "", 100)).ToArray());
                 Assert.Equal("_1001_TxPDO_2_Velocity_actual_value", mapping.ReadString("1", "Variable", "", 100));
+
+                // A new project after it: no tags of the closed one.
+                driver.Menu("Menu_Close_ItemClick");
+                driver.ExpectFile(Path.Combine(driver.Folder, "Next.ecat"));
+                driver.Menu("Menu_New_ItemClick");
+                driver.Menu("Menu_Save_ItemClick");
+                Assert.Empty(XElement.Load(Path.Combine(driver.Folder, "Next", "tag.xml")).Descendants("Name"));
             }
         }
     }

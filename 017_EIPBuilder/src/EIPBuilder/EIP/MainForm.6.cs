@@ -167,6 +167,7 @@ namespace EIPBuilder.EIP
             if (ProjectInfo.BuilderCode == NodeProtocol.EIP)
                 Parameter.EdsParam.DeleteTempFile();
             Operator.ClearNetwork();
+            ECATBuilder.TagForIsp.ClearIOMappingDic();
             ProjectInfo.ProjectPath = "";
             ProjectInfo.ProjectName = "";
             UpdateTitle();
