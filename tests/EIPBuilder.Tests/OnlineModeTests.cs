@@ -60,6 +60,17 @@ namespace EIPBuilder.Tests
             return table;
         }
 
+        /// <summary>A user's left click on the form's title bar at that point of its window (Mono draws the title bar of a form in a form).</summary>
+        private static void ClickTitleBar(Form form, Point point)
+        {
+            Point screen = form.Parent.PointToScreen(new Point(form.Left + point.X, form.Top + point.Y));
+            MethodInfo wndProc = typeof(Form).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            // WM_NCLBUTTONDOWN and WM_NCLBUTTONUP on the close button (HTCLOSE).
+            foreach (int msg in new[] { 0xA1, 0xA2 })
+                wndProc.Invoke(form, new object[] { Message.Create(form.Handle, msg, (IntPtr)20, (IntPtr)((screen.Y << 16) | screen.X)) });
+            Application.DoEvents();
+        }
+
         /// <summary>Selects the line on the network diagram and checks Operate > Online Mode.</summary>
         private static void StartOnline(Driver driver, int line)
         {
@@ -90,6 +101,9 @@ namespace EIPBuilder.Tests
             OnLine((driver, line) =>
             {
                 DataExchForm table = AdapterTable(driver, line);
+                // A click where a window's close button sits leaves the table in its tab, where the monitor finds it.
+                ClickTitleBar(table, new Point(table.Width - 14, 12));
+                Assert.False(table.IsDisposed);
                 StartOnline(driver, line);
                 // The PLC stand-in's table (area 0x0610) holds another verify code than the project's table: the monitor
                 // of the table stops.

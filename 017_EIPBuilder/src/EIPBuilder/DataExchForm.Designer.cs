@@ -147,6 +147,7 @@ namespace EIPBuilder
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(900, 500);
             this.Controls.Add(this.splitContainer1);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "DataExchForm";
             resources.ApplyResources(this, "$this");
             this.Load += new System.EventHandler(this.DataExchForm_Load);
