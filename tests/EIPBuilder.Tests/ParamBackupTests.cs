@@ -178,6 +178,7 @@ namespace EIPBuilder.Tests
             Click(page, "barButtonItem_Refresh");
             Func<int, object> value = row => tree.Nodes[0].Nodes[row].GetValue(1);
             Assert.Equal(new object[] { "Static", "127.0.0.4", "255.0.0.0", "127.0.0.254", "eipdevice" }, Enumerable.Range(0, 5).Select(value).ToArray());
+            Assert.True(Driver.Find<DataGridView>(tree).Single().Columns[1].Width > 75);
 
             tree.Nodes[0].Nodes[3].SetValue(1, "127.0.0.100");
             tree.Nodes[0].Nodes[4].SetValue(1, "press-7");

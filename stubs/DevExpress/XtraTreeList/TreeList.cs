@@ -1,6 +1,8 @@
 // Stand-in for DevExpress.XtraTreeList.TreeList (DevExpress WinForms), written from how the parts call it.
 // A tree of nodes with one cell for each visible column, shown in a virtual-mode DataGridView: the first
-// column indents each node by its level and shows the expand button and check box. Cells are edited in
+// column indents each node by its level and shows the expand button and check box. The shown columns share
+// the grid's width in proportion to their widths, as TreeList.OptionsView.AutoWidth (true unless set) has
+// them; the parts never set it. Cells are edited in
 // place by the editor that the column's or the CustomNodeCellEdit handler's repository item makes. It
 // keeps the focused node and column, check states, and raises the events that the callers handle.
 using System;
@@ -34,6 +36,7 @@ namespace DevExpress.XtraTreeList
         private bool columnsDirty = true;
         private bool rebuildPosted;
         private bool syncingFocus;
+        private bool fitting;
         private string findText = "";
         private TreeListNode focusedNode;
         private TreeListColumn focusedColumn;
@@ -78,9 +81,12 @@ namespace DevExpress.XtraTreeList
             grid.Scroll += (s, e) => CloseEditor(true);
             grid.ColumnWidthChanged += (s, e) =>
             {
-                if (!columnsDirty && e.Column.Index < shownColumns.Count)
+                if (!columnsDirty && !fitting && e.Column.Index < shownColumns.Count)
                     shownColumns[e.Column.Index].Width = e.Column.Width;
             };
+            grid.SizeChanged += (s, e) => FitColumns();
+            foreach (var bar in grid.Controls.OfType<VScrollBar>())
+                bar.VisibleChanged += (s, e) => FitColumns();
             Controls.Add(grid);
             Size = new Size(200, 150);
         }
@@ -564,8 +570,27 @@ namespace DevExpress.XtraTreeList
                     shown = shown.ParentNode;
                 SetFocus(shown, focusedColumn);
             }
+            FitColumns();
             ShowFocusInGrid();
             grid.Invalidate();
+        }
+
+        /// <summary>Gives the shown columns the grid's width beside the indicator and the vertical scroll bar, in proportion to their widths.</summary>
+        private void FitColumns()
+        {
+            var bar = grid.Controls.OfType<VScrollBar>().FirstOrDefault(b => b.Visible);
+            int room = grid.ClientSize.Width - (grid.RowHeadersVisible ? grid.RowHeadersWidth : 0) - (bar == null ? 0 : bar.Width);
+            int total = shownColumns.Sum(c => c.Width);
+            if (columnsDirty || total <= 0 || grid.Columns.Count != shownColumns.Count)
+                return;
+            fitting = true;
+            for (int i = 0, sum = 0, left = 0; i < shownColumns.Count; i++)
+            {
+                sum += shownColumns[i].Width;
+                grid.Columns[i].Width = Math.Max(shownColumns[i].MinWidth, room * sum / total - left);
+                left = room * sum / total;
+            }
+            fitting = false;
         }
 
         private void AddVisible(TreeListNodes nodes)
@@ -583,11 +608,13 @@ namespace DevExpress.XtraTreeList
         public void BestFitColumns()
         {
             EnsureRows();
+            fitting = true;
             grid.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+            fitting = false;
             for (int i = 0; i < shownColumns.Count; i++)
             {
                 int extra = i == 0 ? visibleNodes.Select(ContentOffset).DefaultIfEmpty(0).Max() : 0;
-                grid.Columns[i].Width += extra + 4;
+                shownColumns[i].Width = grid.Columns[i].Width + extra + 4;
             }
         }
 
