@@ -27,6 +27,8 @@ namespace FileManager.Tests
             Directory.CreateDirectory(Path.Combine(root, "EIP_EDS", "Image", "ProdNetIcon"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EIP_EDS", "Image", "ProdNetIcon", "unknown.png"),
                 Path.Combine(root, "EIP_EDS", "Image", "ProdNetIcon", "unknown.png"));
+            Directory.CreateDirectory(Path.Combine(root, "EIP_EDS", "Index_Table"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EIP_EDS", "Index_Table", "ProdCatalog.edsit"), Catalog);
         }
 
         public void Dispose()
@@ -139,6 +141,12 @@ namespace FileManager.Tests
         [Fact]
         public void UninstallRemovesTheCheckedDevicesFilesAndCatalogEntries()
         {
+            // The root as shipped: nothing installed yet, so nothing to list.
+            using (var wizard = new Wizard("EIP", root))
+            {
+                wizard.Start(1);
+                Assert.Empty(wizard.Rows("treeList_Uninstall"));
+            }
             Install(Wizard.Data("Sample.eds"), OtherDevice());
             const string Other = "0378000C123500010002";
 
