@@ -58,14 +58,20 @@ namespace EIPBuilder.Tests
         private static void Click(TreeList list, TreeListNode node, bool box = true)
         {
             DataGridView grid = Driver.Find<DataGridView>(list).First();
-            list.FindForm().WindowState = FormWindowState.Maximized;
+            // The main window as large as the screen (Mono maximizes none without a window manager): in a smaller
+            // one the list's scroll bar covers its first row.
+            list.TopLevelControl.Bounds = Screen.FromControl(list).WorkingArea;
             foreach (TreeListNode root in list.Nodes)
                 root.Expanded = false;
-            // The rows laid out in the maximized window before the click finds its cell.
-            Driver.Pump(() => grid.RowCount == list.Nodes.Count && !grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false).IsEmpty);
-            System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false);
-            // Near the row's top: the list's scroll bar covers the rest of a first row in the test's small screen.
-            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, box ? cell.X + 24 : cell.Right - 10, cell.Y + 3, 0);
+            MouseEventArgs e = null;
+            // The rows laid out in the larger window before the click: the point finds the node's cell.
+            Driver.Pump(() =>
+            {
+                System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, list.GetVisibleIndexByNode(node), false);
+                e = new MouseEventArgs(MouseButtons.Left, 1, box ? cell.X + 24 : cell.Right - 10, cell.Y + cell.Height / 2, 0);
+                DataGridView.HitTestInfo hit = grid.HitTest(e.X, e.Y);
+                return grid.RowCount == list.Nodes.Count && hit.Type == DataGridViewHitTestType.Cell && hit.RowIndex == list.GetVisibleIndexByNode(node);
+            });
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
             Application.DoEvents();
         }
