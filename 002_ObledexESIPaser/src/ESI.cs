@@ -128,8 +128,8 @@ namespace Obledex.ESIPaser
             DeviceIni.Write("Device", "Type", device.Name);
             DeviceIni.Write("Device", "Name", device.DetailName);
             DeviceIni.Write("Device", "GroupType", device.GroupType);
-            // This writes "1" when the device has no DC node and "0" when it has one.
-            DeviceIni.Write("Device", "IsSupportDC", device.Dc == null ? "1" : "0");
+            // This writes "1" when the device has a DC node and "0" when it has none.
+            DeviceIni.Write("Device", "IsSupportDC", device.Dc != null ? "1" : "0");
 
             // TxPdos are written before RxPdos. Each call writes its own Device section list, so
             // their order is not significant to the reader.
@@ -304,9 +304,9 @@ namespace Obledex.ESIPaser
                 }
                 type = obj.Type;
                 List<DicDataTypeInfo> dataTypelist = device.Profile.DataTypes;
-                // If no data type carries this name, Find returns null and the next line throws.
+                // If no data type carries this name, the object's own type is returned.
                 DicDataTypeInfo dataType = dataTypelist.Find(y => y.Name == type);
-                if (dataType.SubItems.Count == 0)
+                if (dataType == null || dataType.SubItems.Count == 0)
                 {
                     return type;
                 }
@@ -1295,11 +1295,11 @@ namespace Obledex.ESIPaser
                         return false;
                     }
                     enums = nameOrEnumNameNode.Value;
-                    // Trimming '0' from both ends makes the key independent of leading zeros, so
+                    // Trimming leading '0' characters makes the key independent of leading zeros, so
                     // an Enum of "007" and one of "7" give the same key. An all-zero value trims
-                    // to empty and is put back as "0". Trailing zeros are also removed, so "10"
-                    // becomes "1".
-                    enums = enums.Trim('0');
+                    // to empty and is put back as "0". Trailing zeros are kept, so "10" stays
+                    // "10".
+                    enums = enums.TrimStart('0');
                     if(string.IsNullOrWhiteSpace(enums))
                     {
                         enums = "0";

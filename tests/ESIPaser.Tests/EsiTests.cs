@@ -145,7 +145,7 @@ namespace ESIPaser.Tests
             Ini ini = new Ini(file);
             Assert.Equal("43981", ini.ReadString("Vendor", "Id", "", 500));
             Assert.Equal("IO-16", ini.ReadString("Device", "Type", "", 500));
-            Assert.Equal("0", ini.ReadString("Device", "IsSupportDC", "", 500));
+            Assert.Equal("1", ini.ReadString("Device", "IsSupportDC", "", 500));
             Assert.Equal("RxPdo_0_Entry_0,RxPdo_0_Entry_1", ini.ReadString("RxPdo_0", "EntrySections", "", 1000));
             Assert.Equal(28672, ini.ReadInteger("RxPdo_0_Entry_0", "Index", -1));
             Assert.Equal("6657", ini.ReadString(ini.ReadString("Device", "TxPdoSections", "", 1024), "Exclude", "", 500));
