@@ -1167,8 +1167,7 @@ namespace Obledex.PLC.Communication.AhSeries
                         retryCount = 0;
                         // A chunk is resent only on exception code 29187 (0x7203) for function
                         // 49698 (0xC222), after a fresh access code is obtained. Any other failure
-                        // aborts. If all retries fail, the loop ends without an error and the next
-                        // chunk proceeds.
+                        // aborts. If all retries fail, the download fails.
                         while (retryCount < MAX_RETRY_COUNT)
                         {
                             Communication.AhPacketFactory.Set4222FuncParams(slaveID,
@@ -1205,6 +1204,10 @@ namespace Obledex.PLC.Communication.AhSeries
                             {
                                 return CommunicationFailedOrCancelled(Communication.AhPacketFactory.GetLastError());
                             }
+                        }
+                        if (retryCount >= MAX_RETRY_COUNT)
+                        {
+                            return CommunicationFailedOrCancelled(Communication.AhPacketFactory.GetLastError());
                         }
                     }
                     #endregion
@@ -1280,6 +1283,10 @@ namespace Obledex.PLC.Communication.AhSeries
                     {
                         return CommunicationFailedOrCancelled(Communication.AhPacketFactory.GetLastError());
                     }
+                }
+                if (retryCount >= MAX_RETRY_COUNT)
+                {
+                    return CommunicationFailedOrCancelled(Communication.AhPacketFactory.GetLastError());
                 }
                 
                 // Restoring Run is offered only when this download stopped the controller itself.
@@ -2821,6 +2828,10 @@ namespace Obledex.PLC.Communication.AhSeries
                             {
                                 return CommunicationFailedOrCancelled(Communication.AhPacketFactory.GetLastError());
                             }
+                        }
+                        if (retryCount >= MAX_RETRY_COUNT)
+                        {
+                            return CommunicationFailedOrCancelled(Communication.AhPacketFactory.GetLastError());
                         }
                     }
                 }
