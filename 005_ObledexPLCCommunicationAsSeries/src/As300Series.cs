@@ -1079,7 +1079,7 @@ namespace Obledex.PLC.Communication.AsSeries
             }
             byte[] data = _communication.AsPacketFactory.ResponseBlock.Data;
             // Progress 50 is reported only after the mode has been stored.
-            asSeriesScanInfo.CpuSlotInfo.FcopmMode = (ushort)((data[0] << 4) | data[1]);
+            asSeriesScanInfo.CpuSlotInfo.FcopmMode = (ushort)((data[0] << 8) | data[1]);
 
             if (isTaskCanceled.Value)
             {
