@@ -556,7 +556,7 @@ namespace Obledex.PLC.Communication.AsSeries
                                 // Bits 0-2 give the card-1 type and bits 3-5 the card-2 type. For
                                 // example, bytes {0x00, 0x0A} give 0x000A, so card 1 is 2 and card
                                 // 2 is 1.
-                                ushort functionCardType = (ushort)((datas[0] << 4) | datas[1]);
+                                ushort functionCardType = (ushort)((datas[0] << 8) | datas[1]);
                                 slotInfo.FunctionCard1Type = (ushort)(functionCardType & 0x0007);  // (如果是1 表示有类型一 如果是2 表示有类型二)
                                 slotInfo.FunctionCard2Type = (ushort)((functionCardType & 0x0038) >> 3); // (如果是1 表示有类型一 如果是2 表示有类型二)
                             }
@@ -1351,6 +1351,8 @@ namespace Obledex.PLC.Communication.AsSeries
                                             _communication.AsPacketFactory.ResponseBlock.ExceptCode == 0x740F)
                                         {
                                             retryTimes++;
+                                            if (retryTimes > MAX_RETRY_COUNT)
+                                                return CommunicationFailedOrCancelled(_communication.AsPacketFactory.GetLastError());
                                         }
                                         else
                                         {
@@ -1880,25 +1882,6 @@ namespace Obledex.PLC.Communication.AsSeries
                         return CommunicationFailedOrCancelled(_communication.AsPacketFactory.GetLastError());
 
                     bool isNeedToDownload = ioTableCode != _communication.AsPacketFactory.ResponseBlock.IOTableCode;
-                    if (!isNeedToDownload && asSeriesInfo.RackInfoList.Count > 1)
-                    {
-                        if (!GetRemoteIoConfigurationWay(slaveID, out ushort configurationWay))
-                        {
-                            if (IsCancelled)
-                                LastErrorMessage = Language.Cancel;
-                            return false;
-                        }
-                        asSeriesInfo.ConfigurationWay = configurationWay;
-                        // OverwriteConfiguration
-                        if (asSeriesInfo.ConfigurationWay != 0x0000 && asSeriesInfo.ConfigurationWay != 0x1122)
-                            isNeedToDownload = true;
-                    }
-
-                    if (isNeedToDownload)
-                    {
-                        LastErrorMessage = Language.OnlineNoMatchReDownload;
-                        return false;
-                    }
 
 
                     // System Data (MPU + Remote I/O)
@@ -1929,6 +1912,26 @@ namespace Obledex.PLC.Communication.AsSeries
                             AsSeriesRackInfo rackInfo = new AsSeriesRackInfo(i + 2, asSeriesInfo.RemoteModuleAmount[i]);
                             asSeriesInfo.RackInfoList.Add(rackInfo);
                         }
+                    }
+
+                    if (!isNeedToDownload && asSeriesInfo.RackInfoList.Count > 1)
+                    {
+                        if (!GetRemoteIoConfigurationWay(slaveID, out ushort configurationWay))
+                        {
+                            if (IsCancelled)
+                                LastErrorMessage = Language.Cancel;
+                            return false;
+                        }
+                        asSeriesInfo.ConfigurationWay = configurationWay;
+                        // OverwriteConfiguration
+                        if (asSeriesInfo.ConfigurationWay != 0x0000 && asSeriesInfo.ConfigurationWay != 0x1122)
+                            isNeedToDownload = true;
+                    }
+
+                    if (isNeedToDownload)
+                    {
+                        LastErrorMessage = Language.OnlineNoMatchReDownload;
+                        return false;
                     }
 
                     // 4252 Functional Code
