@@ -76,6 +76,7 @@ namespace Obledex.PLC.DescriptionFile.DdfParameter
                 AssociationChange();
                 foreach (var value in _ddfParameterValueList)
                 {
+                    value.PropertyChanged -= DdfParameterValue_PropertyChanged;
                     value.PropertyChanged += DdfParameterValue_PropertyChanged;
                 }
 
@@ -145,7 +146,7 @@ namespace Obledex.PLC.DescriptionFile.DdfParameter
         {
             var lastVersion = DdfInfoList
                 .Select(x => x.Basic.FWVer)
-                .OrderBy(q => q)
+                .OrderBy(q => new Version(q))
                 .Last();
 
             return ChangeDdfVersion(lastVersion);
@@ -257,6 +258,10 @@ namespace Obledex.PLC.DescriptionFile.DdfParameter
             _ddfParameterValueList = new List<DdfParameterValue>();
             var minumumDdfVersion = GetMinimumVersion();
             DdfInfo = DdfInfoList.FirstOrDefault(x => x.Basic.FWVer == minumumDdfVersion);
+            if (DdfInfo == null)
+            {
+                return;
+            }
             InitialFWValue(minumumDdfVersion);
             CurrentDdfVersion = minumumDdfVersion;
             AssociationChange();
