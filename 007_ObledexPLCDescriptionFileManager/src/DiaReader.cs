@@ -378,7 +378,7 @@ namespace Obledex.PLC.DescriptionFile.Manager
         public static IOLinkDeviceDescription_t GetIOLinkDeviceDescription(long diaDeviceId)
         {
             IOLinkDeviceDescription_t ioddDevice = new IOLinkDeviceDescription_t();
-            if (!GetIoddDeviceId(diaDeviceId, out long ioddDeviceId) && ioddDeviceId == -1)
+            if (!GetIoddDeviceId(diaDeviceId, out long ioddDeviceId) || ioddDeviceId == -1)
             {
                 return ioddDevice;
             }
