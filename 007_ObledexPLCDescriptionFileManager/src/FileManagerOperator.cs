@@ -129,6 +129,7 @@ namespace Obledex.PLC.DescriptionFile.Manager
                     {
                         installInfo.Checked = false;
                         installInfo.Message = messageDdfInfo;
+                        return installInfo;
                     }
 
                     // Stored ids get the literal "0001" prefix, so ModuleID "12" becomes "000112".
@@ -679,6 +680,7 @@ namespace Obledex.PLC.DescriptionFile.Manager
 
                 //Copy DeviceSymbol and DeviceIcon file of device variant.
                 IEnumerable<DeviceVariant_t> deviceVariantCollection = ioddParser.DeviceVariantCollection;
+                if (deviceVariantCollection is null) return true;
                 foreach (var deviceVariantCollectionDeviceVariant in deviceVariantCollection)
                 {
                     // Only non-empty names that exist as files right beside the source file are
