@@ -44,7 +44,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             {
                 // The mode id is parsed before any of its groups, so every entry built below
                 // shares this value as ModeId.
-                if (!long.TryParse(mode.Attribute("Id").Value, out long modeId))
+                if (!long.TryParse(mode.Attribute("Id")?.Value, out long modeId))
                 {
                     return new MyResult {Result = false, ErrorMessage = "Mapping -> Mode Id can not tryparse to long type."};
                 }
@@ -828,8 +828,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 }
 
                 // The Id is held as text and converted only when the port is built. A missing
-                // attribute is reported as an error result, but a non-numeric Id reaches
-                // long.Parse, which throws FormatException.
+                // attribute or a non-numeric Id is reported as an error result.
                 idText = attribute.Value;
 
                 attribute = physicalPortItemTag.Attribute("Type");
@@ -841,9 +840,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 // Type is kept as raw text. Any value, including an empty one, is accepted.
                 type = attribute.Value;
 
+                if (!long.TryParse(idText, out long portId))
+                {
+                    return new MyResult { Result = false, ErrorMessage = "Id can not tryparse to long type." };
+                }
+
                 var physicalPort = new PhysicalPort
                 {
-                    PortId = long.Parse(idText),
+                    PortId = portId,
                     Type = type
                 };
 
