@@ -478,9 +478,13 @@ namespace Obledex.PLC.DescriptionFile.Parser
           return new MyResult { Result = false, ErrorMessage = "Id is mandatory." };
         }
 
-        // FirstOrDefault returns null when no parameter has this id. The assignment below depends
-        // on every listed id already being in parameterInfoList.
+        // FirstOrDefault returns null when no parameter has this id. That case is reported as a
+        // failed result.
         ParameterInfo modifyParam = parameterInfoList.FirstOrDefault(x => (long)x.Id == paramId);
+        if (modifyParam == null)
+        {
+          return new MyResult { Result = false, ErrorMessage = "Param-" + paramId + " is not found." };
+        }
 
         XAttribute dddValueXml = xElement.Attribute("Max");
         if (dddValueXml == null)
