@@ -487,12 +487,10 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 if (!_imageCache.ContainsKey(filePath_png))
                 {
                     // The file is read fully into memory first, so the image file is not held open
-                    // after loading. The stream is disposed right after Image.FromStream returns,
-                    // but the cached Image keeps being used afterwards.
-                    using (var memoryStream = new MemoryStream(File.ReadAllBytes(filePath_png)))
-                    {
-                        _imageCache[filePath_png] = Image.FromStream(memoryStream);
-                    }
+                    // after loading. The memory stream stays open for as long as the cached Image
+                    // is used, since the Image reads from it.
+                    var memoryStream = new MemoryStream(File.ReadAllBytes(filePath_png));
+                    _imageCache[filePath_png] = Image.FromStream(memoryStream);
                 }
                 image = _imageCache[filePath_png];
             }
@@ -502,10 +500,8 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 // later lookup for the same name finds this bitmap under the .png key.
                 if (!_imageCache.ContainsKey(filePath_png))
                 {
-                    using (var memoryStream = new MemoryStream(File.ReadAllBytes(filePath_bmp)))
-                    {
-                        _imageCache[filePath_png] = Image.FromStream(memoryStream);
-                    }
+                    var memoryStream = new MemoryStream(File.ReadAllBytes(filePath_bmp));
+                    _imageCache[filePath_png] = Image.FromStream(memoryStream);
                 }
                 image = _imageCache[filePath_png];
             }
