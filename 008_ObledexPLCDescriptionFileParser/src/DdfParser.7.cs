@@ -82,7 +82,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 ddfVersionAttribute = paramTagItem.Attribute("Name_CHT");
                 // Localized names fall back to the English name when they are blank or whitespace.
                 // For example, Name="Speed" with Name_CHT="" gives NameCHT "Speed".
-                if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                 {
                     nameCHT = name;
                 }
@@ -91,7 +91,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     nameCHT = ddfVersionAttribute.Value;
                 }
                 ddfVersionAttribute = paramTagItem.Attribute("Name_CHS");
-                if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                 {
                     nameCHS = name;
                 }
@@ -155,7 +155,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     unitName = ddfVersionAttribute.Value;
                     ddfVersionAttribute = paramTagItem.Attribute("UnitName_CHT");
-                    if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                    if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                     {
                         unitNameCHT = unitName;
                     }
@@ -164,7 +164,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         unitNameCHT = ddfVersionAttribute.Value;
                     }
                     ddfVersionAttribute = paramTagItem.Attribute("UnitName_CHS");
-                    if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                    if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                     {
                         unitNameCHS = unitName;
                     }
@@ -266,7 +266,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         name = ddfVersionAttribute.Value;
                     }
                     ddfVersionAttribute = checkParTagItem.Attribute("Name_CHT");
-                    if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                    if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                     {
                         nameCHT = name;
                     }
@@ -275,7 +275,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         nameCHT = ddfVersionAttribute.Value;
                     }
                     ddfVersionAttribute = checkParTagItem.Attribute("Name_CHS");
-                    if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                    if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                     {
                         nameCHS = name;
                     }
@@ -370,7 +370,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                                 itemNameENG = ddfVersionAttribute.Value;
                             }
                             ddfVersionAttribute = itemTag.Attribute("Name_CHT");
-                            if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                            if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                             {
                                 itemNameCHT = itemNameENG;
                             }
@@ -379,7 +379,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                                 itemNameCHT = ddfVersionAttribute.Value;
                             }
                             ddfVersionAttribute = itemTag.Attribute("Name_CHS");
-                            if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                            if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                             {
                                 itemNameCHS = itemNameENG;
                             }
@@ -476,7 +476,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             itemNameENG = ddfVersionAttribute.Value;
                         }
                         ddfVersionAttribute = itemTag.Attribute("Name_CHT");
-                        if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                        if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                         {
                             itemNameCHT = itemNameENG;
                         }
@@ -485,7 +485,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             itemNameCHT = ddfVersionAttribute.Value;
                         }
                         ddfVersionAttribute = itemTag.Attribute("Name_CHS");
-                        if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                        if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                         {
                             itemNameCHS = itemNameENG;
                         }
@@ -589,7 +589,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             name = ddfVersionAttribute.Value;
                         }
                         ddfVersionAttribute = setTag.Attribute("Name_CHT");
-                        if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                        if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                         {
                             nameCHT = name;
                         }
@@ -598,7 +598,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             nameCHT = ddfVersionAttribute.Value;
                         }
                         ddfVersionAttribute = setTag.Attribute("Name_CHS");
-                        if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                        if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                         {
                             nameCHS = name;
                         }
@@ -612,7 +612,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             labelName = ddfVersionAttribute.Value;
                         }
                         ddfVersionAttribute = setTag.Attribute("LabelName_CHT");
-                        if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                        if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                         {
                             labelNameCHT = labelName;
                         }
@@ -621,7 +621,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             labelNameCHT = ddfVersionAttribute.Value;
                         }
                         ddfVersionAttribute = setTag.Attribute("LabelName_CHS");
-                        if (string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
+                        if (ddfVersionAttribute == null || string.IsNullOrWhiteSpace(ddfVersionAttribute.Value))
                         {
                             labelNameCHS = labelName;
                         }
