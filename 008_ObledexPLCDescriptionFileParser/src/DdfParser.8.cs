@@ -168,10 +168,10 @@ namespace Obledex.PLC.DescriptionFile.Parser
             if (attr != null) prodFuncName = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdFuncName_CHT");
-            if (!string.IsNullOrWhiteSpace(attr.Value)) _ = attr.Value;
+            if (!string.IsNullOrWhiteSpace(attr?.Value)) _ = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdFuncName_CHS");
-            if (!string.IsNullOrWhiteSpace(attr.Value)) _ = attr.Value;
+            if (!string.IsNullOrWhiteSpace(attr?.Value)) _ = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdDescrName");
             if (attr == null)
@@ -186,13 +186,13 @@ namespace Obledex.PLC.DescriptionFile.Parser
             // or whitespace. The localized fields are therefore never blank unless the English one
             // is.
             attr = prodDescrTag.Attribute("ProdDescrName_CHT");
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodDescrNameCHT = prodDescrName;
             else
                 prodDescrNameCHT = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdDescrName_CHS");
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodDescrNameCHS = prodDescrName;
             else
                 prodDescrNameCHS = attr.Value;
@@ -207,13 +207,13 @@ namespace Obledex.PLC.DescriptionFile.Parser
             prodBriefName = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdBriefName_CHT");
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodBriefNameCHT = prodBriefName;
             else
                 prodBriefNameCHT = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdBriefName_CHS");
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodBriefNameCHS = prodBriefName;
             else
                 prodBriefNameCHS = attr.Value;
@@ -248,13 +248,13 @@ namespace Obledex.PLC.DescriptionFile.Parser
             attr = prodDescrTag.Attribute("ProdClassName_CHT");
             // ProdClassName is optional, so when it is absent these fallbacks copy an empty
             // string.
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodClassNameCHT = prodClassName;
             else
                 prodClassNameCHT = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdClassName_CHS");
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodClassNameCHS = prodClassName;
             else
                 prodClassNameCHS = attr.Value;
@@ -269,13 +269,13 @@ namespace Obledex.PLC.DescriptionFile.Parser
             prodSpecName = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdSpecName_CHT");
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodSpecNameCHT = prodSpecName;
             else
                 prodSpecNameCHT = attr.Value;
 
             attr = prodDescrTag.Attribute("ProdSpecName_CHS");
-            if (string.IsNullOrWhiteSpace(attr.Value))
+            if (string.IsNullOrWhiteSpace(attr?.Value))
                 prodSpecNameCHS = prodSpecName;
             else
                 prodSpecNameCHS = attr.Value;
