@@ -88,7 +88,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     }
 
                     uint intDefault = 0;
-                    string stringDefault = parameter.Attribute("Default").Value;
+                    string stringDefault = (string)parameter.Attribute("Default") ?? string.Empty;
                     // Hex is detected only by the literal "0x" text, which is stripped before
                     // parsing. Any other text is parsed as unsigned decimal.
                     if (stringDefault.Contains("0x"))
@@ -162,6 +162,8 @@ namespace Obledex.PLC.DescriptionFile.Parser
                                 return new MyResult() { Result = false, ErrorMessage = xml };
                             }
 
+                            calculatedBitParValue = calculatedBitParValue + (intDefaultBit << bitIndex);
+                            bitIndex = bitIndex + size;
                         }
                     }
 
@@ -251,7 +253,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             {
                 // SrcParamNo and DstParamNo must be non-empty and must name existing parameters.
                 // Condition, SrcValue1 and Control only need to be non-empty.
-                string pNo = item.Attribute("SrcParamNo").Value;
+                string pNo = (string)item.Attribute("SrcParamNo");
                 if (string.IsNullOrEmpty(pNo))
                 {
                     string xml = item.Name.ToString() + " Mandatory attribute \"SrcParamNo\" has no value.";
@@ -263,7 +265,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     return CheckParameterExist(parameterList, pNo);
                 }
-                pNo = item.Attribute("DstParamNo").Value;
+                pNo = (string)item.Attribute("DstParamNo");
                 if (string.IsNullOrEmpty(pNo))
                 {
                     string xml = item.Name.ToString() + " Mandatory attribute \"DstParamNo\" has no value.";
@@ -274,19 +276,19 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     return CheckParameterExist(parameterList, pNo);
                 }
 
-                if (string.IsNullOrEmpty(item.Attribute("Condition").Value))
+                if (string.IsNullOrEmpty((string)item.Attribute("Condition")))
                 {
                     string xml = item.Name.ToString() + " Mandatory attribute \"Condition\" has no value.";
                     return new MyResult { Result = false, ErrorMessage = xml };
                 }
 
-                if (string.IsNullOrEmpty(item.Attribute("SrcValue1").Value))
+                if (string.IsNullOrEmpty((string)item.Attribute("SrcValue1")))
                 {
                     string xml = item.Name.ToString() + " Mandatory attribute \"SrcValue1\" has no value.";
                     return new MyResult { Result = false, ErrorMessage = xml };
                 }
 
-                if (string.IsNullOrEmpty(item.Attribute("Control").Value))
+                if (string.IsNullOrEmpty((string)item.Attribute("Control")))
                 {
                     string xml = item.Name.ToString() + " Mandatory attribute \"Control\" has no value.";
                     return new MyResult { Result = false, ErrorMessage = xml };
@@ -469,27 +471,27 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
             foreach (XElement item in content)
             {
-                if (item.Attribute("Name").Value == null)
+                if (item.Attribute("Name") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"Name\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("DataUnit").Value == null)
+                if (item.Attribute("DataUnit") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"DataUnit\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("WordBegin").Value == null)
+                if (item.Attribute("WordBegin") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"WordBegin\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("BitBegin").Value == null)
+                if (item.Attribute("BitBegin") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"BitBegin\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("Length").Value == null)
+                if (item.Attribute("Length") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"Length\" does not exist.";
                     return false;
@@ -524,27 +526,27 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
             foreach (XElement item in content)
             {
-                if (item.Attribute("Name").Value == null)
+                if (item.Attribute("Name") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"Name\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("DataUnit").Value == null)
+                if (item.Attribute("DataUnit") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"DataUnit\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("WordBegin").Value == null)
+                if (item.Attribute("WordBegin") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"WordBegin\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("BitBegin").Value == null)
+                if (item.Attribute("BitBegin") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"BitBegin\" does not exist.";
                     return false;
                 }
-                if (item.Attribute("Length").Value == null)
+                if (item.Attribute("Length") == null)
                 {
                     errorMessage = item.Name.ToString() + " mandatory attribute \"Length\" does not exist.";
                     return false;
@@ -957,13 +959,19 @@ namespace Obledex.PLC.DescriptionFile.Parser
             // Descendants searches every depth under firstTag, and First takes the earliest match
             // in document order.
             IEnumerable<XElement> thirdChild = parameterChild.Descendants(thirdTag);
-            if (thirdChild == null)
+            if (thirdChild == null || !thirdChild.Any())
+            {
+                return false;
+            }
+
+            XAttribute foundAttribute = thirdChild.First().Attribute(attributeName);
+            if (foundAttribute == null)
             {
                 return false;
             }
 
             // The value is trimmed, so surrounding whitespace is dropped.
-            attribute = thirdChild.First().Attribute(attributeName).Value.Trim();
+            attribute = foundAttribute.Value.Trim();
 
             return true;
         }
