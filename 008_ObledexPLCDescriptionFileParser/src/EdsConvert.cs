@@ -4,6 +4,7 @@ using Obledex.PLC.DescriptionFile.Structure.EDS;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -21,7 +22,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
         public static string ToStandardIni(string edsFilePath)
         {
             // 定義的 Section 開始符號匹配名稱可含空白
-            Regex regex = new Regex(@"[[A-Za-z _0-9]+]");
+            Regex regex = new Regex(@"^\[.*\]");
 
             // 判斷是否為註解
             bool IsComment(string str)
@@ -583,9 +584,9 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
             try
             {
-                // The parse uses the current thread culture, so the decimal separator accepted
-                // depends on the machine settings. Hex text is not accepted for reals.
-                if (!float.TryParse(value, out float sValue))
+                // The parse uses the invariant culture, so the decimal separator is always a
+                // dot. Hex text is not accepted for reals.
+                if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float sValue))
                 {
                     return MyResult<float>.Failure($"Incorrect input string format.");
                 }
@@ -617,9 +618,9 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
             try
             {
-                // The parse uses the current thread culture, so the decimal separator accepted
-                // depends on the machine settings. Hex text is not accepted for reals.
-                if (!double.TryParse(value, out double sValue))
+                // The parse uses the invariant culture, so the decimal separator is always a
+                // dot. Hex text is not accepted for reals.
+                if (!double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double sValue))
                 {
                     return MyResult<double>.Failure($"Incorrect input string format.");
                 }
