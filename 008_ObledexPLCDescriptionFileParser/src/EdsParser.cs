@@ -107,9 +107,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 return null;
             }
 
-            // The split is on Environment.NewLine, so files with bare '\n' endings come through as
-            // one line.
-            string[] objStringArray = innerString.Trim().Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] objStringArray = innerString.Trim().Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
             string pattern = @"^[\w]+$";
 
             List<string> keyList = new List<string>();
@@ -156,23 +154,23 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
             // The ';' that ends each EDS entry is removed before the emptiness check, so "VendCode
             // = ;" counts as empty.
-            var VendCode = map["VendCode"].Replace(";", string.Empty).Trim();
+            var VendCode = map["VendCode"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(VendCode))
                 return null;
 
-            var ProdType = map["ProdType"].Replace(";", string.Empty).Trim();
+            var ProdType = map["ProdType"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(ProdType))
                 return null;
 
-            var ProdCode = map["ProdCode"].Replace(";", string.Empty).Trim();
+            var ProdCode = map["ProdCode"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(ProdCode))
                 return null;
 
-            var MajRev = map["MajRev"].Replace(";", string.Empty).Trim();
+            var MajRev = map["MajRev"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(MajRev))
                 return null;
 
-            var MinRev = map["MinRev"].Replace(";", string.Empty).Trim();
+            var MinRev = map["MinRev"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(MinRev))
                 return null;
 
@@ -203,7 +201,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 return null;
             }
 
-            string[] objStringArray = innerString.Trim().Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] objStringArray = innerString.Trim().Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
             string pattern = @"^[\w]+$";
 
             List<string> keyList = new List<string>();
@@ -302,7 +300,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 return string.Empty;
             }
 
-            string[] objStringArray = innerString.Trim().Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] objStringArray = innerString.Trim().Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
             string pattern = @"^[\w]+$";
 
             StringBuilder valueTmp = new StringBuilder();
@@ -455,31 +453,31 @@ namespace Obledex.PLC.DescriptionFile.Parser
             var map = GetAllKeyValues(edsPath, "Device");
             if (map == null) return false;
 
-            var VendCode = map["VendCode"].Replace(";", string.Empty).Trim();
+            var VendCode = map["VendCode"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(VendCode))
                 return false;
 
             EdsDevice.VendCode = Convert.ToInt64(VendCode);
 
-            var ProdType = map["ProdType"].Replace(";", string.Empty).Trim();
+            var ProdType = map["ProdType"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(ProdType))
                 return false;
 
             EdsDevice.ProdType = Convert.ToInt64(ProdType);
 
-            var ProdCode = map["ProdCode"].Replace(";", string.Empty).Trim();
+            var ProdCode = map["ProdCode"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(ProdCode))
                 return false;
 
             EdsDevice.ProdCode = Convert.ToInt64(ProdCode);
 
-            var MajRev = map["MajRev"].Replace(";", string.Empty).Trim();
+            var MajRev = map["MajRev"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(MajRev))
                 return false;
 
             EdsDevice.MajRev = Convert.ToInt64(MajRev);
 
-            var MinRev = map["MinRev"].Replace(";", string.Empty).Trim();
+            var MinRev = map["MinRev"].Split('$')[0].Replace(";", string.Empty).Trim();
             if (string.IsNullOrEmpty(MinRev))
                 return false;
 
@@ -657,7 +655,11 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 return null;
             }
 
-            var iconContents = map["IconContents"];
+            string iconContents;
+            if (!map.TryGetValue("IconContents", out iconContents))
+            {
+                return image;
+            }
             // Splitting on ';' and '"' and joining the pieces removes quote marks and terminators
             // from the quoted Base64 lines. Line breaks stay in the text, and
             // Convert.FromBase64String skips that whitespace.
@@ -668,11 +670,12 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 SplitString += item;
             }
 
-            // The stream is disposed after Image.FromStream, while GDI+ generally needs the stream
-            // to stay open for the life of the image.
+            // The image is copied into a Bitmap, since an image from Image.FromStream needs its
+            // stream to stay open for its life.
             using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(SplitString)))
+            using (Image streamImage = Image.FromStream(ms))
             {
-                image = Image.FromStream(ms);
+                image = new Bitmap(streamImage);
             }
 
             return image;
