@@ -188,14 +188,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             ParameterProxyParameterOrVariantField = Groups_GroupN_ParameterProxyParameterOrVariant.VariantN
                         });
                     }
-                    else if (member.StartsWith("Proxy"))
+                    else if (member.StartsWith("ProxyParam"))
                     {
                         // Proxy members are resolved against the Params section, not the assembly.
                         var assemblyParameterList = edsInfoParams?.ParameterList;
                         if (assemblyParameterList == null)
                             return MyResult<Groups>.Failure($"[{section}] - {key} - Not any Param entry.");
 
-                        var numberResult = EdsConvert.ToEdsUdint(member.Substring("Proxy".Count()), 0, uint.MaxValue);
+                        var numberResult = EdsConvert.ToEdsUdint(member.Substring("ProxyParam".Count()), 0, uint.MaxValue);
                         if (!numberResult.Result)
                             return MyResult<Groups>.Failure($"[{section}] - {key} - {numberResult.ErrorMessage}");
                         uint proxyParamNumber = numberResult.ReturnValue;
