@@ -314,7 +314,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     formatEnum = ConnetcionManager_ConnectionN_Format.ArrayN;
                     #endregion
                 }
-                else
+                else if (context.StartsWith("ConstructedParam"))
                 {
                     #region <<ConstructedParam>>
                     var result000 = EdsConvert.ToEdsUdint(context.Substring("ConstructedParam".Length), 0u, uint.MaxValue);
@@ -329,6 +329,12 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     formatInstance = null;
                     formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
                     #endregion
+                }
+                else
+                {
+                    formatInstance = null;
+                    formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
+                    return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - Unknown format.");
                 }
 
                 return MyResult<ConnectionManager>.OK(null);
