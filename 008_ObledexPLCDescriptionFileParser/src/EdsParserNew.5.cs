@@ -116,7 +116,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             // When the text has the "name:number:number" form, the two numbers become the bit
             // offset and its count. Only the name before the first colon is looked up. For
             // "Param3:8:2", Param3 is resolved, with BitOffset 8 and BitOffsetNumber 2.
-            Regex newRegex = new Regex("^(Param[0-9]+:[0-9]+:[0-9]+)|(Aseem[0-9]+:[0-9]+:[0-9]+)$");
+            Regex newRegex = new Regex("^(Param[0-9]+:[0-9]+:[0-9]+)|(Assem[0-9]+:[0-9]+:[0-9]+)$");
             if (newRegex.IsMatch(item))
             {
               // The pattern guarantees three pieces here, so indexes 1 and 2 exist.
@@ -404,7 +404,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             string findPattern = string.Empty;
             // Same split as in the plain variant. The colon form carries a bit offset and count,
             // and only the part before the first colon is resolved.
-            Regex newRegex = new Regex("^(Param[0-9]+:[0-9]+:[0-9]+)|(Aseem[0-9]+:[0-9]+:[0-9]+)|(AseemExa[0-9]+:[0-9]+:[0-9]+)$");
+            Regex newRegex = new Regex("^(Param[0-9]+:[0-9]+:[0-9]+)|(Assem[0-9]+:[0-9]+:[0-9]+)|(AssemExa[0-9]+:[0-9]+:[0-9]+)$");
             if (newRegex.IsMatch(item))
             {
               string[] subStrList = item.Split(':');
