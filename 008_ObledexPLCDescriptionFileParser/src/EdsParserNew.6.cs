@@ -132,6 +132,11 @@ namespace Obledex.PLC.DescriptionFile.Parser
             fieldIndex = 6;
             while (fieldIndex < fields.Count)
             {
+                if (fieldIndex + 2 >= fields.Count)
+                {
+                    return MyResult<BitStringVariantN>.Failure($"Field {fields.Count} - The bit selection group is incomplete.");
+                }
+
                 // The parsed selection comes back through the out parameter; resultG carries only
                 // success or the error text, so it is returned unchanged on failure.
                 MyResult<BitStringVariantN> resultG = GetBitSelection(fields[fieldIndex], fields[fieldIndex + 1], fields[fieldIndex + 2], edsInfoParams, assemList, arrayList, out BitStringVariantN.BitSelection bitSelectionItem);
