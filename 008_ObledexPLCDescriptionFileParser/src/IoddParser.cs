@@ -24,10 +24,10 @@ namespace Obledex.PLC.DescriptionFile.Parser
 	internal sealed class IoddParser
 	{
 		/// <summary>
-		/// Static, so every instance reads the path set by the most recently constructed parser,
-		/// including GetDeviceImage.
+		/// Per instance, so each parser, including GetDeviceImage, reads the path it was
+		/// constructed with.
 		/// </summary>
-		private static string _filePath;
+		private string _filePath;
 
 		private static string _fileName;
 
