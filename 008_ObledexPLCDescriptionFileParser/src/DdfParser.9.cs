@@ -948,7 +948,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
         {
             attribute = string.Empty;
 
-            // This works on the static _xmlElement, so it must be set before any Check...Tag
+            // This works on the parser's _xmlElement, so it must be set before any Check...Tag
             // method that calls it runs.
             XElement parameterChild = _xmlElement.Element(firstTag);
             if (parameterChild == null)

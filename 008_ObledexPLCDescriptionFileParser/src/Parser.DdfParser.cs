@@ -20,18 +20,17 @@ namespace Obledex.PLC.DescriptionFile.Parser
     internal sealed partial class DdfParser
     {
         /// <summary>
-        /// The path and parsed root are static, so every DdfParser instance shares them, and
-        /// constructing a new parser replaces what all existing instances read.
+        /// The path and parsed root belong to each DdfParser instance, so constructing a new
+        /// parser does not change what existing instances read.
         /// </summary>
-        private static string _filePath;
-        private static XElement _xmlElement;
+        private string _filePath;
+        private XElement _xmlElement;
 
         #region Public Method
         public DdfParser(string filePath, out string errorMessage)
         {
             errorMessage = string.Empty;
-            // Cleared first so that a missing file leaves GetXmlElement returning null, even
-            // though _xmlElement may still hold the root from an earlier file.
+            // Cleared first so that a missing file leaves GetXmlElement returning null.
             _filePath = string.Empty;
             if (File.Exists(filePath))
             {
