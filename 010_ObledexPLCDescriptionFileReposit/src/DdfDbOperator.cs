@@ -273,17 +273,13 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             {
                 // The file is read fully into memory first, so the image file on disk is not held
                 // open while the Image is alive.
-                using (MemoryStream memoryStream = new MemoryStream(File.ReadAllBytes(pngFilePath)))
-                {
-                    image = Image.FromStream(memoryStream);
-                }
+                MemoryStream memoryStream = new MemoryStream(File.ReadAllBytes(pngFilePath));
+                image = Image.FromStream(memoryStream);
             }
             else if (File.Exists(bmpFilePath))
             {
-                using (MemoryStream memoryStream = new MemoryStream(File.ReadAllBytes(bmpFilePath)))
-                {
-                    image = Image.FromStream(memoryStream);
-                }
+                MemoryStream memoryStream = new MemoryStream(File.ReadAllBytes(bmpFilePath));
+                image = Image.FromStream(memoryStream);
             }
             else
             {
@@ -1469,7 +1465,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             xmlAttribute = prodDescrTag.Attribute("ProdFuncName_CHT");
             // The localized CHT/CHS names fall back to the base name when their value is blank.
             // For example, ProdFuncName "DIO" with an empty ProdFuncName_CHT stores "DIO" in both.
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodFuncName_CHT = prodFuncName;
             }
@@ -1478,7 +1474,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
                 prodFuncName_CHT = xmlAttribute.Value;
             }
             xmlAttribute = prodDescrTag.Attribute("ProdFuncName_CHS");
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodFuncName_CHS = prodFuncName;
             }
@@ -1498,7 +1494,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdDescrName_CHT");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodDescrName_CHT = prodDescrName;
             }
@@ -1509,7 +1505,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdDescrName_CHS");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodDescrName_CHS = prodDescrName;
             }
@@ -1528,7 +1524,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdBriefName_CHT");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodBriefName_CHT = prodBriefName;
             }
@@ -1539,7 +1535,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdBriefName_CHS");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodBriefName_CHS = prodBriefName;
             }
@@ -1585,7 +1581,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdClassName_CHT");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodClassName_CHT = prodClassName;
             }
@@ -1596,7 +1592,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdClassName_CHS");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodClassName_CHS = prodClassName;
             }
@@ -1615,7 +1611,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdSpecName_CHT");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodSpecName_CHT = prodSpecName;
             }
@@ -1626,7 +1622,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
             xmlAttribute = prodDescrTag.Attribute("ProdSpecName_CHS");
 
-            if (string.IsNullOrWhiteSpace(xmlAttribute.Value))
+            if (string.IsNullOrWhiteSpace(xmlAttribute?.Value))
             {
                 prodSpecName_CHS = prodSpecName;
             }
