@@ -59,8 +59,8 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
         /// <summary>
         /// Runs the same three table steps as the import below but never adds the device row to the
-        /// device table or marks it complete. The import and completion rows it adds point at a
-        /// device id that is not stored.
+        /// device table or marks it complete. The import and completion rows it adds are removed
+        /// again before it returns.
         /// </summary>
         public bool CheckImport(string edsPath, string fileName, bool isDeveloper)
         {
@@ -71,11 +71,12 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             // rows take their EdsId and DeviceId from its Id.
             if (!ImportTable_EDS_W_Device(edsPath, fileName, iconname, isDeveloper, out edsDeviceRow))
                 return false;
-            if (!ImportTable_EDS_W_Import(edsPath, ref edsDeviceRow))
-                return false;
-            if (!ImportTable_EDS_W_Complete(edsPath, ref edsDeviceRow))
-                return false;
-            return true;
+            var checkId = edsDeviceRow.Id;
+            var checkResult = ImportTable_EDS_W_Import(edsPath, ref edsDeviceRow)
+                && ImportTable_EDS_W_Complete(edsPath, ref edsDeviceRow);
+            _EDS_W_Import.RemoveAll(x => x.EdsId == checkId);
+            _EDS_W_Complete.RemoveAll(x => x.DeviceId == checkId);
+            return checkResult;
         }
 
         /// <summary>
@@ -108,17 +109,22 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             edsDevice = null;
 
             EDS_W_Device edsDeviceRow = new EDS_W_Device();
-            // This also removes any existing device with the same vendor, type, code and
-            // revisions, so importing the same file twice replaces it and never adds a duplicate.
+            // Any existing device with the same vendor, type, code and revisions is removed below,
+            // once the new rows are written, so importing the same file twice replaces it and
+            // never adds a duplicate.
             if (!ImportTable_EDS_W_Device(edsPath, fileName, iconName, isDeveloper, out edsDeviceRow))
                 return (false, -1);
             if (!ImportTable_EDS_W_Import(edsPath, ref edsDeviceRow))
+            {
+                _EDS_W_Import.RemoveAll(x => x.EdsId == edsDeviceRow.Id);
                 return (false, -1);
+            }
             if (!ImportTable_EDS_W_Complete(edsPath, ref edsDeviceRow))
                 return (false, -1);
 
             // The device row is added only after all its import rows exist, so nothing can see a
             // device whose key/value rows are still missing.
+            RemoveRow(long.Parse(edsDeviceRow.VendCode), long.Parse(edsDeviceRow.ProdType), long.Parse(edsDeviceRow.ProdCode), long.Parse(edsDeviceRow.MajRev), long.Parse(edsDeviceRow.MinRev));
             _EDS_W_Device.Add(edsDeviceRow);
 
             // Without this call every getter guarded by CheckImportComplete throws
@@ -436,8 +442,9 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
                 byte[] imageBytes = Convert.FromBase64String(base64Value);
 
                 using (var ms = new MemoryStream(imageBytes))
+                using (var streamImage = Image.FromStream(ms))
                 {
-                    result = Image.FromStream(ms);
+                    result = new Bitmap(streamImage);
                 }
             }
             return result;
@@ -827,8 +834,8 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
         #region Private function
         /// <summary>
         /// Builds, but does not store, the device row. An existing row with the same five
-        /// identifying codes is removed first, so the new id never collides with a stale copy of
-        /// the same device.
+        /// identifying codes is kept here, and the new id is taken beside it so the two never
+        /// collide.
         /// </summary>
         private bool ImportTable_EDS_W_Device(string edsPath, string fileName, string iconName, bool isDeveloper, out EDS_W_Device deviceRow)
         {
@@ -837,25 +844,8 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             if (uniqueAttribute is null)
                 return false;
 
-            var removeRow = _EDS_W_Device.FirstOrDefault(x =>
-            {
-                if (x.VendCode == uniqueAttribute.VendCode.ToString()
-                    && x.ProdType == uniqueAttribute.ProdType.ToString()
-                    && x.ProdCode == uniqueAttribute.ProdCode.ToString()
-                    && x.MajRev == uniqueAttribute.MajRev.ToString()
-                    && x.MinRev == uniqueAttribute.MinRev.ToString())
-                {
-                    return true;
-                }
-
-                return false;
-            });
-
-            if (!(removeRow is null))
-                DB.RemoveEds(removeRow.Id);
-
-            // The id is taken after the removal, so it is computed against the table without the
-            // replaced row.
+            // The id is taken while any replaced row is still in the table; Import removes that
+            // row once the new rows are all written.
             int edsId = _EDS_W_Device.GetAutoId();
 
             deviceRow = new EDS_W_Device()
@@ -885,7 +875,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             {
                 var dictionary = EdsParser.GetAllKeyValues(edsPath, section);
                 // A section that cannot be read stops the import. Rows of earlier sections that
-                // were already added stay in the table.
+                // were already added stay in the table until the caller removes them.
                 if (dictionary is null)
                     return false;
                 foreach (var item in dictionary)
@@ -943,15 +933,17 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             if (!(png is null))
             {
                 using (var ms = new MemoryStream(File.ReadAllBytes(Path.Combine(filePath, png.ToString()))))
+                using (var streamImage = Image.FromStream(ms))
                 {
-                    edsImage = Image.FromStream(ms);
+                    edsImage = new Bitmap(streamImage);
                 }
             }
             else if (!(bmp is null))
             {
                 using (var ms = new MemoryStream(File.ReadAllBytes(Path.Combine(filePath, bmp.ToString()))))
+                using (var streamImage = Image.FromStream(ms))
                 {
-                    edsImage = Image.FromStream(ms);
+                    edsImage = new Bitmap(streamImage);
                 }
             }
             else
@@ -992,8 +984,9 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
                 return false;
 
             using (var ms = new MemoryStream(File.ReadAllBytes(Path.Combine(dirPath, file.Name))))
+            using (var streamImage = Image.FromStream(ms))
             {
-                edsImage = Image.FromStream(ms);
+                edsImage = new Bitmap(streamImage);
             }
             return true;
         }
@@ -1019,8 +1012,9 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             }
 
             using (var ms = new MemoryStream(Convert.FromBase64String(base64Value)))
+            using (var streamImage = Image.FromStream(ms))
             {
-                edsImage = Image.FromStream(ms);
+                edsImage = new Bitmap(streamImage);
             }
             return true;
         }
@@ -1275,8 +1269,9 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             }
 
             using (var ms = new MemoryStream(Convert.FromBase64String(base64Value)))
+            using (var streamImage = Image.FromStream(ms))
             {
-                image = Image.FromStream(ms);
+                image = new Bitmap(streamImage);
             }
             return true;
         }
@@ -1523,11 +1518,11 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             {
                 var path = (string)connectItem.GetPropertyValue(nameof(EdsConnect.Path));
 
-                if (path.StartsWith("01 SLOT"))
-                    path = path.Substring("01 SLOT".Length).Trim();
-
                 if (path.StartsWith("01 SLOT_MINUS_ONE"))
                     path = path.Substring("01 SLOT_MINUS_ONE".Length).Trim();
+
+                if (path.StartsWith("01 SLOT"))
+                    path = path.Substring("01 SLOT".Length).Trim();
 
                 var pathEntityProperty = typeof(T).GetProperties().FirstOrDefault(x => x.Name.ToLower() == nameof(EdsConnect.PathEntity).ToLower());
                 if (pathEntityProperty != null)
