@@ -59,7 +59,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             // before the device row is added to the table.
             Import_IODD_W_Complete(ref deviceRow);
 
-            foreach (DeviceVariant_t deviceVariant in _ioddParser.DeviceVariantCollection)
+            foreach (DeviceVariant_t deviceVariant in _ioddParser.DeviceVariantCollection ?? Enumerable.Empty<DeviceVariant_t>())
             {
                 Import_IODD_W_Product(deviceVariant, ref deviceRow);
             }
@@ -832,6 +832,10 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
                 // touching the shared Resources.Unknown instance.
                 Bitmap tmpImage = new Bitmap(image);
                 tmpImage.MakeTransparent(Color.Transparent);
+                if (image != Resources.Unknown)
+                {
+                    image.Dispose();
+                }
                 image = tmpImage;
             }
             return (success, vendorName, productVersion, deviceFamily, productName, image);
