@@ -1033,6 +1033,10 @@ namespace Obledex.PLC.Network.Operator
                 {
                     var modulebase = mainModuleBase.FieldBus.HardwareConfiguration;
                     ISupportBackplane backplane = modulebase.DdfInfo.UserDefine.SupportBackplaneList.FirstOrDefault(x => x.IsMainBackplane == false && x.CommnuicationRackId.Equals(rackInfo.RackId.ToString("X4")));
+                    if (backplane == null)
+                    {
+                        continue;
+                    }
 
                     // The backplane's ModuleID is looked up as a "0x"-prefixed product code. If
                     // the lookup fails, no rack is added for this BID.
@@ -1075,6 +1079,10 @@ namespace Obledex.PLC.Network.Operator
             foreach (AhSeriesRackInfo rackInfo in connectionAhSeriesInfo.RackInfoList)
             {
                 Guid moduleInfoRackId = GetRackIdByBid(rackInfo.BID);
+                if (moduleInfoRackId == default(Guid))
+                {
+                    continue;
+                }
                 ushort dMainRackCode = rackInfo.BID == 1 ? _nodeInfo.GetEntityRackByRackId(moduleInfoRackId).DdfInfo.UserDefine.MachineCode.MainRackCode.ConvertHexStringToUInt16()
                                     : _nodeInfo.GetEntityRackByRackId(moduleInfoRackId).DdfInfo.UserDefine.MachineCode.ExtensionRackCode.ConvertHexStringToUInt16();
 
@@ -1189,6 +1197,10 @@ namespace Obledex.PLC.Network.Operator
             foreach (AhSeriesRackInfo rackInfo in connectionAhSeriesInfo.RackInfoList)
             {
                 Guid moduleInfoRackId = GetRackIdByBid(rackInfo.BID);
+                if (moduleInfoRackId == default(Guid))
+                {
+                    continue;
+                }
                 //1、取得本體功阿位模組
                 List<SlotInfo> SlotInfoList = _nodeInfo.GetEntityRackByRackId(moduleInfoRackId).SlotInfoList.Where(x => x.SupportModuleTypeList.Any(y => y == DetailModuleType.HW_HEAD)).ToList();
 
@@ -1227,6 +1239,10 @@ namespace Obledex.PLC.Network.Operator
             foreach (AhSeriesRackInfo rackInfo in connectionAhSeriesInfo.RackInfoList)
             {
                 Guid moduleInfoRackId = GetRackIdByBid(rackInfo.BID);
+                if (moduleInfoRackId == default(Guid))
+                {
+                    continue;
+                }
                 foreach (AhSeriesSlotInfo moduleInfo in rackInfo.SlotInfoList)
                 {
                     int powerInfoListCount = _nodeInfo.GetEntityRackByRackId(moduleInfoRackId).SlotInfoList.Where(x => x.SupportModuleTypeList.Any(y => y == DetailModuleType.HW_HEAD)).Count();
@@ -1917,6 +1933,10 @@ namespace Obledex.PLC.Network.Operator
                             // uppercase hex digits. Example: 0x12 gives "0012".
                             var ms = modulebase.DdfInfo.UserDefine.SupportBackplaneList.FirstOrDefault(x => x.IsMainBackplane == true
                                 && x.CommnuicationRackId.Equals(ahSeriesScanInfo.RackInfoList[rackIndex].RackId.ToString("X4")));
+                            if (ms == null)
+                            {
+                                continue;
+                            }
                             MyResult<long> diaDeviceIdResult = DiaReader.GetDiaDeviceIdByProdCode("0x" + ms.ModuleID);
                             if (diaDeviceIdResult.Result)
                             {
@@ -1930,6 +1950,10 @@ namespace Obledex.PLC.Network.Operator
                             var modulebase = mainModuleBase.FieldBus.HardwareConfiguration;
                             var ms = modulebase.DdfInfo.UserDefine.SupportBackplaneList.FirstOrDefault(x => x.IsMainBackplane == false
                                 && x.CommnuicationRackId.Equals(ahSeriesScanInfo.RackInfoList[rackIndex].RackId.ToString("X4")));
+                            if (ms == null)
+                            {
+                                continue;
+                            }
                             MyResult<long> diaDeviceIdResult = DiaReader.GetDiaDeviceIdByProdCode("0x" + ms.ModuleID);
                             if (diaDeviceIdResult.Result)
                             {
