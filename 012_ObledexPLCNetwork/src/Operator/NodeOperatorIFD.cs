@@ -135,7 +135,7 @@ namespace Obledex.PLC.Network.Operator {
                     // the data exchange table goes onto the rebuilt module.
                     ModuleBase moduleBase = GetMainModuleBase();
                     //用ParameterInfoList來初始化CPU's的Parameter
-                    this.InitIfdCPUParameter(mainModuleBase, asSeriesUploadInfo.CpuSlotInfo.ParameterInfoList);
+                    this.InitIfdCPUParameter(moduleBase, asSeriesUploadInfo.CpuSlotInfo.ParameterInfoList);
 
                     moduleBase.FieldBus.HardwareConfiguration.DataExchangeBehavior.SetDataExchangeTable(asSeriesUploadInfo.@CpuSlotInfo.DataExchangeList);
 
