@@ -233,7 +233,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
 
                     // A range whose new type is NO_USED takes no address, so its start is reset to
                     // 0.
-                    if (oldInputDeviceRange.DataType == DataType.NO_USED && oldInputDeviceRange.StartValue != 0)
+                    if (oldInputDeviceRange.DataType == DataType.NO_USED)
                     {
                         oldInputDeviceRange.StartValue = 0;
                     }
@@ -292,7 +292,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                 {
                     oldOutputDeviceRange.SetDeviceRangeInformation(ddfDeviceRange.OutputDeviceRange, moduleBase.FieldBus.HardwareConfiguration.Register.UseIecRepresentation);
 
-                    if (oldOutputDeviceRange.DataType == DataType.NO_USED && oldOutputDeviceRange.StartValue != 0)
+                    if (oldOutputDeviceRange.DataType == DataType.NO_USED)
                     {
                         oldOutputDeviceRange.StartValue = 0;
                     }
@@ -704,7 +704,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
             // The end address is inclusive. A start of 10 with length 4 covers 10..13.
             uint endAddress = startAddress + length - 1;
             uint upperBound = GetBoundByDataType(targetDataType).Upper;
-            bool exceedUpper = endAddress > upperBound;
+            bool exceedUpper = endAddress >= upperBound;
             bool hasOverlapping = false;
 
             if (exceedUpper == false)
@@ -860,6 +860,11 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                 }
 
                 if (newEndValue >= lhs.StartValue && newEndValue <= existingLhsEnd)
+                {
+                    return MyResult.Failure(string.Format(Message.DeviceRangeSettingConflict, firstAvailableVal));
+                }
+
+                if (lhs.WordCountFillSize >= 1 && newStartValue < lhs.StartValue && newEndValue > existingLhsEnd)
                 {
                     return MyResult.Failure(string.Format(Message.DeviceRangeSettingConflict, firstAvailableVal));
                 }
@@ -1097,7 +1102,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                         else
                         {
                             //舊的不能用，拿新的
-                            var AvailableDevice = GetFirstAvailableValue(DataType.D, existingDeviceRangeList, size);
+                            var AvailableDevice = GetFirstAvailableValue(dataType, existingDeviceRangeList, size);
 
                             if (AvailableDevice.Result == false)
                             {
