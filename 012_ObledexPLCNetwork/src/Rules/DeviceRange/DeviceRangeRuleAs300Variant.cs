@@ -184,33 +184,26 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                 case DataType.TYPE_D:
                 {
                     // The D end is rebuilt from the rack's D start using the same rule as the
-                    // layout pass. Each non-CPU, non-main module that has an X or Y side or an
-                    // empty side reserves DEVICERANGE_D_SIZE. Other modules add their D word
-                    // counts.
+                    // layout pass. Each non-main, non-group-master module that has an X or Y side
+                    // reserves DEVICERANGE_D_SIZE. Every module also adds its D word counts.
                     endValue = firstRackInfo.DeviveRangeStartAddressTypeD;
                     foreach (var module in allModuleInfoList)
                     {
-                        if (!module.FieldBus.HardwareConfiguration.ProductInfo.DetailModuleType.Equals(DetailModuleType.Cpu) && !module.IsMainModule)
+                        var d = module.FieldBus.HardwareConfiguration.Register.DeviceRange;
+                        if (!module.IsMainModule && !module.IsGroupMaster &&
+                            (d.Input.DataType.Equals(DataType.TYPE_X) || d.Output.DataType.Equals(DataType.TYPE_Y)))
                         {
-                            var d = module.FieldBus.HardwareConfiguration.Register.DeviceRange;
-                            if (d.Input.DataType.Equals(DataType.None) || d.Output.DataType.Equals(DataType.None) ||
-                                d.Input.DataType.Equals(DataType.TYPE_X) ||
-                                d.Output.DataType.Equals(DataType.TYPE_Y))
-                            {
-                                endValue += _deviceRangeRule.DEVICERANGE_D_SIZE;
-                            }
-                            else
-                            {
-                                if (d.Input.DataType.Equals(DataType.TYPE_D))
-                                {
-                                    endValue += d.Input.WordCountFillSize;
-                                }
+                            endValue += _deviceRangeRule.DEVICERANGE_D_SIZE;
+                        }
 
-                                if (d.Output.DataType.Equals(DataType.TYPE_D))
-                                {
-                                    endValue += d.Output.WordCountFillSize;
-                                }
-                            }
+                        if (d.Input.DataType.Equals(DataType.TYPE_D))
+                        {
+                            endValue += d.Input.WordCountFillSize;
+                        }
+
+                        if (d.Output.DataType.Equals(DataType.TYPE_D))
+                        {
+                            endValue += d.Output.WordCountFillSize;
                         }
                     }
 
@@ -445,6 +438,8 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
             var beginRackIndex = createRackIndex + 1;
             if (_masterNode.IsMainModuleRack(targetRackId))
             {
+                var checkMainRackTypeD = CheckDeviceRangeInRangeByTypeD(createRackIndex, accumulateValueD);
+                if (!checkMainRackTypeD.Result) return checkMainRackTypeD;
                 var checkDeviceRangeWithEipDeviceRange = ValidAllWithEipDeviceRange(createRackIndex,
                     tempGroupInfo.DeviveRangeStartAddressTypeX, accumulateValueX,
                     tempGroupInfo.DeviveRangeStartAddressTypeY, accumulateValueY,
