@@ -440,7 +440,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                         accumulateValueX += register.DeviceRange.Input.WordCountFillSize;
                         break;
                     case DataType.DWORD:
-                        accumulateValueD += register.DeviceRange.Input.Size;
+                        accumulateValueD += register.DeviceRange.Input.Size + register.DeviceRange.Input.Size % 2;
                         break;
                     case DataType.NULL:
                         break;
@@ -454,7 +454,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                         accumulateValueY += register.DeviceRange.Output.WordCountFillSize;
                         break;
                     case DataType.DWORD:
-                        accumulateValueD += register.DeviceRange.Output.Size;
+                        // D outputs use the separate write cursor, so they do not advance the read range.
                         break;
                     case DataType.NULL:
                         break;
