@@ -58,9 +58,14 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                 var ini = GetAhRtuRegisterIni(int.Parse(id));
                 if (ini != null)
                 {
-                    // This is keyed by label, so two nodes with the same or an empty label
-                    // overwrite each other and only the last one is checked.
-                    sectionList[label] = GetAddressSection(ini, dataType);
+                    // This is keyed by label, so the sections of nodes with the same or an empty
+                    // label are combined under that label.
+                    if (!sectionList.ContainsKey(label))
+                    {
+                        sectionList[label] = new List<Section>();
+                    }
+
+                    sectionList[label].AddRange(GetAddressSection(ini, dataType));
                 }
             }
 
