@@ -66,7 +66,7 @@ namespace Obledex.PLC.Network.Structure
                 _slotInfoList.Add(el.Clone());
             }
             // A new Bitmap is made so that disposing one rack's image leaves the other's intact.
-            Image = new Bitmap(entityRack.Image);
+            Image = entityRack.Image == null ? null : new Bitmap(entityRack.Image);
             Name = entityRack.Name;
             DdfInfo = entityRack.DdfInfo;
             IsRedundantRack = entityRack.IsRedundantRack;
