@@ -59,10 +59,10 @@ namespace Obledex.PLC.Network.Structure
                 // The value is converted to a single integer before splitting, so the split always
                 // yields one element. Element 0 is that number as text.
                 var stationList = list.FirstOrDefault(x => x.Param_N == 0)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (stationList.Any())
+                if (stationList != null && stationList.Any())
                     slotInfo.StationAddress1 = stationList[0];
                 stationList = list.FirstOrDefault(x => x.Param_N == 10)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (stationList.Any())
+                if (stationList != null && stationList.Any())
                     slotInfo.StationAddress2 = stationList[0];
                 // Both the raw value and the protocol parameter must be present. Calling .Value on
                 // a null result throws.
@@ -86,16 +86,16 @@ namespace Obledex.PLC.Network.Structure
             else if (module.FieldBus.HardwareConfiguration is AhXxEn)
             {
                 var stationList = list.FirstOrDefault(x => x.Param_N == 0)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (stationList.Any())
+                if (stationList != null && stationList.Any())
                     slotInfo.MODE = stationList[0];
                 stationList = list.FirstOrDefault(x => x.Param_N == 1)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (stationList.Any())
+                if (stationList != null && stationList.Any())
                     slotInfo.Dhcp1 = stationList[0];
                 // These are stored hex values decoded to dotted IP address text.
                 slotInfo.Ip1 = list.FirstOrDefault(x => x.Param_N == 2)?.Value?.ConvertHexStringToIpAddress();
                 slotInfo.Mask1 = list.FirstOrDefault(x => x.Param_N == 3)?.Value?.ConvertHexStringToIpAddress();
                 stationList = list.FirstOrDefault(x => x.Param_N == 5)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (stationList.Any())
+                if (stationList != null && stationList.Any())
                     slotInfo.Dhcp2 = stationList[0];
                 slotInfo.Ip2 = list.FirstOrDefault(x => x.Param_N == 6)?.Value?.ConvertHexStringToIpAddress();
                 slotInfo.Mask2 = list.FirstOrDefault(x => x.Param_N == 7)?.Value?.ConvertHexStringToIpAddress();
@@ -111,31 +111,31 @@ namespace Obledex.PLC.Network.Structure
                 // These are the input and output address and count, read from parameters 0 to 3.
                 // AhCopm reads the same four values from parameters 1 to 4.
                 var dnetArray = list.FirstOrDefault(x => x.Param_N == 0)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.InputAddr = int.Parse(dnetArray[0]);
                 dnetArray = list.FirstOrDefault(x => x.Param_N == 1)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.InputCount = int.Parse(dnetArray[0]);
                 dnetArray = list.FirstOrDefault(x => x.Param_N == 2)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.OutputAddr = int.Parse(dnetArray[0]);
                 dnetArray = list.FirstOrDefault(x => x.Param_N == 3)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.OutputCount = int.Parse(dnetArray[0]);
             }
             else if (module.FieldBus.HardwareConfiguration is AhCopm)
             {
                 var dnetArray = list.FirstOrDefault(x => x.Param_N == 1)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.InputAddr = int.Parse(dnetArray[0]);
                 dnetArray = list.FirstOrDefault(x => x.Param_N == 2)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.InputCount = int.Parse(dnetArray[0]);
                 dnetArray = list.FirstOrDefault(x => x.Param_N == 3)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.OutputAddr = int.Parse(dnetArray[0]);
                 dnetArray = list.FirstOrDefault(x => x.Param_N == 4)?.Value?.ConvertHexStringToInt32().ToString().Trim().Split(',');
-                if (dnetArray.Any())
+                if (dnetArray != null && dnetArray.Any())
                     slotInfo.OutputCount = int.Parse(dnetArray[0]);
             }
             else
@@ -171,6 +171,7 @@ namespace Obledex.PLC.Network.Structure
                             slotInfo.Ip1 = "192.168.1.1";
                             slotInfo.Mask1 = "255.255.255.0";
                             slotInfo.Dhcp1 = "0";
+                            index++;
                             continue;
                         }
                         else
