@@ -352,7 +352,7 @@ namespace Obledex.PLC.Network.Structure
                             param.Param_N == 476 || param.Param_N == 479 || param.Param_N == 482 || param.Param_N == 485)
                         {
                             // 因為IP Setting參數的值在ddf設定中,被當成 x:x:x:x的字串,所以要轉出來,自己手動變換成16進示
-                            param.Value = value.Replace(":", string.Empty);
+                            param.Value = param.Value.Replace(":", string.Empty);
                         }
 
                         // The list is sorted after this loop. Entries can therefore be added in
@@ -486,9 +486,15 @@ namespace Obledex.PLC.Network.Structure
                     if (tempRackID == 0)
                     {
                         // The backplane is matched by its rack id written as four upper-case hex
-                        // digits. If nothing matches, backplaneModuleBase is null and reading
-                        // ModuleID throws.
+                        // digits. If nothing matches, a warning is logged and the rack is
+                        // skipped.
                         var backplaneModuleBase = cpuModule.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.SupportBackplaneList.FirstOrDefault(x => x.IsMainBackplane && x.CommnuicationRackId.Equals(rack.RackId.ToString("X4")));
+                        if (backplaneModuleBase == null)
+                        {
+                            Log.Write(Level.Warning, string.Format(Language.Message.FailedToLoadAhRack, tempRackID + 1));
+                            tempRackID++;
+                            continue;
+                        }
                         var deviceBackplaneId = DescriptionFile.Manager.DiaReader.GetDiaDeviceIdByProdCode("0x" + backplaneModuleBase.ModuleID);
                         if (deviceBackplaneId.Result == false)
                         {
@@ -514,6 +520,12 @@ namespace Obledex.PLC.Network.Structure
                     else
                     {
                         var backplaneModuleBase = cpuModule.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.SupportBackplaneList.FirstOrDefault(x => x.IsMainBackplane == false && x.CommnuicationRackId.Equals(rack.RackId.ToString("X4")));
+                        if (backplaneModuleBase == null)
+                        {
+                            Log.Write(Level.Warning, string.Format(Language.Message.FailedToLoadAhRack, tempRackID + 1));
+                            tempRackID++;
+                            continue;
+                        }
                         var deviceBackplaneId = DescriptionFile.Manager.DiaReader.GetDiaDeviceIdByProdCode("0x" + backplaneModuleBase.ModuleID);
                         if (deviceBackplaneId.Result == false)
                         {
