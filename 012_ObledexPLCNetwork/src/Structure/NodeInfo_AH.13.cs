@@ -386,9 +386,15 @@ namespace Obledex.PLC.Network.Structure
                     if (rackIndex == 0)
                     {
                         // If no main backplane in the description file has this rack ID (formatted
-                        // as four hex digits), supportBackplaneInfo is null and the next line
-                        // throws; nothing in this method catches that exception.
+                        // as four hex digits), supportBackplaneInfo is null and the rack is
+                        // skipped with a warning.
                         ISupportBackplane supportBackplaneInfo = mainModuleBase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.SupportBackplaneList.FirstOrDefault(x => x.IsMainBackplane && x.CommnuicationRackId.Equals(rack.RackId.ToString("X4")));
+                        if (supportBackplaneInfo == null)
+                        {
+                            Log.Write(Logger.Level.Warn, string.Format(Language.Message.FailedToLoadAhRack, rackIndex + 1));
+                            rackIndex++;
+                            continue;
+                        }
                         MyResult<long> diaDeviceId = Obledex.PLC.DescriptionFile.Manager.DiaReader.GetDiaDeviceIdByProdCode("0x" + supportBackplaneInfo.ModuleID);
                         if (!diaDeviceId.Result)
                         {
@@ -418,6 +424,12 @@ namespace Obledex.PLC.Network.Structure
                     else
                     {
                         ISupportBackplane supportBackplaneInfo = mainModuleBase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.SupportBackplaneList.FirstOrDefault(x => !x.IsMainBackplane && x.CommnuicationRackId.Equals(rack.RackId.ToString("X4")));
+                        if (supportBackplaneInfo == null)
+                        {
+                            Log.Write(Logger.Level.Warn, string.Format(Language.Message.FailedToLoadAhRack, rackIndex + 1));
+                            rackIndex++;
+                            continue;
+                        }
                         MyResult<long> diaDeviceId = Obledex.PLC.DescriptionFile.Manager.DiaReader.GetDiaDeviceIdByProdCode("0x" + supportBackplaneInfo.ModuleID);
                         if (!diaDeviceId.Result)
                         {
