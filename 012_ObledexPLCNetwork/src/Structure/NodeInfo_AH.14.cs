@@ -99,24 +99,21 @@ namespace Obledex.PLC.Network.Structure
                                 {
                                     // On EM racks, plain decimal integers for these types are
                                     // converted to hex, for example "255" becomes "0xFF". Text
-                                    // that does not parse as int is kept as-is. Because of the
-                                    // continue, the address mapping and comments below are skipped
-                                    // for these values.
+                                    // that does not parse as int is kept as-is. The address
+                                    // mapping and comments below still apply to these values.
+                                    string importValue = moduleBlockParamData.Value;
                                     if (isEmRack && ((((ddfParam.FieldType == FieldType.UI2 || ddfParam.FieldType == FieldType.I2) || (ddfParam.FieldType == FieldType.skHEX_UI4)) || ddfParam.FieldType == FieldType.skHEX) || ddfParam.FieldType == FieldType.I4)) //i6的 MPeer 前導0 被切掉
                                     {
                                         if (!moduleBlockParamData.Value.StartsWith("0x"))
                                         {
-                                            if (!int.TryParse(moduleBlockParamData.Value, out int value))
+                                            if (int.TryParse(moduleBlockParamData.Value, out int value))
                                             {
-                                                ddfParam.SetValue(moduleBlockParamData.Value);
-                                                continue;
+                                                string hexValue = $"0x{value:X}";
+                                                importValue = hexValue;
                                             }
-                                            string hexValue = $"0x{value:X}";
-                                            ddfParam.SetValue(hexValue);
-                                            continue;
                                         }
                                     }
-                                    ddfParam.SetValue(moduleBlockParamData.Value);
+                                    ddfParam.SetValue(importValue);
                                 }
                                 if (string.IsNullOrWhiteSpace(moduleBlockParamData.Address) == false)
                                 {
