@@ -351,8 +351,8 @@ namespace Obledex.PLC.Network.Structure
                                         var retdr = _DeviceRangeRule?.SetCreateModule(org.Modulebase);
                                         // Each cloned module must get an address range. The first
                                         // failure returns false and leaves the new rack partly
-                                        // filled; with no range rule, this also returns false.
-                                        if (retdr != null && retdr.Result)
+                                        // filled; with no range rule, the check is skipped.
+                                        if (retdr == null || retdr.Result)
                                         {
                                             this.GetEntityRackByRackId(retId).AddModuleToSlot(org, srcSlotIndex, true);
                                         }
