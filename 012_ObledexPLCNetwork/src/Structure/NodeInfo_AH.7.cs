@@ -190,7 +190,7 @@ namespace Obledex.PLC.Network.Structure
 
         /// <summary>
         /// Applies a saved node to the existing racks. Racks are matched by position: indexes past
-        /// the current count add new racks, while existing positions only update the first rack.
+        /// the current count add new racks, while existing positions update the rack at that index.
         /// The returned message list is never filled here; failures are only logged.
         /// </summary>
         public override List<string> LoadNodeProjectAndReturnMessage(Obledex.PLC.ProjectFile.V0003.ProjectNode nodeProject, Func<IDdfParameterValue, bool> confirmLoadModuleParam)
@@ -215,13 +215,13 @@ namespace Obledex.PLC.Network.Structure
                 }
                 else
                 {
-                    // Always targets rack 0, whatever idx is. Rack 0 is given the saved Guid
+                    // Targets the rack at idx. That rack is given the saved Guid
                     // before any replace, so ReplaceRackInfo is called with the saved Id.
-                    this.RackInfoList[0].Id = entityRackInfo.Guid;
-                    if (this.RackInfoList[0].Name != entityRackInfo.Name)
+                    this.RackInfoList[idx].Id = entityRackInfo.Guid;
+                    if (this.RackInfoList[idx].Name != entityRackInfo.Name)
                     {
                         var rackDeviceId = (int)DiaReader.GetDeviceIdByProdName(entityRackInfo.Name);
-                        this.ReplaceRackInfo(this.RackInfoList[0].Id, rackDeviceId);
+                        this.ReplaceRackInfo(this.RackInfoList[idx].Id, rackDeviceId);
                     }
                 }
 
