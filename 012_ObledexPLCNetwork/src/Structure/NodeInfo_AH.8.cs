@@ -138,12 +138,12 @@ namespace Obledex.PLC.Network.Structure
                     }
                     var slotIndex = newRackInfo.SlotInfoList.ToList().FindIndex(x => x == cpuSlot);
                     var addResult = newRackInfo.AddModuleToSlot(module, slotIndex, true);
-                    // On the first failed placement, no further modules are copied. The rack is
-                    // still replaced, carrying only the modules placed so far.
+                    // A module that cannot be placed on the new model is skipped; the remaining
+                    // modules are still copied.
                     if (!addResult.Result)
                     {
-                        //添加失敗，停止替代行為
-                        break;
+                        //添加失敗，略過此模組
+                        continue;
                     }
                 }
                 else if (module.Modulebase.FieldBus.HardwareConfiguration.ProductInfo.DetailModuleType != DetailModuleType.AHPS)
@@ -160,8 +160,8 @@ namespace Obledex.PLC.Network.Structure
                     var addResult = newRackInfo.AddModuleToSlot(module, RackInfoList[rackIndex].GetSlotIndex(module.Id) + add, true);
                     if (!addResult.Result)
                     {
-                        //添加失敗，停止替代行為
-                        break;
+                        //添加失敗，略過此模組
+                        continue;
                     }
                 }
             }
