@@ -92,8 +92,8 @@ namespace Obledex.PLC.Network.Structure
                         {
                             // The comments are copied into a new array, so the saved project does
                             // not share the live list.
-                            var userComments = new string[ddfParam.UserComments.Count];
-                            for (int i = 0; i < ddfParam.UserComments.Count; i++)
+                            var userComments = new string[ddfParam.UserComments?.Count ?? 0];
+                            for (int i = 0; i < userComments.Length; i++)
                             {
                                 userComments[i] = ddfParam.UserComments[i];
                             }
@@ -756,7 +756,7 @@ namespace Obledex.PLC.Network.Structure
         {
             // The rack checks come first, then the node-wide counts, then the device range. The
             // first failure is returned. When _DeviceRangeRule is null, canCreateRangeModule is
-            // null and reading Result throws.
+            // null and the range check is skipped.
             var rackResult = this.GetRackInfoByRackId(dstRackId).CanInsertModuleByRackLimitAndInstallRestriction(srcModule, dstModule, direction);
             if (!rackResult.Result)
             {
@@ -770,7 +770,7 @@ namespace Obledex.PLC.Network.Structure
             }
 
             var canCreateRangeModule = this._DeviceRangeRule?.CheckIfCreateModule(dstRackId, srcModule.Modulebase);
-            if (!canCreateRangeModule.Result)
+            if (canCreateRangeModule != null && !canCreateRangeModule.Result)
             {
                 return canCreateRangeModule;
             }
