@@ -167,7 +167,7 @@ namespace Obledex.PLC.Network.Structure
             }
 
             resultValue = this._DeviceRangeRule?.CheckIfCreateModule(rackId, moduleInfo.Modulebase);
-            if (resultValue.Result == false)
+            if (resultValue != null && resultValue.Result == false)
             {
                 return resultValue;
             }
@@ -455,8 +455,8 @@ namespace Obledex.PLC.Network.Structure
                 resultList = new List<ModuleInfo>();
             }
 
-            // Only the starting main module or group master is added here; each neighbour is added
-            // before the call that recurses into it, so none is added twice.
+            // A main module or group master is added here when it is reached; any other neighbour
+            // is added before the call that recurses into it, so none is added twice.
             if (mainModuleInfo.IsMainModule || mainModuleInfo.IsGroupMaster)
             {
                 resultList.Add(mainModuleInfo);
@@ -465,7 +465,11 @@ namespace Obledex.PLC.Network.Structure
             var nextModuleInfo = GetModuleInfoByDirection(mainModuleInfo, direction);
             if (nextModuleInfo != null)
             {
-                resultList.Add(nextModuleInfo);
+                if (!(nextModuleInfo.IsMainModule || nextModuleInfo.IsGroupMaster))
+                {
+                    resultList.Add(nextModuleInfo);
+                }
+
                 // Each step follows one Left or Right link; a cycle in those links would recurse
                 // until the stack overflows.
                 isNotDeadLoop = GetModuleInfoListByDirection(nextModuleInfo, direction, ref resultList);
