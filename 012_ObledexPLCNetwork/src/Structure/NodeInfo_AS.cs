@@ -350,18 +350,18 @@ namespace Obledex.PLC.Network.Structure
                 return MyResult.Failure(Message.MoveModuleFail);
             }
 
-            // If no range rule is set, result is null and the next line throws.
+            // If no range rule is set, result is null and the range check is skipped.
             var result = _DeviceRangeRule?.CheckIfMoveModule(srcRackId, dstRackId, srcModule.Modulebase);
-            if (!result.Result)
+            if (result != null && !result.Result)
             {
                 return MyResult.Failure(Message.MoveModuleFail + ": " + result.ErrorMessage);
             }
             //IO模组装在外框末端模组之后时,经由GUI拖拉后,IO模组预设插至首单位(right----left)----粗拉功能
             AppendDirection appendDirection = direction;
             // When the drop target is an ordinary I/O module, the side used for the install check
-            // follows that module's own install position instead of the drop side; only a main
-            // module or group master keeps the requested side.
-            if (!dstModule.Modulebase.IsMainModule && !dstModule.Modulebase.IsGroupMaster)
+            // follows that module's own install position instead of the drop side; a main
+            // module, group master or module without install restrictions keeps the requested side.
+            if (!dstModule.Modulebase.IsMainModule && !dstModule.Modulebase.IsGroupMaster && !(dstModule.Modulebase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.InstallRestrictions is null))
             {
                 if (dstModule.Modulebase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.InstallRestrictions.Position == ModulePosition.Right)
                 {
