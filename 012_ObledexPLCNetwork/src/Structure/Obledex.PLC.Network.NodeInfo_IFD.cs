@@ -343,8 +343,8 @@ namespace Obledex.PLC.Network.Structure
                         if ((parameter.GetValue() != parameter.Default) || hasCommentValue)
                         {
                             // Doulpe copy comments.
-                            string[] comments = new string[parameter.UserComments.Count];
-                            for (int i = 0; i < parameter.UserComments.Count; i++)
+                            string[] comments = new string[parameter.UserComments?.Count ?? 0];
+                            for (int i = 0; i < comments.Length; i++)
                             {
                                 comments[i] = parameter.UserComments[i];
                             }
@@ -874,9 +874,9 @@ namespace Obledex.PLC.Network.Structure
                 }
             }
 
-            // Only the starting module is added by this check. Each neighbour is added before the
-            // recursive call, so the walk continues until a module has no neighbour in that
-            // direction.
+            // A main module or group master is added by this check when it is reached; any other
+            // neighbour is added before the recursive call, so the walk continues until a module
+            // has no neighbour in that direction and none is added twice.
             if (mainModuleInfo.IsMainModule || mainModuleInfo.IsGroupMaster)
             {
                 resultList.Add(mainModuleInfo);
@@ -885,7 +885,10 @@ namespace Obledex.PLC.Network.Structure
             var nextModuleInfo = GetModuleInfoByDirection(mainModuleInfo, direction);
             if (nextModuleInfo != null)
             {
-                resultList.Add(nextModuleInfo);
+                if (!(nextModuleInfo.IsMainModule || nextModuleInfo.IsGroupMaster))
+                {
+                    resultList.Add(nextModuleInfo);
+                }
                 result = GetModuleInfoListByDirection(nextModuleInfo, direction, ref resultList);
             }
 
