@@ -46,12 +46,13 @@ namespace Obledex.PLC.Network.Structure
         /// <returns></returns>
         public SlotInfo Clone()
         {
-            // ModuleInfo.Clone is called on the current module, so this expects the slot to hold a
-            // module; the copy gets its own type list and module.
+            // ModuleInfo.Clone is called on the current module when the slot holds one, otherwise the
+            // copy stays empty; the copy gets its own type list and module.
             return new SlotInfo()
             {
                 SupportModuleTypeList = SupportModuleTypeList.DeepClone(),
-                ModuleInfo = ModuleInfo.Clone(),
+                ModuleInfo = ModuleInfo?.Clone(),
+                DefaultModuleId = DefaultModuleId,
                 SlotSize = SlotSize.DeepClone()
             };
         }
