@@ -1164,6 +1164,13 @@ namespace Obledex.PLC.Network.Structure
             // by four digits on each try. For example, "A" becomes "A0000", then "A00000001".
             while (!CheckTagNamelegal(guid, autoSymbol).Result)
             {
+                var rule = string.Empty;
+                if (!CheckTagNameRule(autoSymbol, ref rule) && (rule == Language.Message.TagFirstNumberCheck || rule == Language.Message.TagRegisterCheck))
+                {
+                    autoSymbol = "_" + autoSymbol;
+                    continue;
+                }
+
                 if (autoSymbol.Length > 36)
                 {
                     autoSymbol = autoSymbol.Substring(0, 36) + i.ToString().PadLeft(4, '0');
