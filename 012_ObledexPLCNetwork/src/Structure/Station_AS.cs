@@ -858,6 +858,10 @@ namespace Obledex.PLC.Network.Structure
             // previous attempt, so names up to 36 characters keep growing, and longer names are
             // cut to 36 before the suffix is added.
             var renameCountExcelType = 0;
+            string suffixRule = string.Empty;
+            if (!CheckTagNamelegal(guid, autoSymbol).Result &&
+                !CheckTagNameRule(autoSymbol.Substring(0, Math.Min(autoSymbol.Length, 36)) + "0000", ref suffixRule))
+                autoSymbol = "_" + autoSymbol;
             while (!CheckTagNamelegal(guid, autoSymbol).Result)
             {
                 // 36 characters plus the four-digit suffix stays within the 40-character limit. A
