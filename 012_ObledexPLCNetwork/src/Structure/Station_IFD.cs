@@ -79,12 +79,17 @@ namespace Obledex.PLC.Network.Structure
             }
             
             // The same action is both subscribed for racks added later and returned so AddNode can
-            // replay it for racks that already exist; each call adds one rack folder and one
-            // main-module entry.
+            // replay it for racks that already exist; each call adds one rack folder, and the
+            // first call also adds the main-module entry.
+            var isMainModuleAdded = false;
             Action<AddedRackEventArgs> action =(AddedRackEventArgs addedRackArgs) =>
                 {
                     this.AddVirtualRackFolder(stationId, networkId, nodeId, addedRackArgs.RackId);
-                    this.AddMainModule(stationId, nodeId);
+                    if (!isMainModuleAdded)
+                    {
+                        this.AddMainModule(stationId, nodeId);
+                        isMainModuleAdded = true;
+                    }
                 };
 
             // The subscription is made before the existing racks are replayed.
