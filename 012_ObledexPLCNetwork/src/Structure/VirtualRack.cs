@@ -73,9 +73,16 @@ namespace Obledex.PLC.Network.Structure
             #endregion
 
             _moduleInfoList = new List<ModuleInfo>();
+            ModuleInfo previous = null;
             foreach (ModuleInfo item in virtualRack.GetModuleInfoList())
             {
-                _moduleInfoList.Add(item.Clone());
+                ModuleInfo clone = item.Clone();
+                clone.Left = previous;
+                clone.Right = null;
+                if (previous != null)
+                    previous.Right = clone;
+                _moduleInfoList.Add(clone);
+                previous = clone;
             }
         }
         #endregion
@@ -193,9 +200,10 @@ namespace Obledex.PLC.Network.Structure
                     targetModule.Left = sourceModule;
                     sourceModule.Right = targetModule;
 
-                    // Adds the source to the list again even if it was already there, so a move
-                    // within one group lists it twice.
-                    _moduleInfoList.Add(sourceModule);
+                    // Adds the source to the list only if it is not there yet, so a move within
+                    // one group lists it once.
+                    if (!_moduleInfoList.Contains(sourceModule))
+                        _moduleInfoList.Add(sourceModule);
                     break;
                 case AppendDirection.Right:
                     // Append right
@@ -215,7 +223,8 @@ namespace Obledex.PLC.Network.Structure
                     targetModule.Right = sourceModule;
                     sourceModule.Left = targetModule;
 
-                    _moduleInfoList.Add(sourceModule);
+                    if (!_moduleInfoList.Contains(sourceModule))
+                        _moduleInfoList.Add(sourceModule);
 
                     break;
                 default:
@@ -561,10 +570,15 @@ namespace Obledex.PLC.Network.Structure
 
             // The slot limit uses the side the source will occupy, not the requested direction.
             // Inserting left of a right-side module still counts against the right limit.
-            var appendmodulebylimitrs = this.CanAppendModuleByRackLimit(_direction);
+            // A module already in this group is already counted on that side, so moving it does
+            // not change the count.
+            if (!this._moduleInfoList.Contains(sourceModule))
+            {
+                var appendmodulebylimitrs = this.CanAppendModuleByRackLimit(_direction);
 
-            if (!appendmodulebylimitrs.Result)
-                return appendmodulebylimitrs;
+                if (!appendmodulebylimitrs.Result)
+                    return appendmodulebylimitrs;
+            }
 
             return new MyResult() { Result = true };
         }
