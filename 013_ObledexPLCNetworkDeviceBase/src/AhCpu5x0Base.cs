@@ -56,9 +56,9 @@ namespace Obledex.PLC.Network.DeviceBase
                 var dataExchangeInfo = DdfDataExchangeList.FirstOrDefault(x => x.Id == dataExchangeTable.Id);
                 if (dataExchangeInfo == null)
                 {
-                    // When one table has no matching entry, the loop stops and later tables are
-                    // not loaded, even if they would match.
-                    return;
+                    // When one table has no matching entry, it is skipped and later tables are
+                    // still loaded.
+                    continue;
                 }
                 var i = 0;
                 // The existing rows are cleared first, so loading replaces the entries instead of
