@@ -82,8 +82,7 @@ namespace Obledex.PLC.Network.DeviceBase
 
         /// <summary>
         /// Returns null when the area code is not in ParamRWList. WordCount covers every listed
-        /// parameter found, but DataList can hold fewer words, so callers should not assume the two
-        /// always agree.
+        /// parameter found, and DataList holds the data of each of those parameters.
         /// </summary>
         public AH.ParameterInfo GetCpuParameterInfo(string areaCode)
         {
@@ -106,15 +105,14 @@ namespace Obledex.PLC.Network.DeviceBase
                 var param = ParameterBehavior.DdfParameterValueList.FirstOrDefault(x => x.Param_N == paramNoList[i]) as DdfParameterValue;
                 if (param == null)
                     continue;
-                // The last parameter is always written; earlier ones are written only when the
-                // next listed parameter exists.
+                // Every parameter found is written, whether or not the next listed parameter exists.
                 if (i == (paramNoList.Count - 1))
                 {
                     var swap = IsParameterValueNeedWordSwapOnCommunication(param);
                     var bytes = param.GetCommunicationValue(swap).ConvertHexStringToWords();
                     paramInfo.DataList.AddRange(bytes);
                 }
-                else if (ParameterBehavior.DdfParameterValueList.FirstOrDefault(x => x.Param_N == paramNoList[i + 1]) != null)
+                else
                 {
                     var swap = IsParameterValueNeedWordSwapOnCommunication(param);
                     var bytes = param.GetCommunicationValue(swap).ConvertHexStringToWords();
@@ -187,8 +185,8 @@ namespace Obledex.PLC.Network.DeviceBase
         }
 
         /// <summary>
-        /// Each table's existing rows are cleared and rebuilt from the incoming items. An unknown
-        /// table Id stops the whole load with return, so later tables are not processed.
+        /// Each table's existing rows are cleared and rebuilt from the incoming items. A table with
+        /// an unknown Id is skipped, and later tables are still processed.
         /// </summary>
         public override void SetDataExchangeTable(IEnumerable<object> dataExchangeList)
         {
@@ -196,7 +194,7 @@ namespace Obledex.PLC.Network.DeviceBase
             {
                 var deList = DdfDataExchangeList.FirstOrDefault(x => x.Id == dataExchangeTable.Id);
                 if (deList == null)
-                    return;
+                    continue;
                 int insertIndex = 0;
                 deList.DdfDataExchangeInfoList.Clear();
                 foreach (AH.AhDataExchangeItem dataExchange in dataExchangeTable.DataExchangeItemList)
