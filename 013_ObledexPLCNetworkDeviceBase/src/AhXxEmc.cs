@@ -133,9 +133,9 @@ namespace Obledex.PLC.Network.DeviceBase
                         WordCount = (ushort)wordCount
                     };
 
-                    // A parameter's words are added only if it is the last in the list or the next
-                    // number has a value. For example, with numbers 1, 2, 3 where 3 has no value,
-                    // only 1's words are sent.
+                    // A parameter's words are added for every number in the list that has a value.
+                    // For example, with numbers 1, 2, 3 where 3 has no value, the words of 1 and 2
+                    // are sent.
                     for (int i = 0; i < paramNoList.Count; i++)
                     {
                         var ddf = ddfParameterValueList.FirstOrDefault(x => x.Param_N == paramNoList[i]) as DdfParameterValue;
@@ -152,7 +152,7 @@ namespace Obledex.PLC.Network.DeviceBase
                             var data = ddf.GetCommunicationValue(isNeedWordSwap).ConvertHexStringToWords();
                             param.DataList.AddRange(data);
                         }
-                        else if (ddfParameterValueList.FirstOrDefault(x => x.Param_N == paramNoList[i + 1]) != null)
+                        else
                         {
                             var data = ddf.GetCommunicationValue(isNeedWordSwap).ConvertHexStringToWords();
                             param.DataList.AddRange(data);
