@@ -292,9 +292,9 @@ namespace Obledex.PLC.Network.DeviceBase
         }
 
         /// <summary>
-        /// Rebuilds each DDF exchange table from the communication-side items. Processing stops at
-        /// the first table whose Id has no DDF counterpart, so any later tables in the list are
-        /// left unchanged.
+        /// Rebuilds each DDF exchange table from the communication-side items. A table whose Id
+        /// has no DDF counterpart is skipped, and the later tables in the list are still
+        /// processed.
         /// </summary>
         public override void SetDataExchangeTable(IEnumerable<object> dataExchangeList)
         {
@@ -304,7 +304,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 var ddfDataExchange = DdfDataExchangeList.FirstOrDefault(x => x.Id == dataExchangeTable.Id);
                 if (ddfDataExchange == null)
                 {
-                    return;
+                    continue;
                 }
                 
                 var dataExchangeCounter = 0;
