@@ -308,8 +308,8 @@ namespace Obledex.PLC.Network.DeviceBase
                     var parameterInfo = DdfInfo.Parameter.ParameterList.FirstOrDefault(x => x.Id == paramNoList[i]);
 
                     // A parameter is written when it has no description entry, when no
-                    // confirmation callback is given, or when the callback accepts it. offset only
-                    // advances for parameters that are written.
+                    // confirmation callback is given, or when the callback accepts it. offset
+                    // advances for every parameter, written or not.
                     if (parameterInfo == null || confirmLoadParam == null || confirmLoadParam(ddfParameterValue))
                     {
                         // Field "30" marks a u8 parameter as a Unicode string. Other u8 parameters
@@ -329,14 +329,14 @@ namespace Obledex.PLC.Network.DeviceBase
                         }
                         else
                         {
-                            // The first parameter is stored with a plain SetValue and without the
-                            // word swap. All later parameters go through SetParameterValue.
-                            ddfParameterValue.SetValue(value);
+                            // Like all later parameters, the first parameter goes through
+                            // SetParameterValue.
+                            SetParameterValue(ddfParameterValue, value);
                         }
-
-                        // offset counts hex characters, not bytes or words.
-                        offset = offset + parameterBytes * 2;
                     }
+
+                    // offset counts hex characters, not bytes or words.
+                    offset = offset + parameterBytes * 2;
                 }
                 else
                 {
@@ -378,9 +378,9 @@ namespace Obledex.PLC.Network.DeviceBase
                         {
                             SetParameterValue(ddfParameterValue, value);
                         }
-
-                        offset = offset + parameterByte * 2;
                     }
+
+                    offset = offset + parameterByte * 2;
                 }
             }
 
@@ -687,14 +687,14 @@ namespace Obledex.PLC.Network.DeviceBase
         public override void SetDataExchangeTable(IEnumerable<object> dataExchangeList)
         {
             // Each item must be an AsDataExchange, or the cast throws. A table ID with no matching
-            // table stops the whole load, and tables after it stay as they were.
+            // table is skipped, and the tables after it are still loaded.
             foreach (AsDataExchange dataExchangeTable in dataExchangeList)
             {
                 var ddfTable = DdfDataExchangeList.FirstOrDefault(x => x.Id == dataExchangeTable.Id);
 
                 if (ddfTable == null)
                 {
-                    return;
+                    continue;
                 }
 
                 var connectionId = 0;
@@ -770,8 +770,8 @@ namespace Obledex.PLC.Network.DeviceBase
                     x.Enabled && x.Visible && x.Param_N == Card2_Detect_Mode);
 
                 // Card detect mode 0 means a local card, so no RTU group is built. If parameter
-                // 600 is hidden or disabled, cardDetectMode is null and this line throws.
-                if (cardDetectMode.Value.ConvertHexStringToInt32() == DetectLocalCardMode)
+                // 600 is hidden or disabled, no RTU group is built either.
+                if (cardDetectMode == null || cardDetectMode.Value.ConvertHexStringToInt32() == DetectLocalCardMode)
                 {
                     // 若不是使用自動功能卡，則不額外多建 Group node
                     ChangeGroupCountEventNotify.Invoke(0);
