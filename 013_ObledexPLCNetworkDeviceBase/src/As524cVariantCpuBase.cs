@@ -131,6 +131,7 @@ namespace Obledex.PLC.Network.DeviceBase
         public bool SetCpuParameterByAreaCode(string areaCode, string data)
         {
             var register = DdfInfo.UserDefine.ParamRWList.FirstOrDefault(x => x.AreaCode == areaCode);
+            if (register == null) return false;
             data = data.Replace("0x", string.Empty);
 
             var indexList = register.ParamNo.SplitParamNoToList();
@@ -252,7 +253,7 @@ namespace Obledex.PLC.Network.DeviceBase
                     if (parameterValueList.FirstOrDefault(x => x.Param_N == paramNoList[i]) is DdfParameterValue ddfParameterValue)
                     {
                         // The last parameter of an area is always packed. An earlier one is packed
-                        // only when it and the next parameter both have an address.
+                        // only when it has an address, and so has the next parameter if it exists.
                         if (i == paramNoList.Count - 1)
                         {
                             var useWordSwap = IsParameterValueNeedWordSwapOnCommunication(ddfParameterValue);
@@ -262,7 +263,7 @@ namespace Obledex.PLC.Network.DeviceBase
                         else
                         {
                             var nextDdfParameterValue = parameterValueList.FirstOrDefault(x => x.Param_N == paramNoList[i + 1]);
-                            if (nextDdfParameterValue != null && !string.IsNullOrWhiteSpace(nextDdfParameterValue.Address) && !string.IsNullOrWhiteSpace(ddfParameterValue.Address))
+                            if ((nextDdfParameterValue == null || !string.IsNullOrWhiteSpace(nextDdfParameterValue.Address)) && !string.IsNullOrWhiteSpace(ddfParameterValue.Address))
                             {
                                 var useWordSwap = IsParameterValueNeedWordSwapOnCommunication(ddfParameterValue);
                                 var ddfParameterValues = ddfParameterValue.GetCommunicationValue(useWordSwap).ConvertHexStringToWords();
