@@ -85,6 +85,10 @@ namespace Obledex.PLC.Network.DeviceBase
 
             Type = functionCardBoxType;
             _functionCardSlotList = GetFunctionCardSlotByFunctionCardBox(functionCardBoxType);
+            if (!_functionCardSlotList.Any())
+            {
+                return;
+            }
 
             // AS_FEN01 clears the first and the last card-capable port with None. If the mode has
             // only one such port, both notifications go to that port.
@@ -155,7 +159,7 @@ namespace Obledex.PLC.Network.DeviceBase
             var s = _functionCardSlotList.FirstOrDefault(x => x.PhysicalPortId == functionCardPhysicalPortId);
             // Setting a port to the type it already has returns true without raising a
             // notification.
-            if (s.Type == slotType)
+            if (s != null && s.Type == slotType)
             {
                 return true;
             }
@@ -251,11 +255,11 @@ namespace Obledex.PLC.Network.DeviceBase
 
             if (functionCardBoxSlot == FunctionCardBoxSlot.Slot1)
             {
-                return _functionCardSlotList.OrderBy(x => x.PhysicalPortId).First().PhysicalPortId;
+                return _functionCardSlotList.OrderBy(x => x.PhysicalPortId).FirstOrDefault()?.PhysicalPortId;
             }
             else
             {
-                return _functionCardSlotList.OrderBy(x => x.PhysicalPortId).Last().PhysicalPortId;
+                return _functionCardSlotList.OrderBy(x => x.PhysicalPortId).LastOrDefault()?.PhysicalPortId;
             }
         }
 
