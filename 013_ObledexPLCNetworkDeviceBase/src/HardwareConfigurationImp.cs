@@ -931,11 +931,14 @@ namespace Obledex.PLC.Network.DeviceBase
 
         public RectangleF GetModuleDiagramImage()
         {
-            return new RectangleF
+            using (var image = this.Image)
             {
-                Height = AppearanceDefine.MODULE_HEIGHT - 2 * AppearanceDefine.PADDING_SIZE,
-                Width = (this.Image.Width * (AppearanceDefine.MODULE_HEIGHT - 2 * AppearanceDefine.PADDING_SIZE) / this.Image.Height),
-            };
+                return new RectangleF
+                {
+                    Height = AppearanceDefine.MODULE_HEIGHT - 2 * AppearanceDefine.PADDING_SIZE,
+                    Width = (image.Width * (AppearanceDefine.MODULE_HEIGHT - 2 * AppearanceDefine.PADDING_SIZE) / image.Height),
+                };
+            }
         }
 
         public RectangleF GetModuleDisableIcon()
