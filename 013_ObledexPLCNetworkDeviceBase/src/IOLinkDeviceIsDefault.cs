@@ -159,6 +159,7 @@ namespace Obledex.PLC.Network.DeviceBase
             Guid = Guid.NewGuid();
             Input = new ProcessData(DeviceRangeInOut.In);
             Output = new ProcessData(DeviceRangeInOut.Out);
+            InitializeProcessData();
         }
 
         public override IOLinkDeviceBase Clone()
@@ -257,7 +258,8 @@ namespace Obledex.PLC.Network.DeviceBase
 
         /// <summary>
         /// Tags are matched by address text, formed as "R" followed by the item's PLC start
-        /// address. When several tags share an address, the first one in tagList wins. Only the
+        /// address, with ".0" appended for the boolean array item. When several tags share an
+        /// address, the first one in tagList wins. Only the
         /// first boolean item in each list is looked up, because SetTagInfo gives only that item
         /// the array address.
         /// </summary>
@@ -266,9 +268,9 @@ namespace Obledex.PLC.Network.DeviceBase
             if (Input.ProcessDataList.Any(x => x.DataType == IoddDescription.DATA_TYPE_BOOLEAN))
             {
                 var boolItem = Input.ProcessDataList.FirstOrDefault(x => x.DataType == IoddDescription.DATA_TYPE_BOOLEAN);
-                // The stored boolean address that SetTagInfo writes ends in ".0", but the lookup
-                // key built here has no ".0".
-                var tag = tagList.FirstOrDefault(x => x.TagAddress.Equals(DataType.R.ToString() + boolItem.PlcAddress.StartValue));
+                // The stored boolean address that SetTagInfo writes ends in ".0", so the lookup
+                // key built here includes it.
+                var tag = tagList.FirstOrDefault(x => x.TagAddress.Equals(DataType.R.ToString() + boolItem.PlcAddress.StartValue + ".0"));
                 if (tag != null)
                 {
                     boolItem.TagName = tag.TagName;
@@ -292,7 +294,7 @@ namespace Obledex.PLC.Network.DeviceBase
             if (Output.ProcessDataList.Any(x => x.DataType == IoddDescription.DATA_TYPE_BOOLEAN))
             {
                 var boolItem = Output.ProcessDataList.FirstOrDefault(x => x.DataType == IoddDescription.DATA_TYPE_BOOLEAN);
-                var tag = tagList.FirstOrDefault(x => x.TagAddress.Equals(DataType.R.ToString() + boolItem.PlcAddress.StartValue));
+                var tag = tagList.FirstOrDefault(x => x.TagAddress.Equals(DataType.R.ToString() + boolItem.PlcAddress.StartValue + ".0"));
                 if (tag != null)
                 {
                     boolItem.TagName = tag.TagName;
