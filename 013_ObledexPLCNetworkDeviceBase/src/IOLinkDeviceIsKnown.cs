@@ -396,13 +396,14 @@ namespace Obledex.PLC.Network.DeviceBase
 
         /// <summary>
         /// A read-only child also gets its backing variable added once, found by index and
-        /// deduplicated by name, as an extra node. That node becomes the parent for this and all
-        /// later siblings in the loop, because parentId is reassigned and not restored.
+        /// deduplicated by name, as an extra node. That node becomes the parent of this child only,
+        /// and later siblings keep parentId as their parent.
         /// </summary>
         void AddParameter(List<AbstractModelBase_t> childList,int parentId)
         {
             foreach (var child in childList)
             {
+                int childParentId = parentId;
                 // Variable需額外新增一個非Only Read資料於Parameter 當作變數區
                 if(child is AbstractParameterBase_t abstractParameterBase_T && abstractParameterBase_T.GetAccessRights() == Access.READ)
                 {
@@ -414,17 +415,17 @@ namespace Obledex.PLC.Network.DeviceBase
                         if (same == null)
                         {
                             IoddParameter ioddParameter = new IoddParameter(variable, parentId);
-                            parentId = ioddParameter.ID; 
+                            childParentId = ioddParameter.ID; 
                             _allParameterList.Add(ioddParameter);
                         }
                         else
                         {
-                            parentId = same.ID;
+                            childParentId = same.ID;
                         }
                     }
                 }
                 
-                IoddParameter parameter = new IoddParameter(child, parentId);
+                IoddParameter parameter = new IoddParameter(child, childParentId);
                 _allParameterList.Add(parameter);
                 var iTreeElement = (ITreeElement)child;
                 if (iTreeElement.CanExpand())
@@ -1215,9 +1216,9 @@ namespace Obledex.PLC.Network.DeviceBase
             if(!ioddDeviceId.Result)
                 throw new InvalidOperationException();
             _folderName = DiaReader.GetIoddFolderName(ioddDeviceId.ReturnValue);
-            // Unlike the other constructor, this path does not call GetIoddModel, so
-            // InitializeConditionalVariables is not run on this model.
-            IoddModel = DiaReader.GetIOLinkDeviceDescriptionByIoddDeviceId(ioddDeviceId.ReturnValue);
+            // Like the other constructor, this path calls GetIoddModel, so
+            // InitializeConditionalVariables is run on this model.
+            IoddModel = GetIoddModel((uint)ioddDeviceId.ReturnValue);
             GetAllParameterList();
             SetModifiedParameterList(modifiedParameterList);
 
