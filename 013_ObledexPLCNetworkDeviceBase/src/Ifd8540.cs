@@ -56,9 +56,12 @@ namespace Obledex.PLC.Network.DeviceBase
             // block runs from the lowest address to the end of the last parameter, not just over
             // the first id's own size.
             IDdfParameterValue addressEndParameterValue = ParameterBehavior.DdfParameterValueList.LastOrDefault(x => x.Param_N == paramNoList.LastOrDefault());
-            // Missing or blank begin parameter values are dereferenced directly here and at the
-            // end check. FirstOrDefault/LastOrDefault return null when the parameter number is not
-            // found.
+            // FirstOrDefault/LastOrDefault return null when the parameter number is not found;
+            // such an entry is skipped.
+            if (addressBeginParameterValue == null || addressEndParameterValue == null)
+            {
+               continue;
+            }
             parameterInfo.BeginAddr = string.IsNullOrWhiteSpace(addressBeginParameterValue.Address) ? 0 : addressBeginParameterValue.Address.ConvertHexStringToUInt32();
             for (var paramNo = 0; paramNo < paramNoList.Count; paramNo++)
             {
@@ -209,7 +212,7 @@ namespace Obledex.PLC.Network.DeviceBase
                   var parameterInfo = DdfInfo.Parameter.ParameterList.FirstOrDefault(x => x.Id == paramNoList[i]);
 
                   // With no callback, or no description entry, the value is loaded without asking.
-                  // A declined value does not advance parameterBeginIndex.
+                  // parameterBeginIndex advances for every parameter, loaded or declined.
                   if (parameterInfo == null || confirmLoadParam == null || confirmLoadParam(parameter) == true)
                   {
                      if (parameterInfo != null && parameterInfo.Type == "u8")
@@ -235,9 +238,9 @@ namespace Obledex.PLC.Network.DeviceBase
                         // later ones go through SetParameterValue.
                         parameter.SetValue(parameterValue);
                      }
-
-                     parameterBeginIndex += (bufferSize * 2);
                   }
+
+                  parameterBeginIndex += (bufferSize * 2);
                }
                else
                {
@@ -282,9 +285,9 @@ namespace Obledex.PLC.Network.DeviceBase
                      {
                         SetParameterValue(parameter, parameterValue);
                      }
-
-                     parameterBeginIndex += (bufferSize * 2);
                   }
+
+                  parameterBeginIndex += (bufferSize * 2);
                }
             }
          }
