@@ -219,8 +219,12 @@ namespace Obledex.PLC.Network.DeviceBase
                 isReplaceStartValue = SetOutputDeviceRangeFromDlhw(slotConfigData.YStartNo);
             }
 
-            // The cast to IFunctionCardBehavior gives null for configurations without a card box,
-            // and the member access then throws.
+            // Configurations without a card box have no card slots to update.
+            if (FieldBus.HardwareConfiguration is not IFunctionCardBehavior)
+            {
+                return isReplaceStartValue;
+            }
+
             var functionCardSlot = (FieldBus.HardwareConfiguration as IFunctionCardBehavior).FunctionCardBox.FunctionCardSlotList.FirstOrDefault(x => x.PhysicalPortId == (FieldBus.HardwareConfiguration as IFunctionCardBehavior).FunctionCardBox.GetFunctionCardPortId(FunctionCardBoxSlot.Front));
             // A buffer start of 0 means leave the card range unchanged. Otherwise output starts
             // right after the input block: start + INPUT_LENGTH.
