@@ -227,7 +227,7 @@ namespace Obledex.PLC.Network.DeviceBase
 
         private void SetProcessDataFromSort()
         {
-            ushort startAddress = AddressByteFromSort.StartValue;
+            uint startAddress = AddressByteFromSort.StartValue;
 
             // Booleans are picked here by BitLength == 1, not by DataType as in SetValue, so both
             // rules must pick the same items.
