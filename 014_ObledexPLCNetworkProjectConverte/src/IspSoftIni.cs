@@ -148,6 +148,14 @@ namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG
                             item.OutputCount = ini.ReadInteger(name, "OutputCount", 0);
                         }
 
+                        else if (slotKey.Equals("0x58C1") || slotKey.Equals("0x5901"))
+                        {
+                            item.InputAddr = ini.ReadInteger(name, "InputAddr", 0);
+                            item.InputCount = ini.ReadInteger(name, "InputCount", 0);
+                            item.OutputAddr = ini.ReadInteger(name, "OutputAddr", 0);
+                            item.OutputCount = ini.ReadInteger(name, "OutputCount", 0);
+                        }
+
                         // Slots are added in the order GetAllSectionNames returns them, not sorted
                         // by rack or slot.
                         ispIniInfo.SlotInfoList.Add(item);
