@@ -93,9 +93,15 @@ namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG.ParameterRW
                         }
                         else if (reader[0].Equals("Version"))
                         {
-                            // Version must be an integer string. int.Parse throws on blank or
-                            // non-numeric text, which the pre-check does not cover.
-                            pParameterCfg.Version = DataConvert.GetDdfVersionFromLast2Bytes(int.Parse(reader[1]));
+                            // Version must be an integer string. Blank or non-numeric text, which
+                            // the pre-check does not cover, rejects the whole file.
+                            int version;
+                            if (int.TryParse(reader[1], out version) == false)
+                            {
+                                errorMessage = Obledex.PLC.Language.Message.FileFail;
+                                return null;
+                            }
+                            pParameterCfg.Version = DataConvert.GetDdfVersionFromLast2Bytes(version);
                         }
                         else if (reader[0].Equals("Parameter"))
                         {
@@ -106,11 +112,17 @@ namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG.ParameterRW
                         {
                             // Every row that is not one of the three known keys is treated as a
                             // parameter row. ParamN comes from stripping "Param", so "Param12"
-                            // gives 12. Any other unknown row, or a number above 65535, makes
-                            // ushort.Parse throw rather than setting errorMessage.
+                            // gives 12. Any other unknown row, or a number above 65535, rejects
+                            // the whole file.
+                            ushort paramN;
+                            if (ushort.TryParse(reader[0].Replace("Param", string.Empty), out paramN) == false)
+                            {
+                                errorMessage = Obledex.PLC.Language.Message.FileFail;
+                                return null;
+                            }
                             ParameterFileInformation rData = new ParameterFileInformation()
                             {
-                                ParamN = ushort.Parse(reader[0].Replace("Param", string.Empty)),
+                                ParamN = paramN,
                                 Description = reader[1],
                                 Address = reader[2],
                                 Value = reader[3],
