@@ -121,7 +121,7 @@ namespace Obledex.PLC.Tools.LCWizard.Communication
                 var ddfParameterValue = DdfParameterValueList.FirstOrDefault(x => x.Param_N == param_N);
                 if (ddfParameterValue.Type == DdfParameterTypeEnum.s16.ToString() || ddfParameterValue.Type == DdfParameterTypeEnum.u16.ToString())
                 {
-                    var data = Convert.ToUInt16(ddfParameterValue.GetValue());
+                    var data = unchecked((ushort)Convert.ToInt32(ddfParameterValue.GetValue()));
                     // Parameters 68 and 69 are the decimal point settings. They are held back from
                     // the block write and sent separately through the decimal point command after
                     // the block.
@@ -134,9 +134,15 @@ namespace Obledex.PLC.Tools.LCWizard.Communication
                         dataList.Add(data);
                     }
                 }
-                else if (ddfParameterValue.Type == DdfParameterTypeEnum.u32.ToString() || ddfParameterValue.Type == DdfParameterTypeEnum.fl32.ToString())
+                else if (ddfParameterValue.Type == DdfParameterTypeEnum.u32.ToString())
                 {
-                    // A 32-bit value is parsed as an invariant-culture float and split into two
+                    var data32 = Convert.ToUInt32(ddfParameterValue.GetValue());
+                    dataList.Add((ushort)(data32 & 0xFFFF));
+                    dataList.Add((ushort)(data32 >> 16));
+                }
+                else if (ddfParameterValue.Type == DdfParameterTypeEnum.fl32.ToString())
+                {
+                    // A 32-bit float value is parsed as an invariant-culture float and split into two
                     // words with the low word first, matching the order the upload side reads
                     // back.
                     var dataByte = BitConverter.GetBytes(float.Parse(ddfParameterValue.GetValue(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -153,14 +159,14 @@ namespace Obledex.PLC.Tools.LCWizard.Communication
             var result = ((As02lcCommunication)MyModuleCommunication).SetModuleParameterSettingCommand(dataSource, dataList);
 
             dataList.Clear();
-            // For the parameter setting groups, the method returns the result of the decimal point
-            // write, so a failure of the block write above is not reported.
+            // For the parameter setting groups, a failure of the block write above is reported
+            // first; otherwise the result of the decimal point write is returned.
             if (dataSource == DataSource.ParameterSettingChannel1 || dataSource == DataSource.ParameterSettingChannel2)
             {
                 dataList.Add(needSetDecimalPoint);
                 var result1 = ((As02lcCommunication)MyModuleCommunication).SetModuleSettingCommandDecimalPoint(dataSource, dataList);
                 dataList.Clear();
-                return result1;
+                return result.Result ? result1 : result;
             }
             return result;
         }
@@ -211,13 +217,10 @@ namespace Obledex.PLC.Tools.LCWizard.Communication
                     var ddfParameterValue = DdfParameterValueList.FirstOrDefault(x => x.Param_N == param_N);
                     if (ddfParameterValue.Type == DdfParameterTypeEnum.s16.ToString())
                     {
-                        // Going through ToString means a word above 32767 fails to parse as a
-                        // short, and the parameter is then left unchanged even though its word has
-                        // been used up.
-                        if(short.TryParse(queue.Dequeue().ToString(), out short data))
-                        {
-                            ddfParameterValue.SetValue(data.ToString("X"));
-                        }
+                        // The word is reinterpreted as a signed short, so a word above 32767
+                        // reads as a negative value.
+                        short data = unchecked((short)queue.Dequeue());
+                        ddfParameterValue.SetValue(data.ToString("X"));
                     }
                     else if (ddfParameterValue.Type == DdfParameterTypeEnum.u16.ToString())
                     {
