@@ -447,8 +447,10 @@ namespace EDS_Builder
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                CanClose = false;
+                XtraMessageBox.Show(ex.Message, MultiLanguage.GetString("Common", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
