@@ -67,22 +67,26 @@ namespace EDS_Builder
                 string[] pathArr = Path.Split(' ');
                 int uiCount = 0;
                 int datatype=0;
+                int offset=0;
+                int count=0;
                 #endregion
 
-                // Each segment spans twice datatype tokens: the segment byte plus padding, then
-                // the value bytes in the second half. If ConnDatatype gives 2 for "21", then "21
+                // Each segment spans the segment byte, one "00" padding token for 16- and 32-bit
+                // codes, then 1, 2 or 4 value tokens. If ConnDatatype gives 2 for "21", then "21
                 // 00 12 34" advances four tokens and reads "12 34".
-                for (int iI = 0; iI < pathArr.Length; iI += datatype+datatype)
+                for (int iI = 0; iI < pathArr.Length; iI += offset+count)
                 {
                     #region 取得型態字數
                     datatype = Format.DataHandling.ConnDatatype(pathArr[iI]);
+                    offset = datatype == 1 ? 1 : 2;
+                    count = datatype == 3 ? 4 : datatype;
                     #endregion
 
                     #region 依型態取值
                     String value = "";
                     //取值
-                    for (int iJ = 0; iJ < datatype;iJ++)
-                        value = value + pathArr[iI + iJ+datatype] + " ";
+                    for (int iJ = 0; iJ < count;iJ++)
+                        value = value + pathArr[iI + iJ+offset] + " ";
 
                     if (pathArr[iI] == "20" || pathArr[iI] == "21" || pathArr[iI] == "22") //class
                     {
@@ -207,8 +211,8 @@ namespace EDS_Builder
                     return;
                 }
 
-                // Path is rebuilt from the fields on every save. When the class field is empty,
-                // the result starts with a space.
+                // Path is rebuilt from the fields on every save. A leading space left by an empty
+                // class field is trimmed before storing.
                 Path = "";
 
                 //Class
@@ -271,6 +275,7 @@ namespace EDS_Builder
                 // The encoded path is stored quoted, and the constructor strips the quotes on
                 // reload. The symbolic form is stored unquoted, and LoadData finds it by substring
                 // either way.
+                Path = Path.TrimStart(' ');
                 ValueInfo.Value = "\"" + Path + "\"";
                 CanClose = true;
             }
