@@ -21,6 +21,7 @@ namespace EDS_Builder
         private string OldItem = null;
         private string UserDefineKey = "User Define";
         bool Edit = false;
+        private bool RestoringItem = false;
 
         private readonly string SectionName = null;
         private readonly bool IsAdd = false;
@@ -422,6 +423,11 @@ namespace EDS_Builder
         /// </summary>
         private void comboBoxEdit_KeyName_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (RestoringItem)
+            {
+                return;
+            }
+
             if (Edit)
             {
                 Edit = false;
@@ -437,7 +443,10 @@ namespace EDS_Builder
                 }
                 else if (result == DialogResult.Cancel)
                 {
+                    RestoringItem = true;
                     comboBoxEdit_KeyName.SelectedItem = OldItem;
+                    RestoringItem = false;
+                    Edit = true;
                     return;
                 }
             }
@@ -537,6 +546,7 @@ namespace EDS_Builder
             }
 
             treeList.EndUpdate();
+            OldItem = comboBoxEdit_KeyName.SelectedItem.ToString();
         }
 
         /// <summary>
