@@ -93,7 +93,7 @@ namespace EDS_Builder.Format
                     dataSize = 4;
                     break;
                 case "ITIME":
-                    dataSize = 8;
+                    dataSize = 2;
                     break;
                 case "STRINGN":
                     dataSize = 1;
