@@ -74,7 +74,7 @@ namespace EDS_Builder
         private void RegisterEvent()
         {
             this.userControlMainForm.treeList_Right.DoubleClick += new EventHandler(this.treeList_Right_DoubleClick);
-            this.userControlMainForm.treeList_Right.KeyDown += this.treeList_Right_DoubleClick;
+            this.userControlMainForm.treeList_Right.KeyDown += (s, ev) => { if (ev.KeyCode == Keys.Enter) this.treeList_Right_DoubleClick(s, ev); };
             this.userControlMainForm.treeList_Right.ShowingEditor += this.treeList_Right_ShowingEditor;
             this.userControlMainForm.barButtonItem_Delete.ItemClick += new ItemClickEventHandler(this.barButtonItem_DelSection_ItemClick);
             this.userControlMainForm.barButtonItem_Add.ItemClick += new ItemClickEventHandler(this.barButtonItem_Add_ItemClick);
@@ -309,6 +309,7 @@ namespace EDS_Builder
                     XP.RemoveSection(section);
                     XP.RemoveKey(section, key);
                     RefreshLeftTreeList();
+                    HasModified = true;
                 }
             }
         }
@@ -332,6 +333,7 @@ namespace EDS_Builder
                     XP.RemoveKey(section, key);
                     RefreshLeftTreeList();
                     RefreshRightTreeList();
+                    HasModified = true;
                 }
             }
         }
@@ -997,9 +999,9 @@ namespace EDS_Builder
             string section = GetUiFocusedSection();
             //isRequired
             var fSectionInfo = XP.FindFormatSectionInfo(section);
-            // A section with any required format key cannot be renamed. This throws if the focused
-            // section has no format definition.
-            var key = fSectionInfo.KeyList.FirstOrDefault(x => x.Required == true);
+            // A section with any required format key cannot be renamed. A section with no format
+            // definition has no required keys.
+            var key = fSectionInfo == null ? null : fSectionInfo.KeyList.FirstOrDefault(x => x.Required == true);
             if (key != null)
             {
                 XtraMessageBox.Show("Cannot rename the section", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
