@@ -272,8 +272,8 @@ namespace EDS_Builder
                 }
                 else
                 {
-                    // This throws on non-numeric text. The empty catch below then ends the save
-                    // without writing anything, and CanClose stays at its last value.
+                    // This throws on non-numeric text. The catch below then ends the save
+                    // without writing anything and sets CanClose to false.
                     this.KeyName = Convert.ToInt32(this.textEdit_Index.Text);
                     this.CanClose = true;
                 }
@@ -352,6 +352,10 @@ namespace EDS_Builder
             }
             catch (Exception)
             {
+                XtraMessageBox.Show(
+                    MultiLanguage.GetString("EDSBuilder", "VALUE_ERROR"), MultiLanguage.GetString("Common", "ERROR"),
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                this.CanClose = false;
             }
         }
 
