@@ -431,9 +431,9 @@ namespace ECATBuilder
                     {
                         value = defaultValue + " (0x" + EIPBuilder.Utility.DataHandling.GetEvenByteLength(Convert.ToString(defaultValue, 16)) + ")";
                     }
-                    else if (objSubItemArry != null && objSubItemArry.Count != 0)
+                    else if (objSubItemArry != null && objSubItemArry.Count != 0 && !string.IsNullOrWhiteSpace(subObjIndex))
                     {
-                        value = subObjIndex + " (0x" + EIPBuilder.Utility.DataHandling.GetEvenByteLength((Convert.ToInt32(subObjIndex, 16)).ToString()) + ")";
+                        value = subObjIndex + " (0x" + EIPBuilder.Utility.DataHandling.GetEvenByteLength(Convert.ToString(Convert.ToInt32(subObjIndex, 16), 16)) + ")";
                     }
 
                     // The order of this array sets the column positions named by the CURR_
@@ -701,6 +701,11 @@ namespace ECATBuilder
                     if (rB_Dec.Checked)
                     {
                         //Convert to Dec
+                        if (string.IsNullOrEmpty(this.tB_Data.Text))
+                        {
+                            this.DialogResult = DialogResult.None;
+                            return;
+                        }
                         intData = Convert.ToInt32(this.tB_Data.Text, 10);
                         // For example, decimal input 300 becomes "12C" before the byte order is
                         // reversed.
@@ -1114,6 +1119,7 @@ namespace ECATBuilder
             int index = Convert.ToInt32(indexInfo, 16);
             Dictionary<string, string> tempDic = this.objEnum[index.ToString()];
             key = key.Trim(new char[] { ' ' });
+            this.cB_Value.Properties.Items.Clear();
             foreach (KeyValuePair<string, string> p in tempDic)
             {
                 this.cB_Value.Properties.Items.Add(p.Value.ToString());
