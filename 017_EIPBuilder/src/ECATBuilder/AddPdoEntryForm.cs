@@ -164,7 +164,7 @@ namespace ECATBuilder
         {
             // EntrySections is read again here because it may have changed since Attach, and the
             // new entry name is appended to it.
-            string symbolSection = DeviceIni.ReadString(PdoSectionName, "EntrySections", "", 500);
+            string symbolSection = DeviceIni.ReadString(PdoSectionName, "EntrySections", "", 1000);
             string[] SymbolSectionStr = symbolSection.Split(new char[] { ',' });
             UInt32 selectedObjectIndex = 0;
             // tbIndex holds "0x"-prefixed hex text, so selectedObjectIndex depends on how
@@ -208,14 +208,15 @@ namespace ECATBuilder
               // listed section name, plus one. Example: "TxPdo_Entry_7" gives 7, so the new
               // section is PdoSectionName + "_Entry_8". A last name with no trailing number makes
               // Int32.Parse throw.
-              Int32 lastEntrySectionNumber = Int32.Parse(original.ToString().Substring(lastUnderlineIndex + 1));
+              Int32 lastEntrySectionNumber = String.IsNullOrEmpty(symbolSection) ? 0 : Int32.Parse(original.ToString().Substring(lastUnderlineIndex + 1));
               original.Clear();
 
               string entryName = PdoSectionName + "_Entry_" + (lastEntrySectionNumber + 1);
 
               StringBuilder strbEntrySections = new StringBuilder();
               strbEntrySections.Append(symbolSection);
-              strbEntrySections.Append(",");
+              if (!String.IsNullOrEmpty(symbolSection))
+                  strbEntrySections.Append(",");
               strbEntrySections.Append(entryName);
               DeviceIni.WriteString(PdoSectionName, "EntrySections", strbEntrySections.ToString());
 
