@@ -70,10 +70,9 @@ namespace ECATBuilder
             List<ObjectType> objectList = DeviceDb.GetObjectList();
             foreach (ObjectType obj in objectList)
             {
-                // An empty index stops the whole listing rather than skipping the entry; every
-                // later object is left out as well.
+                // An object with an empty index is skipped; the listing goes on with the next one.
                 int objIndex = string.IsNullOrWhiteSpace(obj.Index) ? -1 : int.Parse(obj.Index);
-                if (objIndex == -1) break;
+                if (objIndex == -1) continue;
 
                 string objName = obj.ObjectType_Name.FirstOrDefault().Name;
 
@@ -159,11 +158,11 @@ namespace ECATBuilder
                 {
                     strDefaultData1 = DefaultData2 + " (0x" + DataHandling.GetEvenByteLength(Convert.ToString(DefaultData2, 16)) + ")";
                 }
-                else if (objSubItemArry != null && objSubItemArry.Count != 0)
+                else if (objSubItemArry != null && objSubItemArry.Count != 0 && !string.IsNullOrEmpty(objSubItem))
                 {
                     // Used only when the object itself has no default; objSubItem is the sub-index
                     // 0 default found by CheckSubObj and is read as hex text here.
-                    strDefaultData1 = objSubItem + " (0x" + DataHandling.GetEvenByteLength(Convert.ToInt32(objSubItem, 16).ToString()) + ")";
+                    strDefaultData1 = objSubItem + " (0x" + DataHandling.GetEvenByteLength(Convert.ToString(Convert.ToInt32(objSubItem, 16), 16)) + ")";
                 }
 
                 // Column order must match the CURR_* constants: 0 index, 3 type, 5 empty on root
@@ -449,9 +448,9 @@ namespace ECATBuilder
                     work = node.GetValue(CURR_SUBITEM_IDX).ToString();
                     subIdx = node.GetValue(CURR_SUBINDEX).ToString();
                 }
-                // Both parts are parsed as hex, so a child row's sub-index column is read as hex
-                // here and the root row's "0x" index text is accepted.
-                checkedObj.Add(new Tuple<uint, uint, string>(Convert.ToUInt32(work, 16), Convert.ToUInt32(subIdx, 16), node.GetValue(CURR_DATATYPE).ToString()));
+                // The index is parsed as hex, so the root row's "0x" index text is accepted; the
+                // sub-index column holds decimal text and is parsed as decimal.
+                checkedObj.Add(new Tuple<uint, uint, string>(Convert.ToUInt32(work, 16), Convert.ToUInt32(subIdx), node.GetValue(CURR_DATATYPE).ToString()));
             }
 
             foreach (Tuple<uint, uint,string> para in checkedObj)
