@@ -149,7 +149,10 @@ namespace EIPBuilder.Tests
                     driver.Menu("Menu_Diagnose_ItemClick");
                 }
 
-                Assert.StartsWith(Resource.Resx.MultiLanguage.GetString("ECATMsg", "DiagnoseErr"), driver.Messages.Single());
+                // The new project has no slaves, so the diagnosis of the answering CPU reports a mismatch.
+                Assert.Equal(2, driver.Messages.Count);
+                Assert.StartsWith(Resource.Resx.MultiLanguage.GetString("ECATMsg", "DiagnoseErr"), driver.Messages[0]);
+                Assert.Equal("The slaves on the software do not match the slaves on the hardware.", driver.Messages[1]);
                 Assert.Equal(new[] { 0, 2 }, slaves);
             }
         }

@@ -39,7 +39,11 @@ namespace ECATBuilder
             UpdateFromHW();
 
             //(3) Check the topology
-            CheckTopology();
+            if (!CheckTopology())
+            {
+                XtraMessageBox.Show("The slaves on the software do not match the slaves on the hardware.",
+                    "ECAT Builder", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -53,7 +57,11 @@ namespace ECATBuilder
             UpdateFromHW();
 
             //(2) Check the topology
-            CheckTopology();
+            if (!CheckTopology())
+            {
+                XtraMessageBox.Show("The slaves on the software do not match the slaves on the hardware.",
+                    "ECAT Builder", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         private void UpdateFromSW()
