@@ -28,9 +28,11 @@ namespace ECATBuilder
             string resourceKey = "";
             Stream engStream = null;
             // Only a culture containing "US" opens the English resource stream; for any other
-            // culture the stream stays null and the reader is built on null.
+            // culture the stream stays null and no key is found.
             if (culture.Contains("US"))
                 engStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("EIPBuilder.Language." + rexName + "_ENG.resources");
+            if (engStream == null)
+                return resourceKey;
             ResourceReader resourceReader = new ResourceReader(engStream);
             System.Collections.IDictionaryEnumerator enumerator = resourceReader.GetEnumerator();
             while (enumerator.MoveNext())
