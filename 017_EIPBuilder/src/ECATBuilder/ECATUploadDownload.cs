@@ -262,9 +262,9 @@ namespace ECATBuilder
                 SetProgressClose = new Action(progressForm.SetProgressClose);
                 cts = new CancellationTokenSource();
                 // The task starts before ShowDialog so that work runs while the dialog blocks the
-                // UI thread. Result then waits for the task, and it rethrows as AggregateException
-                // if the worker threw.
-                Task<bool> t = Task<bool>.Factory.StartNew(() => ProjectInfoUpload(cts.Token));
+                // UI thread. Result then waits for the task; an exception in the worker is reported,
+                // the dialog is closed and the task yields false.
+                Task<bool> t = Task<bool>.Factory.StartNew(() => Work(ProjectInfoUpload, "UpProjectErr"));
                 progressForm.ShowDialog();
                 if (t.Result)
                 {
@@ -288,6 +288,10 @@ namespace ECATBuilder
                 {
                     mainForm.SaveProject();
                 }
+                else if (Result == DialogResult.Cancel)
+                {
+                    return;
+                }
             }
 
             PrograssBarVal = 0;
@@ -297,11 +301,27 @@ namespace ECATBuilder
             SetText = new Action<string>(progressForm2.SetTxet);
             SetProgressClose = new Action(progressForm2.SetProgressClose);
             cts = new CancellationTokenSource();
-            Task<bool> t2 = Task<bool>.Factory.StartNew(() => Download(cts.Token));
+            Task<bool> t2 = Task<bool>.Factory.StartNew(() => Work(Download, "DownloadErr"));
             progressForm2.ShowDialog();
             if (t2.Result)
             {
                 XtraMessageBox.Show(MultiLanguage.GetString("ECATUpDown", "DownENI"), "ECAT Builder", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+        /// <summary>
+        /// Runs the worker; an exception in it is reported, the dialog is closed and false returned.
+        /// </summary>
+        private bool Work(Func<CancellationToken, bool> work, string errorKey)
+        {
+            try
+            {
+                return work(cts.Token);
+            }
+            catch (Exception ex)
+            {
+                XtraMessageBox.Show(MultiLanguage.GetString("ECATUpDown", errorKey) + ": " + ex.Message, "ECAT Builder", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                SetProgressClose();
+                return false;
             }
         }
         private void cultureManager1_UICultureChanged(CultureInfo newCulture)
