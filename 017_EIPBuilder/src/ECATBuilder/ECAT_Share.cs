@@ -32,11 +32,10 @@ namespace ECATBuilder
         /// </summary>
         private static ECATProjectIndexInfo instance = new ECATProjectIndexInfo();
         /// <summary>
-        /// Paths are built when the object is created, so a later change of ProjectInfo.ProjectPath
-        /// does not move them.
+        /// Paths are built on each use, so they follow the current ProjectInfo.ProjectPath.
         /// </summary>
-        private string NetworkFilePath = ProjectInfo.ProjectPath + "\\" + ProjectInfo.ECAT_NETWORK;
-        private string TagFilePath = ProjectInfo.ProjectPath + "\\" + ProjectInfo.ECAT_TAG;
+        private string NetworkFilePath { get { return ProjectInfo.ProjectPath + "\\" + ProjectInfo.ECAT_NETWORK; } }
+        private string TagFilePath { get { return ProjectInfo.ProjectPath + "\\" + ProjectInfo.ECAT_TAG; } }
 
         public System.Version VersionNo { get; private set; }
         public ProjectFileInfo NetworkFile { get; set; }
