@@ -64,8 +64,9 @@ namespace ECATBuilder
                 {
                     // Standard output is drained and discarded before WaitForExit, so a full pipe
                     // cannot stall the generator.
+                    var errTask = myProcess.StandardError.ReadToEndAsync();
                     myProcess.StandardOutput.ReadToEnd();
-                    string msg = myProcess.StandardError.ReadToEnd();
+                    string msg = errTask.Result;
                     myProcess.WaitForExit();
                     // Any text on standard error counts as failure, even with exit code 0.
                     if (myProcess.ExitCode != 0 || !string.IsNullOrWhiteSpace(msg))
