@@ -155,11 +155,11 @@ namespace ECATBuilder
       foreach (Obledex.ESIPaser.EntityDataModel.ObjectType objectType in objectList)
       {
         MyObj myObj = new MyObj();
-        // Reading stops at the first object with an empty Index, so any objects after it are never
-        // listed. A non-decimal Index makes int.Parse throw.
+        // Objects with an empty Index are skipped, and reading goes on with the next one. A
+        // non-decimal Index makes int.Parse throw.
         int index = string.IsNullOrWhiteSpace(objectType.Index) ? -1 : int.Parse(objectType.Index);
         if (index == -1)
-          break;
+          continue;
         myObj.index = (long) index;
         myObj.strName = Enumerable.FirstOrDefault<Obledex.ESIPaser.EntityDataModel.ObjectType_Name>((IEnumerable<Obledex.ESIPaser.EntityDataModel.ObjectType_Name>) objectType.ObjectType_Name).Name;
         myObj.strFlag_Access = objectType.Flags_Access;
@@ -560,13 +560,13 @@ namespace ECATBuilder
       }
       MyLogger.Debug(NodeProtocol.ECAT, "total = " + (object) this.total);
       // No row reports status 1 and the time budget of 3000 ms per parameter is not yet used up: a
-      // non-zero status that is not 1 is shown as an error and the call still returns true, so
-      // callers treat it as finished.
+      // non-zero status that is not 1 is an error: the call returns false with "Error" as its
+      // message, which the caller shows.
       if (!paraList.Exists((Predicate<Tuple<ushort, uint, uint>>) (s => s.Item1 == 1)) && this.total < (long) parameterNum * 3000L)
       {
         MyLogger.Debug(NodeProtocol.ECAT, "timeout");
-        MessageBox.Show("Error");
-        return true;
+        errorMsg = "Error";
+        return false;
       }
       // Once the accumulated time exceeds parameterNum × 3000 ms the wait stops, for example 4
       // parameters give a 12000 ms limit. The timeout is reported by a message box, yet the method
