@@ -578,11 +578,10 @@ namespace ECATBuilder
                 MyObj myobj = new MyObj();
                 myobj.index = string.IsNullOrWhiteSpace(objectInfo.Index) ? -1 : Int32.Parse(objectInfo.Index);
 
-                // The first object without an index ends the whole scan, so objects listed after
-                // it are left out of the lookup.
+                // An object without an index is skipped, and the scan goes on with the next one.
                 if (myobj.index == -1)
                 {
-                    break;
+                    continue;
                 }
 
                 myobj.strName = objectInfo.ObjectType_Name.FirstOrDefault().Name;
@@ -911,7 +910,7 @@ namespace ECATBuilder
                     {
                         MyLogger.Debug(NodeProtocol.ECAT, "timeout");
                         MessageBox.Show("Error");
-                        return true;
+                        return false;
                     }
                 }
 
