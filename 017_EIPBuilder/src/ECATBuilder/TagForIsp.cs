@@ -162,15 +162,15 @@ namespace ECATBuilder
 
         }
         /// <summary>
-        /// An empty or whitespace symbol clears the tag and returns true, but only if both rule
-        /// checks accept it first. A symbol already used by any entry, including this same entry,
+        /// An empty or whitespace symbol clears the tag and returns true; any other symbol must pass
+        /// both rule checks first. A symbol already used by any entry, including this same entry,
         /// is rejected.
         /// </summary>
         public static bool UpdateSymbolIOMappingDic(string key, string symbol)
         {
-            if (!DataHandling.CheckTagVariableRule(symbol))
+            if (!string.IsNullOrWhiteSpace(symbol) && !DataHandling.CheckTagVariableRule(symbol))
                 return false;
-            if (!CheckTagRule(symbol))
+            if (!string.IsNullOrWhiteSpace(symbol) && !CheckTagRule(symbol))
                 return false;
             if (!IoMappingDic.ContainsKey(key))
                 return false;
