@@ -208,6 +208,7 @@ namespace EIPBuilder
 
                     if (!Write_HandleRecvCommandPackage())
                     {
+                        ReleaseAccessCodeAfterError();
                         CloseConnection();
                         return false;
                     }
@@ -219,8 +220,29 @@ namespace EIPBuilder
                 // The exception text is discarded; only the localized message is reported.
                 Ex.ToString();
                 ErrorMessage = Resx.MultiLanguage.GetString("IOConn", "EXCEPTION_DOWNLOAD");
+                ReleaseAccessCodeAfterError();
                 CloseConnection();
                 return false;
+            }
+        }
+
+        private void ReleaseAccessCodeAfterError()
+        {
+            if (TCPConnctor == null || (CurrentStep != Step_Table_Write && CurrentStep != Step_Table_Write_End))
+            {
+                return;
+            }
+            try
+            {
+                AHPacketFactory Msg_4228_0001 = new AHPacketFactory();
+                Msg_4228_0001.Set4228FuncParams0001(CommSetInfo.GetStationNo(), AccessCode);
+                byte[] ReleasePackage = Msg_4228_0001.Pack(null, 0);
+                byte[] SendByteArray = CommgrConnector.Pack(ReleasePackage, ReleasePackage.Length);
+                TCPConnctor.Send(SendByteArray, SendByteArray.Length);
+                TCPConnctor.Recv();
+            }
+            catch (Exception)
+            {
             }
         }
 
