@@ -300,6 +300,7 @@ namespace EIPBuilder
                             // significant byte first in those two bytes.
                             data[deLenthDefine.TOTAL_LENGTH - 2] = msb;
                             data[deLenthDefine.TOTAL_LENGTH - 1] = lsb;
+                            SendCommandPackage = factoryTableWrite.Pack(data, deLenthDefine.TOTAL_LENGTH);
                         }
                         else
                         {
@@ -403,12 +404,17 @@ namespace EIPBuilder
                             // Only a zero or non-zero result decides which file is read.
                             Version = BitConverter.ToInt16(recvBuf, 9).ToString();
 
-                            // The result of ReadIniFile is ignored. A failed read leaves DataList
-                            // as it was, and the write loop then clears entries instead.
+                            // A failed read of the mapping file ends the download with an error.
+                            bool readOk;
                             if (Version != "0")
-                                ReadIniFile(DataMappingFile.Temp);
+                                readOk = ReadIniFile(DataMappingFile.Temp);
                             else
-                                ReadIniFile(DataMappingFile.NoTag);
+                                readOk = ReadIniFile(DataMappingFile.NoTag);
+                            if (!readOk)
+                            {
+                                MErrorMessage = MultiLanguage.GetString("IOConn", "EXCEPTION_DOWNLOAD");
+                                return false;
+                            }
                         }
 
                         MyLogger.Debug(NodeProtocol.EIP, "Download version = " + Version);
