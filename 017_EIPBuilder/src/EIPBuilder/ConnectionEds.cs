@@ -719,9 +719,8 @@ namespace EIPBuilder
                     return false;
                 else
                 {
-                    // Only the first two characters are checked for a "0x" prefix. A one-character
-                    // value makes this Substring throw.
-                    if (str.Substring(0, 2).ToUpper().Contains("0X"))
+                    // Only a leading "0x" prefix, in either case, marks the value as hexadecimal.
+                    if (str.ToUpper().StartsWith("0X"))
                         max = Convert.ToUInt16(str, 16);
                     else
                         max = Convert.ToUInt16(str, 10);
@@ -730,7 +729,7 @@ namespace EIPBuilder
             }
             else
             {
-                if (str.Substring(0, 2).ToUpper().Contains("0X"))
+                if (str.ToUpper().StartsWith("0X"))
                     max = Convert.ToUInt16(str, 16);
                 else
                     max = Convert.ToUInt16(str, 10);
@@ -1077,10 +1076,9 @@ namespace EIPBuilder
 
                         if (proxyStrAssem.Contains("ModuleMemberList"))
                         {
-                            // Unlike the single-file overload, this sum is neither divided by 8
-                            // nor has its size checked. FindProxtAssem returns bytes while the
-                            // other members add raw sizes.
-                            bitsize = bitsize + (uint)FindProxtAssem(edsName, proxyKey, 7 + i * 2);
+                            // FindProxtAssem returns bytes, so the result is converted to bits
+                            // to match the other member sizes.
+                            bitsize = bitsize + (uint)FindProxtAssem(edsName, proxyKey, 7 + i * 2) * 8;
                         }
                         else
                         {
@@ -1089,14 +1087,14 @@ namespace EIPBuilder
                     }
                     else if (assemblyKeyList[7 + i * 2].Contains("ModuleMemberList"))
                     {
-                        bitsize = bitsize + (uint)FindProxtAssem(edsName, assemblyKeyList[7 + i * 2], 7 + i * 2);
+                        bitsize = bitsize + (uint)FindProxtAssem(edsName, assemblyKeyList[7 + i * 2], 7 + i * 2) * 8;
                     }
                     else
                     {
                         bitsize = bitsize + Convert.ToUInt32(assemblyKeyList[6 + i * 2], 10);
                     }
                 }
-                assemValue = (ushort)bitsize;
+                assemValue = (ushort)(bitsize / 8);
             }
             return assemValue;
         }
@@ -1200,9 +1198,9 @@ namespace EIPBuilder
             }
             else
             {
-                // An empty maximum is passed to CreateMinMaxValue with isMin false, but the result
-                // is stored in minVal, so maxVal keeps whatever the caller passed in.
-                CreateMinMaxValue(datatype, false, ref minVal);
+                // An empty maximum is passed to CreateMinMaxValue with isMin false, and the result
+                // is stored in maxVal.
+                CreateMinMaxValue(datatype, false, ref maxVal);
             }
 
             if (SomeStirngs[11] != "")
@@ -1302,7 +1300,7 @@ namespace EIPBuilder
             }
             else
             {
-                CreateMinMaxValue(datatype, false, ref minVal);
+                CreateMinMaxValue(datatype, false, ref maxVal);
             }
 
             if (SomeStirngs[11] != String.Empty)
@@ -3473,9 +3471,9 @@ namespace EIPBuilder
         }
         private void CreateMinMaxValue(string dataType, bool isMin, ref string value)
         {
-            string upperType = dataType.ToUpper();
-            // The data type is converted to upper case first, so "0XC1" never equals these "0x"
-            // literals and the value is always left unchanged.
+            string upperType = dataType.ToUpper().Replace("0X", "0x");
+            // The data type is converted to upper case with a lower-case "0x" prefix, so it
+            // matches these literals.
             if (upperType == "0xC1")
             {
                 if (isMin)
@@ -3887,12 +3885,11 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
             }
 
             string exitAddress;
-            // The proxied overload reads fields 6 and 9, while the single-file overload reads
-            // fields 3 and 6.
+            // Like the single-file overload, the proxied overload reads fields 3 and 6.
             if (iso2t)
-                exitAddress = connectionFormat[6];
+                exitAddress = connectionFormat[3];
             else
-                exitAddress = connectionFormat[9];
+                exitAddress = connectionFormat[6];
             if (exitAddress.Contains("Param"))
             {
                 System.Collections.Generic.List<string> SomeStirngs = new System.Collections.Generic.List<string>();
