@@ -530,7 +530,7 @@ namespace EIPBuilder
                     }
                     else
                     {
-                        DevExpress.XtraEditors.XtraMessageBox.Show("BUG 非從isp開啟，無法取得資料");
+                        LogManager.GetCurrentClassLogger().Warn("BUG 非從isp開啟，無法取得資料");
                     }
                 }
             }
@@ -560,11 +560,10 @@ namespace EIPBuilder
             {
                 if (DEGridView.CurrentCell.RowIndex % 2 == 0)
                 {
-                    if (PressKeyDown)
+                    if (PressKeyDown && DEGridView.CurrentCell.RowIndex + 2 < DEGridView.RowCount)
                     {
                         // Pressing Down on an even row jumps two rows to the next block's even
-                        // row. This indexes RowIndex + 2 without a bound, so it assumes a
-                        // following pair exists.
+                        // row, when a following pair exists.
                         DEGridView.CurrentCell = DEGridView.Rows[DEGridView.CurrentCell.RowIndex + 2].Cells[DEGridView.CurrentCell.ColumnIndex];
                         CellClickCol = DEGridView.CurrentCell.ColumnIndex;
                         CellClickRow = DEGridView.CurrentCell.RowIndex + 1;
@@ -715,6 +714,7 @@ namespace EIPBuilder
                         DeTable.Blocks.Insert(currentBlockIndex, dataExBlock);
                         break;
                 }
+                TableRepaint();
             }
             else
             {
