@@ -241,9 +241,9 @@ namespace EIPBuilder
             }
             else
             {
-                // A plain connection adds exactly one block, so it must fit one more under
-                // MaxConnCount.
-                if (DeTable.Blocks.Count + 1 > MaxConnCount)
+                // A plain connection on a new row adds exactly one block, so it must fit one more
+                // under MaxConnCount.
+                if (e.RowIndex / 2 >= DeTable.Blocks.Count && DeTable.Blocks.Count + 1 > MaxConnCount)
                 {
                     XtraMessageBox.Show(Resource.Resx.MultiLanguage.GetString("IOConn", "EXCEED_MAX"));
                     return;
@@ -491,9 +491,9 @@ namespace EIPBuilder
             }
             ChangeControlsState(rowIndex / 2 /*Value is block index*/);
 
-            // The block looked at is the last one in the table, which is the block just created
-            // when a new connection was added.
-            DataExBlock blk = DeTable.Blocks[DeTable.Blocks.Count - 1];
+            // The block looked at is the one owning the edited row, which is the block just
+            // created when a new connection was added.
+            DataExBlock blk = DeTable.Blocks[rowIndex / 2];
             if (CreateRTUConnection && blk.isRTUConn && !blk.isAIODIOConn && colProperty == (int)NetworkNode.ConstantValues.IP_ADDRESS)
             {
                 if(blk.VendCode == (int)HWCONFIG.INDUSTRIAL_TYPE.DELTA_MODULE)
