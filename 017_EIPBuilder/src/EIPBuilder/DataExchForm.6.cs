@@ -468,9 +468,9 @@ namespace EIPBuilder
                                     item.TagName = "";
                                 }
                                 DeTable.Blocks.Add(item);
-                                // This returns from the whole method, not just this record, so
-                                // later records are not converted.
-                                return;
+                                // This ends only this record, so later records are still
+                                // converted.
+                                continue;
                             }
                             item.ConnectionKey = connectionKey;
                             connectEds.GetConnectionName(item.AdapterEdsName, connectionKey);
