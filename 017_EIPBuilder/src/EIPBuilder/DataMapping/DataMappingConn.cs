@@ -225,6 +225,16 @@ namespace EIPBuilder.DataMapping
             {
                 return false;
             }
+            value = Step_VersionType_Get(ref SendCommandPackage, RecvCommandPackage, true);
+            if (!value)
+            {
+                return false;
+            }
+            value = Step_VerifyCode_Get(ref SendCommandPackage, RecvCommandPackage);
+            if (!value)
+            {
+                return false;
+            }
             value = Step_AccessCode_Get(ref SendCommandPackage, RecvCommandPackage);
             if (!value)
             {
@@ -291,6 +301,16 @@ namespace EIPBuilder.DataMapping
                 return false;
             }
 
+            value = Step_VersionType_Get(ref SendCommandPackage, RecvCommandPackage, false);
+            if (!value)
+            {
+                return false;
+            }
+            value = Step_VerifyCode_Get(ref SendCommandPackage, RecvCommandPackage);
+            if (!value)
+            {
+                return false;
+            }
             value = Step_Table_Read(ref SendCommandPackage, RecvCommandPackage, ref ResponsePureData);
             if (!value)
             {
