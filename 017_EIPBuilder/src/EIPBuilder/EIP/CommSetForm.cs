@@ -192,9 +192,9 @@ namespace EIPBuilder.EIP
                 foreach (string ip in ipList)
                     comboBox_IPAddr.Properties.Items.Add(ip);
 
-                // The first IP is picked only when no address is shown yet, so an address restored
-                // on load is kept.
-                if (comboBox_IPAddr.Properties.Items.Count > 0 && comboBox_IPAddr.Text == "")
+                // The first IP is picked when the shown address is not one of this driver's
+                // addresses; the address stored for the project is set after this on load.
+                if (comboBox_IPAddr.Properties.Items.Count > 0 && !ipList.Contains(comboBox_IPAddr.Text))
                     comboBox_IPAddr.SelectedIndex = 0;
             }
             else
