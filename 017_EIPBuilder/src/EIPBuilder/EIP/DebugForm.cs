@@ -82,6 +82,11 @@ namespace EIPBuilder.EIP
             {
                 IsStart = true;
                 btn_start.Text = "Stop";
+                if (packetQueue.IsAddingCompleted)
+                {
+                    packetQueue = new BlockingCollection<Packet>();
+                    Task.Factory.StartNew(() => { WritePacket(); });
+                }
                 // The handler is attached to a static event, which keeps this form referenced
                 // until it is detached again on stop, on close, or after an error.
                 TcpClientConnctor.PacketChangeNotify += PacketChangeNotify;
@@ -141,10 +146,20 @@ namespace EIPBuilder.EIP
             {
                 // Any exception stops capture: the handler is detached and the queue marked
                 // complete, so it accepts no more packets.
-                IsStart = false;
-                btn_start.Text = "Start";
                 TcpClientConnctor.PacketChangeNotify -= PacketChangeNotify;
                 packetQueue.CompleteAdding();
+                try
+                {
+                    BeginInvoke(new Action(() =>
+                    {
+                        IsStart = false;
+                        btn_start.Text = "Start";
+                        btn_Save.Enabled = true;
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
         }
 
