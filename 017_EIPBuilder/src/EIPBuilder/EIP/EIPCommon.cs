@@ -260,8 +260,8 @@ namespace EIPBuilder.EIP
                 // A value with a 0x prefix is read as hex, and anything else as decimal. An empty
                 // or missing MajRev or MinRev makes Convert.ToUInt32 throw rather than skipping
                 // the file.
-                uint revMajorNum = (major.StartsWith("0x") || major.StartsWith("0X")) ? uint.Parse(major, System.Globalization.NumberStyles.HexNumber) : Convert.ToUInt32(major);
-                uint revMinorNum = (minor.StartsWith("0x") || minor.StartsWith("0X")) ? uint.Parse(minor, System.Globalization.NumberStyles.HexNumber) : Convert.ToUInt32(minor);
+                uint revMajorNum = (major.StartsWith("0x") || major.StartsWith("0X")) ? Convert.ToUInt32(major, 16) : Convert.ToUInt32(major);
+                uint revMinorNum = (minor.StartsWith("0x") || minor.StartsWith("0X")) ? Convert.ToUInt32(minor, 16) : Convert.ToUInt32(minor);
                 if ((revMajorNum < majRevision)
                     || ((revMajorNum == majRevision)
                     && (revMinorNum < minRevision)))
@@ -304,8 +304,8 @@ namespace EIPBuilder.EIP
                 par.ReadString(onePath, "Device", "MajRev", "", out major);
                 string minor = "";
                 par.ReadString(onePath, "Device", "MinRev", "", out minor);
-                uint revMajorNum = (major.StartsWith("0x") || major.StartsWith("0X")) ? uint.Parse(major, System.Globalization.NumberStyles.HexNumber) : Convert.ToUInt32(major);
-                uint revMinorNum = (minor.StartsWith("0x") || minor.StartsWith("0X")) ? uint.Parse(minor, System.Globalization.NumberStyles.HexNumber) : Convert.ToUInt32(minor);
+                uint revMajorNum = (major.StartsWith("0x") || major.StartsWith("0X")) ? Convert.ToUInt32(major, 16) : Convert.ToUInt32(major);
+                uint revMinorNum = (minor.StartsWith("0x") || minor.StartsWith("0X")) ? Convert.ToUInt32(minor, 16) : Convert.ToUInt32(minor);
                 // 判断当前的eds的小于新的eds，并且eds格式是最大的
                 if ((revMajorNum < majRevision)
                     || ((revMajorNum == majRevision)
