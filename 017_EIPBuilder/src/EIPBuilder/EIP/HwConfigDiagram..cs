@@ -124,11 +124,16 @@ namespace EIPBuilder.EIP
                                                 msLED.Visible = true;
                                                 break;
                                             case 2:  //Green Blink
-                                                // The colour flips between lime and black only when
-                                                // the stored code from the previous pass differs
-                                                // from 2. The comparison is against last tick's
-                                                // value, not the current one.
+                                                // The colour starts lime when the stored code from
+                                                // the previous pass differs from 2, and flips
+                                                // between lime and black on every later pass. The
+                                                // comparison is against last tick's value, not the
+                                                // current one.
                                                 if (msledstatus != 2)
+                                                {
+                                                    msLED.FillStyle.Color = Color.Lime;
+                                                }
+                                                else
                                                 {
                                                     msLED.FillStyle.Color = (msLED.FillStyle.Color == Color.Lime) ? Color.Black : Color.Lime;
                                                 }
@@ -138,6 +143,10 @@ namespace EIPBuilder.EIP
                                                 // Same rule as the green blink, with red instead of
                                                 // lime and the stored code compared against 3.
                                                 if (msledstatus != 3)
+                                                {
+                                                    msLED.FillStyle.Color = Color.Red;
+                                                }
+                                                else
                                                 {
                                                     msLED.FillStyle.Color = (msLED.FillStyle.Color == Color.Red) ? Color.Black : Color.Red;
                                                 }
@@ -173,12 +182,20 @@ namespace EIPBuilder.EIP
                                             case 2:  //Green Blink
                                                 if (nsledstatus != 2)
                                                 {
+                                                    nsLED.FillStyle.Color = Color.Lime;
+                                                }
+                                                else
+                                                {
                                                     nsLED.FillStyle.Color = (nsLED.FillStyle.Color == Color.Lime) ? Color.Black : Color.Lime;
                                                 }
                                                 nsLED.Visible = true;
                                                 break;
                                             case 3:  //Red Blink
                                                 if (nsledstatus != 3)
+                                                {
+                                                    nsLED.FillStyle.Color = Color.Red;
+                                                }
+                                                else
                                                 {
                                                     nsLED.FillStyle.Color = (nsLED.FillStyle.Color == Color.Red) ? Color.Black : Color.Red;
                                                 }
