@@ -229,6 +229,10 @@ namespace EIPBuilder.EIP
                 DevExpress.XtraEditors.XtraMessageBox.Show(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
+            if (connectionList.Count == 0)
+            {
+                return;
+            }
             var connection = connectionList[0];
             mainForm.CreateNWDEForm(node, module, connection);
         }
@@ -385,12 +389,11 @@ namespace EIPBuilder.EIP
                     // left side, because the CPU sits in no slot.
                     Operator.AddConnection(lineId, nodeId, ModuleType.CPU, 0, false, -1);
 
-                    // Returning here also skips the diagram setup and event hookups below.
-                    if (nwForm == null)
+                    // The bottom tab is shown only when nwForm exists.
+                    if (nwForm != null)
                     {
-                        return;
+                        nwForm.ShowBottomTab_Ecat((ECATBuilder.NodeECAT)node.NodeBase, string.Empty, true, "0");
                     }
-                    nwForm.ShowBottomTab_Ecat((ECATBuilder.NodeECAT)node.NodeBase, string.Empty, true, "0");
                 }
             }
 
