@@ -540,7 +540,7 @@ namespace EIPBuilder.EIP
             {
                 NodeInfo masterNode = Operator.GetMasterNode();
                 if (masterNode == null || 
-                    Operator.IsExistsNodeConnectLine(masterNode.Id, (int)selectionNode.PropertyBag[NETWORK_ID]))
+                    !Operator.IsExistsNodeConnectLine(masterNode.Id, (int)selectionNode.PropertyBag[NETWORK_ID]))
                 {
                     string content = (masterNode != null ? masterNode.CpuModule.Name : string.Empty) + ": " +
                         MultiLanguage.GetString("NWForm", "NOT_CONNECT") + " " +
