@@ -444,9 +444,9 @@ namespace EIPBuilder.EIP
             else if (isMove)
             {
                 isMove = false;
-                // When the selection is empty, First is null and the Name checks below would
-                // throw.
+                // When the selection is empty, First is null and there is nothing to handle.
                 Node selectTarget = this.diagram1.Controller.SelectionList.First;
+                if (selectTarget == null) return;
                 // A station move needs selectStation from MouseDown. A release on bnModule counts
                 // because a press on the button also drags its station.
                 if (selectStation != null 
