@@ -10,6 +10,7 @@ namespace EIPBuilder.EIP
 	using System.Diagnostics;
 	using System.Drawing;
 	using System.IO;
+	using System.Linq;
 	using System.Windows.Forms;
 	using System.Xml;
 	using System.Xml.Linq;
@@ -292,7 +293,7 @@ namespace EIPBuilder.EIP
 			{
 				//Delete Device of ESICache
 				XmlNodeList deviceXmlNode = doc.SelectSingleNode("ESICache/Devices").ChildNodes;
-				foreach (XmlNode dd in deviceXmlNode)
+				foreach (XmlNode dd in deviceXmlNode.Cast<XmlNode>().ToList())
 				{
 					XmlElement deviceElement = (XmlElement)dd;
 					string prodXmlPath = Obledex.ESIPaser.Utility.GetInnerTextByTagName(deviceElement, "IniPath", "");
@@ -329,7 +330,7 @@ namespace EIPBuilder.EIP
 				if (deleteVF)
 				{
 					XmlNodeList vendorXmlNode = doc.SelectSingleNode("ESICache/Vendors").ChildNodes;
-					foreach (XmlNode cc in vendorXmlNode)
+					foreach (XmlNode cc in vendorXmlNode.Cast<XmlNode>().ToList())
 					{
 						XmlElement element = (XmlElement)cc;
 						string vendorId = Obledex.ESIPaser.Utility.GetInnerTextByTagName(element, "VendorID", "");
