@@ -760,7 +760,7 @@ namespace EIPBuilder.EIP
                                         {
                                             ((NodeEIP)Operator.GetNode(connInfoTmp.NodeId).NodeBase).O2T_Format = deFilePro.ReverseBytes(fwPkg[i].o2t_run_idle32_used);
                                         }
-                                        else if (deFilePro.ReverseBytes(fwPkg[i].port_used) == 3)
+                                        else if (deFilePro.ReverseBytes(fwPkg[i].o2t_run_idle32_used) == 3)
                                         {
                                             ((NodeEIP)Operator.GetNode(connInfoTmp.NodeId).NodeBase).O2T_Format = 2;
                                         }
