@@ -442,7 +442,7 @@ namespace EIPBuilder.EIP
                 XtraMessageBox.Show(message, warn, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            else // 只有一個
+            else if (connList.Count == 1) // 只有一個
             {
                 ConnectionInfo selectConnection = connList[0];
                 mainForm.CreateNWDEForm(nInfo, mInfo, selectConnection);
