@@ -67,9 +67,8 @@ namespace EIPBuilder.EIP
                     // slot value used for CPU modules elsewhere in this class.
                     Operator.AddConnection(newNetworkId, newNodeId, ModuleType.CPU, 0, false, -1);
 
-                    if (nwForm == null)
-                        return;
-                    nwForm.ShowBottomTab_Ecat((NodeECAT)newNode.NodeBase, "", true, "0"); 
+                    if (nwForm != null)
+                        nwForm.ShowBottomTab_Ecat((NodeECAT)newNode.NodeBase, "", true, "0"); 
                 }
             }            
             #endregion
