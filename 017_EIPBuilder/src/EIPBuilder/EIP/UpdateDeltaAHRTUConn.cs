@@ -61,10 +61,10 @@ namespace EIPBuilder.EIP
                 int i = 0;
                 while (i < rtu_cfgdata_form.Count)
                 {
-                    // Convert.ToByte with no base parses each pair as a decimal number, so "12"
-                    // gives 12. A pair with a hex letter throws FormatException, which ends the
-                    // method with false.
-                    databyType.ConfigData[i] = Convert.ToByte(rtu_cfgdata_form[i]);
+                    // Each pair is parsed as a hexadecimal byte, matching the X2 format the
+                    // writer uses, so "12" gives 18. A pair that is not hex throws
+                    // FormatException, which ends the method with false.
+                    databyType.ConfigData[i] = Convert.ToByte(rtu_cfgdata_form[i], 16);
                     i++;
                 }
                 // Device configuration starts at byte 32, right after the 32 bytes filled above.
