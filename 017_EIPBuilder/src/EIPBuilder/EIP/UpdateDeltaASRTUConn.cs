@@ -218,10 +218,10 @@ namespace EIPBuilder.EIP
                                 }
                                 ced.GetConnectionKeyFromInst(edsfullpath, o2t_inst, t2o_inst, cfg_inst, ref connKey);
                                 // The uploaded sizes are in bytes and include the EDS base sizes.
-                                // Subtracting the base and halving gives the extra word count
-                                // stored in IOLength, the reverse of the doubling done on read.
-                                t2o_size = (t2o_size - ced.GetT2O_Size(edsfullpath, connKey)) / 2;
-                                o2t_size = (o2t_size - ced.GetO2T_Size(edsfullpath, connKey)) / 2;
+                                // Halving gives the word count stored in IOLength, base included,
+                                // the reverse of the doubling done on read.
+                                t2o_size = t2o_size / 2;
+                                o2t_size = o2t_size / 2;
                                 // The controller reports microseconds and the file stores
                                 // milliseconds, so 20000 becomes 20.
                                 uint rpi = fp.ReverseBytes(uploadItem[packetIdx].o2t_rpi_usec) / 1000;
