@@ -51,7 +51,7 @@ namespace EIPBuilder.EIP
                 List<string> _TmpStrArr = DataHandling.FragmentStringPacket(_ParamAct, 2);
                 for (int i = 0; i < _TmpStrArr.Count; i++)
                 {
-                    blk.ConfigData[i] = Convert.ToByte(_TmpStrArr[i]);
+                    blk.ConfigData[i] = Convert.ToByte(_TmpStrArr[i], 16);
                 }
                 // Device config data is appended after the 16 error-action bytes, in list order,
                 // skipping AIO devices. The total must fit in blk.ConfigData or Array.Copy throws.
@@ -150,7 +150,7 @@ namespace EIPBuilder.EIP
                 List<string> _TmpStrArr = DataHandling.FragmentStringPacket(_ParamAct, 2);
                 for (int i = 0; i < _TmpStrArr.Count; i++)
                 {
-                    blk.ConfigData[i] = Convert.ToByte(_TmpStrArr[i]);
+                    blk.ConfigData[i] = Convert.ToByte(_TmpStrArr[i], 16);
                 }
                 int _AIOStartIdx = 16;
                 foreach (AHRTUDevice _AHRTUObj in RTUHWDic)
