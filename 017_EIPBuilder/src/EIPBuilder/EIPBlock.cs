@@ -1240,9 +1240,12 @@ namespace EIPBuilder
             }
             if (!hasFree)
             {
-                // When every key is taken, the first key is reused and is then shared with another
-                // block. If the key list is empty, this index throws.
+                // When every key is taken, the key is set back to the first one and distribution
+                // fails because the adapter is full: the block is incomplete and left out. If the
+                // key list is empty, this index throws.
                 this.ConnectionKey = connectionKeys[0];
+                this.EDSNotComplete = true;
+                return false;
             }
             return true;
         }
