@@ -68,10 +68,10 @@ namespace EIPBuilder.HardwareConfig
             #endregion
 
             #region Group
-            // Find returns null if the section is missing, and the ChildElements check then
-            // throws; each section below has the same need.
+            // Find returns null if the section is missing, and the section is then skipped;
+            // each section below does the same.
             DDF_Elements group = result.ChildElements.Find(x => x.ElementName == "Group");
-            if (group.ChildElements != null)
+            if (group != null && group.ChildElements != null)
             {
 
                 for (int x = 0; x < group.ChildElements.Count; x++)
@@ -96,7 +96,7 @@ namespace EIPBuilder.HardwareConfig
 
             #region Param
             DDF_Elements paramList = result.ChildElements.Find(x => x.ElementName == "Param");
-            if (paramList.ChildElements != null)
+            if (paramList != null && paramList.ChildElements != null)
             {
                 // Endian and ParamType are attributes of the Param section, not of each parameter.
                 ddfDs.m_Parameter.m_Param.Endian.Value_ENG = paramList.Attributes.ContainsKey("Endian") ? paramList.Attributes["Endian"].Trim() : "";
@@ -130,7 +130,7 @@ namespace EIPBuilder.HardwareConfig
 
             #region BitPar
             DDF_Elements bitParList = result.ChildElements.Find(x => x.ElementName == "BitPar");
-            if (bitParList.ChildElements != null)
+            if (bitParList != null && bitParList.ChildElements != null)
             {
                 for (int x = 0; x < bitParList.ChildElements.Count; x++)
                 {
@@ -175,7 +175,7 @@ namespace EIPBuilder.HardwareConfig
 
             #region CheckPar
             DDF_Elements CheckPar = result.ChildElements.Find(x => x.ElementName == "CheckPar");
-            if (CheckPar.ChildElements != null)
+            if (CheckPar != null && CheckPar.ChildElements != null)
             {
                 for (int x = 0; x < CheckPar.ChildElements.Count; x++)
                 {
@@ -193,7 +193,7 @@ namespace EIPBuilder.HardwareConfig
 
             #region ComboPar
             DDF_Elements ComboPar = result.ChildElements.Find(x => x.ElementName == "ComboPar");
-            if (ComboPar.ChildElements != null)
+            if (ComboPar != null && ComboPar.ChildElements != null)
             {
                 for (int x = 0; x < ComboPar.ChildElements.Count; x++)
                 {
@@ -227,7 +227,7 @@ namespace EIPBuilder.HardwareConfig
 
             #region AssocPar
             DDF_Elements AssocPar = result.ChildElements.Find(x => x.ElementName == "AssocPar");
-            if (AssocPar.ChildElements != null)
+            if (AssocPar != null && AssocPar.ChildElements != null)
             {
                 for (int x = 0; x < AssocPar.ChildElements.Count; x++)
                 {
@@ -252,11 +252,11 @@ namespace EIPBuilder.HardwareConfig
             #endregion
 
             #region BitComboPar
-            // A missing BitComboPar section throws here, in the same way as the other sections.
+            // A missing BitComboPar section is skipped here, in the same way as the other sections.
             DDF_Elements Bcp = result.ChildElements.Find(x => x.ElementName == "BitComboPar");
             {
                 int bitComboSetIndex;
-                if (Bcp.ChildElements != null)
+                if (Bcp != null && Bcp.ChildElements != null)
                 {
                     for (int x = 0; x < Bcp.ChildElements.Count; x++)
                     {
