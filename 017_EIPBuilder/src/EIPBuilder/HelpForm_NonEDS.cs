@@ -72,12 +72,12 @@ namespace EIPBuilder
             for (int i = 0; i < this.CfgSize; i++)
             {
                 Dgv_cfg[0, i].Value = (i + 1).ToString();
-                // For vendor 0x31F RTU connections, the bytes are shown as two-digit hex and the
+                // For vendor 0x31F RTU connections, the raw byte values are shown and the
                 // rows are locked and greyed. Otherwise the raw byte values are shown and can be
                 // edited.
                 if (this.DeBlock.VendCode == 0x31F && this.DeBlock.isRTUConn)
                 {
-                    Dgv_cfg[1, i].Value = this.DeBlock.ConfigData[i].ToString("X2");
+                    Dgv_cfg[1, i].Value = this.DeBlock.ConfigData[i];
                     Dgv_cfg[0, i].ReadOnly = true;
                     Dgv_cfg[0, i].Style.BackColor = Color.LightGray;
                     Dgv_cfg[1, i].ReadOnly = true;
@@ -208,6 +208,11 @@ namespace EIPBuilder
 
         private void Btn_OK_Click(object sender, EventArgs e)
         {
+            if (!Check())
+            {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
             if (AllConnKey2Name.Count != 0)
             {
                 int CanAdjestRead = 0;
