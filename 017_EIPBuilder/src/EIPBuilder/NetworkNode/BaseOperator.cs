@@ -1162,13 +1162,13 @@ namespace EIPBuilder.NetworkNode
                 {
                     foreach (PortInfo port in module.PortList)
                     {
-                        // A module with two ports on the same line would be added twice, and
-                        // Dictionary.Add throws ArgumentException on the duplicate key.
+                        // A module with two ports on the same line is stored once, under its own
+                        // key.
                         // GetConnection returns null for a port with no row, which throws here
                         // too.
                         if (GetConnection(port).LineId == line.Id)
                         {
-                            moduleList.Add(module, node);
+                            moduleList[module] = node;
                         }
                     }
                 }
@@ -1192,7 +1192,7 @@ namespace EIPBuilder.NetworkNode
                     {
                         if (GetConnection(port).LineId == line.Id)
                         {
-                            moduleList.Add(module, node);
+                            moduleList[module] = node;
                         }
                     }
                 }
