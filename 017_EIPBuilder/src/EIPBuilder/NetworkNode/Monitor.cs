@@ -24,7 +24,7 @@ namespace EIPBuilder.NetworkNode
         public List<JobInfo> jobList = new List<JobInfo>();
         /// <summary>
         /// Results are written here by ProcJob. The Chinese note says "shared area, do not write".
-        /// This is a List that is not synchronized, but it is filled from pool threads when queue
+        /// Writes to it lock on the list itself, because it is filled from pool threads when queue
         /// is false.
         /// </summary>
         public List<JobInfo> updateList = new List<JobInfo>();//公用區請勿寫入
@@ -43,7 +43,10 @@ namespace EIPBuilder.NetworkNode
         {
             // This caps the pool for the whole process, not only for this monitor.
             System.Threading.ThreadPool.SetMaxThreads(10, 10);
-            updateList.Clear();
+            lock (updateList)
+            {
+                updateList.Clear();
+            }
 
             for (int i = 0; i < jobList.Count; i++)
             {
@@ -53,6 +56,14 @@ namespace EIPBuilder.NetworkNode
                     continue;
                 }
                 System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(ProcJob), i);
+            }
+        }
+
+        private void AddResult(JobInfo result)
+        {
+            lock (updateList)
+            {
+                updateList.Add(result);
             }
         }
 
@@ -97,7 +108,7 @@ namespace EIPBuilder.NetworkNode
             {
                 // A failed ping adds a PingFailed result and nothing is sent.
                 result.Status = JobStatusType.PingFailed;
-                updateList.Add(result);
+                AddResult(result);
                 return;
             }
 
@@ -134,7 +145,7 @@ namespace EIPBuilder.NetworkNode
             if (recvBytes == null)
             {
                 result.Status = JobStatusType.QIPFailed;
-                updateList.Add(result);
+                AddResult(result);
                 return;
             }
 
@@ -170,12 +181,12 @@ namespace EIPBuilder.NetworkNode
                                             (qipPackage.ResponseBlock.Data[18] << 8) |
                                             (qipPackage.ResponseBlock.Data[19]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
                     }
-                    updateList.Add(result);
+                    AddResult(result);
                 }
                 else
                 {
                     result.Status = JobStatusType.QIPFailed;
-                    updateList.Add(result);
+                    AddResult(result);
                 }
             }
 
@@ -220,7 +231,7 @@ namespace EIPBuilder.NetworkNode
                 if (masterStation == null || !Operator.IsExistsNodeConnectLine(masterStation.Id, ProjectInfo.MonitorNetworkId))
                 {
                     result.Status = JobStatusType.None;
-                    updateList.Add(result);
+                    AddResult(result);
                     return;
                 }
 
@@ -244,7 +255,7 @@ namespace EIPBuilder.NetworkNode
                 if (port == -1)
                 {
                     result.Status = JobStatusType.None;
-                    updateList.Add(result);
+                    AddResult(result);
                     return;
                 }
 
@@ -313,7 +324,7 @@ namespace EIPBuilder.NetworkNode
             if (pkg == null || pkg.Length == 0)
             {
                 result.Status = JobStatusType.QIPFailed;
-                updateList.Add(result);
+                AddResult(result);
                 return;
             }
 
@@ -336,7 +347,7 @@ namespace EIPBuilder.NetworkNode
                   qipPackageList[j].ResponseBlock.CommandNo != 0x07)
                 {
                     result.Status = JobStatusType.QIPFailed;
-                    updateList.Add(result);
+                    AddResult(result);
                     return;
                 }
             }
@@ -377,13 +388,13 @@ namespace EIPBuilder.NetworkNode
                                                 (qipPackageList[0].ResponseBlock.Data[18] << 8) |
                                                 (qipPackageList[0].ResponseBlock.Data[19]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
                 }
-                updateList.Add(result);
+                AddResult(result);
 
             }
             else
             {
                 result.Status = JobStatusType.QIPFailed;
-                updateList.Add(result);
+                AddResult(result);
             }
 
         }
