@@ -13,7 +13,7 @@ namespace EIPBuilder.Parameter
 
         public int GetBitwiseValue()
         {
-            return Convert.ToInt32(EnableBackup) << Convert.ToInt32(StopIoWhileBackupFailed) << 1;
+            return Convert.ToInt32(EnableBackup) | (Convert.ToInt32(StopIoWhileBackupFailed) << 1);
         }
     }
 }
