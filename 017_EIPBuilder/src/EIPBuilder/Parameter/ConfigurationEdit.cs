@@ -127,7 +127,7 @@ namespace EIPBuilder.Parameter
                     eds.ReadString(Data.ChassisEdsPath, "Device", "MajRev", "", out majRev);
                     eds.ReadString(Data.ChassisEdsPath, "Device", "MinRev", "", out minRev);
                     eds.ReadString(Data.ChassisEdsPath, "Device", "ProdName", "", out prodName);
-                    var comboText = prodName + " Rev" + majRev + "." + minRev;
+                    var comboText = prodName + " Rev" + majRev + "." + int.Parse(minRev);
 
                     
                     // The chassis is matched only by its display text, in the form "ProdName
@@ -156,7 +156,7 @@ namespace EIPBuilder.Parameter
                             eds.ReadString(item.Value, "Device", "MajRev", "", out majRev);
                             eds.ReadString(item.Value, "Device", "MinRev", "", out minRev);
                             eds.ReadString(item.Value, "Device", "ProdName", "", out prodName);
-                            var itemCombxText = prodName + " Rev" + majRev + "." + minRev;
+                            var itemCombxText = prodName + " Rev" + majRev + "." + int.Parse(minRev);
                             // Config keys are slot numbers and are used as node indexes, so each
                             // key must be below the slot count of the chosen rack. An index out of
                             // range ends the loop through the catch below.
@@ -364,7 +364,7 @@ namespace EIPBuilder.Parameter
             var comboText = treeList_Module.FocusedNode.GetDisplayText(1);
 
             // Text with no entry in the map, such as the "choose module" placeholder, yields a
-            // null key. The slot is then stored with a null path.
+            // null key. The slot is then left out of Config.
             var SlotEdsPath = CurrentComboBox.FirstOrDefault(x => x.Value == comboText).Key;
             // Removing first lets Add act as an overwrite. Add alone would throw on a slot that
             // was already assigned.
@@ -374,7 +374,10 @@ namespace EIPBuilder.Parameter
             }
             // The slot column always holds i.ToString() from the row build, so int.Parse receives
             // a decimal slot number.
-            Data.Config.Add(int.Parse(slot), SlotEdsPath);
+            if (SlotEdsPath != null)
+            {
+                Data.Config.Add(int.Parse(slot), SlotEdsPath);
+            }
             SaveToTempFile();
             Callback.NotifyDataExchange.UpdateConfigSetting(NodeInfo, ModuleInfo, Data);
         }
