@@ -168,7 +168,9 @@ namespace EIPBuilder.Parameter
             // The number of backed-up devices is limited by the connection count read from the
             // master CPU's EDS file. The check runs once before the loop, so adding several
             // parameters for a new device is counted as a single device.
-            if (EdsBackupData.Modules.Count >= maxBackupCount)
+            var selectedDevice = ComboxIndexs.FirstOrDefault(x => x.Key == comboBoxEdit_Device.Text).Value;
+            if (EdsBackupData.Modules.Count >= maxBackupCount &&
+                (selectedDevice == null || !EdsBackupData.Modules.Any(x => x.GetModule() == selectedDevice.GetModule() && x.PortIndex == selectedDevice.PortIndex)))
             {
                 XtraMessageBox.Show(   MultiLanguage.GetString("EdsParam", "DEVICE_OVER_LIMIT").Replace("{@Max}", maxBackupCount.ToString()),
                                         MultiLanguage.GetString("Common", "ERROR"), 
@@ -178,7 +180,7 @@ namespace EIPBuilder.Parameter
             }
             var msgList = new List<OutputMessage>();
             treeList_Device.BeginUpdate();
-            treeList_Backup.BeginDelete();
+            treeList_Backup.BeginUpdate();
             foreach (var selectNode in treeList_Device.GetAllCheckedNodes())
             {
                 BackupModuleInfo deviceModule;
@@ -350,13 +352,11 @@ namespace EIPBuilder.Parameter
 
                 var firstColumn = selectNode.GetDisplayText(0);
                 // A removed parameter goes back to the device list only when its device is the one
-                // selected. Read-only items skip the line below, so their backup row is left in
-                // place.
+                // selected. Read-only items are not added back to the device list.
                 if (comboBoxEdit_Device.Text == firstColumn)
                 {
-                    if (paramItem.IsReadOnly())
-                        continue;
-                    treeList_Device.AppendNode(new object[] { paramItem.Number, paramItem.ParameterName }, null);
+                    if (!paramItem.IsReadOnly())
+                        treeList_Device.AppendNode(new object[] { paramItem.Number, paramItem.ParameterName }, null);
                 }
                 treeList_Backup.Nodes.Remove(selectNode);
             }
@@ -816,6 +816,7 @@ namespace EIPBuilder.Parameter
                                                 info.GetMajVer() + "," +
                                                 info.GetMinVer() + "," +
                                                 info.Parameters.Count + "," +
+                                                "0," +
                                                 sum + "," +
                                                 (sum + info.Parameters.Count - 1) + ",0,0");
                             // StartNo and EndNo give each device's range in the flat ParamList
@@ -917,6 +918,8 @@ namespace EIPBuilder.Parameter
                         var remaining = deviceParamCount.Sum();
                         while (remaining > 0)
                         {
+                            while (deviceParamCount[deviceIndex] == 0)
+                                ++deviceIndex;
                             var module = EdsBackupData.Modules[deviceIndex];
                             EdsParaItem paramItem;
                             // When the device's EDS file exists, the parameter definition comes
