@@ -223,9 +223,8 @@ namespace EIPBuilder.Parameter
                     else
                         return BitConverter.GetBytes(true);
                 case 0xC2: //有符号整数型8位，-128～127
-                    // The value goes through sbyte and then short, so GetBytes here returns two
-                    // bytes.
-                    return BitConverter.GetBytes((short)(sbyte)value);
+                    // The value goes through sbyte and is written as a single byte.
+                    return new byte[] { (byte)(sbyte)value };
                 case 0xC3://短整数型16位，-32768～32767
                     return BitConverter.GetBytes((Int16)value);
                 case 0xC4://整型32位，-2147483648～2147483647
@@ -390,10 +389,10 @@ namespace EIPBuilder.Parameter
             }
             else
             {
-                // Decimal input for integer types is first parsed as float and rounded to a whole
+                // Decimal input for integer types is first parsed as decimal and rounded to a whole
                 // number, so "12.6" is stored as 13. Math.Round rounds halves to even, so "2.5"
-                // gives 2. Float keeps about 7 significant digits, so very large 32-bit and 64-bit
-                // values may lose their low digits before the typed parse.
+                // gives 2. Decimal keeps enough digits for every 32-bit and 64-bit value before
+                // the typed parse.
                 switch (DataType)
                 {
                     case 0xC2:
@@ -410,7 +409,7 @@ namespace EIPBuilder.Parameter
                     case 0xD4:
                         // The typed Parse that follows still throws on values outside the range of
                         // the type, for example "300" for 0xC6.
-                        str = Math.Round(float.Parse(str), 0).ToString();
+                        str = Math.Round(decimal.Parse(str, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands), 0).ToString();
                         break;
                 }
                 switch (DataType)
@@ -529,6 +528,23 @@ namespace EIPBuilder.Parameter
             }
         }
 
+        private dynamic ToRawValue(double d)
+        {
+            if (d >= Int32.MinValue && d <= Int32.MaxValue)
+                return (int)d;
+            switch (DataType)
+            {
+                case 0xC8:
+                case 0xD3:
+                    return (UInt32)d;
+                case 0xC9:
+                case 0xD4:
+                    return (UInt64)d;
+                default:
+                    return (Int64)d;
+            }
+        }
+
         public bool SetValue(string value)
         {
             // With a value list, the text must be the integer key of the chosen item, not its
@@ -567,8 +583,8 @@ namespace EIPBuilder.Parameter
                             // 10 = 30.
                             double new_value = (Double.Parse(value) * ScalingDivider) / (ScalingMultiplier * ScalingBase) - ScalingOffset;
                             // The (int) cast drops the fraction toward zero, so 29.9 is stored as
-                            // 29. The result is always a boxed int, whatever the DataType.
-                            Value = (int)new_value;
+                            // 29. The result is a boxed int whenever it fits in int.
+                            Value = ToRawValue(new_value);
                             return true;
                         }
                     }
@@ -578,7 +594,7 @@ namespace EIPBuilder.Parameter
                         {
                             // Unscaled input is also cut toward zero, so "12.9" becomes 12. Text
                             // that will not parse shows a message and returns false.
-                            Value = (int)Double.Parse(value);
+                            Value = ToRawValue(Double.Parse(value));
                             return true;
                         }
                         catch
