@@ -403,8 +403,9 @@ namespace EIPBuilder.Parameter
                     if (reply == null)
                     {
                         errorMessage = MultiLanguage.GetString("Main", "TIMEOUT");
-                        // A missing reply returns at once and the session is not closed or
-                        // unregistered.
+                        // A missing reply closes and unregisters the session, then returns at once.
+                        eipCommLib.ForwardClose(ref sessionInfo);
+                        eipCommLib.UnregisterSession(ref sessionInfo);
                         return false;
                     }
 
@@ -558,8 +559,8 @@ namespace EIPBuilder.Parameter
                         message.Category = categoryStr;
                         message.Tag = parameterIndex.ToString();                        
                         messageList.Add(message);
-                        // Unlike Upload, a missing reply is logged and the loop stops, so the
-                        // session is still closed.
+                        // Unlike Upload, a missing reply is logged and the loop stops; the
+                        // session is closed below in both.
                         break;
                     }
 
