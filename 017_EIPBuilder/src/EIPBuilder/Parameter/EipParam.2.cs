@@ -433,13 +433,16 @@ namespace EIPBuilder.Parameter
                 // Expanding before EndUpdate makes the expanded tree part of the same single
                 // repaint.
                 treeList.ExpandAll();
-                treeList.EndUpdate();
             }
             catch (Exception ex)
             {
                 // Any failure while building, including a parse error or a bad index, is shown as
                 // the full exception text instead of propagating to the caller.
                 XtraMessageBox.Show(ex.ToString());
+            }
+            finally
+            {
+                treeList.EndUpdate();
             }
         }
 
