@@ -762,7 +762,7 @@ namespace EIPBuilder.Parameter
                                         // The host name is read here with the same 16-bit length
                                         // at 20 and characters from 22, and the same 32-character
                                         // limit.
-                                        eipCmd.EipForwardCmd(0, 14, 6, 0x20, 0xF5, 0x24, (UInt16)(i + 1), 0x30, 5);
+                                        eipCmd.EipForwardCmd(0, 14, 6, 0x20, 0xF5, 0x24, (UInt16)(i + 1), 0x30, 6);
 
                                         //Unconnected Send Service Primitive Mapping
                                         sendDataBaseOne = eipCmd.Pack(null, 0);
