@@ -396,7 +396,7 @@ namespace EIPBuilder.Parameter
                                     byte[] buffer = null;
                                     SendData(send_buffer, send_buffer.Length);
                                     // A failed receive is only added to m_list_cm, and the loop
-                                    // continues. Nothing in this method displays that list, and
+                                    // continues. That list is shown at the end of this method, and
                                     // the reply contents are never checked.
                                     if (!ReceiveData(ref buffer, true))
                                     {
@@ -534,6 +534,11 @@ namespace EIPBuilder.Parameter
                         }
                         #endregion
                     }
+                }
+                if (m_list_cm.Count > 0)
+                {
+                    XtraMessageBox.Show(string.Join(Environment.NewLine, m_list_cm.Select(cm => cm.Location + ": " + cm.Description).ToArray()),
+                        MultiLanguage.GetString("Common", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 // This closes the wait form on every path that did not return early. The exception
                 // path leaves it open.
