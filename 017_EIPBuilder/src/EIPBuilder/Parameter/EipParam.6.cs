@@ -108,7 +108,7 @@ namespace EIPBuilder.Parameter
                         treeList.Nodes[i].Nodes[3].SetValue(0, MultiLanguage.GetString("EIPPara", "GADDR"));
                         treeList.Nodes[i].Nodes[4].SetValue(0, MultiLanguage.GetString("EIPPara", "HOSTNAME"));
 
-                        string strMembersCellText = treeList.Nodes[i].Nodes[0].GetDisplayText(MultiLanguage.GetString("EIPPara", "PARAM_VALUE"));
+                        string strMembersCellText = treeList.Nodes[i].Nodes[0].GetDisplayText(1);
                         int nreturnValue = repositoryItemComboBox_IP.Items.IndexOf(strMembersCellText);
                         // IndexOf runs against the combo's items in the previous language, because
                         // the combos are only refilled at the end of this method. Index 0 maps to
@@ -172,9 +172,9 @@ namespace EIPBuilder.Parameter
                         }
 
                         // Node 12's first child holds the port-enable value. Its index is looked
-                        // up in the On combo, and the result picks a PortEnable resource key.
+                        // up in the PortEnable combo, and the result picks a PortEnable resource key.
                         string strMembersCellText12 = treeList.Nodes[12].Nodes[0].GetDisplayText(1);
-                        int nreturnValue12 = repositoryItemComboBox_On.Items.IndexOf(strMembersCellText12);
+                        int nreturnValue12 = repositoryItemComboBox_PortEnable.Items.IndexOf(strMembersCellText12);
                         if (nreturnValue12 != 0)
                         {
                             treeList.Nodes[12].Nodes[0].SetValue(1, rh.GetResourceValue("repositoryItemComboBox_PortEnable.Items" + nreturnValue12.ToString()));
