@@ -105,7 +105,7 @@ namespace EIPBuilder.Parameter
         // If none of the module's ports has a connection on this line, PortIdx stays -1 and the
         // dialog closes, since online pages need that port.
         if (PortIdx == -1)
-          this.Close();
+          this.Load += (s, e) => this.Close();
       }
     }
 
