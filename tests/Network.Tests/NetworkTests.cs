@@ -121,6 +121,11 @@ namespace Network.Tests
             Assert.Equal("AHPS05-5A,AHCPU530-EN,AH04AD-5A;01F4", Summary(loadedNode, 1));
             Assert.Equal(node.GetModuleBaseBySlotIndex(rack, 3).Id, loadedNode.GetModuleBaseBySlotIndex(rack, 3).Id);
 
+            // Loaded again into a node that has its racks already, each rack keeps its own id.
+            var second = node.AddRack(DeviceId("0x0000104"));
+            Assert.Empty(node.LoadNodeProjectAndReturnMessage(Newtonsoft.Json.JsonConvert.DeserializeObject<ProjectNode>(Newtonsoft.Json.JsonConvert.SerializeObject(node.GetProjectNode(), settings), settings), parameter => true));
+            Assert.Equal(new[] { rack, second }, node.GetAllRackId());
+
             var network = new NetworkOperator(new Obledex.PLC.Network.Structure.Network(Guid.Empty, Guid.NewGuid(), 0, ProtocolType.EtherNet_IP), (caption, text) => true);
             var asNode = network.Node.AddNode(DeviceId("0x0003032")).Value;
             var ahNode = network.Node.AddNode(DeviceId("0x0005032")).Value;
