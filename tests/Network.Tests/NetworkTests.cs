@@ -170,6 +170,9 @@ namespace Network.Tests
 
             // A range past the CPU's register area, as an older project may hold, fails the compile on that module.
             var cpuRange = (Obledex.PLC.Network.DeviceBase.IDeviceRangeRule)node.GetMainModuleBase().FieldBus.HardwareConfiguration;
+            // A range ending on the area's last word fits; one running a word past it does not.
+            Assert.True(node.IsSpaceAvailable(Obledex.PLC.Define.Enum.DataType.D, cpuRange.END_DEVICERANGE_CPU_TYPE_D - 2, 2, null).Result);
+            Assert.False(node.IsSpaceAvailable(Obledex.PLC.Define.Enum.DataType.D, cpuRange.END_DEVICERANGE_CPU_TYPE_D - 1, 2, null).Result);
             second.Register.DeviceRange.Input.StartValue = cpuRange.END_DEVICERANGE_CPU_TYPE_D - 2;
             var compiled = station.CompileHardwareConfiguration();
             Assert.False(compiled.Result);
