@@ -436,6 +436,29 @@ namespace Network.Tests
             Assert.Equal(Guid.Empty, node.GetRedundantRackId());
         }
 
+        [Fact]
+        public void NetworkNodesTakeModulesWithoutARangeRuleAndAreCopiedWhole()
+        {
+            // A node added to a network, not made by a station, has no device range rule.
+            var network = new NetworkOperator(new Obledex.PLC.Network.Structure.Network(Guid.Empty, Guid.NewGuid(), 0, ProtocolType.EtherNet_IP), (caption, text) => true);
+            var asNodeId = network.Node.AddNode(DeviceId("0x0003032")).Value;
+            var asNode = new NodeOperatorAS(network.Node.GetNodeOperator(asNodeId).NodeInfoShell, (caption, text) => true);
+            var rack = asNode.GetAllRackId().Single();
+            Assert.True(asNode.AddModuleToTail(rack, DeviceId("0x0004004"), false).Result);
+            Assert.True(asNode.AddModuleToTail(rack, DeviceId("0x0006016"), false).Result);
+            var modules = asNode.GetAllModuleBasesInRack(rack);
+            Assert.True(asNode.MoveModule(rack, modules[1].Id, rack, modules[2].Id, Obledex.PLC.Define.Enum.AppendDirection.Right, true).Result);
+            Assert.Equal("AS332T-A,AS16AP11T-A,AS04AD-A", Names(asNode, rack));
+
+            // A copy keeps the modules in their order, and the empty slots of an AH rack.
+            foreach (var nodeId in new[] { asNodeId, network.Node.AddNode(DeviceId("0x0005032")).Value })
+            {
+                var node = network.Node.GetNodeOperator(nodeId);
+                var copy = network.Node.GetNodeOperator(network.Node.MultipleAddNode(nodeId).Value);
+                Assert.Equal(Names(node, node.GetAllRackId().Single()), Names(copy, copy.GetAllRackId().Single()));
+            }
+        }
+
         private static int DeviceId(string prodCode)
         {
             return (int)DiaReader.GetDiaDeviceIdByProdCode(prodCode).ReturnValue;
