@@ -160,6 +160,23 @@ namespace ESIPaser.Tests
         }
 
         [Fact]
+        public void EnumValuesOneAndTenAndAnInitCmdOnAnUndeclaredTypeAreTaken()
+        {
+            string esiFile = Path.Combine(dir, "esi.xml");
+            File.WriteAllText(esiFile, File.ReadAllText(EsiFile)
+                .Replace("<Enum>1</Enum></EnumInfo>", "<Enum>1</Enum></EnumInfo><EnumInfo><Text>Ten</Text><Enum>10</Enum></EnumInfo>")
+                .Replace("<InitCmd><Transition>IP</Transition>", "<InitCmd><Transition>PS</Transition><Index>#x1000</Index><SubIndex>0</SubIndex><Data>00</Data></InitCmd><InitCmd><Transition>IP</Transition>"));
+            ESI esi = new ESI();
+            Assert.True(esi.Parse(esiFile, dir, false));
+            Assert.Equal("Ten", esi.Devices[0].Profile.DataTypes.Single(x => x.Name == "DT0800EN02").enumInfo["10"]);
+
+            // Object 0x1000 is a UDINT, a type that the dictionary does not declare.
+            string file = Path.Combine(dir, "device.ini");
+            Assert.True(esi.WriteIni(file, esi.Devices[0]));
+            Assert.Equal("UDINT", new Ini(file).ReadString("InitCmd_4096_0", "Type", "", 1000));
+        }
+
+        [Fact]
         public void WriteDbFillsACopyOfTheTemplateThatTheOperatorReadsBack()
         {
             ESI esi = this.ParseWithoutCache();
