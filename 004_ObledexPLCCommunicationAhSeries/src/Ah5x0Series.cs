@@ -193,7 +193,7 @@ namespace Obledex.PLC.Communication.AhSeries
                 }
                 accessCode.Value = accessCodeValue;
             }
-            return true;
+            return CommunicationFailedOrCancelled(Communication.AhPacketFactory.GetLastError());
         }
 
         private static Ah5x0DataExchangeItem ReadItem(BinaryReader binaryReader)
