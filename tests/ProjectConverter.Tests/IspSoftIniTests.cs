@@ -68,6 +68,19 @@ namespace ProjectConverter.Tests
         }
 
         [Fact]
+        public void AhModuleAddressesLoadBack()
+        {
+            var info = new IspSoftIniInfo { CPU = "AHCPU560-EN2" };
+            info.SlotInfoList.Add(new HwSlotInfo { BID = 1, SID = 0, ModuleId = 0x5801 });
+            info.SlotInfoList.Add(new HwSlotInfo { BID = 1, SID = 2, ModuleId = 0x58C1, InputAddr = 100, InputCount = 4, OutputAddr = 200, OutputCount = 2 });
+            var path = Path.Combine(_folder, "project.ini");
+            Assert.True(HwConfigConverter.SaveIspSoftIni(info, path).Result);
+
+            var slot = IspSoftIni.Load(path).ReturnValue.SlotInfoList.Find(x => x.ModuleId == 0x58C1);
+            Assert.Equal(new[] { 100, 4, 200, 2 }, new[] { slot.InputAddr, slot.InputCount, slot.OutputAddr, slot.OutputCount });
+        }
+
+        [Fact]
         public void UnknownCpuGivesWrongCpuValue()
         {
             var path = Path.Combine(_folder, "project.ini");
