@@ -425,6 +425,8 @@ namespace EIPBuilder.EIP
 			{
 				isMove = false;
 				Node node = diagram1.Controller.SelectionList.First;
+				if (node == null)
+					return;
 				if (selectStation != null)
 				{
 					// Dragging by the station body or by its "bnModule" node both count as moving
