@@ -562,7 +562,7 @@ namespace FileManager.Ecat
             {
                 var devs = eSICacheDoc.SelectSingleNode("ESICache/Devices").ChildNodes;
 
-                foreach (XmlNode item in devs)
+                foreach (XmlNode item in devs.Cast<XmlNode>().ToList())
                 {
                     var subNode = (XmlElement)item;
                     var iniPath = Obledex.ESIPaser.Utility.GetInnerTextByTagName(subNode,"IniPath","");
@@ -601,7 +601,7 @@ namespace FileManager.Ecat
                 {
                     devs = eSICacheDoc.SelectSingleNode("ESICache/Vendors").ChildNodes;
 
-                    foreach (XmlNode item in devs)
+                    foreach (XmlNode item in devs.Cast<XmlNode>().ToList())
                     {
                         var subNode = (XmlElement)item;
                         var vid = Obledex.ESIPaser.Utility.GetInnerTextByTagName(subNode,"VendorID","");
