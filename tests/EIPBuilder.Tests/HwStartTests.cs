@@ -146,6 +146,33 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void ATableFullAtAOneDigitCapacityStillTakesAnEditOfItsRow()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                BaseOperator op = ProjectInfo.GetOperator();
+                int adapter = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds") });
+                // The CPU's EDS allows one connection, written as one digit; the adapter's row fills the table.
+                string cpuEds = Path.Combine(ProjectInfo.GetEdsPath(), "031F000E000100010001.eds");
+                File.WriteAllText(cpuEds, File.ReadAllText(cpuEds).Replace("MaxCIPConnections = 32;", "MaxCIPConnections = 1;"));
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0) && op.AddConnection(line, adapter, ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = Table(driver);
+                DataExBlock row = table.DeTable.Blocks.Single();
+                // An edit of the row's address adds no block: it is taken, with no exceed-maximum message.
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                int addressColumn = table.GetColumnIndex(ColumnInfo.InputAmount);
+                grid[addressColumn, 0].Value = "D10";
+                grid.GetType().GetMethod("OnCellEndEdit", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(addressColumn, 0) });
+                Assert.Empty(driver.Messages);
+                Assert.Equal("D10", row.InAddress);
+            }
+        }
+
+        [Fact]
         public void DeviceWithoutEdsConnectionShowsItsConfigurationBytes()
         {
             using (Driver driver = new Driver(NodeProtocol.EIP))
