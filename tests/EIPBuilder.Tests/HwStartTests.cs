@@ -169,6 +169,11 @@ namespace EIPBuilder.Tests
                     .Invoke(grid, new object[] { new DataGridViewCellEventArgs(addressColumn, 0) });
                 Assert.Empty(driver.Messages);
                 Assert.Equal("D10", row.InAddress);
+
+                // Clean empties the row's block, and the grid shows it empty.
+                typeof(DataExchForm).GetMethod("MenuItem_Clean_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, new object[] { null, null });
+                Assert.Equal("", table.DeTable.Blocks.Single().IpAddress);
+                Assert.Equal("", grid[table.GetColumnIndex(ColumnInfo.IpAddr), 0].Value ?? "");
             }
         }
 
