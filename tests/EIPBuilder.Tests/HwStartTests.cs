@@ -178,6 +178,32 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void AStoredRowWhoseConnectionLeftItsEdsKeepsTheRowsAfterIt()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                // Two adapters on the CPU's line, the second with its own product code: two rows in the stored table.
+                string first = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds");
+                string second = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567900010001.eds");
+                File.WriteAllText(second, File.ReadAllText(first).Replace("ProdCode = 22136;", "ProdCode = 22137;"));
+                BaseOperator op = ProjectInfo.GetOperator();
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+                foreach (string eds in new[] { first, second })
+                    Assert.True(op.AddConnection(line, driver.Form.AddStation(new TreeNode { Tag = eds }), ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = Table(driver);
+                Assert.Equal(2, table.DeTable.Blocks.Count);
+
+                // The first adapter's EDS now gives its connection other instances: read again, the table keeps both rows.
+                File.WriteAllText(first, File.ReadAllText(first).Replace("2C 65 2C 64", "2C 75 2C 74"));
+                table.ReloadFile(DataMappingFile.Temp);
+                Assert.Equal(new[] { "192.168.1.1", "192.168.1.2" }, table.DeTable.Blocks.Select(b => b.IpAddress));
+            }
+        }
+
+        [Fact]
         public void DeviceWithoutEdsConnectionShowsItsConfigurationBytes()
         {
             using (Driver driver = new Driver(NodeProtocol.EIP))
