@@ -258,6 +258,28 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void ASecondRowForAnAdapterWithNoFreeConnectionIsRefused()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                // An adapter whose EDS has one connection, on the CPU's line: its row takes it, and a second row
+                // for its IP, typed in the empty row, has none left.
+                string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds");
+                BaseOperator op = ProjectInfo.GetOperator();
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0) && op.AddConnection(line, driver.Form.AddStation(new TreeNode { Tag = eds }), ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                DataExchForm table = Table(driver);
+                DataGridViewCellEventArgs cell = new DataGridViewCellEventArgs(table.GetColumnIndex(ColumnInfo.IpAddr), 2);
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                grid[cell.ColumnIndex, cell.RowIndex].Value = "192.168.1.1";
+                grid.GetType().GetMethod("OnCellEndEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { cell });
+                Assert.Single(table.DeTable.Blocks);
+            }
+        }
+
+        [Fact]
         public void AsRtuReservedRangeAskedEditedAndSaved()
         {
             // An AH RTU of the ISP project uses X0-X499 and D0-D99 of the CPU: the default X range (32) no longer fits.
