@@ -112,6 +112,38 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void ASlotSetBackToNoModuleKeepsTheLaterSlotsOnReopen()
+        {
+            using (Driver driver = Start("Slots"))
+            {
+                Driver.Find<ComboBoxEdit>(Tab<ConfigurationEdit>(driver, "Configuration Edit")).Single().SelectedIndex = 1;
+                TreeList slots = Driver.Find<TreeList>(Tab<ConfigurationEdit>(driver, "Configuration Edit")).Single();
+                // Slot 1 given the input module and set back to none, then slot 2 given it.
+                Edit(slots, 1, 1, editor => ((ComboBoxEdit)editor).SelectedIndex = 1);
+                Edit(slots, 1, 1, editor => ((ComboBoxEdit)editor).SelectedIndex = 0);
+                Edit(slots, 2, 1, editor => ((ComboBoxEdit)editor).SelectedIndex = 1);
+
+                SaveCloseAndOpen(driver, "Slots");
+
+                slots = Driver.Find<TreeList>(Tab<ConfigurationEdit>(driver, "Configuration Edit")).Single();
+                Assert.Equal("Test DI Module Rev1.2", slots.Nodes[2].GetDisplayText(1));
+            }
+        }
+
+        [Fact]
+        public void LargeAndOneByteEdsValuesAreParsedStoredAndWrittenWhole()
+        {
+            // An unsigned 32-bit parameter set above the int range, as the EDS parameter page parses and stores it.
+            EdsParaItem item = new EdsParaItem { DataType = 0xC8 };
+            Assert.Equal(4294967295u, (uint)item.ParseStringToValue("4294967295"));
+            Assert.True(item.SetValue("3000000000"));
+            Assert.Equal(BitConverter.GetBytes(3000000000u), item.ValueToByte(item.Value));
+            // A signed 8-bit parameter is written as its one byte.
+            item.DataType = 0xC2;
+            Assert.Equal(new byte[] { 0xFF }, item.ValueToByte(item.ParseStringToValue("-1")));
+        }
+
+        [Fact]
         public void TheHwStationsModuleShowsItsHardwareParameters()
         {
             // Opened from the PLC tool's HW config (as HwStartTests): the CPU station of the ISP ini, module id 0xE000.
