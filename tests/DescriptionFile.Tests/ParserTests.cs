@@ -5,6 +5,7 @@ using Obledex.PLC.Language;
 using Obledex.PLC.ProjectFile.V0003;
 using TEConcept.IOLink.IODD.Types;
 using Xunit;
+using EDS = Obledex.PLC.DescriptionFile.Structure.EDS;
 
 namespace DescriptionFile.Tests
 {
@@ -44,6 +45,28 @@ namespace DescriptionFile.Tests
 
             Assert.False(result.Result);
             Assert.Contains("Assem7", result.ErrorMessage);
+        }
+
+        [Fact]
+        public void EdsParserReadsBracketsInTextSlashesInSectionNamesAndEveryReferenceForm()
+        {
+            var path = _library.File("References.eds");
+            var proxy = "        ProxyParam1 = 0,,,0x0000,0xC7,2,\"Limit\",\"rpm\",\"\",0,1000,100,,,,,,,,,;\n";
+            File.WriteAllText(path, File.ReadAllText(_library.File("Sample.eds"))
+                .Replace("\"Sample Adapter\";", "\"Sample Adapter [A1]\";   $ name")
+                .Replace("[Assembly]", proxy + "\n[Groups]\n        Group1 = \"Drive\",2,1,ProxyParam1;\n\n[Assembly]")
+                .Replace("16,Param1;\n        Assem150", "16,Param1;\n        Variant1 = \"Mode\",\"\",,,,Assem100:0:8,1,Param1,2,Param1;\n        Assem150")
+                + "\n[TCP/IP Interface Class]\nRevision = 4;\nMaxInst = 1;\nNumber_Of_Static_Instances = 1;\nMax_Number_Of_Dynamic_Instances = 0;\n");
+
+            var result = new EdsParserNew(path).GetEipEdsInfo();
+
+            Assert.True(result.Result, result.ErrorMessage);
+            var eds = result.ReturnValue;
+            Assert.Equal("Sample Adapter [A1]", eds.Device.ProdName);
+            Assert.Equal((ushort)4, eds.TcpIpInterfaceClass.Revision);
+            var variant = (EDS.VariantN)eds.Assembly.VariantList.Single();
+            Assert.Same(eds.Assembly.AssemList.Single(x => x.Number == 100), variant.SwitchSelector);
+            Assert.IsType<EDS.ProxyParamN>(eds.Groups.GroupList.Single().ParameterProxyParameterOrVariantList[1].Member);
         }
 
         [Fact]
