@@ -70,6 +70,15 @@ namespace DescriptionFile.Tests
         }
 
         [Fact]
+        public void EdsDeviceIdentityIgnoresCommentsAfterTheValues()
+        {
+            var path = _library.File("Commented.eds");
+            File.WriteAllText(path, File.ReadAllText(_library.File("Sample.eds")).Replace("VendCode = 888;", "VendCode = 888;   $ vendor"));
+
+            Assert.Equal(888, EdsParser.GetUniqueAttridute(path).VendCode);
+        }
+
+        [Fact]
         public void DdfParserReadsTheStoredEncoding()
         {
             var parser = new DdfParser(_library.File("Sample.ddf"), out var message);
