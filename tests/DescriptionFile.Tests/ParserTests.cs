@@ -79,6 +79,17 @@ namespace DescriptionFile.Tests
         }
 
         [Fact]
+        public void DdfParserKeepsItsFileWhenAnotherIsOpened()
+        {
+            var parser = new DdfParser(_library.File("Sample.ddf"), out _);
+
+            new DdfParser(_library.File("Missing.ddf"), out var message);
+
+            Assert.Equal(Message.FileNotFound, message);
+            Assert.NotNull(parser.GetXmlElement());
+        }
+
+        [Fact]
         public void DdfParserReadsTheStoredEncoding()
         {
             var parser = new DdfParser(_library.File("Sample.ddf"), out var message);
