@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Obledex.PLC.DescriptionFile.Parser;
 using Obledex.PLC.Language;
 using Obledex.PLC.ProjectFile.V0003;
@@ -67,6 +69,22 @@ namespace DescriptionFile.Tests
             var variant = (EDS.VariantN)eds.Assembly.VariantList.Single();
             Assert.Same(eds.Assembly.AssemList.Single(x => x.Number == 100), variant.SwitchSelector);
             Assert.IsType<EDS.ProxyParamN>(eds.Groups.GroupList.Single().ParameterProxyParameterOrVariantList[1].Member);
+        }
+
+        [Fact]
+        public void EdsRealsTakeADotAsDecimalSeparatorInAnyCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5f, EdsConvert.ToEdsReal("1.5").ReturnValue);
+                Assert.Equal(1.5, EdsConvert.ToEdsLreal("1.5").ReturnValue);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
