@@ -275,6 +275,34 @@ namespace EDSBuilder.Tests
         }
 
         [Fact]
+        public void APathWithoutClassAndA32BitInstanceOpensAgainAsSaved()
+        {
+            if (!Start())
+                return;
+            window.Drop(Sample());
+            window.FocusLeft("Connection Manager/Connection1");
+
+            string[] reopened = null;
+            window.Dialogs.Then<ConnSetForm>(f => Window.Field<SimpleButton>(f, "btn_Path").PerformClick()).Then<ConnSetPathForm>(f =>
+            {
+                Window.Field<TextBox>(f, "tb_Class").Text = "";
+                Window.Field<ComboBoxEdit>(f, "cb_InstType").SelectedIndex = 2;
+                Window.Field<TextBox>(f, "tb_Inst").Text = "1 2 3 4";
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            }).Then<ConnSetForm>(f => Window.Field<SimpleButton>(f, "btn_Path").PerformClick(), true).Then<ConnSetPathForm>(f =>
+            {
+                reopened = new[] { Window.Field<TextBox>(f, "tb_Class").Text, Window.Field<ComboBoxEdit>(f, "cb_InstType").SelectedIndex.ToString(), Window.Field<TextBox>(f, "tb_Inst").Text };
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            }).Then<ConnSetForm>(f => Window.Field<SimpleButton>(f, "btn_Ok").PerformClick(), true);
+            window.DoubleClickRight("Path");
+            window.WaitForDialogs();
+
+            Assert.Equal(new[] { "", "2", "01 02 03 04" }, reopened);
+            Assert.Equal("\"26 00 01 02 03 04\"", window.RightValue("Path"));
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
         public void SaveReportsAMissingRequiredValueAndWritesNothing()
         {
             if (!Start())
