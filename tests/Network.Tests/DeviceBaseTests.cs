@@ -105,5 +105,17 @@ namespace Network.Tests
             Assert.True(dataExchange.IsNewSettingValid(table.Id, row.IdCellMerge, null).Result);
             Assert.True(dataExchange.IsDataExchangeTableSettingValid(table.Id).Result);
         }
+
+        [Fact]
+        public void ACopiedIoLinkMasterKeepsTheProcessDataOfItsDigitalPorts()
+        {
+            var master = (As04Sil)Create("4A40", "AS", false);
+            master.IoLinkMaster.AddDefaultSensor(1, OperatingMode.DigitalInput);
+            master.IoLinkMaster.AddDefaultSensor(2, OperatingMode.DigitalOutput);
+            var copy = ((As04Sil)master.Clone()).IoLinkMaster;
+
+            Assert.Equal(new uint[] { 1, 1 }, new[] { copy.ProcessDataInputWordLength, copy.ProcessDataOutputWordLength });
+            Assert.Equal(master.IoLinkMaster.DeviceList.Select(x => x.GetChecksum()), copy.DeviceList.Select(x => x.GetChecksum()));
+        }
     }
 }
