@@ -157,6 +157,24 @@ namespace EDSBuilder.Tests
         }
 
         [Fact]
+        public void ClosingAfterADeleteAsksToSaveIt()
+        {
+            if (!Start())
+                return;
+            string path = Sample();
+            window.Drop(path);
+            window.FocusLeft("Params/Param1");
+            window.Dialogs.Message(DialogResult.OK).Message(DialogResult.Yes);
+            window.Click("barButtonItem_Delete");
+            window.Form.Close();
+            window.WaitForDialogs();
+
+            Assert.True(window.Form.IsDisposed);
+            Assert.DoesNotContain("Param1", File.ReadAllText(path));
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
         public void AddAndEditAnEntry()
         {
             if (!Start())
