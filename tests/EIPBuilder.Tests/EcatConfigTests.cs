@@ -291,5 +291,29 @@ namespace EIPBuilder.Tests
                 Assert.Empty(XElement.Load(Path.Combine(driver.Folder, "Next", "tag.xml")).Descendants("Name"));
             }
         }
+
+        [Fact]
+        public void ASymbolClearedInTheIoMappingIsNoLongerATag()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                string saved = Path.Combine(driver.Folder, "Line", "IOMapping.ini");
+                NewLineWithDrive(driver);
+                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_IOMapping");
+                TreeList mapping = Field<TreeList>(slave, "IOMapping_TreeList");
+                mapping.FocusedColumn = mapping.Columns[4];
+                Field<Button>(slave, "btnAutoFillSymbol").PerformClick();
+                mapping.FocusedNode = mapping.Nodes[0];
+                mapping.ShowEditor();
+                mapping.ActiveEditor.EditValue = "";
+                mapping.CloseEditor();
+                Assert.Equal("", mapping.Nodes[0].GetValue(4));
+                driver.Menu("Menu_Save_ItemClick");
+
+                Assert.Empty(driver.Messages);
+                Assert.Equal(mapping.Nodes.Count - 1, new Delta.IO.Ini(saved).ReadInteger("IOMappingInfo", "IOMappingCount", 0));
+            }
+        }
     }
 }
