@@ -154,6 +154,21 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void DownloadCancelledAtTheSaveQuestionSendsNothing()
+        {
+            using (Online online = new Online())
+            {
+                online.CommSetting(2);
+                online.Scan(true);
+                int requests = online.Commgr.Log.Count;
+                online.Driver.ExpectBox("Cancel");
+                online.Driver.Menu("Menu_Downloader_ItemClick");
+                Assert.Equal(Resource.Resx.MultiLanguage.GetString("Main", "SAVE_PROJECT_CONFIRM"), online.Driver.Messages.Last());
+                Assert.Equal(requests, online.Commgr.Log.Count);
+            }
+        }
+
+        [Fact]
         public void DiagnoseShowsTheScannedSlavesBesideTheConfiguredOnes()
         {
             using (Online online = new Online())
