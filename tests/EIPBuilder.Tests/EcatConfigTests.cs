@@ -251,6 +251,35 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void AnInitCommandWithItsDataBoxLeftEmptyIsNotAdded()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                string data = null;
+                Exception error = null;
+                NewLineWithDrive(driver);
+                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_InitCmd");
+                driver.Expect("AddCoEInitCommandForm", f =>
+                {
+                    TreeList objects = Field<TreeList>(f, "treeList_CoEObjectDic");
+                    objects.FocusedNode = objects.Nodes.First(n => n.GetValue(0).ToString() == "0x6040");
+                    MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                    click.Invoke(objects, new object[] { EventArgs.Empty });
+                    // A click on the data box clears its "0"; OK with nothing typed.
+                    click.Invoke(Field<TextBox>(f, "tB_Data"), new object[] { EventArgs.Empty });
+                    data = Field<TextBox>(f, "tB_Data").Text;
+                    error = Record.Exception(() => Field<Button>(f, "btnOk").PerformClick());
+                    f.Close();
+                });
+                Field<Button>(slave, "btnInitCmdNew").PerformClick();
+                Assert.Equal("", data);
+                Assert.Null(error);
+                Assert.Single(Field<TreeList>(slave, "treeList_InitCmd").Nodes);
+            }
+        }
+
+        [Fact]
         public void SaveWritesTagsAndIoMappingOfThePdoEntriesWithAnAddedOne()
         {
             using (Driver driver = new Driver(NodeProtocol.ECAT))
