@@ -306,20 +306,20 @@ namespace EIPBuilder.UpDown.UpDownload
                 else
                 {
                     result = Step_Table_Write(ref SendCommandPackage, RecvCommandPackage);
-                    if (!result) return false;
+                    if (!result) return ReleaseAfterWriteError(ref SendCommandPackage, RecvCommandPackage);
                 }
             }
             else
             {
                 result = Step_Table_Write(ref SendCommandPackage, RecvCommandPackage);
-                if (!result) return false;
+                if (!result) return ReleaseAfterWriteError(ref SendCommandPackage, RecvCommandPackage);
             }
 
 
             // The end-of-write command (function 3 sent through 4222) and the check of its reply
             // come after all blocks have been sent.
             result = Step_Table_Write_End(ref SendCommandPackage,RecvCommandPackage);
-            if (!result) return false;
+            if (!result) return ReleaseAfterWriteError(ref SendCommandPackage, RecvCommandPackage);
 
 
             result = Step_AccessCode_Release(ref SendCommandPackage, RecvCommandPackage);
@@ -775,6 +775,18 @@ namespace EIPBuilder.UpDown.UpDownload
                 XtraMessageBox.Show(e.ToString() + "\nTable Write Error");
                 return false;
             }
+        }
+
+        /// <summary>
+        /// A failed table write still gives the access code back, so the controller is not left
+        /// locked; the write's error message is kept.
+        /// </summary>
+        private bool ReleaseAfterWriteError(ref byte[] SendCommandPackage, byte[] RecvCommandPackage)
+        {
+            string error = ErrorMessage;
+            Step_AccessCode_Release(ref SendCommandPackage, RecvCommandPackage);
+            ErrorMessage = error;
+            return false;
         }
 
         private bool Step_AccessCode_Release(ref byte[] SendCommandPackage, byte[] RecvCommandPackage)
