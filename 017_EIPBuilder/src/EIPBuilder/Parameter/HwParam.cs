@@ -489,9 +489,10 @@ namespace EIPBuilder.Parameter
             {
                 // Reads the Unit cell of the first child of the third top-level node, so this
                 // depends on row order. In the unbound load all rows are appended at the top level
-                // with no children, so treeList.Nodes[2].Nodes[0] throws whenever one of these
-                // four parameters is checked. The exception is caught by the calling event handler
-                // and shown in a message box.
+                // with no children, so when that row is absent the supervisor check is skipped and
+                // the parameter stays editable.
+                if (treeList.Nodes.Count <= 2 || !treeList.Nodes[2].HasChildren)
+                    return true;
                 string NW_TOPO_SR_SUPV = treeList.Nodes[2].Nodes[0].GetDisplayText(treeList.Columns["col_Unit"]);
                 // int.Parse needs the reference-file value to be an integer. A missing key comes
                 // back as "", and ReferToParaFile returns "" after its own catch, so either case
