@@ -985,6 +985,7 @@ namespace EIPBuilder.ParameterBackup
                     errorLog.Minute = br.ReadByte();
                     errorLog.Second = br.ReadByte();
                     this._errorLogs.Add(errorLog);
+                    ErrorMessage = string.Empty;
 
 
                     // Each index selects one field to append, in this order. Any index past 5 adds
