@@ -418,7 +418,6 @@ namespace EIPBuilder.ParameterBackup
                 {
                     return false;
                 }
-                _isCheckStatus = true;
                 return true;
             }
             catch (Exception)
@@ -492,7 +491,6 @@ namespace EIPBuilder.ParameterBackup
                 {
                     return false;
                 }
-                _isCheckStatus = true;
                 return true;
             }
             catch (Exception)
@@ -776,7 +774,8 @@ namespace EIPBuilder.ParameterBackup
                     }
                     try
                     {
-                        tWriteDeviceParam.Password = DataHandling.StringToByteArray(_tModuleInfo.ParamBackup.Password);
+                        string sPassword = _tModuleInfo.ParamBackup.Password.PadLeft(ParamBackup.PasswordLen * 2, '0');
+                        tWriteDeviceParam.Password = DataHandling.StringToByteArray(sPassword);
                     }
                     catch (Exception)
                     {
