@@ -214,10 +214,14 @@ namespace EIPBuilder.ParameterBackup
                     DevExpress.XtraEditors.XtraMessageBox.Show(message.ErrorMessage, this.btn_Upload.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Exceptions end the handler without any message; finally still closes the wait
-                // form.
+                // Exceptions are shown in an error box once the wait form is closed.
+                if (this.splashScreenManager1.IsSplashFormVisible)
+                {
+                    this.splashScreenManager1.CloseWaitForm();
+                }
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, this.btn_Upload.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             finally
@@ -264,8 +268,13 @@ namespace EIPBuilder.ParameterBackup
                     DevExpress.XtraEditors.XtraMessageBox.Show(downloadModule.ErrorMessage, this.btn_Download.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (this.splashScreenManager1.IsSplashFormVisible)
+                {
+                    this.splashScreenManager1.CloseWaitForm();
+                }
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, this.btn_Download.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             finally
