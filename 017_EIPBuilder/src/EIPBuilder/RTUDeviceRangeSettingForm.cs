@@ -511,6 +511,11 @@ namespace EIPBuilder
                     return true;
                 }
 
+                if (uploadDeviceRange == null)
+                {
+                    return UsedDefaultAddress();
+                }
+
                 WriteReservedAddress(uploadDeviceRange);
 
                 return true;
