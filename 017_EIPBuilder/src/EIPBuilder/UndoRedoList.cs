@@ -221,7 +221,7 @@ namespace EIPBuilder
 
 
     /// <summary>
-    /// Actions run in the order they were added, for both undo and redo.
+    /// Redo runs actions in the order they were added; undo runs them in reverse order.
     /// </summary>
     internal class UndoRedoDataSet : UndoRedoData
     {
@@ -231,9 +231,9 @@ namespace EIPBuilder
 
         public override void UndoAction()
         {
-            foreach (UndoRedoData data in m_UndoList)
+            for (int i = m_UndoList.Count - 1; i >= 0; i--)
             {
-                data.UndoAction();
+                m_UndoList[i].UndoAction();
             }
         }
 
