@@ -16,8 +16,8 @@ namespace EIPBuilder.UpDown
 {
     /// <summary>
     /// Polls a controller's data-exchange table through the local communication service, one
-    /// request and one reply per step, until a step fails. Each call of IOConnOnLine advances
-    /// CurrentStep once, and the call then recurses. So the monitor runs until a nonzero status or
+    /// request and one reply per step, until a step fails. Each pass of the loop in IOConnOnLine
+    /// advances CurrentStep once, and the loop then repeats. So the monitor runs until a nonzero status or
     /// an exception ends it.
     /// </summary>
     class CommIOConn_Monitor 
@@ -127,14 +127,16 @@ namespace EIPBuilder.UpDown
         }
         
         /// <summary>
-        /// Sends one request and handles its reply, then calls itself for the next step. Each
-        /// monitoring cycle adds a stack frame, roughly one every 3 s in Table_Monitor. Any
-        /// exception ends the chain with status 1 and the ONLINE_EXCEPTION message.
+        /// Sends one request and handles its reply, then loops for the next step. Table_Monitor
+        /// cycles repeat roughly every 3 s. Any
+        /// exception ends the loop with status 1 and the ONLINE_EXCEPTION message.
         /// </summary>
         private UInt16 IOConnOnLine()
         {
             try
             {
+              while (true)
+              {
                 UInt16 status = Read_GetNextCommandPackage();
                 // A nonzero status here comes from the verify-code comparison in Table_Monitor. No
                 // request is sent then.
@@ -170,9 +172,9 @@ namespace EIPBuilder.UpDown
                     Master_Form.UpdateAfterMonitor(MonitorStatus, BlockCount);
                     Thread.Sleep(3000);
                 }
-                // The whole monitoring chain stays inside this try. An exception at any depth is
-                // caught by the innermost frame and returned up through every caller.
-                return IOConnOnLine();
+                // The whole monitoring loop stays inside this try. An exception in any cycle is
+                // caught below.
+              }
             }
             catch (System.Exception Ex)
             {
