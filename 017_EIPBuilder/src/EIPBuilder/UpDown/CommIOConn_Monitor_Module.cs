@@ -119,13 +119,15 @@ namespace EIPBuilder.UpDown
         }
 
         /// <summary>
-        /// Recurses once per step and once per 3 s monitoring cycle, until a step returns nonzero
+        /// Loops once per step and once per 3 s monitoring cycle, until a step returns nonzero
         /// or an exception is caught.
         /// </summary>
         private UInt16 IOConnOnLine()
         {
             try
             {
+                while (true)
+                {
                 UInt16 status = Read_GetNextCommandPackage();
                 if (status != 0) { CloseConnection(); return status; }
                 
@@ -159,7 +161,7 @@ namespace EIPBuilder.UpDown
                     Thread.Sleep(3000);
                 }
 
-                return IOConnOnLine();
+                }
             }
             catch (System.Exception Ex)
             {
