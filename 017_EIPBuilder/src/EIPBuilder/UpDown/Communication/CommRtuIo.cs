@@ -250,6 +250,8 @@ namespace EIPBuilder.UpDown.Communication
                     }
                 }
 
+                try
+                {
                 // 4258：讀取 RTU/IO 表
                 if (!comm.Send4258_ReadIOTableHeader(ref buffer)) { message.ErrorMessage = ErrorMessage; return false; }
 
@@ -264,6 +266,12 @@ namespace EIPBuilder.UpDown.Communication
                     // Each entry is saved right after its read, because buffer is reused by the
                     // next request.
                     if (!comm.Save4258_IOTableData(ref buffer, i)) { message.ErrorMessage = ErrorMessage; return false; }
+                }
+                }
+                finally
+                {
+                    // 4224：恢復 RTU/IO 運行
+                    if (byIsExistRunStop) comm.Send4224_RunStop(ref buffer, AHPacketFactory.Status.switch_To_Run, 0, 0);
                 }
 
                 // *中斷與PLC連線
