@@ -140,9 +140,9 @@ namespace EIPBuilder.UpDown.Items
                 NodeInfo nodeInfo = operator2.GetNode(nodeID);
                 ModuleInfo cpuInfo = operator2.GetCpuModule(nodeID);
                 List<ConnectionInfo> connInfos = operator2.GetAllConnectionFromNode(nodeInfo.Id);
-                // A node with exactly one connection is left out here, as is one whose CPU has no
+                // A node with any connection is left out here, as is one whose CPU has no
                 // description file, since the product name lookup needs that path.
-                if (connInfos.Count == 1 || string.IsNullOrWhiteSpace(cpuInfo.DescFilePath))
+                if (connInfos.Count > 0 || string.IsNullOrWhiteSpace(cpuInfo.DescFilePath))
                     continue;
 
                 string prodName;
