@@ -285,8 +285,8 @@ namespace EIPBuilder.UpDown.UpDownload
             result = Step_AccessCode_Get(ref SendCommandPackage, RecvCommandPackage);
             if (!result) return false;
 
-            // DataList stays null when the version step did not load the file, for example when
-            // ReadIniFile threw. Table writes are attempted only if the controller reports at
+            // DataList stays null when the version step did not load the file. Table writes are
+            // attempted only if the controller reports at
             // least one used slot; otherwise the access code is released straight away.
             if (DataList == null)
             {
@@ -697,6 +697,13 @@ namespace EIPBuilder.UpDown.UpDownload
                             result = communication.RecvCommandPacket(packet, ref RecvCommandPackage, ref ErrorMessage);
                             if (!result) return false;
 
+                            byte[] tRecvBuf = null;
+                            result = communication.CreateCommgrRecvBuf(ref tRecvBuf, RecvCommandPackage, ref ErrorMessage, ref step);
+                            if (!result) return false;
+
+                            result = HandleTableCheck(ref tRecvBuf);
+                            if (!result) return false;
+
                             // The offset advances by the maximum piece size. This matches each
                             // piece's start, because only the last piece can be shorter.
                             temp4 += DeLenthDefine.AS300_MAX_TOTAL_LENGTH;
@@ -722,6 +729,13 @@ namespace EIPBuilder.UpDown.UpDownload
                         byte[] packet = mAHPacketFactory.Pack(packstemp[temp3], packstemp[temp3].Length);
                         bool result;
                         result = communication.RecvCommandPacket(packet, ref RecvCommandPackage, ref ErrorMessage);
+                        if (!result) return false;
+
+                        byte[] tRecvBuf = null;
+                        result = communication.CreateCommgrRecvBuf(ref tRecvBuf, RecvCommandPackage, ref ErrorMessage, ref step);
+                        if (!result) return false;
+
+                        result = HandleTableCheck(ref tRecvBuf);
                         if (!result) return false;
 
                         temp4 += DeLenthDefine.AS300_MAX_TOTAL_LENGTH;
@@ -961,12 +975,12 @@ namespace EIPBuilder.UpDown.UpDownload
                     // matching layout, and upload only sets the block length.
                     if (this.Version == "1")
                     {
-                        if (isDownload) ReadIniFile(DataMappingFile.Temp);
+                        if (isDownload) { if (!ReadIniFile(DataMappingFile.Temp)) return false; }
                         else DeLenthDefine.UseTag(TModuleInfo);
                     }
                     else
                     {
-                        if (isDownload) ReadIniFile(DataMappingFile.NoTag);
+                        if (isDownload) { if (!ReadIniFile(DataMappingFile.NoTag)) return false; }
                         else DeLenthDefine.NoUseTag(TModuleInfo);
                     }
 
