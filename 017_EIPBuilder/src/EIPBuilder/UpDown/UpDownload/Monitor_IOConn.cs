@@ -119,18 +119,20 @@ namespace EIPBuilder.UpDown.UpDownload
         {
             try
             {
-                this.MonitorStep();
-                // A step that fails without setting step leaves it at 0, so that failure is simply
-                // retried on the next pass.
-                if (this.step != (ushort)0)
+                while (true)
                 {
-                    this.CloseConnection();
-                    return this.step;
-                }
-                else
-                {
-                    System.Threading.Thread.Sleep(2000);
-                    return this.IOConnOnLine();
+                    this.MonitorStep();
+                    // A step that fails without setting step leaves it at 0, so that failure is simply
+                    // retried on the next pass.
+                    if (this.step != (ushort)0)
+                    {
+                        this.CloseConnection();
+                        return this.step;
+                    }
+                    else
+                    {
+                        System.Threading.Thread.Sleep(2000);
+                    }
                 }
             }
             catch (Exception ex)
