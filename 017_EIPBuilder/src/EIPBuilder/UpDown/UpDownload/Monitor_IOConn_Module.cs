@@ -118,17 +118,19 @@ namespace EIPBuilder.UpDown.UpDownload
         {
             try
             {
-                this.MonitorStep();
-                // Failures that leave step at 0 are retried on the next pass.
-                if (this.step != (ushort)0)
+                while (true)
                 {
-                    this.CloseConnection();
-                    return this.step;
-                }
-                else
-                {
-                    System.Threading.Thread.Sleep(2000);
-                    return this.IOConnOnLine();
+                    this.MonitorStep();
+                    // Failures that leave step at 0 are retried on the next pass.
+                    if (this.step != (ushort)0)
+                    {
+                        this.CloseConnection();
+                        return this.step;
+                    }
+                    else
+                    {
+                        System.Threading.Thread.Sleep(2000);
+                    }
                 }
             }
             catch (Exception ex)
