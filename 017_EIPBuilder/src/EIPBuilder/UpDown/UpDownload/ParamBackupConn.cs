@@ -164,26 +164,32 @@ namespace EIPBuilder.UpDown.UpDownload
         {
             try
             {
-                // With RetryTimes at 0 nothing is sent, and the result is whatever the field
-                // already holds.
+                // With RetryTimes at 0 nothing is sent, and the result is false.
+                RecvPack = null;
                 for (var iRetry = 0; iRetry < ParamBackup.RetryTimes; iRetry++)
                 {
-                    var task = Task<bool>.Factory.StartNew(() =>
+                    var task = Task<byte[]>.Factory.StartNew(() =>
                     {
-                        return SendPacket(SendPack);
+                        try
+                        {
+                            return comLib.SendThenRecv(SendPack);
+                        }
+                        catch (Exception)
+                        {
+                            return null;
+                        }
                     });
-                    // If the wait times out, the task is not cancelled. It keeps running and can
-                    // still write the shared RecvPack field later.
+                    // If the wait times out, the task is not cancelled. It keeps running, but its
+                    // reply is only used by this attempt.
                     var taskCompleted = task.Wait(ParamBackup.TimesOut);
                     //如果成功完成，則結束一切收送動作..
-                    if ((taskCompleted) && (this.RecvPack != null))
+                    if ((taskCompleted) && (task.Result != null))
                     {
+                        RecvPack = task.Result;
                         break;
                     }
                 }
-                // The caller's buffer receives the shared field as it stands after the loop,
-                // whether or not the last attempt succeeded.
-                RecvPack = this.RecvPack;
+                // The caller's buffer receives only a reply from an attempt that completed in time.
                 if (RecvPack == null)
                 {
                     return false;
@@ -200,8 +206,7 @@ namespace EIPBuilder.UpDown.UpDownload
         {
             try
             {
-                // This writes the class field, not a local, so SendThenRecvPack can read the reply
-                // after Wait returns.
+                // This writes the class field, not a local.
                 RecvPack = comLib.SendThenRecv(SendPack);
                 if (RecvPack == null)
                 {
