@@ -168,9 +168,9 @@ namespace EniBuilder
                     // Info
                     _xmlWriter.WriteStartElement("Info");
                     _xmlWriter.WriteElementString("EsiPath", "EtherCAT");
-                    // The path being saved to is written as EniFileName. On load, a relative value
+                    // The configured ENI file name is written as EniFileName. On load, a relative value
                     // is resolved against the config file's folder and an absolute one is kept.
-                    _xmlWriter.WriteElementString("EniFileName", filename);
+                    _xmlWriter.WriteElementString("EniFileName", cfg.EniFileName);
                     // The version is always written as 1.1, regardless of the version the
                     // configuration was loaded from.
                     _xmlWriter.WriteElementString("FileFormatVersion", "1.1");
@@ -509,7 +509,7 @@ namespace EniBuilder
                 {
                 Dictionary<string, string> current = entry;
                 Dictionary<string, string> tmp = new Dictionary<string, string>();
-                tmp.Add("PhysAddr", current["DstSlavePhysAddr"]);
+                tmp.Add("PhysAddr", current["PhysAddr"]);
                 tmp.Add("BitSize", current["BitSize"]);
                 tmp.Add("SrcBitOffs", current["SrcBitOffs"]);
                 tmp.Add("DstBitOffs", current["DstBitOffs"]);
@@ -577,6 +577,8 @@ namespace EniBuilder
                 Dictionary<string, string> tmp = new Dictionary<string, string>();
                 tmp.Add("Name", entry["Name"]);
                 tmp.Add("Type", entry["Type"]);
+                if (entry.ContainsKey("Count"))
+                    tmp.Add("Count", entry["Count"]);
                 inputs.Add(tmp);
                 }
 
@@ -586,6 +588,8 @@ namespace EniBuilder
                 Dictionary<string, string> tmp = new Dictionary<string, string>();
                 tmp.Add("Name", entry["Name"]);
                 tmp.Add("Type", entry["Type"]);
+                if (entry.ContainsKey("Count"))
+                    tmp.Add("Count", entry["Count"]);
                 outputs.Add(tmp);
                 }
 
