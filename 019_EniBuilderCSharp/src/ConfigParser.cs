@@ -163,7 +163,7 @@ namespace EniBuilderCSharp
                     //Info
                     _xmlWriter.WriteStartElement("Info");
                     _xmlWriter.WriteElementString("EsiPath", "EtherCAT");
-                    _xmlWriter.WriteElementString("EniFileName", filename);
+                    _xmlWriter.WriteElementString("EniFileName", cfg.EniFileName);
                     // The saved file always states format 1.1, whatever version the loaded file
                     // had.
                     _xmlWriter.WriteElementString("FileFormatVersion", "1.1");
@@ -430,7 +430,7 @@ namespace EniBuilderCSharp
             foreach (var dd in slave.CopyLinks.DataToAdd)
             {
                 var data = new Dictionary<string, string>();
-                data.Add("PhysAddr", dd["DstSlavePhysAddr"]);
+                data.Add("PhysAddr", dd.ContainsKey("PhysAddr") ? dd["PhysAddr"] : dd["DstSlavePhysAddr"]);
                 data.Add("BitSize", dd["BitSize"]);
                 data.Add("SrcBitOffs", dd["SrcBitOffs"]);
                 data.Add("DstBitOffs", dd["DstBitOffs"]);
