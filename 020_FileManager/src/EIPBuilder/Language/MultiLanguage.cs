@@ -34,6 +34,7 @@ namespace EIPBuilder.Language
                 // Fallback scans the embedded .resources stream entry by entry for an exact key
                 // match.
                 Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("FileManager." + filename + ".resources");
+                if (stream == null) return "";
                 ResourceReader resourceReader = new ResourceReader(stream);
                 IDictionaryEnumerator dictionaryEnumerator = resourceReader.GetEnumerator();
                 while (dictionaryEnumerator.MoveNext())
