@@ -256,8 +256,8 @@ namespace FileManager.Ecat
                             eif.DeviceImage = Image.FromStream(fs);
                         }
                     }
-                    // Throws if two parsed files, or one file, declare the same vendor, product
-                    // and revision.
+                    // The parser leaves out devices already cached, by an earlier file too, and
+                    // a device repeated in its file, so each key comes once.
                     EcatParserTotalDevices.Add(vendorkey, eif);
                 }
                 ParsedEsiList.Add(esi);
