@@ -48,7 +48,8 @@ namespace FileManager
         {
             if (!Utility.ReadCommands())
             {
-                this.Close();
+                this.Load += (sender, e) => this.Close();
+                return;
             }
 
             // The UI culture is set before InitializeComponent so that the ApplyResources calls
