@@ -1467,8 +1467,9 @@ namespace IPManager
         /// <returns></returns>
         private bool checkPort(string port)
         {
-            // Accepts up to two characters, including an empty string.
-            if (port.Length > 2)
+            // Accepts a whole number of up to two characters.
+            int value;
+            if (port.Length > 2 || !int.TryParse(port, out value))
             {
                 MessageBox.Show(MultiLanguage.GetString("Manager", "WrongPort") + ": " + port, MultiLanguage.GetString("Manager", "Error"));
                 return false;
