@@ -17,6 +17,8 @@ namespace PingTest
 
         private List<ResultInfo> resultList;
 
+        private bool ipInvalid;
+
         private IContainer components;
 
         private Button bt_Cancel;
@@ -64,19 +66,27 @@ namespace PingTest
 
         private void bt_OK_Click(object sender, EventArgs e)
         {
+            this.bt_OK_MouseDown(sender, null);
+            if (this.ipInvalid)
+            {
+                return;
+            }
             this.newIPAddress = this.ipEdit.Text;
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>
-        /// These warnings run on mouse down, ahead of Click. Duplicates are found by exact,
+        /// These warnings run from Click, before the address is stored. Duplicates are found by exact,
         /// case-sensitive text comparison with the listed addresses.
         /// </summary>
         private void bt_OK_MouseDown(object sender, MouseEventArgs e)
         {
             string message;
             string caption;
+            this.ipInvalid = false;
             if (this.ipEdit.Text == "0.0.0.0")
             {
+                this.ipInvalid = true;
                 message = MultiLanguage.GetString("PingTest", "Error");
                 caption = MultiLanguage.GetString("PingTest", "Warning");
                 MessageBox.Show(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -85,6 +95,7 @@ namespace PingTest
             {
                 if (current.IPAddress == this.ipEdit.Text)
                 {
+                    this.ipInvalid = true;
                     message = MultiLanguage.GetString("PingTest", "IPExist");
                     caption = MultiLanguage.GetString("PingTest", "Warning");
                     MessageBox.Show(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -165,11 +176,9 @@ namespace PingTest
             this.cultureManager1.ManagedControl = this;
             this.cultureManager1.UICultureChanged += new CultureManager.CultureChangedHandler(this.cultureManager1_UICultureChanged);
             resources.ApplyResources(this.bt_OK, "bt_OK");
-            this.bt_OK.DialogResult = DialogResult.OK;
             this.bt_OK.Name = "bt_OK";
             this.bt_OK.UseVisualStyleBackColor = true;
             this.bt_OK.Click += new EventHandler(this.bt_OK_Click);
-            this.bt_OK.MouseDown += new MouseEventHandler(this.bt_OK_MouseDown);
             resources.ApplyResources(this.lb_IP, "lb_IP");
             this.lb_IP.Name = "lb_IP";
             resources.ApplyResources(this.ipEdit, "ipEdit");
