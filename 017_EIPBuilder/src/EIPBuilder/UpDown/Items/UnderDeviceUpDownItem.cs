@@ -6,8 +6,8 @@ using System.IO;
 namespace EIPBuilder.UpDown.Items
 {
     /// <summary>
-    /// Builds the tree grouped by line, with a trailing "unconnected" group for nodes that do not
-    /// have exactly one connection.
+    /// Builds the tree grouped by line, with a trailing "unconnected" group for nodes that have no
+    /// connection.
     /// </summary>
     class UnderDeviceUpDownItem
     {
@@ -72,9 +72,9 @@ namespace EIPBuilder.UpDown.Items
             {
                 NetworkNode.NodeInfo ni = bO.GetNode(nodeId);
                 NetworkNode.ModuleInfo mi = bO.GetCpuModule(nodeId);
-                // A node with zero or several connections is counted as unconnected and listed
-                // under the separate group.
-                if (bO.GetAllConnectionFromNode(ni.Id).Count != 1)
+                // A node with no connection is counted as unconnected and listed under the
+                // separate group.
+                if (bO.GetAllConnectionFromNode(ni.Id).Count == 0)
                 {        //unconn Node
                     // Unlike the line loop, this checks only that a path is set, not that the file
                     // exists.
