@@ -131,6 +131,31 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void AHardwareParameterThatDependsOnTheSupervisorModeIsDrawnAndEdited()
+        {
+            using (Driver driver = Start("Supervisor"))
+            {
+                // The AH CPU's description, whose second group lists Supervisor Precedence.
+                string source = Path.Combine(driver.Folder, "Param", "DescrFile", "DDF");
+                foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+                {
+                    string target = Path.Combine(driver.Folder, "DescrFile", "DDF", file.Substring(source.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target, true);
+                }
+                driver.Form.GetNWForm().ShowBottomTab_HwConfig("000000000000E000", null);
+                HwParam parameters = Tab<HwParam>(driver, "Parameter");
+                TreeView groups = Driver.Find<TreeView>(parameters).Single();
+                groups.SelectedNode = groups.Nodes[1];
+                TreeList list = Driver.Find<TreeList>(parameters).Single();
+                list.Refresh();
+                Edit(list, 0, 3, editor => editor.EditValue = "1");
+                Assert.Equal("1", list.Nodes[0].GetDisplayText(3));
+                Assert.Empty(driver.Messages);
+            }
+        }
+
+        [Fact]
         public void LargeAndOneByteEdsValuesAreParsedStoredAndWrittenWhole()
         {
             // An unsigned 32-bit parameter set above the int range, as the EDS parameter page parses and stores it.
