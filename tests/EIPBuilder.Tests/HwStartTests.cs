@@ -287,17 +287,8 @@ namespace EIPBuilder.Tests
             File.WriteAllText(Path.Combine(isp, "PLC1_EIP_AHRTU_USED_DEVICE", "1.ini"), "[EIP_AHRTU_USED_DEVICE]\nModuleInst=2\nDevice0=0,0,500,65535,0,0\nDevice1=5,0,100,65535,0,0\n");
             using (Driver driver = new Driver(NodeProtocol.EIP))
             {
-                Directory.CreateDirectory(Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU"));
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Hardware_Configuration_ASRTU", "DevUpBound.ini"), Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU", "DevUpBound.ini"));
                 // An AS RTU on the CPU's line, its hardware configuration at the default ranges.
-                BaseOperator op = ProjectInfo.GetOperator();
-                int rtu = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "031F000C410000010001.eds") });
-                int line = op.AddLine();
-                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
-                Assert.True(op.AddConnection(line, rtu, ModuleType.CPU, 0));
-                string station = Path.Combine(ProjectInfo.ProjectPath, op.GetCpuModule(rtu).CreateTime.ToString());
-                Directory.CreateDirectory(station);
-                File.WriteAllText(Path.Combine(station, "RIO.dlhw"), "[RTUpkt]\nDefault=1\n");
+                int rtu = AddAsRtu(driver, "[RTUpkt]\nDefault=1\n");
 
                 // The network list asks for the range, offering 50 D and no X, Y; 100 D are reserved after the used ones.
                 string offered = null;
@@ -313,6 +304,38 @@ namespace EIPBuilder.Tests
                 Delta.IO.Ini list = new Delta.IO.Ini(Path.Combine(ProjectInfo.ProjectPath, "EIPNodeList.ini"));
                 Assert.Equal(new[] { 100, 199 }, new[] { list.ReadInteger("RTU_" + rtu, "StartAddr", -1), list.ReadInteger("RTU_" + rtu, "FinalAddr", -1) });
             }
+        }
+
+        [Fact]
+        public void AsRtuWhoseUploadedLayoutDoesNotParseGetsTheDefaultRange()
+        {
+            Directory.CreateDirectory(Path.Combine(isp, "PLC1_EIP_AHRTU_USED_DEVICE"));
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                // Uploaded, at the default ranges, with module data too short to read.
+                int rtu = AddAsRtu(driver, "[RTUpkt]\nDefault=1\nUploadFlag=1\nIO16=2\nIO1=0011\n");
+
+                driver.Menu("Menu_NWList_ItemClick");
+                Delta.IO.Ini list = new Delta.IO.Ini(Path.Combine(ProjectInfo.ProjectPath, "EIPNodeList.ini"));
+                Assert.Equal(new[] { 0, 209 }, new[] { list.ReadInteger("RTU_" + rtu, "StartAddr", -1), list.ReadInteger("RTU_" + rtu, "FinalAddr", -1) });
+                Assert.Empty(driver.Messages);
+            }
+        }
+
+        /// <summary>Adds an AS RTU on a line with the CPU, its station's RIO.dlhw holding the text given.</summary>
+        private static int AddAsRtu(Driver driver, string dlhw)
+        {
+            Directory.CreateDirectory(Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Hardware_Configuration_ASRTU", "DevUpBound.ini"), Path.Combine(driver.Folder, "Hardware_Configuration_ASRTU", "DevUpBound.ini"));
+            BaseOperator op = ProjectInfo.GetOperator();
+            int rtu = driver.Form.AddStation(new TreeNode { Tag = Path.Combine(ProjectInfo.GetEdsPath(), "031F000C410000010001.eds") });
+            int line = op.AddLine();
+            Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0));
+            Assert.True(op.AddConnection(line, rtu, ModuleType.CPU, 0));
+            string station = Path.Combine(ProjectInfo.ProjectPath, op.GetCpuModule(rtu).CreateTime.ToString());
+            Directory.CreateDirectory(station);
+            File.WriteAllText(Path.Combine(station, "RIO.dlhw"), dlhw);
+            return rtu;
         }
     }
 }
