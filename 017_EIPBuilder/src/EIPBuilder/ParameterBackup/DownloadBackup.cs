@@ -562,7 +562,7 @@ namespace EIPBuilder.ParameterBackup
                     }
                     try
                     {
-                        data.Password = DataHandling.StringToByteArray(this._tModuleInfo.ParamBackup.Password);
+                        data.Password = DataHandling.StringToByteArray(this._tModuleInfo.ParamBackup.Password.PadLeft(ParamBackup.PasswordLen * 2, '0'));
                     }
                     catch (Exception)
                     {
@@ -853,7 +853,7 @@ namespace EIPBuilder.ParameterBackup
                     }
                     try
                     {
-                        devTable.Password = DataHandling.StringToByteArray(this._tModuleInfo.ParamBackup.Password);
+                        devTable.Password = DataHandling.StringToByteArray(this._tModuleInfo.ParamBackup.Password.PadLeft(ParamBackup.PasswordLen * 2, '0'));
                     }
                     catch (Exception)
                     {
