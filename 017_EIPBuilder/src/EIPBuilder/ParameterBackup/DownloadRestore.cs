@@ -1297,6 +1297,7 @@ namespace EIPBuilder.ParameterBackup
                     tErrorLog.Minute = br.ReadByte();
                     tErrorLog.Second = br.ReadByte();
                     _errorLogs.Add(tErrorLog);
+                    ErrorMessage = string.Empty;
                     // Each case index selects one field of the log for the message text. Indexes
                     // from 6 up to ParamBackup.ErrorLogBitDescription add nothing.
                     for (int i = 0; i < ParamBackup.ErrorLogBitDescription; i++)
