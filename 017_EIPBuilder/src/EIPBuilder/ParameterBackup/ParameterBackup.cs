@@ -401,8 +401,8 @@ namespace EIPBuilder.ParameterBackup
         }
 
         /// <summary>
-        /// Reads the backup-mode status. It succeeds as soon as the reply is a valid frame, even
-        /// when the status value is not the success code.
+        /// Reads the backup-mode status. A valid frame returns true, and _checkStatus tells whether
+        /// the status value is the success code.
         /// </summary>
         private bool Send470114_CheckSwitchUploadMode(ref byte[] sendPack, ref byte[] recvPack)
         {
@@ -423,7 +423,6 @@ namespace EIPBuilder.ParameterBackup
                 {
                     return false;
                 }
-                _checkStatus = true;
                 return true;
             }
             catch (Exception)
@@ -466,9 +465,6 @@ namespace EIPBuilder.ParameterBackup
                     {
                         return false;
                     }
-                    // A valid reply marks success even when CheckParamBackupStatus set
-                    // _checkStatus to false, because this line overrides it.
-                    _checkStatus = true;
                     return true;
                 }
 
