@@ -490,6 +490,8 @@ namespace EniBuilderCSharp
                 var data = new Dictionary<string, string>();
                 data.Add("Name", input["Name"]);
                 data.Add("Type", input["Type"]);
+                if (input.ContainsKey("Count"))
+                    data.Add("Count", input["Count"]);
                 inputs.Add(data);
             }
             var outputs = new List<Dictionary<string, string>>();
@@ -498,6 +500,8 @@ namespace EniBuilderCSharp
                 var data = new Dictionary<string, string>();
                 data.Add("Name", output["Name"]);
                 data.Add("Type", output["Type"]);
+                if (output.ContainsKey("Count"))
+                    data.Add("Count", output["Count"]);
                 outputs.Add(data);
             }
             WriteTypeSpecificNode("TypeSpecific", settings, inputs, outputs);
