@@ -387,8 +387,8 @@ namespace Obledex.ESIPaser
         /// <summary>
         /// If ESICache.xml is missing, DeleteExistDeviceInDevices returns false and a new cache
         /// holding all devices is written. Otherwise devices already in the cache under the same
-        /// vendor id, product code and revision are dropped from Devices, and only the remaining
-        /// ones are appended.
+        /// vendor id, product code and revision, or repeating an earlier device of the file, are
+        /// dropped from Devices, and only the remaining ones are appended.
         /// </summary>
         private void CreateCache(string filePath, string descrFilePath)
         {
@@ -602,6 +602,9 @@ namespace Obledex.ESIPaser
                     }
                 }
                 reader.Close();
+                // A device that repeats the product code and revision of an earlier device of the
+                // file is left out too, so that each device is cached and returned once.
+                RepaceDeviceInfos.AddRange(this.Devices.Where((d, i) => this.Devices.FindIndex(e => e.ProductCode == d.ProductCode && e.RevisionNo == d.RevisionNo) < i));
                 foreach (DeviceInfo deviceInfo in RepaceDeviceInfos)
                 {
                     // Matches are collected first and removed after the loops, because removing
