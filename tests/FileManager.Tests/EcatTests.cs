@@ -103,6 +103,25 @@ namespace FileManager.Tests
         }
 
         [Fact]
+        public void AFileDeclaringADeviceTwiceInstallsAndCachesItOnce()
+        {
+            string esi = File.ReadAllText(Wizard.Data("Esi.xml"));
+            int end = esi.IndexOf("</Device>") + "</Device>".Length;
+            string device = esi.Substring(esi.IndexOf("<Device "), end - esi.IndexOf("<Device "));
+            File.WriteAllText(Path.Combine(import, "Esi.xml"), esi.Insert(end, device.Replace(">IO-8<", ">IO-8 copy<")));
+            using (var wizard = new Wizard("ECAT", root))
+            {
+                wizard.ImportFolder(import);
+                Assert.Equal("IO-8 (0x3)", Assert.Single(wizard.Rows("treeList_ImportView"))[0]);
+                wizard.Next();
+                Assert.Empty(wizard.Messages);
+            }
+
+            Assert.Equal("IO-8", (string)Assert.Single(CachedDevices()).Element("Name"));
+            Assert.Equal("IO-8", new Delta.IO.Ini(Path2("ENIBuilder/ESIIni/" + Key + ".ini")).ReadString("Device", "Type", "", 100));
+        }
+
+        [Fact]
         public void UninstallRemovesTheIniTheCacheEntryAndTheVendorsLastEsi()
         {
             Install();
