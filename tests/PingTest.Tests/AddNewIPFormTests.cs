@@ -17,6 +17,8 @@ namespace PingTest.Tests
     {
         private const int WM_LBUTTONDOWN = 0x201;
         private const int WM_LBUTTONUP = 0x202;
+        private const int WM_KEYDOWN = 0x100;
+        private const int WM_KEYUP = 0x101;
 
         private class Run
         {
@@ -99,6 +101,57 @@ namespace PingTest.Tests
             Assert.Equal(new[] { warning }, run.Boxes);
             Assert.Equal(DialogResult.None, run.AfterOK);
             Assert.Null(run.Address);
+        }
+
+        [Theory]
+        [InlineData("0.0.0.0")]
+        [InlineData("127.0.0.3")]
+        public void OKByKeyboardRefusesAndKeepsTheDialogOpen(string ip)
+        {
+            List<string> boxes = new List<string>();
+            using (AddNewIPForm form = new AddNewIPForm(List("127.0.0.1", "127.0.0.3")))
+            using (Timer timer = new Timer { Interval = 50 })
+            using (Timer typing = new Timer { Interval = 200 })
+            {
+                // Space on the focused OK button, first on the refused address, then on a new one.
+                string[] typed = { ip, "127.0.0.2" };
+                int step = 0;
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in new ArrayList(Application.OpenForms))
+                    {
+                        if (box != form)
+                        {
+                            boxes.Add(box.Text);
+                            box.Close();
+                        }
+                    }
+                };
+                typing.Tick += (s, e) =>
+                {
+                    if (step == typed.Length)
+                    {
+                        form.Close();
+                        return;
+                    }
+                    form.ipEdit.Text = typed[step++];
+                    Control ok = form.Controls["bt_OK"];
+                    Key(ok, WM_KEYDOWN);
+                    Key(ok, WM_KEYUP);
+                };
+                timer.Start();
+                typing.Start();
+
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+                Assert.Equal("127.0.0.2", form.AddIPAddress());
+            }
+            Assert.Equal(new[] { "Warning" }, boxes);
+        }
+
+        private static void Key(Control button, int message)
+        {
+            Message m = Message.Create(button.Handle, message, (IntPtr)(int)Keys.Space, IntPtr.Zero);
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { m });
         }
     }
 }
