@@ -159,6 +159,23 @@ namespace IPManager.Tests
         }
 
         [Fact]
+        public void CsvImportRefusesALineWithoutANumberAsPort()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            File.WriteAllLines(file, new[] { "00A0C9000013,198.51.100.63", "00A0C9000014,198.51.100.64,a" });
+            using (new Documents())
+            using (FormDriver ui = new FormDriver())
+            {
+                Assert.True(ui.Started());
+                ui.ExpectFile(file);
+                ui.Click("importBtn");
+                Assert.Equal(new[] { "Wrong port: ", "Wrong port: a" }, ui.Messages);
+                Assert.Empty(ui.Rows("listView2"));
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
         public void ModeButtonsSetTheIPModeOfTheSelectedDevice()
         {
             // At 127.0.0.2: the EIP builder's tests, which run beside these, have theirs at 127.0.0.1 and 127.0.0.4.
