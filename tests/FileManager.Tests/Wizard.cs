@@ -29,6 +29,8 @@ namespace FileManager.Tests
             Utility.DescrFilePath.Clear();
             Utility.DescrFilePath[key] = root;
             Utility.Culture = 1033;
+            // Mono's file dialog stops on a message when the desktop folder, where it opens first, is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Form = new MainForm();
             timer.Tick += Answer;
             timer.Start();
