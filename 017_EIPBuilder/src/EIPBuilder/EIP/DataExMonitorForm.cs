@@ -117,7 +117,7 @@ namespace EIPBuilder.EIP
                     else
                     {
                         string message = "";
-                        int error_code = (int)m.ReverseBytes(monitorStatus[(i - 1) * 2 + 1]);
+                        int error_code = m.ReverseBytes(monitorStatus[(i - 1) * 2 + 1]);
                         // The code is written as lowercase hex without leading zeros, so 0x11E
                         // appears as "0x11e". Known codes then get localized text keyed by the
                         // four-digit uppercase hex. Codes not listed show only the prefix and the

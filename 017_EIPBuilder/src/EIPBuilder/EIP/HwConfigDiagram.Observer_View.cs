@@ -204,7 +204,7 @@ namespace EIPBuilder.EIP
             // Each line takes 25 units below middleNetworkY. For example, 4 lines give 200 + 4 *
             // 25 = 300. When that plus the gap passes bottomStationY, the device row is pushed
             // down and the diagram resized.
-            float lineY = (float)(middleNetworkY + Operator.GetLineCount() * 25);
+            float lineY = middleNetworkY + Operator.GetLineCount() * 25;
 
             if((lineY + STATION_AND_NETWORK_GAP) >bottomStationY)
             {

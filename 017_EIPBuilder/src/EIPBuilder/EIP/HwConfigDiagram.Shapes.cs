@@ -381,7 +381,7 @@ namespace EIPBuilder.EIP
             float lineY = isMaster ? transModPindPoint.Y + portSize.Height : transModPindPoint.Y;
 
             // Start point -> port middle
-            XPoint lineStartPoint = new XPoint(transModPindPoint.X + (float)(portSize.Width / 2f), lineY);
+            XPoint lineStartPoint = new XPoint(transModPindPoint.X + portSize.Width / 2f, lineY);
             // The end keeps the start x, so the connection is always vertical.
             XPoint lineEndPoint = new XPoint(lineStartPoint.X, pindPoint_line1.Y);
 
@@ -393,7 +393,7 @@ namespace EIPBuilder.EIP
             connectLine.PropertyBag.Add(SLOT_IDX, slotIdx);
             connectLine.PropertyBag.Add(IS_RIGHT_MODULE, isRightModule);
             connectLine.PropertyBag.Add(PORT_IDX, portIdx);
-            connectLine.PropertyBag.Add(NETWORK_ID, (int)networkId);
+            connectLine.PropertyBag.Add(NETWORK_ID, networkId);
             connectLine.PropertyBag.Add(MODULE_NAME, module.Name);
             // This value is unboxed as uint in AddConnectionStatus_View, so connectionId must stay
             // a uint.

@@ -420,7 +420,7 @@ namespace EIPBuilder.EIP
             // Masters sit above the lines, so their connection leaves from the port's bottom edge.
             // Other stations sit below, so theirs leave from the top edge.
             float stationUpperBound = isMaster ? portPos.Y + portSize.Height : portPos.Y;
-            PointF headPos = new PointF(portPos.X + (float)(portSize.Width / 2), stationUpperBound);
+            PointF headPos = new PointF(portPos.X + portSize.Width / 2, stationUpperBound);
             (connection as Line).TailEndPoint.Location = headPos;
 
             // tail

@@ -377,7 +377,7 @@ namespace EIPBuilder.EIP
                                     //Find master instance
                                     if (EIPCommon.IsAH10EN(moduleInfo.DeltaModuleId))
                                     {
-                                        byte _connMode = (byte)uploadItem[i].conn_mode;
+                                        byte _connMode = uploadItem[i].conn_mode;
                                         if (_connMode == (byte)(DataExFwPacket.CONN_MODE.DXCHG_CONN_MODE_MASTER))
                                         {
                                             uploadT2OBigIdleAuxInst = fp.ReverseBytes(uploadItem[i].t2o_M_inst_ah);
@@ -688,7 +688,7 @@ namespace EIPBuilder.EIP
                         uint uploadT2OBigIdleAuxInst = 0, uploadO2TBigIdleAuxInst = 0;
                         if (EIPCommon.IsAH10EN(moduleInfo.DeltaModuleId))
                         {
-                            byte _connMode = (byte)result[i].conn_mode;
+                            byte _connMode = result[i].conn_mode;
                             if (_connMode == (byte)(DataExFwPacket.CONN_MODE.DXCHG_CONN_MODE_MASTER))
                             {
                                 uploadT2OBigIdleAuxInst = fp.ReverseBytes(result[i].t2o_M_inst_ah);
