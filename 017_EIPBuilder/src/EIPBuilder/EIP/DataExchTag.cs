@@ -120,8 +120,7 @@ namespace EIPBuilder.EIP
             string type = typeStr.Split(new char[] { ' ' })[3];
             // An element type FindLengthofTAG does not recognise gives 0, so the whole array
             // length becomes 0.
-            int length = index * FindLengthofTAG(type);
-            return length;
+            return index * FindLengthofTAG(type);
         }
 
       

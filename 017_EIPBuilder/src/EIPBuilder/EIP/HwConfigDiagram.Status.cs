@@ -444,8 +444,7 @@ namespace EIPBuilder.EIP
         public Image CaptureDiagram()
         {
             // The returned Image is disposable, and the caller owns it.
-            Image img = diagram1.ExportDiagramAsImage(true);
-            return img;
+            return diagram1.ExportDiagramAsImage(true);
         }
         public void LocationNode(int nodeId)
         {

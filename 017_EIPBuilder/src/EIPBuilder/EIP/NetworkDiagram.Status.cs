@@ -469,8 +469,7 @@ namespace EIPBuilder.EIP
         public Image CaptureDiagram()
         {
             // Unlike the add and delete methods, this does not switch to the UI thread.
-            Image image = this.diagram1.ExportDiagramAsImage(true);            
-            return image;
+            return this.diagram1.ExportDiagramAsImage(true);
         }
     }
 }
