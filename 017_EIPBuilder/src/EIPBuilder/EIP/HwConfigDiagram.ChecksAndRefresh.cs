@@ -483,7 +483,7 @@ namespace EIPBuilder.EIP
                 // Bottom stations must start below the last network. With 3 lines the networks
                 // reach 200 + 3 * NETWORK_GAP, so bottomStationY is raised to that plus
                 // STATION_AND_NETWORK_GAP if it is lower.
-                var height = 200 + Operator.GetLineCount() * NETWORK_GAP;
+                var height = DEFAULT_MIDDLE_NETWORK_Y + Operator.GetLineCount() * NETWORK_GAP;
                 if (height + STATION_AND_NETWORK_GAP > bottomStationY)
                 {
                     this.bottomStationY = height + STATION_AND_NETWORK_GAP;
@@ -544,7 +544,7 @@ namespace EIPBuilder.EIP
             if (refreshNetwork)
             {
                 middleNetworkX = DEFAULT_MIDDLE_NETWORK_X;
-                middleNetworkY = 200f;
+                middleNetworkY = DEFAULT_MIDDLE_NETWORK_Y;
 
                 foreach (int item in Operator.GetAllLineId())
                 {
@@ -566,7 +566,7 @@ namespace EIPBuilder.EIP
                     // where a network of that index would sit.
                     int index = (int)dashNode.PropertyBag[DASH_LOCATION];
 
-                    PointF pinPoint = new PointF(DEFAULT_TOP_STATION_X, 200f + NETWORK_GAP * index + DEFAULT_TOP_STATION_Y);
+                    PointF pinPoint = new PointF(DEFAULT_TOP_STATION_X, DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * index + DEFAULT_TOP_STATION_Y);
                     ((IUnitIndependent)dashNode).SetPinPoint(pinPoint, this.units);
                 }
             }

@@ -601,7 +601,7 @@ namespace EIPBuilder.EIP
                         // The new network sits at 200 + count * NETWORK_GAP. For example, with 3
                         // lines that is 200 + 3 * NETWORK_GAP. bottomStationY is pushed down to at
                         // least that plus STATION_AND_NETWORK_GAP.
-                        float temp = 200.0f + Operator.GetLineCount() * NETWORK_GAP;
+                        float temp = DEFAULT_MIDDLE_NETWORK_Y + Operator.GetLineCount() * NETWORK_GAP;
                         if (temp + STATION_AND_NETWORK_GAP > this.bottomStationY)
                         {
                             this.bottomStationY = temp + STATION_AND_NETWORK_GAP;

@@ -184,8 +184,8 @@ namespace EIPBuilder.EIP
             topStationY = DEFAULT_TOP_STATION_Y;
             topStationMaxHeight = 200;
             middleNetworkX = DEFAULT_MIDDLE_NETWORK_X;
-            middleNetworkY = 200;
-            middleLineWidth = 500;
+            middleNetworkY = DEFAULT_MIDDLE_NETWORK_Y;
+            middleLineWidth = NETWORK_MIN_SIZE;
             bottomStationX = 140;
             bottomStationY = DEFAULT_BOTTOM_STATION_Y;
             bottomStationMaxHeight = 200;
@@ -204,7 +204,7 @@ namespace EIPBuilder.EIP
             // Each line takes 25 units below middleNetworkY. For example, 4 lines give 200 + 4 *
             // 25 = 300. When that plus the gap passes bottomStationY, the device row is pushed
             // down and the diagram resized.
-            float lineY = middleNetworkY + Operator.GetLineCount() * 25;
+            float lineY = middleNetworkY + Operator.GetLineCount() * NETWORK_GAP;
 
             if((lineY + STATION_AND_NETWORK_GAP) >bottomStationY)
             {
@@ -383,7 +383,7 @@ namespace EIPBuilder.EIP
             }
 
             // Set Position
-            PointF pinPoint = stationInfo.IsMaster ? new PointF(topStationX + 80f, topStationY) : new PointF(bottomStationX + 80f, bottomStationY);
+            PointF pinPoint = stationInfo.IsMaster ? new PointF(topStationX + STATION_GAP, topStationY) : new PointF(bottomStationX + STATION_GAP, bottomStationY);
             station.SetPinPointOffset(this.szPinOffset, this.units);
             station.SetPinPoint(pinPoint, this.units);
 
@@ -406,7 +406,7 @@ namespace EIPBuilder.EIP
             SizeF size = station.GetSize(this.units);
             if (stationInfo.IsMaster)
             {
-                topStationX += 80f + size.Width;
+                topStationX += STATION_GAP + size.Width;
                 if (this.diagram1.Model.DocumentSize.Width < topStationX)
                     this.ResizeDiagram();
                 if (size.Height > topStationMaxHeight)
@@ -414,7 +414,7 @@ namespace EIPBuilder.EIP
             }
             else
             {
-                bottomStationX += 80f + size.Width;
+                bottomStationX += STATION_GAP + size.Width;
                 if (this.diagram1.Model.DocumentSize.Width < bottomStationX)
                     ResizeDiagram();
                 if (size.Height > bottomStationMaxHeight)
@@ -425,9 +425,9 @@ namespace EIPBuilder.EIP
             // a floor of 500. A span of 320 gives 500; a span of 740 gives 740.
             float offsetX = (topStationX > bottomStationX) ? topStationX : bottomStationX;
 
-            if (offsetX - DEFAULT_TOP_STATION_X < 500)
+            if (offsetX - DEFAULT_TOP_STATION_X < NETWORK_MIN_SIZE)
             {
-                middleLineWidth = 500;
+                middleLineWidth = NETWORK_MIN_SIZE;
             }
             else
             {

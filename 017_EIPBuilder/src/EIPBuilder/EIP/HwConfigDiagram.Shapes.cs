@@ -276,7 +276,7 @@ namespace EIPBuilder.EIP
             middleNetworkY += NETWORK_GAP; // 每多一條網路線向下移動
 
             // set the bottom station positon
-            float standardBottomStationY = 200 + Operator.GetLineCount() * NETWORK_GAP;
+            float standardBottomStationY = DEFAULT_MIDDLE_NETWORK_Y + Operator.GetLineCount() * NETWORK_GAP;
             if (standardBottomStationY + STATION_AND_NETWORK_GAP > bottomStationY)
             {
                 bottomStationY = standardBottomStationY + STATION_AND_NETWORK_GAP;
@@ -291,8 +291,8 @@ namespace EIPBuilder.EIP
         /// </summary>
         private Node AddDashLine_View(int locationNo)
         {
-            XPoint fg_start = new XPoint(NETWORK_LINE_START_X, 200 + NETWORK_GAP * locationNo);
-            XPoint fg_end = new XPoint(NETWORK_LINE_START_X + middleLineWidth, 200 + NETWORK_GAP * locationNo);
+            XPoint fg_start = new XPoint(NETWORK_LINE_START_X, DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * locationNo);
+            XPoint fg_end = new XPoint(NETWORK_LINE_START_X + middleLineWidth, DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * locationNo);
 
             Line network_line = new Line(fg_start, fg_end);
             network_line.EditStyle.AllowSelect = false;
@@ -311,7 +311,7 @@ namespace EIPBuilder.EIP
             networkAddrLabel.ReadOnly = true;
             network_line.Labels.Add(networkAddrLabel);
 
-            XPoint position = new XPoint(DEFAULT_TOP_STATION_X, 200 + NETWORK_GAP * locationNo + DEFAULT_TOP_STATION_Y); // (170, 2xx + 10)
+            XPoint position = new XPoint(DEFAULT_TOP_STATION_X, DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * locationNo + DEFAULT_TOP_STATION_Y); // (170, 2xx + 10)
             network_line.SetPinPointOffset(szPinOffset, units);
             network_line.SetPinPoint(position, units);
 

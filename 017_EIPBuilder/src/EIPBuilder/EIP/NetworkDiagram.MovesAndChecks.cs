@@ -281,7 +281,7 @@ namespace EIPBuilder.EIP
                         int newNetworkID = Operator.AddLine();
                         // GetLineCount already includes the line just added. With 3 lines, y is
                         // 200 + 3 * NETWORK_GAP. bottomStationY only grows here.
-                        float y = 200f + Operator.GetLineCount() * NETWORK_GAP;
+                        float y = DEFAULT_MIDDLE_NETWORK_Y + Operator.GetLineCount() * NETWORK_GAP;
                         if (y + STATION_AND_NETWORK_GAP > this.bottomStationY)
                         {
                             this.bottomStationY = y + STATION_AND_NETWORK_GAP;

@@ -151,7 +151,7 @@ namespace EIPBuilder.EIP
                     // sits near 200 + count * NETWORK_GAP. For example, 3 lines give 200 + 3 *
                     // NETWORK_GAP. For non-ECAT projects the bottom row is pushed below that by
                     // STATION_AND_NETWORK_GAP, and it never moves up. ECAT keeps its fixed row.
-                    float curMaxHeight = 200 + Operator.GetLineCount() * NETWORK_GAP;
+                    float curMaxHeight = DEFAULT_MIDDLE_NETWORK_Y + Operator.GetLineCount() * NETWORK_GAP;
                     if (ProjectInfo.BuilderCode != NodeProtocol.ECAT
                         && curMaxHeight + STATION_AND_NETWORK_GAP > bottomStationY)
                     {
@@ -208,7 +208,7 @@ namespace EIPBuilder.EIP
                 if (refreshNetwork)
                 {
                     middleNetworkX = DEFAULT_MIDDLE_NETWORK_X;
-                    middleNetworkY = 200;
+                    middleNetworkY = DEFAULT_MIDDLE_NETWORK_Y;
                     // Y is increased before placing, so the first line sits at 200 + NETWORK_GAP.
                     // Lines that are not drawn, as in a filtered view, do not take a slot, which
                     // leaves no gaps.
@@ -231,7 +231,7 @@ namespace EIPBuilder.EIP
                         int location = (int)dashLine.PropertyBag[DASH_LOCATION];
                         // DASH_LOCATION is the 1-based line number the placeholder stands for. Its
                         // X is DEFAULT_TOP_STATION_X, not middleNetworkX.
-                        PointF p = new PointF(DEFAULT_TOP_STATION_X, 200 + NETWORK_GAP * location + DEFAULT_TOP_STATION_Y);
+                        PointF p = new PointF(DEFAULT_TOP_STATION_X, DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * location + DEFAULT_TOP_STATION_Y);
                         dashLine.SetPinPoint(p, units);
                     }
 
@@ -509,7 +509,7 @@ namespace EIPBuilder.EIP
             topStationY = DEFAULT_TOP_STATION_Y;
             topStationMaxHeight = 200;
             middleNetworkX = DEFAULT_MIDDLE_NETWORK_X;
-            middleNetworkY = 200;
+            middleNetworkY = DEFAULT_MIDDLE_NETWORK_Y;
             middleLineWidth = NETWORK_MIN_SIZE;
             bottomStationX = 140;
             bottomStationY = DEFAULT_BOTTOM_STATION_Y;
@@ -524,7 +524,7 @@ namespace EIPBuilder.EIP
             // Operator is fetched again before its line count is used, so the layout below follows
             // the current project.
             Operator = ProjectInfo.GetOperator();
-            float curMaxHeight = 200 + Operator.GetLineCount() * NETWORK_GAP;
+            float curMaxHeight = DEFAULT_MIDDLE_NETWORK_Y + Operator.GetLineCount() * NETWORK_GAP;
             if (ProjectInfo.BuilderCode != NodeProtocol.ECAT
                 && curMaxHeight + STATION_AND_NETWORK_GAP > bottomStationY)
             {

@@ -458,7 +458,7 @@ namespace EIPBuilder.EIP
             // The bottom stations are kept below the last network row. With 4 lines and a gap of
             // 20, temp is 280, and bottomStationY becomes at least 280 plus
             // STATION_AND_NETWORK_GAP. It only ever grows here.
-            float temp = 200 + Operator.GetLineCount() * NETWORK_GAP;
+            float temp = DEFAULT_MIDDLE_NETWORK_Y + Operator.GetLineCount() * NETWORK_GAP;
             if (temp + STATION_AND_NETWORK_GAP > bottomStationY)
             {
                 bottomStationY = temp + STATION_AND_NETWORK_GAP;
@@ -475,8 +475,8 @@ namespace EIPBuilder.EIP
         {
             // A dash line uses the same row formula as the network rows, 200 + NETWORK_GAP *
             // locationNo. This lets it hold the place of the network row at that index.
-            PointF lineHeadLocation = new PointF(NETWORK_LINE_START_X , 200 + NETWORK_GAP * locationNo);
-            PointF lineTailLocation = new PointF(NETWORK_LINE_START_X + middleLineWidth , 200 + NETWORK_GAP * locationNo);
+            PointF lineHeadLocation = new PointF(NETWORK_LINE_START_X , DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * locationNo);
+            PointF lineTailLocation = new PointF(NETWORK_LINE_START_X + middleLineWidth , DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * locationNo);
             Line nodeNetwork = new Line(lineHeadLocation, lineTailLocation);
 
             // A dash line is only a placeholder, so it cannot be selected.
@@ -500,7 +500,7 @@ namespace EIPBuilder.EIP
 
             // The pin point carries the same DEFAULT_TOP_STATION_Y offset that network lines get
             // inside their group.
-            PointF lineLocation = new PointF(DEFAULT_TOP_STATION_X, 200 + NETWORK_GAP * locationNo + DEFAULT_TOP_STATION_Y);
+            PointF lineLocation = new PointF(DEFAULT_TOP_STATION_X, DEFAULT_MIDDLE_NETWORK_Y + NETWORK_GAP * locationNo + DEFAULT_TOP_STATION_Y);
             nodeNetwork.SetPinPointOffset(szPinOffset, units);
             nodeNetwork.SetPinPoint(lineLocation, units);
             diagram1.Model.AppendChild(nodeNetwork);
