@@ -209,7 +209,7 @@ namespace EIPBuilder.EIP
                         // RTU_index 65535 marks a target record; any other value marks a scanner
                         // record. Records keyed to this device's description file are removed only
                         // when at least one scanner record exists.
-                        if (newRetPacket.Exists(x => x.RTU_index != 65535))
+                        if (newRetPacket.Exists(x => x.RTU_index != DataExFileProcess.NO_RTU))
                         {
                             #region 表示其至少有一個scanner
                             //此部分,因為自己這台尚未刪除,刪除的動作會造成值的錯誤,要特別處理
@@ -460,7 +460,7 @@ namespace EIPBuilder.EIP
                             // Target records match on the device name and the old IP. Scanner
                             // records match on the old IP plus either the description-derived name
                             // or the device name.
-                            if (tmpResult[j].RTU_index == 0xffff)//target, tmpitm.RTU_index == 0xffff
+                            if (tmpResult[j].RTU_index == DataExFileProcess.NO_RTU)//target, tmpitm.RTU_index == 0xffff
                             {
                                 if (name == descName && oldip == ip)
                                 {

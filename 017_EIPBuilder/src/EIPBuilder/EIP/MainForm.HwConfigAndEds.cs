@@ -716,7 +716,7 @@ namespace EIPBuilder.EIP
 
                 // RTU_index 0xFFFF marks a plain adapter whose identity comes straight from the
                 // packet. Any other value goes down the RTU path.
-                if (fwPacket[i].RTU_index == 0xFFFF)
+                if (fwPacket[i].RTU_index == DataExFileProcess.NO_RTU)
                 {
                     adapDataInPacket.IpAddr = p0.ToString() + "." + p1.ToString() + "." + p2.ToString() + "." + p3.ToString();
                     adapDataInPacket.Vendor = dataExMgr.ReverseBytes(fwPacket[i].vendor);

@@ -189,7 +189,7 @@ namespace EIPBuilder.EIP
 
                 // Only packets with RTU_index 65535 are built here as plain adapters. Any other
                 // value goes through CeateRTUDeviceAd.
-                if (packets[i].RTU_index == 65535)
+                if (packets[i].RTU_index == DataExFileProcess.NO_RTU)
                 {
                     adapt.IpAddr = IP0_1.ToString() + "." + IP0_2.ToString() + "." + IP1_1.ToString() + "." + IP1_2.ToString();
                     adapt.Vendor = convert.ReverseBytes(packets[i].vendor);

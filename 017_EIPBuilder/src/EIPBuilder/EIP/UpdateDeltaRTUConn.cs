@@ -301,7 +301,7 @@ namespace EIPBuilder.EIP
                         }
                     }
                     // 0xFFFF in RTU_index marks a packet with no RTU; it is skipped.
-                    if (uploadItem[i].RTU_index != 0xFFFF)
+                    if (uploadItem[i].RTU_index != DataExFileProcess.NO_RTU)
                     {
                         ushort _host_ip_0 = fp.ReverseBytes(uploadItem[i].host_ip_0);
                         ushort _host_ip_1 = fp.ReverseBytes(uploadItem[i].host_ip_1);
