@@ -371,10 +371,10 @@ namespace EIPBuilder.EIP
                 if (strImportESPFileName.Length >= 20)
                 {
                     string tmpStrVendorTypeProduct = strImportESPFileName.Substring(0, 12);
-                    string tmpEmu3 = strImportESPFileName.Substring(12, 8);
+                    string tmpEdsVer = strImportESPFileName.Substring(12, 8);
                     cpuModule.DeltaModuleId = GetDeltaModuleID(tmpStrVendorTypeProduct);
                     cpuModule.CommModuleId = GetCommModuleID(cpuModule.DeltaModuleId);
-                    nodeEIP.EDSVER = tmpEmu3;
+                    nodeEIP.EDSVER = tmpEdsVer;
                 }
                 else
                 {
@@ -521,10 +521,10 @@ namespace EIPBuilder.EIP
                 if (strImportESPFileName.Length >= 20)
                 {
                     string tmpStrVendorTypeProduct = strImportESPFileName.Substring(0, 12);
-                    string tmpEmu3 = strImportESPFileName.Substring(12, 8);
+                    string tmpEdsVer = strImportESPFileName.Substring(12, 8);
                     cpuModule.DeltaModuleId = GetDeltaModuleID(tmpStrVendorTypeProduct);
                     cpuModule.CommModuleId = GetCommModuleID(cpuModule.DeltaModuleId);
-                    nodeEIP.EDSVER = tmpEmu3;
+                    nodeEIP.EDSVER = tmpEdsVer;
                 }
                 else
                 {

@@ -179,13 +179,13 @@ namespace EIPBuilder.EIP
 
                 // Each 16-bit word carries two IP octets after ReverseBytes: the high byte first,
                 // then the low byte. For example, 0xC0A8 gives "192.168".
-                UInt16 temp0 = convert.ReverseBytes(packets[i].host_ip_0);
-                UInt16 temp1 = convert.ReverseBytes(packets[i].host_ip_1);
+                UInt16 hostIp0 = convert.ReverseBytes(packets[i].host_ip_0);
+                UInt16 hostIp1 = convert.ReverseBytes(packets[i].host_ip_1);
 
-                Int16 IP0_1 = (Int16)((temp0 & 0xFF00) >> 8);
-                Int16 IP0_2 = (Int16)(temp0 & 0xFF);
-                Int16 IP1_1 = (Int16)((temp1 & 0xFF00) >> 8);
-                Int16 IP1_2 = (Int16)(temp1 & 0xFF);
+                Int16 IP0_1 = (Int16)((hostIp0 & 0xFF00) >> 8);
+                Int16 IP0_2 = (Int16)(hostIp0 & 0xFF);
+                Int16 IP1_1 = (Int16)((hostIp1 & 0xFF00) >> 8);
+                Int16 IP1_2 = (Int16)(hostIp1 & 0xFF);
 
                 // Only packets with RTU_index 65535 are built here as plain adapters. Any other
                 // value goes through CeateRTUDeviceAd.

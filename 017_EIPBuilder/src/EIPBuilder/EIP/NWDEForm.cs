@@ -205,8 +205,8 @@ namespace EIPBuilder.EIP
                         DevExpress.XtraEditors.XtraMessageBox.Show("BUG Data exchange tab name error");
                         return;
                     }
-                    string test = oldName+tablename.Substring(n, tablename.Length - n);
-                    if (test == tablename)
+                    string oldTabName = oldName+tablename.Substring(n, tablename.Length - n);
+                    if (oldTabName == tablename)
                     {
 				        NWtabCtrl.TabPages[i].Text = newName+tablename.Substring(n, tablename.Length - n);
                         NWtabCtrl.Refresh();
