@@ -260,8 +260,8 @@ namespace Obledex.PLC.Network.DeviceBase
             var qty = isRead ? dataExchange.ReadQuantity : dataExchange.WriteQuantity;
             var inAddr = isRead ? dataExchange.InAddress : dataExchange.OutAddress;
             var outAddr = isRead ? dataExchange.ReadAddress : dataExchange.WriteAddress;
-            var sa = (ushort)dataExchange.AddressType;
-            return this.GetDataExchangeRow(dDevice, funcCode, qty, inAddr, outAddr, sa, isRead);
+            var remoteAddressType = (ushort)dataExchange.AddressType;
+            return this.GetDataExchangeRow(dDevice, funcCode, qty, inAddr, outAddr, remoteAddressType, isRead);
         }
 
         public override bool IsParameterValueNeedWordSwapOnCommunication(IDdfParameterValue val)

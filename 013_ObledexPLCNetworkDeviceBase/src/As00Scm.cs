@@ -804,12 +804,12 @@ namespace Obledex.PLC.Network.DeviceBase
         public override RectangleF GetExtensionIOImagePostition()
         {
             var width = 15;
-            var imageWidth = Image.Height;
+            var imageHeight = Image.Height;
             var moduleHeight = AppearanceDefine.MODULE_HEIGHT;
             var padding = AppearanceDefine.PADDING_SIZE;
             // The scale maps image pixels to the module's drawn height minus the padding on both
             // sides. The width and left offset are given in image pixels.
-            var scale = (float)(moduleHeight - padding - padding) / imageWidth;
+            var scale = (float)(moduleHeight - padding - padding) / imageHeight;
             var left = 13;
 
             var position = new RectangleF();
@@ -831,21 +831,21 @@ namespace Obledex.PLC.Network.DeviceBase
             // offset and size. Any other port gets an empty rectangle.
             var scale = (float)41 / imageHeight;
             var left = 3.5f;
-            var top = 26.4f;
+            var height = 26.4f;
 
             if (functionCardPhysicalPortId == Card1_PhysicalPort_Id)
             {
                 position.X = left * scale;
                 position.Y = 8.2f * scale;
                 position.Width = width * scale;
-                position.Height = top * scale;
+                position.Height = height * scale;
             }
             else if (functionCardPhysicalPortId == Card2_PhysicalPort_Id)
             {
                 position.X = left * scale;
                 position.Y = 42 * scale;
                 position.Width = width * scale;
-                position.Height = top * scale;
+                position.Height = height * scale;
             }
 
             return position;

@@ -308,11 +308,11 @@ namespace Obledex.PLC.Network.DeviceBase
             var dxIsLock = isCardSelected && isProtocolCanBeSupported;
             foreach (IDataExchange dataExchange in dataExchangeList)
             {
-                var xx = DataExchangeBehavior.DdfDataExchangeList.FirstOrDefault(x => x.Id == dataExchange.Id);
+                var ddfDataExchange = DataExchangeBehavior.DdfDataExchangeList.FirstOrDefault(x => x.Id == dataExchange.Id);
 
                 // Only rows that have a DDF entry are reported, so the result can be shorter than
                 // the port's exchange list.
-                if (xx != null)
+                if (ddfDataExchange != null)
                 {
                     listDxToDisaleRow.Add(((int)dataExchange.Id, dxIsLock));
                 }
@@ -409,17 +409,17 @@ namespace Obledex.PLC.Network.DeviceBase
                 //Step 2. convert function card slot type to param value
                 string paramValue = GetFunctionCardNoByFunctionCardSlotType(slotType);
 
-                int m1 = slfDdfParameterValue.Value.ConvertHexStringToInt32();
-                int m2 = paramValue.ConvertHexStringToInt32();
+                int currentCardNo = slfDdfParameterValue.Value.ConvertHexStringToInt32();
+                int newCardNo = paramValue.ConvertHexStringToInt32();
                 // When the stored value already equals the new card number, return success without
                 // calling SetValue, so no further change notification is raised and no table is
                 // cleared.
-                if (m1 == m2) return true;
+                if (currentCardNo == newCardNo) return true;
                 bool isOk = slfDdfParameterValue.SetValue(paramValue);
                 if (!isOk) return isOk;
                 // A card number of 0 means no card. Tables are cleared only when the card is
                 // removed, and only after SetValue has succeeded.
-                bool hasCardSelected = m2 != 0;
+                bool hasCardSelected = newCardNo != 0;
                 ClearDataExchangeTableIfRequired(functionCardPhysicalPortId.GetValueOrDefault(), hasCardSelected);
                 return isOk;
             }
@@ -745,47 +745,47 @@ namespace Obledex.PLC.Network.DeviceBase
 
         public override RectangleF GetExtensionIOImagePostition()
         {
-            float m0 = 15f;
-            // Positions are given in image pixels and scaled by m2/m1 to the drawn module height.
-            // For example, with m2 = 100 and an image height of 50, X = 26 and Width = 30.
-            float m1 = Image.Height;
-            float m2 = AppearanceDefine.MODULE_HEIGHT - AppearanceDefine.PADDING_SIZE - AppearanceDefine.PADDING_SIZE;
+            float width = 15f;
+            // Image pixels are scaled by moduleHeight/imageHeight to the drawn module height.
+            // For example, with moduleHeight = 100 and an image height of 50, X = 26 and Width = 30.
+            float imageHeight = Image.Height;
+            float moduleHeight = AppearanceDefine.MODULE_HEIGHT - AppearanceDefine.PADDING_SIZE - AppearanceDefine.PADDING_SIZE;
 
-            float n11 = 13;
+            float left = 13;
             return new RectangleF
             {
-                X = n11 * m2 / m1,
+                X = left * moduleHeight / imageHeight,
                 Y = 0,
-                Width = m0 * m2 / m1,
-                Height = m2
+                Width = width * moduleHeight / imageHeight,
+                Height = moduleHeight
             };
         }
 
         public override RectangleF GetFunctionCardSlotImagePostition(int? functionCardPhysicalPortId)
         {
             RectangleF rectangleF = new RectangleF();
-            float wdith = 8F;
-            float m1 = Image.Height;
+            float width = 8F;
+            float imageHeight = Image.Height;
             // The slot offsets are in a 41-unit-high image space, and ratio converts them to
             // pixels of the actual image. Card 2 sits at 42 instead of 8.2, and any other port
             // gives an empty rectangle.
             float ratio = (float)41 / Image.Height;
             float padding = 3.5F;
-            float hight = 26.4f;
+            float height = 26.4f;
 
             if (functionCardPhysicalPortId == Card1_PhysicalPort_Id)
             {
                 rectangleF.X = padding * ratio;
                 rectangleF.Y = 8.2f * ratio;
-                rectangleF.Width = wdith * ratio;
-                rectangleF.Height = hight * ratio;
+                rectangleF.Width = width * ratio;
+                rectangleF.Height = height * ratio;
             }
             else if (functionCardPhysicalPortId == Card2_PhysicalPort_Id)
             {
                 rectangleF.X = padding * ratio;
                 rectangleF.Y = 42 * ratio;
-                rectangleF.Width = wdith * ratio;
-                rectangleF.Height = hight * ratio;
+                rectangleF.Width = width * ratio;
+                rectangleF.Height = height * ratio;
             }
 
             return rectangleF;

@@ -178,8 +178,8 @@ namespace Obledex.PLC.Network.DeviceBase
 
         public override RectangleF GetExtensionIOImagePostition()
         {
-            var w = 18f;
-            float initW = Image.Height;
+            var width = 18f;
+            float imageHeight = Image.Height;
             // The usable height is the module height minus padding at the top and bottom.
             float moduleH = AppearanceDefine.MODULE_HEIGHT - AppearanceDefine.PADDING_SIZE - AppearanceDefine.PADDING_SIZE;
             var x = 25f;
@@ -187,9 +187,9 @@ namespace Obledex.PLC.Network.DeviceBase
             // high and moduleH 80, X = 25 * 0.8 = 20 and Width = 18 * 0.8 = 14.4.
             return new RectangleF
             {
-                X = x * moduleH / initW,
+                X = x * moduleH / imageHeight,
                 Y = 0,
-                Width = w * moduleH / initW,
+                Width = width * moduleH / imageHeight,
                 Height = moduleH,
             };
         }

@@ -488,17 +488,17 @@ namespace Obledex.PLC.Network.DeviceBase
         /// </summary>
         public override RectangleF GetExtensionIOImagePostition()
         {
-            float X = 18;
+            float width = 18;
             float orignalHeight = Image.Height;
             float currentImageHeight = Define.Appearance.AppearanceDefine.MODULE_HEIGHT - Define.Appearance.AppearanceDefine.PADDING_SIZE -
                 Define.Appearance.AppearanceDefine.PADDING_SIZE;
-            float Y0 = 25;
+            float left = 25;
 
             return new RectangleF
             {
-                X = Y0 * currentImageHeight / orignalHeight,
+                X = left * currentImageHeight / orignalHeight,
                 Y = 0,
-                Width = X * currentImageHeight / orignalHeight,
+                Width = width * currentImageHeight / orignalHeight,
                 Height = currentImageHeight
             };
         }
@@ -513,7 +513,7 @@ namespace Obledex.PLC.Network.DeviceBase
             // 100-high module image this gives 0.5, so slot 1 sits at Y 3.5 and is 11 high.
             float HeightBaseOnFunCardBoxChar = 50f / Image.Height;//FunctionCardBox.BIN的圖片初始高度是50            
             float X0 = 3.5f;
-            float Y0 = 22;
+            float height = 22;
             float Y = 7;
 
             if (functionCardPhysicalPortId == Card1_PhysicalPort_Id)
@@ -521,7 +521,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 rtResult.X = X0 * HeightBaseOnFunCardBoxChar;
                 rtResult.Y = Y * HeightBaseOnFunCardBoxChar;
                 rtResult.Width = WidthBaseOnFunCardBoxChar * HeightBaseOnFunCardBoxChar;
-                rtResult.Height = Y0 * HeightBaseOnFunCardBoxChar;
+                rtResult.Height = height * HeightBaseOnFunCardBoxChar;
             }
             else if (functionCardPhysicalPortId == Card2_PhysicalPort_Id)
             {
@@ -530,7 +530,7 @@ namespace Obledex.PLC.Network.DeviceBase
                 // returns an empty rectangle.
                 rtResult.Y = (7 + 27) * HeightBaseOnFunCardBoxChar;
                 rtResult.Width = WidthBaseOnFunCardBoxChar * HeightBaseOnFunCardBoxChar;
-                rtResult.Height = Y0 * HeightBaseOnFunCardBoxChar;
+                rtResult.Height = height * HeightBaseOnFunCardBoxChar;
             }
 
             return rtResult;

@@ -671,10 +671,10 @@ namespace Obledex.PLC.Network.DeviceBase
             {
                 if (dataExchange.IsEnabled)
                 {
-                    var light = dataExchange.Rows[0].Quantity;
-                    var uot = dataExchange.Rows[1].Quantity;
+                    var readQuantity = dataExchange.Rows[0].Quantity;
+                    var writeQuantity = dataExchange.Rows[1].Quantity;
 
-                    if (light == 0 && uot == 0)
+                    if (readQuantity == 0 && writeQuantity == 0)
                     {
                         return true;
                     }

@@ -153,13 +153,13 @@ namespace Obledex.PLC.Network.DeviceBase
 		{
 			// Throws if ipAddress is null or the returned array holds fewer than four bytes,
 			// because BitConverter reads offsets 0 to 3.
-			var ad = ipAddress.IpStringToByteArray();
+			var ipBytes = ipAddress.IpStringToByteArray();
 			{
 				// The octets from IpStringToByteArray are read as two 16-bit halves: bytes 2..3
 				// fill HostIp0 and bytes 0..1 fill HostIp1, then each is byte-swapped. GetIpAddres
 				// undoes exactly this pairing, so change both methods together.
-				this.DataExchangeFwTable.HostIp0 = BitConverter.ToUInt16(ad, 2).ReverseBytes();
-				this.DataExchangeFwTable.HostIp1 = BitConverter.ToUInt16(ad, 0).ReverseBytes();
+				this.DataExchangeFwTable.HostIp0 = BitConverter.ToUInt16(ipBytes, 2).ReverseBytes();
+				this.DataExchangeFwTable.HostIp1 = BitConverter.ToUInt16(ipBytes, 0).ReverseBytes();
 			}
 		}
 

@@ -87,10 +87,10 @@ namespace Obledex.PLC.Network.DeviceBase
         /// </summary>
         public virtual ModuleBase Clone(ReferenceInt syncId, bool isMainModule, bool isGroupMaster, bool isMasterNode, RoughProductSeries hostDevice)
         {
-            var moudle = new ModuleBase(syncId, isMainModule, isGroupMaster, isMasterNode, hostDevice);
+            var module = new ModuleBase(syncId, isMainModule, isGroupMaster, isMasterNode, hostDevice);
             //複製相關Field Bus設定
-            moudle.FieldBus = FieldBus.Clone(moudle.Id);
-            return moudle;
+            module.FieldBus = FieldBus.Clone(module.Id);
+            return module;
         }
 
         public void Reload()

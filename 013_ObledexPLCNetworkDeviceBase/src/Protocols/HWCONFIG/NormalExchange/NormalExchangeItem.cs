@@ -130,10 +130,10 @@ namespace Obledex.PLC.Network.DeviceBase.Protocols.HWCONFIG.NormalExchange
                         // Counts 16 bits per word to find the last bit. Example: base 10, Length
                         // 20 gives 10*16+19=179, so 11.3, shown as "10.0 - 11.3".
                         long value = (currentBaseAddress * 16) + Length - 1;
-                        long cal0 = value / 16;
-                        long cal2 = value % 16;
+                        long endWord = value / 16;
+                        long endBit = value % 16;
 
-                        endAddress = $"{cal0}.{cal2}";
+                        endAddress = $"{endWord}.{endBit}";
                     }
                     break;
 
