@@ -202,10 +202,10 @@ namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG
                                     // racks. For BID 1 and SID 0 this takes comments[1]; for BID 2
                                     // and SID 0 it takes comments[0]. An index out of range leaves
                                     // the comment unset.
-                                    var i1 = slot.BID == 1 ? slot.SID + 1 : slot.SID;
-                                    if (i1 < comments.Length)
+                                    var commentIndex = slot.BID == 1 ? slot.SID + 1 : slot.SID;
+                                    if (commentIndex < comments.Length)
                                     {
-                                        slot.Comment = comments[i1];
+                                        slot.Comment = comments[commentIndex];
                                     }
                                 }
 

@@ -113,7 +113,7 @@ namespace LCWizardExecutable
 
 			// Both branches below read args[8] only when StartedBy is 2, yet nine arguments are
 			// always required; args[3] is never read, and args[9] (DDF version) is optional.
-			var q = int.TryParse(args[2], out _startedBy) &&
+			var parsed = int.TryParse(args[2], out _startedBy) &&
 				int.TryParse(args[4], out _moduleId) &&
 				int.TryParse(args[5], out _bid) &&
 				int.TryParse(args[6], out _sid);
@@ -123,7 +123,7 @@ namespace LCWizardExecutable
 
             // All four integers are parsed before the culture is set, so this message and the
             // generic one above stay in whatever culture the thread started with.
-            if (!q)
+            if (!parsed)
             {
                 _lastError = "cannot parse command line arguments";
                 return false;
@@ -135,7 +135,7 @@ namespace LCWizardExecutable
             // a null COMMGR.
             if (_startedBy == 1)
             {
-                int driver = 0;
+                int port = 0;
                 string iniFilePath = args[1] + ".ini";
 
 				if (!File.Exists(iniFilePath))
@@ -152,14 +152,14 @@ namespace LCWizardExecutable
                 byte slaveId = 0;
                 if (int.TryParse(iniFileData["COM_MAN"]["DRIVER_ID"], out drv_id) &&
                     IPAddress.TryParse(iniFileData["COM_MAN"]["TARGET_IP"], out ip) &&
-                    int.TryParse(iniFileData["COM_MAN"]["TARGET_PORT"], out driver) &&
+                    int.TryParse(iniFileData["COM_MAN"]["TARGET_PORT"], out port) &&
                     byte.TryParse(iniFileData["COM_MAN"]["TARGET_STATION"], out slaveId))
                 {
                     _slaveId = slaveId;
                     // The address is packed into one unsigned 32-bit value for COMMGR; TryParse
                     // also accepts IPv6 text, which this conversion is not shown to handle.
                     uint u = ip.ToUint();
-                    _commgr = new COMMGR(drv_id, u, driver, 9000);
+                    _commgr = new COMMGR(drv_id, u, port, 9000);
                 }
 				else
 				{

@@ -164,9 +164,9 @@ namespace Obledex.PLC.Tools.LCWizard.Communication
             if (dataSource == DataSource.ParameterSettingChannel1 || dataSource == DataSource.ParameterSettingChannel2)
             {
                 dataList.Add(needSetDecimalPoint);
-                var result1 = ((As02lcCommunication)MyModuleCommunication).SetModuleSettingCommandDecimalPoint(dataSource, dataList);
+                var decimalPointResult = ((As02lcCommunication)MyModuleCommunication).SetModuleSettingCommandDecimalPoint(dataSource, dataList);
                 dataList.Clear();
-                return result.Result ? result1 : result;
+                return result.Result ? decimalPointResult : result;
             }
             return result;
         }
@@ -232,17 +232,17 @@ namespace Obledex.PLC.Tools.LCWizard.Communication
                     else if (ddfParameterValue.Type == DdfParameterTypeEnum.u32.ToString())
                     {
                         //為Delta.PLC.AS-wizard UCPARASET22.parsebytestou32 轉換，_bitconverter.GetBytes是錯的
-                        ushort data1 = queue.Dequeue();
+                        ushort lowWord = queue.Dequeue();
                         // The second word is the high half; for example, words 0x0001 followed by
                         // 0x0002 give 0x00020001.
-                        var data = (uint)((queue.Dequeue() << 16) + data1);
+                        var data = (uint)((queue.Dequeue() << 16) + lowWord);
                         ddfParameterValue.SetValue(data.ToString("X"));
                     }
                     else if (ddfParameterValue.Type == DdfParameterTypeEnum.fl32.ToString())
                     {
                         //為Delta.PLC.AS-wizard UCPARASET22.parsebytestou32 轉換，_bitconverter.GetBytes是錯的
-                        ushort data1 = queue.Dequeue();
-                        var data = Tool.ConvertUshortToFloat(queue.Dequeue(), data1);
+                        ushort lowWord = queue.Dequeue();
+                        var data = Tool.ConvertUshortToFloat(queue.Dequeue(), lowWord);
                         ddfParameterValue.SetValue(data.ToIEEE754HexString());
                     }
                     else
