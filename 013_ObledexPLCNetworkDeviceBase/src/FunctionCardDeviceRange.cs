@@ -75,8 +75,7 @@ namespace Obledex.PLC.Network.DeviceBase
             // With equal versions written differently, such as "1.0" and "1.0.0", IndexOf keeps
             // the first one in list order.
             var minValIndex = versions.IndexOf(versions.Min());
-            var minVersionString = allVersionString[minValIndex];
-            return minVersionString;
+            return allVersionString[minValIndex];
         }
 
     }

@@ -389,11 +389,9 @@ namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG
             switch (cpu_type)
             {
                 case DeviceType.AS:
-                    var asResult = LoadIni_As(load_ini);
-                    return asResult;
+                    return LoadIni_As(load_ini);
                 case DeviceType.AH:
-                    var ahResult = LoadIni_Ah(load_ini);
-                    return ahResult;
+                    return LoadIni_Ah(load_ini);
                 default:
                     return MyResult<IspSoftIniInfo>.Failure(Message.WrongCpuValue);
             }
