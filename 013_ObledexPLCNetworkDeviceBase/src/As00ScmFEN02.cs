@@ -28,12 +28,12 @@ namespace Obledex.PLC.Network.DeviceBase
         /// Card 1 uses physical port 0 with parameters 0 (card type) and 1 (protocol). Card 2 uses
         /// physical port 1 with parameters 20 and 21.
         /// </summary>
-        public readonly static ushort Card1_PhysicalPort_Id = (ushort)0;
-        public readonly static ushort Card2_PhysicalPort_Id = (ushort)1;
-        private const int Card1_Function_Card_Type = (int)0;
-        private const int Card1_Protocol = (int)1;
-        private const int Card2_Function_Card_Type = (int)20;
-        private const int Card2_Protocol = (int)21;
+        public readonly static ushort Card1_PhysicalPort_Id = 0;
+        public readonly static ushort Card2_PhysicalPort_Id = 1;
+        private const int Card1_Function_Card_Type = 0;
+        private const int Card1_Protocol = 1;
+        private const int Card2_Function_Card_Type = 20;
+        private const int Card2_Protocol = 21;
 
         public uint DEVICERANGE_D_SIZE { get; } = 0x14U;
 
