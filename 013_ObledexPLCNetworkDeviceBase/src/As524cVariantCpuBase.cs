@@ -280,8 +280,7 @@ namespace Obledex.PLC.Network.DeviceBase
 
         protected override bool IsRequiredToSubscribePropertyChangedEvent(IDdfParameterValue ddfParameterValue)
         {
-            bool isMatchKeyParameter = false;
-            return isMatchKeyParameter;
+            return false;
         }
 
         protected override void DdfParameterValue_PropertyChanged(object sender, PropertyChangedEventArgs e)
