@@ -19,7 +19,7 @@ namespace Obledex.PLC.Network.DeviceBase
         }
 
         /// <summary>
-        /// Returns SupportBuilder, which this partial class expects from another part of AhXxEn.
+        /// Returns SupportBuilder, the external tools that this module offers.
         /// </summary>
         public Builder[] CurrentSupportBuilder
         {
