@@ -1,4 +1,4 @@
-// Stand-in for Syncfusion WinForms namespaces that 017 names in using directives but takes no type from.
+// Stand-in for Syncfusion WinForms namespaces that the EIP Builder names in using directives but takes no type from.
 // Each holds one internal marker so that the directive compiles.
 namespace Syncfusion.Windows.Forms.Tools
 {

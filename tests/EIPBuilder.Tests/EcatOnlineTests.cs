@@ -41,7 +41,7 @@ namespace EIPBuilder.Tests
                 esi.Parse(Path.Combine(Driver.Folder, "ENIBuilder", "EtherCAT", "EcatCoupler.xml"), "", false);
                 esi.WriteDb(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ENIBuilder", "ESIIni", "schema.db"),
                     Path.Combine(Driver.Folder, "ENIBuilder", "ESIIni", "2.4096.1.db"), esi.Devices[0]);
-                // The ENI generator (018) that a save runs, as the build puts it beside the program.
+                // The ENI generator (EniBuilder) that a save runs, as the build puts it beside the program.
                 Directory.CreateDirectory(Path.Combine(Driver.Folder, "ENIBuilder", "ENI"));
                 foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "018_EniBuilder", "bin", "Debug")))
                     File.Copy(file, Path.Combine(Driver.Folder, "ENIBuilder", Path.GetFileName(file)));

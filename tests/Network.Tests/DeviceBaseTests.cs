@@ -11,7 +11,7 @@ using Xunit;
 namespace Network.Tests
 {
     /// <summary>
-    /// Module parameters and data exchange of the device base (013), made from the test DDFs.
+    /// Module parameters and data exchange of the device base (Obledex.PLC.Network.DeviceBase), made from the test DDFs.
     /// </summary>
     [Collection("DdfLibrary")]
     public class DeviceBaseTests

@@ -1,5 +1,5 @@
 // Stand-in for the static DataHandling helper of the maker's library, with the members that
-// the ESI parser (002) calls. Hex-aware number parsing is left to part 001's TypeConvert.
+// the ESI parser (Obledex.ESIPaser) calls. Hex-aware number parsing is left to the DataHandling project's TypeConvert.
 using System;
 using System.Globalization;
 using System.Text;

@@ -601,7 +601,7 @@ namespace DevExpress.XtraBars
             }
         }
 
-        /// <summary>Non-public, as in DevExpress: lays the bars out again when their form is shown (017's EdsParam calls it by reflection).</summary>
+        /// <summary>Non-public, as in DevExpress: lays the bars out again when their form is shown (the EIP Builder's EdsParam calls it by reflection).</summary>
         internal void Activate()
         {
             Build();

@@ -1,5 +1,5 @@
 // Stand-in for the EtherCAT ENI engine (see README, "Stand-ins"): writes a device and its slaves as a plain ENI
-// document under the root EncryptedEtherCATConfig, the name 017 reads it by (its content is plain XML): master,
+// document under the root EncryptedEtherCATConfig, the name the EIP Builder reads it by (its content is plain XML): master,
 // slaves with their process data, mailbox init commands, topology and DC, the cycle time and the process image.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how 017 calls it:
+// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how the EIP Builder calls it:
 // the controller that turns the diagram control's mouse input into edits of the model through the active
 // tool. The select tool selects the top node under the mouse and drags the selection; pressed on an end
 // handle of a selected line it hands over to the handle-move tool. The line tool draws a new line

@@ -1,4 +1,4 @@
-// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how 017 calls it:
+// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how the EIP Builder calls it:
 // the model, the root group of a diagram's nodes with the document's size and background, and the events
 // it raises (a node about to be inserted or removed, which a handler may cancel, and a node moved).
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how 017 calls it:
+// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how the EIP Builder calls it:
 // the node of a diagram model. A node lies in its parent's coordinates (a group has its own origin), has a
 // pin point (the top-left corner plus the pin offset, the centre unless set), a property bag, styles and
 // labels, and knows how to draw and hit-test itself. Every change is reported to the model.

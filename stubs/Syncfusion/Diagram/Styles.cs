@@ -1,4 +1,4 @@
-// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how 017 calls it:
+// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how the EIP Builder calls it:
 // the style objects of a node (line, fill, background, shadow, font, edit rights), the document size and
 // the enums that the callers set. A style tells its node when it changes, so the diagram repaints.
 using System;

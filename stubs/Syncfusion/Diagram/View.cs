@@ -1,4 +1,4 @@
-// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how 017 calls it:
+// Stand-in for the Syncfusion WinForms Diagram (Syncfusion.Windows.Forms.Diagram), written from how the EIP Builder calls it:
 // the view settings of a diagram control (background, grid, zoom, the renderer of selection handles) and
 // the control's node mouse events.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the Syncfusion WinForms Diagram control (Syncfusion.Windows.Forms.Diagram.Controls.Diagram),
-// written from how 017 calls it: a scrolling control that paints its model with GDI+ (document, nodes,
+// written from how the EIP Builder calls it: a scrolling control that paints its model with GDI+ (document, nodes,
 // selection marks and the active tool's preview), passes the mouse to its controller before raising the
 // control's own mouse events, accepts dropped data, and renders the model into an image.
 using System;
