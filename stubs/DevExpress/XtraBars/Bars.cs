@@ -621,7 +621,7 @@ namespace DevExpress.XtraBars
             foreach (var link in links)
             {
                 if (link.BeginGroup && views.Count > 0)
-                    views.Add(inMenu ? (ToolStripItem)new ToolStripSeparator() : new ToolStripSeparator());
+                    views.Add(new ToolStripSeparator());
                 views.Add(link.Item.CreateView(link, inMenu, manager));
             }
             return views.ToArray();
