@@ -583,7 +583,7 @@ namespace Obledex.PLC.Network.Operator
 
                                     if (item is IIOLinkDeviceProcessData iOLinkDeviceProcessData)
                                     {
-                                        (iOLinkDeviceProcessData as ITagBehavior).ClearAllTag();
+                                        iOLinkDeviceProcessData.ClearAllTag();
                                     }
                                 }
                             }
@@ -629,7 +629,7 @@ namespace Obledex.PLC.Network.Operator
                                                                                  && x.TagType == TagType.IoLinkDevice).ToList();
                             if (actionsIoLink.Any())
                             {
-                                (iOLinkDeviceProcessData as ITagBehavior).LoadTagFromFile(actionsIoLink);
+                                iOLinkDeviceProcessData.LoadTagFromFile(actionsIoLink);
                             }
                         }
                     }
@@ -716,7 +716,7 @@ namespace Obledex.PLC.Network.Operator
                     {
                         if (device is IIOLinkDeviceProcessData iOLinkDeviceProcessData)
                         {
-                            if ((iOLinkDeviceProcessData as ITagBehavior).GetAllTagList().Any(x => !string.IsNullOrWhiteSpace(x.TagName)
+                            if (iOLinkDeviceProcessData.GetAllTagList().Any(x => !string.IsNullOrWhiteSpace(x.TagName)
                                                                                                    || !string.IsNullOrWhiteSpace(x.TagComment)))
                             {
                                 return false;

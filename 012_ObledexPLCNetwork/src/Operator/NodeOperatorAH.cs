@@ -1704,7 +1704,7 @@ namespace Obledex.PLC.Network.Operator
                                 if (device is DeviceBase.IIOLinkDeviceProcessData processData)
                                 {
                                     var name = $"{hardwareConfiguration.ProductInfo.DetailModuleType}_AH_{rackIndex}_{slotIndex}_{device.PortId}";
-                                    ((ITagBehavior)processData).SetDefaultName(name, skipAlreadyExist, _nodeInfo.AutoCorrectTagName);
+                                    processData.SetDefaultName(name, skipAlreadyExist, _nodeInfo.AutoCorrectTagName);
                                 }
                             }
                         }

@@ -714,7 +714,7 @@ namespace Obledex.PLC.Network.Structure
             
             
             //將AH500參數匯入AH500EN，並依過去方式逐一轉換
-            foreach (var param in ((HardwareConfiguration)new AhCpu531En(DiaReader.GetDeviceIdByProdName("AHCPU531-EN"), true, false, RoughProductSeries.AH)).ParameterBehavior.DdfParameterValueList.OrderBy(x => x.Param_N))
+            foreach (var param in new AhCpu531En(DiaReader.GetDeviceIdByProdName("AHCPU531-EN"), true, false, RoughProductSeries.AH).ParameterBehavior.DdfParameterValueList.OrderBy(x => x.Param_N))
             {
                 //因為不需要RTC開關設定，所以異動
                 if (param.Param_N == 25)

@@ -381,7 +381,7 @@ namespace Obledex.PLC.Network.Structure
                 // Racks are matched by their position in the list, not by Number. The first rack
                 // replaces the existing main backplane, and every later rack is appended as an
                 // extension backplane.
-                foreach (Rack rack in (List<Rack>)hwHwInfo.RackList)
+                foreach (Rack rack in hwHwInfo.RackList)
                 {
                     if (rackIndex == 0)
                     {
@@ -462,12 +462,12 @@ namespace Obledex.PLC.Network.Structure
                 }
 
                 // 配置電源單元
-                foreach (Rack rack in (List<Rack>)hwHwInfo.RackList)
+                foreach (Rack rack in hwHwInfo.RackList)
                 {
                     // Here racks are looked up by Number minus 1, unlike the positional loop
                     // above, so the result depends on the numbers in the file matching the order
                     // of the racks.
-                    System.Guid rackId = GetRackIdByRackIndex((int)rack.Number - 1);
+                    System.Guid rackId = GetRackIdByRackIndex(rack.Number - 1);
                     if (rackId == default)
                     {
                         string errMsg = string.Format(Language.Message.FailedToLoadPowerModule, rack.Number);

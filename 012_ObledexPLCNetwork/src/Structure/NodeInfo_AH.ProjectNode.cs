@@ -151,8 +151,8 @@ namespace Obledex.PLC.Network.Structure
                     {
                         var emptyDataExchangeItem = new Ah5x0DataExchangeItem
                         {
-                            Flag = (ushort)0,
-                            StationAddress = (ushort)0,
+                            Flag = 0,
+                            StationAddress = 0,
                             RefreshCycle = 0,
                             Timeout = 0,
                             Enable = 0,
@@ -161,19 +161,19 @@ namespace Obledex.PLC.Network.Structure
                             ReadQuantity = 0,
                             ReadAddress = 0,
                             ReadDataType = 0,
-                            ReadFunctionCode = (ushort)0,
-                            ReadQuantity1 = (ushort)0,
+                            ReadFunctionCode = 0,
+                            ReadQuantity1 = 0,
                             ReadAddress1 = 0,
-                            ReadQuantity2 = (ushort)0,
+                            ReadQuantity2 = 0,
                             ReadAddress2 = 0,
-                            OutAddress = (ushort)0,
+                            OutAddress = 0,
                             WriteQuantity = 0,
                             WriteAddress = 0,
                             WriteDataType = 0,
-                            WriteFunctionCode = (ushort)0,
-                            WriteQuantity1 = (ushort)0,
+                            WriteFunctionCode = 0,
+                            WriteQuantity1 = 0,
                             WriteAddress1 = 0,
-                            WriteQuantity2 = (ushort)0,
+                            WriteQuantity2 = 0,
                             WriteAddress2 = 0,
                         };
                         emptyDataExchangeItemList.Add(emptyDataExchangeItem);

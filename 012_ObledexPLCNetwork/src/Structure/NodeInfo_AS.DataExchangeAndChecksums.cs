@@ -27,7 +27,7 @@ namespace Obledex.PLC.Network.Structure
             {
                 var asDataExchange = new AsDataExchange();
 
-                var ddfMenu = moduleBase.FieldBus.HardwareConfiguration.DataExchangeBehavior.GetDataExchangeMenu().FirstOrDefault(x => x.Id == Convert.ToByte(dataExchangeTable.Id)) as IDataExchangeMenu;
+                var ddfMenu = moduleBase.FieldBus.HardwareConfiguration.DataExchangeBehavior.GetDataExchangeMenu().FirstOrDefault(x => x.Id == Convert.ToByte(dataExchangeTable.Id));
 
                 // Tables without a matching menu entry are left out of the result.
                 if (ddfMenu != null)

@@ -223,7 +223,7 @@ namespace Obledex.PLC.Network.Structure
                         if (m.FieldBus.HardwareConfiguration.ProductInfo.DetailModuleType == DetailModuleType.Main)
                         {
                             device.PositionSide = ModulePosition.Left;
-                            device.RackNo = (ushort)0;
+                            device.RackNo = 0;
                             device.SlotIndex = 0;
                         }
                         else if (m.FieldBus.HardwareConfiguration.ProductInfo.DetailModuleType == DetailModuleType.PowerModule || m.IsGroupMaster)
@@ -329,9 +329,9 @@ namespace Obledex.PLC.Network.Structure
                         // Length, function code and most multi-byte fields are reversed before
                         // writing because BinaryWriter writes little-endian. The packet expects
                         // them high byte first.
-                        writer.Write(((ushort)totalContentLength).ReverseBytes()); //data.Length
+                        writer.Write(totalContentLength.ReverseBytes()); //data.Length
                         ushort functionCode = 0x0000;
-                        writer.Write(((ushort)functionCode).ReverseBytes());//function code
+                        writer.Write(functionCode.ReverseBytes());//function code
 
                         writer.Write(info.AsSeriesInfo.MpuModuleAmount);//MPU_MOD_DN	
                         writer.Write(info.AsSeriesInfo.RemoteModuleAmount, 0, info.AsSeriesInfo.RemoteModuleAmount.Length);//module amount
@@ -343,7 +343,7 @@ namespace Obledex.PLC.Network.Structure
 
                         // The hex string is taken only after the CRC is written, so each packet
                         // string ends with its own checksum.
-                        sectionOne = ((byte[])stream.ToArray()).ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
+                        sectionOne = stream.ToArray().ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
                     }
 
                 }
@@ -364,9 +364,9 @@ namespace Obledex.PLC.Network.Structure
                             // rack.ModuleAmount matching the entries in SlotInfoList.
                             ushort totalContentLength = (ushort)(7 + rack.ModuleAmount * 20);
 
-                            writer.Write(((ushort)totalContentLength).ReverseBytes()); //data.Length
+                            writer.Write(totalContentLength.ReverseBytes()); //data.Length
                             ushort functionCode = 0x0001;
-                            writer.Write(((ushort)functionCode).ReverseBytes());//function code
+                            writer.Write(functionCode.ReverseBytes());//function code
 
                             writer.Write(rack.BID);//BID
                             // The extension flag is derived from BID, and only BID 1 is marked
@@ -393,12 +393,12 @@ namespace Obledex.PLC.Network.Structure
                             // The CRC is computed over this rack's packet only, because each rack
                             // gets a fresh stream.
                             var toCrcByteArray = stream.ToArray();
-                            ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(((byte[])toCrcByteArray).ToList());
+                            ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(toCrcByteArray.ToList());
                             writer.Write(crcCheck);// crcCheck
                             // The array is read again so the hex text includes the CRC that was
                             // just appended.
                             toCrcByteArray = stream.ToArray();
-                            sectionTwo = sectionTwo + ((byte[])toCrcByteArray).ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
+                            sectionTwo = sectionTwo + toCrcByteArray.ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
                         }
 
                     }
@@ -417,9 +417,9 @@ namespace Obledex.PLC.Network.Structure
                         // the CRC excluded.
                         ushort totalContentLength = 6;
 
-                        writer.Write(((ushort)totalContentLength).ReverseBytes()); //data.Length
+                        writer.Write(totalContentLength.ReverseBytes()); //data.Length
                         ushort functionCode = 0x0002;
-                        writer.Write(((ushort)functionCode).ReverseBytes());//function code
+                        writer.Write(functionCode.ReverseBytes());//function code
 
                         writer.Write(info.AsSeriesInfo.IOConfigChecksum);//IOConfigChecksum	
                         writer.Write(info.AsSeriesInfo.IOConfigQuantity.ReverseBytes());//IOConfigQuantity
@@ -427,7 +427,7 @@ namespace Obledex.PLC.Network.Structure
                         ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(stream.ToArray().ToList());
                         writer.Write(crcCheck);
 
-                        sectionThree = ((byte[])stream.ToArray()).ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
+                        sectionThree = stream.ToArray().ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
                     }
 
 
@@ -451,7 +451,7 @@ namespace Obledex.PLC.Network.Structure
                                 ushort totalContentLength = (ushort)(8 + 2 * slot.ConfigDataLength);
 
                                 writer.Write(totalContentLength.ReverseBytes()); //data.Length
-                                ushort functionCode = (ushort)3;
+                                ushort functionCode = 3;
                                 writer.Write(functionCode.ReverseBytes());//function code
 
                                 writer.Write(rack.BID);//BID	
@@ -466,11 +466,11 @@ namespace Obledex.PLC.Network.Structure
 
                                 writer.Write(slot.ConfigDataChecksum);//IOModuleCfgChecksum	
                                 var toCrcByteArray = stream.ToArray();
-                                ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(((byte[])toCrcByteArray).ToList());
+                                ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(toCrcByteArray.ToList());
                                 writer.Write(crcCheck);
 
                                 toCrcByteArray = stream.ToArray();
-                                sectionFour = sectionFour + ((byte[])toCrcByteArray).ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
+                                sectionFour = sectionFour + toCrcByteArray.ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
 
                             }
 
@@ -503,13 +503,13 @@ namespace Obledex.PLC.Network.Structure
                             }
 
                             var toCrcByteArray = stream.ToArray();
-                            ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(((byte[])toCrcByteArray).ToList());
+                            ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(toCrcByteArray.ToList());
                             writer.Write(crcCheck);
 
                             toCrcByteArray = stream.ToArray();
 
 
-                            sectionFive = sectionFive + ((byte[])toCrcByteArray).ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
+                            sectionFive = sectionFive + toCrcByteArray.ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
                         }
 
 
@@ -590,11 +590,11 @@ namespace Obledex.PLC.Network.Structure
                                 writer.Write(dataExchange.Checksum.ReverseBytes());//MODBUS_DATA_EXCHANGE_Checksum_Value
 
                                 var toCrcByteArray = stream.ToArray();
-                                ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(((byte[])toCrcByteArray).ToList());
+                                ushort crcCheck = (ushort)DataConvert.CalculateCRCCheckSum(toCrcByteArray.ToList());
                                 writer.Write(crcCheck);
 
                                 toCrcByteArray = stream.ToArray();
-                                sectionFive = sectionFive + ((byte[])toCrcByteArray).ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
+                                sectionFive = sectionFive + toCrcByteArray.ByteArrayToHexString().ToUpper();//transfer the stream to the hexString Data
                             }
 
 

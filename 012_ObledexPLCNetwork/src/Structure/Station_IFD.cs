@@ -37,7 +37,7 @@ namespace Obledex.PLC.Network.Structure
             var itemList = new List<PurchasingItem>();
             // One purchasing item is made for each module that the master node reports, in that
             // order, and duplicates are kept; with no modules, the list is empty.
-            var moduleBaseList = this.MasterNode.GetAllModuleInfoList().Select<ModuleInfo, ModuleBase>((Func<ModuleInfo, ModuleBase>)(x => x.Modulebase));
+            var moduleBaseList = this.MasterNode.GetAllModuleInfoList().Select<ModuleInfo, ModuleBase>(x => x.Modulebase);
 
             foreach (var moduleBase in moduleBaseList)
                 AddPurchasingItem(moduleBase.FieldBus.HardwareConfiguration.ProductInfo.Name, moduleBase.FieldBus.HardwareConfiguration.DdfInfo.Product.ProductInformation.ProdDescrName, moduleBase.FieldBus.HardwareConfiguration.DdfInfo.UserDefine.PurchaseList);
@@ -108,7 +108,7 @@ namespace Obledex.PLC.Network.Structure
             // The tree entry for this lookup is only present after AddStation has added the
             // LocalModules node, and a station-level node like that one has an empty network id;
             // with no match, treeCustomNode is null and reading its ID throws.
-            var treeCustomNode = _ProjectList.FirstOrDefault<ProjectTreeCustomNode>((Func<ProjectTreeCustomNode, bool>)(x => x.StationId == stationId && x.NetworkId == networkId && x.NodeId == nodeId &&  x.Type == ProjectTreeNodeType.LocalModules));
+            var treeCustomNode = _ProjectList.FirstOrDefault<ProjectTreeCustomNode>(x => x.StationId == stationId && x.NetworkId == networkId && x.NodeId == nodeId &&  x.Type == ProjectTreeNodeType.LocalModules);
             var newName = this.GetNodeOperator(nodeId).GetNodeName(rackId);
             var treeCustomNode2 = new ProjectTreeCustomNode(treeCustomNode.ID, newName, ProjectTreeNodeType.VirtualRack, stationId, networkId, nodeId: nodeId, rackId: rackId);
             _ProjectList.Add(treeCustomNode2);
@@ -125,14 +125,14 @@ namespace Obledex.PLC.Network.Structure
             var projectTreeNodeType = ProjectTreeNodeType.VirtualRack;
             // This matches only rack folders whose network id is empty, so it finds the folder
             // that AddVirtualRackFolder added when AddNode was called with Guid.Empty.
-            var treeCustomNode = _ProjectList.FirstOrDefault<ProjectTreeCustomNode>((Func<ProjectTreeCustomNode, bool>)(x =>
+            var treeCustomNode = _ProjectList.FirstOrDefault<ProjectTreeCustomNode>(x =>
             {
                 if (x.StationId != stationId)
                     return false;
                 if (x.NetworkId != Guid.Empty || x.NodeId != nodeId)
                     return false;
                 return x.Type == projectTreeNodeType;
-            }));
+            });
             var treeCustomNode2 = new ProjectTreeCustomNode(treeCustomNode.ID, nodeDisplayText, ProjectTreeNodeType.Module, stationId, nodeId: nodeId, rackId: rackIdByRackIndex, moduleId: moduleBase.Id);
             _ProjectList.Add(treeCustomNode2);
         }

@@ -1081,7 +1081,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                         {
                             //舊的還能用，用舊的 比較好UX
 
-                            firstParameter.SetValue(((uint)startValueStartFrom).ToString("X"));
+                            firstParameter.SetValue(startValueStartFrom.ToString("X"));
 
                             IDeviceRangeInformation ddfParamType;
 
@@ -1111,7 +1111,7 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                             }
                             else
                             {
-                                firstParameter.SetValue(((uint)AvailableDevice.ReturnValue).ToString("X"));
+                                firstParameter.SetValue(AvailableDevice.ReturnValue.ToString("X"));
 
                                 IDeviceRangeInformation ddfParamType;
 
