@@ -540,10 +540,9 @@ namespace Obledex.PLC.Network.Operator
             {
                 return null;
             }
-            var port = md
+            return md
                        .FieldBus.GetPhysicalPorts(protocolType)
                        .FirstOrDefault(x => x.Id == element.PortId);
-            return port;
         }
 
         private NodeOperator NewNodeOperator(Guid? nodeId)

@@ -611,8 +611,7 @@ namespace Obledex.PLC.Network.Operator
             {
                 return null;
             }
-            var result = matchRack.GetSlotIndex(moduleId);
-            return result;
+            return matchRack.GetSlotIndex(moduleId);
         }
 
         /// <summary>

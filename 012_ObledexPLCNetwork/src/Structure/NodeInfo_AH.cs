@@ -161,8 +161,7 @@ namespace Obledex.PLC.Network.Structure
             {
                 if (_AskYesNoQuestion(Language.Common.Confirm, Message.ReplaceRackSure) is true)
                 {
-                    Guid rackId = AddRackInfo(deviceId, insertRackId,true);
-                    return rackId;
+                    return AddRackInfo(deviceId, insertRackId,true);
                 }
 
                 return Guid.Empty;
