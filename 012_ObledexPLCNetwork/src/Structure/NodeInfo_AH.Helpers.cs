@@ -78,8 +78,8 @@ namespace Obledex.PLC.Network.Structure
                                 {
                                     // SI2_ASCII text is stored as UTF-16LE bytes in hex, while
                                     // ASCII and CHAR below use the system default code page.
-                                    string tmmp = Encoding.Unicode.GetBytes(moduleBlockParamData.Value).ByteArrayToHexString();
-                                    ddfParam.SetValue(tmmp);
+                                    string unicodeHex = Encoding.Unicode.GetBytes(moduleBlockParamData.Value).ByteArrayToHexString();
+                                    ddfParam.SetValue(unicodeHex);
                                 }
                                 else if (ddfParam.FieldType == FieldType.ASCII || ddfParam.FieldType == FieldType.CHAR)
                                 {

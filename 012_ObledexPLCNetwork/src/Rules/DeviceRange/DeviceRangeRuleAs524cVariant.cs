@@ -40,20 +40,20 @@ namespace Obledex.PLC.Network.Rules.DeviceRange
                 {
                     // Mapped parameter ranges come first, then the module's own input and output
                     // ranges, each only if its size is non-zero.
-                    var var = x.FieldBus.HardwareConfiguration.ParameterBehavior.DdfParameterValueList.Where(d => d.MappingInformation != null).Select(d => d.MappingInformation).Cast<IDeviceRangeInformation>().ToList();
+                    var deviceRanges = x.FieldBus.HardwareConfiguration.ParameterBehavior.DdfParameterValueList.Where(d => d.MappingInformation != null).Select(d => d.MappingInformation).Cast<IDeviceRangeInformation>().ToList();
                     if (x.FieldBus.HardwareConfiguration.Register.DeviceRange.Input.Size > 0)
                     {
-                        var.Add(x.FieldBus.HardwareConfiguration.Register.DeviceRange.Input);
+                        deviceRanges.Add(x.FieldBus.HardwareConfiguration.Register.DeviceRange.Input);
                     }
 
                     if (x.FieldBus.HardwareConfiguration.Register.DeviceRange.Output.Size > 0)
                     {
-                        var.Add(x.FieldBus.HardwareConfiguration.Register.DeviceRange.Output);
+                        deviceRanges.Add(x.FieldBus.HardwareConfiguration.Register.DeviceRange.Output);
                     }
                     // Lets the caller amend the list for each module before it is flattened into
                     // the result.
-                    postProcessing?.Invoke(x.Id, var);
-                    return var;
+                    postProcessing?.Invoke(x.Id, deviceRanges);
+                    return deviceRanges;
                 })
                 .ToList();
         }
