@@ -184,7 +184,7 @@ namespace Obledex.PLC.DescriptionFile.DdfParameter
                     // SrcParamNo must be a decimal integer string; int.Parse throws otherwise. A
                     // rule whose source parameter is absent from this version is skipped.
                     var srcParam_N = int.Parse(assocPar.SrcParamNo);
-                    var tmp = _ddfParameterValueList.FirstOrDefault(x => (long)x.Param_N == srcParam_N);
+                    var tmp = _ddfParameterValueList.FirstOrDefault(x => x.Param_N == srcParam_N);
                     if (tmp == null)
                     {
                         continue;

@@ -480,7 +480,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
         // FirstOrDefault returns null when no parameter has this id. That case is reported as a
         // failed result.
-        ParameterInfo modifyParam = parameterInfoList.FirstOrDefault(x => (long)x.Id == paramId);
+        ParameterInfo modifyParam = parameterInfoList.FirstOrDefault(x => x.Id == paramId);
         if (modifyParam == null)
         {
           return new MyResult { Result = false, ErrorMessage = "Param-" + paramId + " is not found." };

@@ -17,7 +17,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 			// A blank field string leaves the entry untouched and still counts as success.
 			if (string.IsNullOrWhiteSpace(allFields))
 			{
-				return MyResult<AssemNBase>.OK((AssemNBase)null);
+				return MyResult<AssemNBase>.OK(null);
 			}
 			IReadOnlyList<string> fieldList = EdsConvert.GetFieldList(allFields);
 			uint fieldNumber = 1u;
@@ -323,7 +323,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 				}
 				assemNBase.MemberList = memberList;
 			}
-			return MyResult<AssemNBase>.OK((AssemNBase)null);
+			return MyResult<AssemNBase>.OK(null);
 		}
 	}
 }

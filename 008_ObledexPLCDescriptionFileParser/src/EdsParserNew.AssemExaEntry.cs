@@ -103,7 +103,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                                 return MyResult<AssemExaNBase>.Failure("Cannot be referenced.");
                             }
 
-                            assemExaNBase.Size = (ushort)p.DataSize;
+                            assemExaNBase.Size = p.DataSize;
                         }
                         else
                         {

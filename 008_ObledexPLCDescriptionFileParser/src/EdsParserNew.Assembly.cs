@@ -286,21 +286,21 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     if (!variantNResult.Result) return MyResult<Assembly>.Failure($"[{mySection}] - {key} - {variantNResult.ErrorMessage}");
 
                     ((VariantN)variantNBase).Name = variantNResult.ReturnValue.Name;
-                    ((VariantNBase)variantNBase).HelpString = variantNResult.ReturnValue.HelpString;
+                    variantNBase.HelpString = variantNResult.ReturnValue.HelpString;
                     ((VariantN)variantNBase).SwitchSelectorField = variantNResult.ReturnValue.SwitchSelectorField;
                     ((VariantN)variantNBase).SwitchSelector = variantNResult.ReturnValue.SwitchSelector;
-                    ((VariantNBase)variantNBase).HaveBitOffset = variantNResult.ReturnValue.HaveBitOffset;
+                    variantNBase.HaveBitOffset = variantNResult.ReturnValue.HaveBitOffset;
                     // BitOffset and BitOffsetNumber are copied only when present, otherwise the
                     // registered instance keeps its defaults.
-                    if (((VariantNBase)variantNBase).HaveBitOffset)
+                    if (variantNBase.HaveBitOffset)
                     {
-                        ((VariantNBase)variantNBase).BitOffset = variantNResult.ReturnValue.BitOffset;
+                        variantNBase.BitOffset = variantNResult.ReturnValue.BitOffset;
                         ((VariantN)variantNBase).BitOffsetNumber = variantNResult.ReturnValue.BitOffsetNumber;
                     }
 
-                    ((VariantNBase)variantNBase).FirstSelectionValue = variantNResult.ReturnValue.FirstSelectionValue;
+                    variantNBase.FirstSelectionValue = variantNResult.ReturnValue.FirstSelectionValue;
                     ((VariantN)variantNBase).FirstSelectionEntry = variantNResult.ReturnValue.FirstSelectionEntry;
-                    ((VariantNBase)variantNBase).SecondSelectionValue = variantNResult.ReturnValue.SecondSelectionValue;
+                    variantNBase.SecondSelectionValue = variantNResult.ReturnValue.SecondSelectionValue;
                     ((VariantN)variantNBase).SecondSelectionEntry = variantNResult.ReturnValue.SecondSelectionEntry;
                     ((VariantN)variantNBase).SubsequentSelectionList = variantNResult.ReturnValue.SubsequentSelectionList;
                 }
@@ -319,21 +319,21 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     if (!variantExaNResult.Result) return MyResult<Assembly>.Failure($"[{mySection}] - {key} - {variantExaNResult.ErrorMessage}");
 
                     ((VariantExaN)variantNBase).Name = variantExaNResult.ReturnValue.Name;
-                    ((VariantNBase)variantNBase).HelpString = variantExaNResult.ReturnValue.HelpString;
+                    variantNBase.HelpString = variantExaNResult.ReturnValue.HelpString;
                     ((VariantExaN)variantNBase).SwitchSelectorField = variantExaNResult.ReturnValue.SwitchSelectorField;
                     ((VariantExaN)variantNBase).SwitchSelector = variantExaNResult.ReturnValue.SwitchSelector;
-                    ((VariantNBase)variantNBase).HaveBitOffset = variantExaNResult.ReturnValue.HaveBitOffset;
+                    variantNBase.HaveBitOffset = variantExaNResult.ReturnValue.HaveBitOffset;
                     // Same rule as for plain variants: offset fields are copied only when
                     // HaveBitOffset is set.
-                    if (((VariantNBase)variantNBase).HaveBitOffset)
+                    if (variantNBase.HaveBitOffset)
                     {
-                        ((VariantNBase)variantNBase).BitOffset = variantExaNResult.ReturnValue.BitOffset;
+                        variantNBase.BitOffset = variantExaNResult.ReturnValue.BitOffset;
                         ((VariantExaN)variantNBase).BitOffsetNumber = variantExaNResult.ReturnValue.BitOffsetNumber;
                     }
 
-                    ((VariantNBase)variantNBase).FirstSelectionValue = variantExaNResult.ReturnValue.FirstSelectionValue;
+                    variantNBase.FirstSelectionValue = variantExaNResult.ReturnValue.FirstSelectionValue;
                     ((VariantExaN)variantNBase).FirstSelectionEntry = variantExaNResult.ReturnValue.FirstSelectionEntry;
-                    ((VariantNBase)variantNBase).SecondSelectionValue = variantExaNResult.ReturnValue.SecondSelectionValue;
+                    variantNBase.SecondSelectionValue = variantExaNResult.ReturnValue.SecondSelectionValue;
                     ((VariantExaN)variantNBase).SecondSelectionEntry = variantExaNResult.ReturnValue.SecondSelectionEntry;
                     ((VariantExaN)variantNBase).SubsequentSelectionList = variantExaNResult.ReturnValue.SubsequentSelectionList;
                 }

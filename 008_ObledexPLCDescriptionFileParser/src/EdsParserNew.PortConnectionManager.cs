@@ -113,8 +113,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 // port number
                 var rUint = EdsConvert.ToEdsUint(portListEntryValue[3], 0, UInt16.MaxValue);
                 if (!rUint.Result) return MyResult<Port>.Failure($"[{section}] - {entry} - {rUint.ErrorMessage}");
-                // The range check passes only 0 to 65535, so the cast to ushort cannot overflow.
-                edsInfoPortN.PortNumber = (ushort)rUint.ReturnValue;
+                edsInfoPortN.PortNumber = rUint.ReturnValue;
 
                 // port routing capabilities
                 if (portListEntryValue.Count >= 5)
@@ -245,10 +244,9 @@ namespace Obledex.PLC.DescriptionFile.Parser
             entry = "MaxConnEstTime";
             if (entrys.Contains(entry))
             {
-                // The range is capped at 65535, so the cast to ushort below is lossless.
                 var rMCET = EdsConvert.ToEdsUint(edsFile.ReadString(section, entry, string.Empty), 0, UInt16.MaxValue);
                 if (!rMCET.Result) return MyResult<ConnectionManager>.Failure($"[{section}] - {entry} - {rMCET.ErrorMessage}");
-                edsInfoConnectionManager.MaxConnEstTime = (ushort)rMCET.ReturnValue;
+                edsInfoConnectionManager.MaxConnEstTime = rMCET.ReturnValue;
             }
 
             return MyResult<ConnectionManager>.OK(edsInfoConnectionManager);
