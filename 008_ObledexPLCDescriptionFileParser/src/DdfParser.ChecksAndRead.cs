@@ -50,8 +50,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
             if (parameterListTag == null)
             {
-                string xml1 = "Param \"OrigVersion\" has no value.";
-                return new MyResult { Result = false, ErrorMessage = xml1 };
+                return new MyResult { Result = false, ErrorMessage = "Param \"OrigVersion\" has no value." };
             }
 
             IEnumerable<XElement> parameterList = parameterListTag.Elements();
@@ -60,8 +59,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
             {
                 if (parameter.Attribute("Field") == null)
                 {
-                    string xml = parameter.Name.ToString() + " \"Field\" has no value.";
-                    return new MyResult() { Result = false, ErrorMessage = xml };
+                    return new MyResult() { Result = false, ErrorMessage = parameter.Name.ToString() + " \"Field\" has no value." };
                 }
 
                 #region Check BitPar Value and Default Value
@@ -75,15 +73,13 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     XElement bitParTag = xmlElement.Element("OrigVersion").Element("BitPar");
                     if (bitParTag == null)
                     {
-                        string xml = parameter.Name.ToString() + " \"BitPar\" has no value.";
-                        return new MyResult() { Result = false, ErrorMessage = xml };
+                        return new MyResult() { Result = false, ErrorMessage = parameter.Name.ToString() + " \"BitPar\" has no value." };
                     }
 
                     XElement bitPar = bitParTag.Elements().FirstOrDefault(x => x.Name.LocalName == parameter.Name.LocalName);
                     if (bitPar == null)
                     {
-                        string xml = parameter.Name.ToString() + " \"BitPar\" has no value.";
-                        return new MyResult() { Result = false, ErrorMessage = xml };
+                        return new MyResult() { Result = false, ErrorMessage = parameter.Name.ToString() + " \"BitPar\" has no value." };
 
                     }
 
@@ -96,16 +92,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         stringDefault = stringDefault.Replace("0x", string.Empty);
                         if (!(UInt32.TryParse(stringDefault, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out intDefault)))
                         {
-                            string xml = bitPar.Name.ToString() + " \"Default\" has wrong value.";
-                            return new MyResult() { Result = false, ErrorMessage = xml };
+                            return new MyResult() { Result = false, ErrorMessage = bitPar.Name.ToString() + " \"Default\" has wrong value." };
                         }
                     }
                     else
                     {
                         if (!(UInt32.TryParse(stringDefault, out intDefault)))
                         {
-                            string xml = bitPar.Name.ToString() + " \"Default\" has wrong value.";
-                            return new MyResult() { Result = false, ErrorMessage = xml };
+                            return new MyResult() { Result = false, ErrorMessage = bitPar.Name.ToString() + " \"Default\" has wrong value." };
                         }
                     }
 
@@ -124,8 +118,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         int size;
                         if (!Int32.TryParse(item.Attribute("Size").Value, out size))
                         {
-                            string xml = bitPar.Name.ToString() + " \"BitPar Size\" has wrong value.";
-                            return new MyResult() { Result = false, ErrorMessage = xml };
+                            return new MyResult() { Result = false, ErrorMessage = bitPar.Name.ToString() + " \"BitPar Size\" has wrong value." };
                         }
                         string stringDefaultBit = item.Attribute("Default").Value;
                         if (stringDefaultBit.Contains("0x"))
@@ -134,16 +127,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             uint intDefaultBit;
                             if (!(UInt32.TryParse(stringDefaultBit, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out intDefaultBit)))
                             {
-                                string xml = bitPar.Name.ToString() + " \"BitPar Default\" has wrong value.";
-                                return new MyResult() { Result = false, ErrorMessage = xml };
+                                return new MyResult() { Result = false, ErrorMessage = bitPar.Name.ToString() + " \"BitPar Default\" has wrong value." };
                             }
 
                             // A child default must fit in Size bits. For example, Size 2 with 0x5
                             // gives 0x5 >> 2 = 1, so it is rejected.
                             if ((intDefaultBit >> size) != 0)
                             {
-                                string xml = bitPar.Name.ToString() + " \"BitPar Default and Size\" has wrong value.";
-                                return new MyResult() { Result = false, ErrorMessage = xml };
+                                return new MyResult() { Result = false, ErrorMessage = bitPar.Name.ToString() + " \"BitPar Default and Size\" has wrong value." };
                             }
 
                             // Because the shift above guarantees each value fits in its Size bits,
@@ -158,8 +149,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                             uint intDefaultBit;
                             if (!(UInt32.TryParse(stringDefaultBit, out intDefaultBit)))
                             {
-                                string xml = bitPar.Name.ToString() + " \"BitPar Default\" has wrong value.";
-                                return new MyResult() { Result = false, ErrorMessage = xml };
+                                return new MyResult() { Result = false, ErrorMessage = bitPar.Name.ToString() + " \"BitPar Default\" has wrong value." };
                             }
 
                             calculatedBitParValue = calculatedBitParValue + (intDefaultBit << bitIndex);
@@ -169,10 +159,8 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
                     if (calculatedBitParValue != intDefault)
                     {
-                        string xml = bitPar.Name.ToString() + " \"BitPar Default Value\" (" + "0x" + calculatedBitParValue.ToString("X") + ") different with " +
-                                     "\"parameter Default Value\" (" + "0x" + intDefault.ToString("X") + ")";
-
-                        return new MyResult() { Result = false, ErrorMessage = xml };
+                        return new MyResult() { Result = false, ErrorMessage = bitPar.Name.ToString() + " \"BitPar Default Value\" (" + "0x" + calculatedBitParValue.ToString("X") + ") different with " +
+                                     "\"parameter Default Value\" (" + "0x" + intDefault.ToString("X") + ")" };
                     }
                 }
 
@@ -188,16 +176,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
                     if (comboParTag == null)
                     {
-                        string xml = "\"ComboPar\" has no value.";
-                        return new MyResult() { Result = false, ErrorMessage = xml };
+                        return new MyResult() { Result = false, ErrorMessage = "\"ComboPar\" has no value." };
                     }
 
                     XElement comboPar = comboParTag.Elements().FirstOrDefault(x => x.Name.LocalName == parameter.Name.LocalName);
 
                     if (comboPar == null)
                     {
-                        string xml = "\"ComboPar\" has no value.";
-                        return new MyResult() { Result = false, ErrorMessage = xml };
+                        return new MyResult() { Result = false, ErrorMessage = "\"ComboPar\" has no value." };
                     }
 
                 }
@@ -256,8 +242,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 string pNo = (string)item.Attribute("SrcParamNo");
                 if (string.IsNullOrEmpty(pNo))
                 {
-                    string xml = item.Name.ToString() + " Mandatory attribute \"SrcParamNo\" has no value.";
-                    return new MyResult { Result = false, ErrorMessage = xml };
+                    return new MyResult { Result = false, ErrorMessage = item.Name.ToString() + " Mandatory attribute \"SrcParamNo\" has no value." };
                 }
                 // The check runs a second time only to return its error message. The result is the
                 // same both times.
@@ -268,8 +253,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 pNo = (string)item.Attribute("DstParamNo");
                 if (string.IsNullOrEmpty(pNo))
                 {
-                    string xml = item.Name.ToString() + " Mandatory attribute \"DstParamNo\" has no value.";
-                    return new MyResult { Result = false, ErrorMessage = xml };
+                    return new MyResult { Result = false, ErrorMessage = item.Name.ToString() + " Mandatory attribute \"DstParamNo\" has no value." };
                 }
                 if (!CheckParameterExist(parameterList, pNo).Result)
                 {
@@ -278,20 +262,17 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
                 if (string.IsNullOrEmpty((string)item.Attribute("Condition")))
                 {
-                    string xml = item.Name.ToString() + " Mandatory attribute \"Condition\" has no value.";
-                    return new MyResult { Result = false, ErrorMessage = xml };
+                    return new MyResult { Result = false, ErrorMessage = item.Name.ToString() + " Mandatory attribute \"Condition\" has no value." };
                 }
 
                 if (string.IsNullOrEmpty((string)item.Attribute("SrcValue1")))
                 {
-                    string xml = item.Name.ToString() + " Mandatory attribute \"SrcValue1\" has no value.";
-                    return new MyResult { Result = false, ErrorMessage = xml };
+                    return new MyResult { Result = false, ErrorMessage = item.Name.ToString() + " Mandatory attribute \"SrcValue1\" has no value." };
                 }
 
                 if (string.IsNullOrEmpty((string)item.Attribute("Control")))
                 {
-                    string xml = item.Name.ToString() + " Mandatory attribute \"Control\" has no value.";
-                    return new MyResult { Result = false, ErrorMessage = xml };
+                    return new MyResult { Result = false, ErrorMessage = item.Name.ToString() + " Mandatory attribute \"Control\" has no value." };
                 }
             }
 
