@@ -964,22 +964,22 @@ namespace Obledex.PLC.DescriptionFile.Manager
                         FileExtension.CopyAndSetFileNotReadOnly(filePath, destPathEds);
                     }
 
-                    DirectoryInfo di3 = new DirectoryInfo(edsSrcDir);
-                    var iconEdsQ2 = di3.GetFiles().ToList();
-                    if (iconEdsQ2.Count != 0)
+                    DirectoryInfo edsSrcDirInfo = new DirectoryInfo(edsSrcDir);
+                    var edsSrcFiles = edsSrcDirInfo.GetFiles().ToList();
+                    if (edsSrcFiles.Count != 0)
                     {
                         // Only an icon named exactly like the EDS with ".png" or ".bmp" is copied.
                         // If both exist, whichever GetFiles lists first wins.
-                        var icon2 = iconEdsQ2.FirstOrDefault(x => x.Name.Equals(edsFileName + ".png") || x.Name.Equals(edsFileName + ".bmp"));
-                        if (icon2 != null)
+                        var icon = edsSrcFiles.FirstOrDefault(x => x.Name.Equals(edsFileName + ".png") || x.Name.Equals(edsFileName + ".bmp"));
+                        if (icon != null)
                         {
-                            var icon2Src = Path.Combine(edsSrcDir, icon2.Name);
-                            var icon2Dst = Path.Combine(ProjectInfo.DESCRIPTION_PATH_EIPEDS,
-                                icon2.Name);
-                            if (!icon2Src.Equals(icon2Dst))
+                            var iconSrc = Path.Combine(edsSrcDir, icon.Name);
+                            var iconDst = Path.Combine(ProjectInfo.DESCRIPTION_PATH_EIPEDS,
+                                icon.Name);
+                            if (!iconSrc.Equals(iconDst))
                             {
-                                FileExtension.CopyAndSetFileNotReadOnly(Path.Combine(edsSrcDir, icon2.Name),
-                                    Path.Combine(ProjectInfo.DESCRIPTION_PATH_EIPEDS, icon2.Name));
+                                FileExtension.CopyAndSetFileNotReadOnly(Path.Combine(edsSrcDir, icon.Name),
+                                    Path.Combine(ProjectInfo.DESCRIPTION_PATH_EIPEDS, icon.Name));
                             }
                         }
                     }

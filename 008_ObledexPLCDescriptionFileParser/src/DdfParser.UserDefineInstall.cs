@@ -479,9 +479,9 @@ namespace Obledex.PLC.DescriptionFile.Parser
             // Icons are looked up in a folder named by the attribute argument under the DDF
             // description path. A .png wins over a .bmp with the same name, and the bundled
             // Unknown image is the fallback when neither exists.
-            var pngPath = Path.Combine(Obledex.PLC.Define.Project.ProjectInfo.DESCRIPTION_PATH_DDF, attribute);
-            var filePath_png = Path.Combine(pngPath, $"{fileName}.png");
-            var filePath_bmp = Path.Combine(pngPath, $"{fileName}.bmp");
+            var iconFolder = Path.Combine(Obledex.PLC.Define.Project.ProjectInfo.DESCRIPTION_PATH_DDF, attribute);
+            var filePath_png = Path.Combine(iconFolder, $"{fileName}.png");
+            var filePath_bmp = Path.Combine(iconFolder, $"{fileName}.bmp");
             if (File.Exists(filePath_png))
             {
                 if (!_imageCache.ContainsKey(filePath_png))

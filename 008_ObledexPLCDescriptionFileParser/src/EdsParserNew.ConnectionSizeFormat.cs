@@ -49,14 +49,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
                     // The digits after the prefix are read as a UDINT over the full 32-bit range.
                     // For example, "Param12" becomes 12.
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("Param".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("Param".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         sizeInstance = null;
                         sizeEnum = ConnetcionManager_ConnectionN_Size.Decimal;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     // The type test keeps a ProxyParamN with the same number from matching a Param
                     // reference. ParamN and ProxyParamN share one list and one numbering field.
@@ -84,14 +84,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - Not any Param entry.");
                     }
 
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("ProxyParam".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("ProxyParam".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         sizeInstance = null;
                         sizeEnum = ConnetcionManager_ConnectionN_Size.Decimal;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     // This is the mirror of the Param lookup. Only ProxyParamN entries can match,
                     // even though they sit in the same ParameterList.
@@ -113,15 +113,15 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     // A plain size must fit in 16 bits (0 to 65535). A value such as 70000 fails
                     // here, even though referenced parameters allow 32-bit numbers. The parsed
                     // number itself is stored, boxed, in sizeInstance.
-                    var result000 = EdsConvert.ToEdsUint(context, 0, 65535);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUint(context, 0, 65535);
+                    if (!parseResult.Result)
                     {
                         sizeInstance = null;
                         sizeEnum = ConnetcionManager_ConnectionN_Size.Decimal;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
 
-                    sizeInstance = result000.ReturnValue;
+                    sizeInstance = parseResult.ReturnValue;
                     sizeEnum = ConnetcionManager_ConnectionN_Size.UINT;
                     #endregion
                 }
@@ -156,14 +156,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - Not any Param entry.");
                     }
 
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("Param".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("Param".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         formatInstance = null;
                         formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     var target = parameters.FirstOrDefault(@x => @x is ParamN && @x.Number == number);
                     if (target == null)
@@ -188,14 +188,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - Not any AssemExa entry.");
                     }
 
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("AssemExa".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("AssemExa".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         formatInstance = null;
                         formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     // AssemExaN, AssemN and ProxyAssemN all share AssemList and are numbered
                     // separately. The type test picks the right kind, so "AssemExa3" and "Assem3"
@@ -223,14 +223,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - Not any Assem entry.");
                     }
 
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("Assem".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("Assem".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         formatInstance = null;
                         formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     // Only AssemN entries match here, so an AssemExaN or ProxyAssemN with the same
                     // number is skipped.
@@ -257,14 +257,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - Not any Assem entry.");
                     }
 
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("ProxyAssem".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("ProxyAssem".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         formatInstance = null;
                         formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     // This branch reads the same AssemList as Assem and AssemExa, but only
                     // ProxyAssemN entries can match.
@@ -291,14 +291,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - Not any Array entry.");
                     }
 
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("Array".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("Array".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         formatInstance = null;
                         formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     // Arrays have their own list, so no type test is needed. Null slots in the
                     // list are skipped.
@@ -317,14 +317,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 else if (context.StartsWith("ConstructedParam"))
                 {
                     #region <<ConstructedParam>>
-                    var result000 = EdsConvert.ToEdsUdint(context.Substring("ConstructedParam".Length), 0u, uint.MaxValue);
-                    if (!result000.Result)
+                    var parseResult = EdsConvert.ToEdsUdint(context.Substring("ConstructedParam".Length), 0u, uint.MaxValue);
+                    if (!parseResult.Result)
                     {
                         formatInstance = null;
                         formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;
-                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + result000.ErrorMessage);
+                        return MyResult<ConnectionManager>.Failure("[" + section + "] - " + entry + " - " + parseResult.ErrorMessage);
                     }
-                    var number = result000.ReturnValue;
+                    var number = parseResult.ReturnValue;
 
                     formatInstance = null;
                     formatEnum = ConnetcionManager_ConnectionN_Format.Nothing;

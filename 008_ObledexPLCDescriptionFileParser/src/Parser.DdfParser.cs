@@ -227,11 +227,11 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 return img;
             }
 
-            System.IO.DirectoryInfo ddfDeviceProdSimIconfolder2 = new System.IO.DirectoryInfo(ddfDeviceProdSimIconfolderPath);
-            if (ddfDeviceProdSimIconfolder2.Exists)
+            System.IO.DirectoryInfo sharedProdSimIconfolder = new System.IO.DirectoryInfo(ddfDeviceProdSimIconfolderPath);
+            if (sharedProdSimIconfolder.Exists)
             {
                 //獲得ProdSimIcon資料夾裡面所有檔案
-                List<System.IO.FileInfo> ddfDeviceProdSimIconfolderfiles = ddfDeviceProdSimIconfolder2.GetFiles().ToList();
+                List<System.IO.FileInfo> ddfDeviceProdSimIconfolderfiles = sharedProdSimIconfolder.GetFiles().ToList();
                 //如果有檔案
                 if (ddfDeviceProdSimIconfolderfiles.Count != 0)
                 {
