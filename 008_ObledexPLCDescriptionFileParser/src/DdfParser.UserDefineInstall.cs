@@ -306,7 +306,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                         ProdCode = (ushort)prodCode,
                         MajRev = (ushort)majRev,
                         MinRev = (ushort)minRev,
-                    } as IEds;
+                    };
                     edsList.Add(eds);
                 }
                 else
@@ -444,7 +444,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     ProtocolType = protocolType.GetEnumValueFromPrimaryKeyword<ProtocolType>(),
                     Connections = connections,
                     DupData = dupData,
-                } as IDataExchange;
+                };
                 dataExchangeList.Add(dataExchange);
             }
 
