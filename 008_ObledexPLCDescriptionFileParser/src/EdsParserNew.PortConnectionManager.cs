@@ -318,14 +318,14 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
                 // The object is created only after field 0 converts, so an entry that fails there
                 // never produces a T.
-                T edsInfoConnectionManager_ProxyConnect_1 = new T();
-                edsInfoConnectionManager_ProxyConnect_1.Number = number;
-                edsInfoConnectionManager_ProxyConnect_1.TriggerAndTransport = rTAT.ReturnValue;
+                T edsInfoConnectionN = new T();
+                edsInfoConnectionN.Number = number;
+                edsInfoConnectionN.TriggerAndTransport = rTAT.ReturnValue;
 
                 // 連線參數
                 rTAT = EdsConvert.ToEdsDword(connectionEntryValue[1], 0, uint.MaxValue);
                 if (!rTAT.Result) return MyResult<ConnectionManager>.Failure($"[{section}] - {entry} - {rTAT.ErrorMessage}");
-                edsInfoConnectionManager_ProxyConnect_1.ConnectionParameters = rTAT.ReturnValue;
+                edsInfoConnectionN.ConnectionParameters = rTAT.ReturnValue;
 
                 // These flags stay false for every type except ProxyConnectN, so all other kinds
                 // always parse all thirteen fields below.
@@ -345,7 +345,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
 
                 // For ProxyConnectN, a field that IsModule accepts is recorded as a flag, and the
                 // normal parse of that field is skipped. Its value property is then left unset.
-                if (edsInfoConnectionManager_ProxyConnect_1 is ProxyConnectN edsInfoProxyConnect)
+                if (edsInfoConnectionN is ProxyConnectN edsInfoProxyConnect)
                 {
                     if (EdsConvert.IsModule(connectionEntryValue[2].Trim()))
                         isModuleOtoTRPI = edsInfoProxyConnect.IsModuleOtoTRPI = true;
@@ -383,8 +383,8 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     // the "[section] - entry" prefix used elsewhere.
                     var rOtoTRPI = ConnectionAnalysisParameters(connectionEntryValue[2].Trim(), edsInfoAssembly, edsInfoParams, out object remoteOutputParameters, out ConnetcionManager_ConnectionN_RPI remoteOutputParametersField);
                     if (!rOtoTRPI.Result) return rOtoTRPI;
-                    edsInfoConnectionManager_ProxyConnect_1.OtoTRPI = remoteOutputParameters;
-                    edsInfoConnectionManager_ProxyConnect_1.OtoTRPIField = remoteOutputParametersField;
+                    edsInfoConnectionN.OtoTRPI = remoteOutputParameters;
+                    edsInfoConnectionN.OtoTRPIField = remoteOutputParametersField;
                 }
 
                 // OtoTSize
@@ -392,16 +392,16 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     var rOtoTSize = ConnectionAnalysisParameters(connectionEntryValue[3].Trim(), edsInfoAssembly, edsInfoParams, out object remoteOutputSize, out ConnetcionManager_ConnectionN_Size remoteOutputSizeField);
                     if (!rOtoTSize.Result) return rOtoTSize;
-                    edsInfoConnectionManager_ProxyConnect_1.OtoTSize = remoteOutputSize;
-                    edsInfoConnectionManager_ProxyConnect_1.OtoTSizeField = remoteOutputSizeField;
+                    edsInfoConnectionN.OtoTSize = remoteOutputSize;
+                    edsInfoConnectionN.OtoTSizeField = remoteOutputSizeField;
                 }
                 // OtoTFormat
                 if (isModuleOtoTFormat == false)
                 {
                     var rOtoTFormat = ConnectionAnalysisParameters(connectionEntryValue[4].Trim(), edsInfoAssembly, edsInfoParams, out object remoteOutputFormat, out ConnetcionManager_ConnectionN_Format remoteOutputFormatField);
                     if (!rOtoTFormat.Result) return rOtoTFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.OtoTFormat = remoteOutputFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.OtoTFormatField = remoteOutputFormatField;
+                    edsInfoConnectionN.OtoTFormat = remoteOutputFormat;
+                    edsInfoConnectionN.OtoTFormatField = remoteOutputFormatField;
                 }
 
                 // TtoORPI
@@ -409,24 +409,24 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     var rTtoORPI = ConnectionAnalysisParameters(connectionEntryValue[5].Trim(), edsInfoAssembly, edsInfoParams, out object remoteInputParameters, out ConnetcionManager_ConnectionN_RPI remoteInputParametersField);
                     if (!rTtoORPI.Result) return rTtoORPI;
-                    edsInfoConnectionManager_ProxyConnect_1.TtoORPI = remoteInputParameters;
-                    edsInfoConnectionManager_ProxyConnect_1.TtoORPIField = remoteInputParametersField;
+                    edsInfoConnectionN.TtoORPI = remoteInputParameters;
+                    edsInfoConnectionN.TtoORPIField = remoteInputParametersField;
                 }
                 // TtoOSize
                 if (isModuleTtoOSize == false)
                 {
                     var rTtoOSize = ConnectionAnalysisParameters(connectionEntryValue[6].Trim(), edsInfoAssembly, edsInfoParams, out object remoteInputSize, out ConnetcionManager_ConnectionN_Size remoteInputSizeField);
                     if (!rTtoOSize.Result) return rTtoOSize;
-                    edsInfoConnectionManager_ProxyConnect_1.TtoOSize = remoteInputSize;
-                    edsInfoConnectionManager_ProxyConnect_1.TtoOSizeField = remoteInputSizeField;
+                    edsInfoConnectionN.TtoOSize = remoteInputSize;
+                    edsInfoConnectionN.TtoOSizeField = remoteInputSizeField;
                 }
                 // TtoOFormat
                 if (isModuleTtoOFormat == false)
                 {
                     var rTtoOFormat = ConnectionAnalysisParameters(connectionEntryValue[7].Trim(), edsInfoAssembly, edsInfoParams, out object remoteInputFormat, out ConnetcionManager_ConnectionN_Format remoteInputFormatField);
                     if (!rTtoOFormat.Result) return rTtoOFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.TtoOFormat = remoteInputFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.TtoOFormatField = remoteInputFormatField;
+                    edsInfoConnectionN.TtoOFormat = remoteInputFormat;
+                    edsInfoConnectionN.TtoOFormatField = remoteInputFormatField;
                 }
 
                 // ProxyConfigSize
@@ -434,16 +434,16 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     var rProxyConfigSize = ConnectionAnalysisParameters(connectionEntryValue[8].Trim(), edsInfoAssembly, edsInfoParams, out object proxyConfigurationSize, out ConnetcionManager_ConnectionN_Size proxyConfigurationSizeField);
                     if (!rProxyConfigSize.Result) return rProxyConfigSize;
-                    edsInfoConnectionManager_ProxyConnect_1.ProxyConfigSize = proxyConfigurationSize;
-                    edsInfoConnectionManager_ProxyConnect_1.ProxyConfigSizeField = proxyConfigurationSizeField;
+                    edsInfoConnectionN.ProxyConfigSize = proxyConfigurationSize;
+                    edsInfoConnectionN.ProxyConfigSizeField = proxyConfigurationSizeField;
                 }
                 // ProxyConfigFormat
                 if (isModuleProxyConfigFormat == false)
                 {
                     var rProxyConfigFormat = ConnectionAnalysisParameters(connectionEntryValue[9].Trim(), edsInfoAssembly, edsInfoParams, out object proxyConfigurationFormat, out ConnetcionManager_ConnectionN_Format proxyConfigurationFormatField);
                     if (!rProxyConfigFormat.Result) return rProxyConfigFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.ProxyConfigFormat = proxyConfigurationFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.ProxyConfigFormatField = proxyConfigurationFormatField;
+                    edsInfoConnectionN.ProxyConfigFormat = proxyConfigurationFormat;
+                    edsInfoConnectionN.ProxyConfigFormatField = proxyConfigurationFormatField;
                 }
 
                 // TargetConfigSize
@@ -451,16 +451,16 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     var rTargetConfigSize = ConnectionAnalysisParameters(connectionEntryValue[10].Trim(), edsInfoAssembly, edsInfoParams, out object targetConfigurationSize, out ConnetcionManager_ConnectionN_Size targetConfigurationSizeField);
                     if (!rTargetConfigSize.Result) return rTargetConfigSize;
-                    edsInfoConnectionManager_ProxyConnect_1.TargetConfigSize = targetConfigurationSize;
-                    edsInfoConnectionManager_ProxyConnect_1.TargetConfigSizeField = targetConfigurationSizeField;
+                    edsInfoConnectionN.TargetConfigSize = targetConfigurationSize;
+                    edsInfoConnectionN.TargetConfigSizeField = targetConfigurationSizeField;
                 }
                 // TargetConfigFormat
                 if (isModuleTargetConfigFormat == false)
                 {
                     var rTargetConfigFormat = ConnectionAnalysisParameters(connectionEntryValue[11].Trim(), edsInfoAssembly, edsInfoParams, out object targetConfigurationFormat, out ConnetcionManager_ConnectionN_Format targetConfigurationFormatField);
                     if (!rTargetConfigFormat.Result) return rTargetConfigFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.TargetConfigFormat = targetConfigurationFormat;
-                    edsInfoConnectionManager_ProxyConnect_1.TargetConfigFormatField = targetConfigurationFormatField;
+                    edsInfoConnectionN.TargetConfigFormat = targetConfigurationFormat;
+                    edsInfoConnectionN.TargetConfigFormatField = targetConfigurationFormatField;
                 }
 
                 // ConnectionNameString
@@ -470,7 +470,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     // not.
                     var rConnectionNameString = EdsConvert.ToEdsString(connectionEntryValue[12].Trim());
                     if (!rConnectionNameString.Result) return MyResult<ConnectionManager>.Failure($"[{section}] - {entry} - {rConnectionNameString.ErrorMessage}");
-                    edsInfoConnectionManager_ProxyConnect_1.ConnectionNameString = rConnectionNameString.ReturnValue;
+                    edsInfoConnectionN.ConnectionNameString = rConnectionNameString.ReturnValue;
                 }
 
                 // HelpString
@@ -478,7 +478,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     var rHelpString = EdsConvert.ToEdsString(connectionEntryValue[13].Trim());
                     if (!rHelpString.Result) return MyResult<ConnectionManager>.Failure($"[{section}] - {entry} - {rHelpString.ErrorMessage}");
-                    edsInfoConnectionManager_ProxyConnect_1.HelpString = rHelpString.ReturnValue;
+                    edsInfoConnectionN.HelpString = rHelpString.ReturnValue;
                 }
 
                 // Path
@@ -486,13 +486,13 @@ namespace Obledex.PLC.DescriptionFile.Parser
                 {
                     var rPath = EdsConvert.ToEdsString(connectionEntryValue[14].Trim());
                     if (!rPath.Result) return MyResult<ConnectionManager>.Failure($"[{section}] - {entry} - {rPath.ErrorMessage}");
-                    edsInfoConnectionManager_ProxyConnect_1.Path = rPath.ReturnValue;
+                    edsInfoConnectionN.Path = rPath.ReturnValue;
                 }
                 #endregion
 
                 // The list keeps the order of the keys in the file, not the order of the entry
                 // numbers.
-                connectionList.Add(edsInfoConnectionManager_ProxyConnect_1);
+                connectionList.Add(edsInfoConnectionN);
             }
 
             // A success always returns a null value here. The caller must take the data from
