@@ -184,14 +184,12 @@ namespace Obledex.ESIPaser
 
         private bool WriteInfoTypeToDb(ModelEsiOperator esiOp, InfoTypeInfo infoTypeInfo)
         {
-            bool result = esiOp.AddInfoType(infoTypeInfo);
-            return result;
+            return esiOp.AddInfoType(infoTypeInfo);
         }
 
         private bool WriteObjectToDb(ModelEsiOperator esiOp, List<DicObjectInfo> objList)
         {
-            bool result = esiOp.AddObjectType(objList);
-            return result;
+            return esiOp.AddObjectType(objList);
         }
 
         private bool WriteDataTypeToDb(ModelEsiOperator esiOp, List<DicDataTypeInfo> dataTypelist)
@@ -276,7 +274,7 @@ namespace Obledex.ESIPaser
                         if (subIdx == subTemp)
                         {
                             type = DeviceIni.ReadString(s, "Type", "", 1000);
-                            break;;
+                            break;
                         }
                     }
                     break;
@@ -1422,7 +1420,7 @@ namespace Obledex.ESIPaser
                     {
                         // The hex default value is widened to ulong, so its range is still that of
                         // uint.
-                        obj.InfoDefaultValue = (ulong)ParseHexInt(indexNode.Value); 
+                        obj.InfoDefaultValue = ParseHexInt(indexNode.Value); 
                     }
                     indexNode = objNode.SelectSingleNode("Info/DefaultData");
                     if (indexNode != null)

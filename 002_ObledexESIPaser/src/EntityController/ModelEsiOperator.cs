@@ -64,8 +64,7 @@ namespace Obledex.ESIPaser.EntityController
             _infoType.Add(infoType);
 
             // Returns true when any row, including child rows, was written.
-            var result = _infoType.SaveChanges();
-            return result > 0;
+            return _infoType.SaveChanges() > 0;
         }
 
         private void SetPort(InfoTypePortInfo port, InfoType infoType)
@@ -139,8 +138,7 @@ namespace Obledex.ESIPaser.EntityController
             }
             // All data types in the list are saved in one SaveChanges call. The result is true if
             // at least one row was written, so an empty list returns false.
-            var result = _dataTypeType.SaveChanges();
-            return result > 0;
+            return _dataTypeType.SaveChanges() > 0;
         }
 
         public bool AddObjectType(List<DicObjectInfo> objList)
@@ -184,8 +182,7 @@ namespace Obledex.ESIPaser.EntityController
             }
             // Objects are saved together in one call. An empty list writes nothing and returns
             // false.
-            var result = _objectType.SaveChanges();
-            return result > 0;
+            return _objectType.SaveChanges() > 0;
         }
 
         public List<string> GetDataTypeEnumInfoList(string dataType)
@@ -203,8 +200,7 @@ namespace Obledex.ESIPaser.EntityController
                 return null;
             }
 
-            var result = query.DataTypeType_EnumInfoType.Select(x => x.Enum).ToList();
-            return result;
+            return query.DataTypeType_EnumInfoType.Select(x => x.Enum).ToList();
         }
 
         public List<DataTypeType_SubItemType> GetDataTypeSubItemList(string dataType)
@@ -220,14 +216,12 @@ namespace Obledex.ESIPaser.EntityController
             {
                 return null;
             }
-            var result = query.DataTypeType_SubItemType.ToList();
-            return result;
+            return query.DataTypeType_SubItemType.ToList();
         }
 
         public DataTypeType GetDataType(string dataType)
         {
-            var query = _dataTypeType.Where(x => x.Name == dataType);
-            return query;
+            return _dataTypeType.Where(x => x.Name == dataType);
         }
 
         public DataTypeType_ArrayInfoType GetDataTypeArrayInfo(string dataType)
@@ -246,15 +240,13 @@ namespace Obledex.ESIPaser.EntityController
                 return null;
             }
 
-            var result = query.DataTypeType_ArrayInfoType.FirstOrDefault();
-            return result;
+            return query.DataTypeType_ArrayInfoType.FirstOrDefault();
         }
 
         public List<ObjectType> GetObjectList()
         {
             // Loads every object entry into memory at once.
-            var query = _objectType.GetAll().ToList();
-            return query;
+            return _objectType.GetAll().ToList();
         }
 
         public List<ObjectType_ObjectInfoType_SubItem> GetObjectInfoSubItemList(ObjectType obj)
@@ -275,9 +267,7 @@ namespace Obledex.ESIPaser.EntityController
             {
                 return null;
             }
-            var result = query.FirstOrDefault().ObjectType_ObjectInfoType_SubItem.ToList();
-
-            return result;
+            return query.FirstOrDefault().ObjectType_ObjectInfoType_SubItem.ToList();
         }
 
         public string GetMyDataType(ObjectType obj)
@@ -300,8 +290,7 @@ namespace Obledex.ESIPaser.EntityController
             }
             // A structured data type takes its effective type from its first sub-item. A data type
             // with no sub-items, or no matching data type, leaves the entry's own Type in effect.
-            var result = query.DataTypeType_SubItemType.FirstOrDefault().Type;
-            return result;
+            return query.DataTypeType_SubItemType.FirstOrDefault().Type;
         }
 
         public string GetMySize(ObjectType obj)
@@ -322,8 +311,7 @@ namespace Obledex.ESIPaser.EntityController
             }
             // The size comes from the first sub-item in the same way, so a record's first sub-item
             // decides the bit size, not the sum of all sub-items.
-            var result = query.DataTypeType_SubItemType.FirstOrDefault().BitSize;
-            return result;
+            return query.DataTypeType_SubItemType.FirstOrDefault().BitSize;
         }
 
         /// <summary>
@@ -348,9 +336,8 @@ namespace Obledex.ESIPaser.EntityController
             }
             // Every sub-item counts here, unlike the type and size lookups, which read only the
             // first sub-item.
-            var qq = query.DataTypeType_SubItemType.ToList();
             string strR = string.Empty;
-            foreach (var item in qq)
+            foreach (var item in query.DataTypeType_SubItemType.ToList())
             {
                 strR += item.Flags_PdoMapping;
             }
