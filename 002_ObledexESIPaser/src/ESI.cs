@@ -142,9 +142,9 @@ namespace Obledex.ESIPaser
             return true;
         }
 
-        public bool WriteDb(string tempDb, string dbFileName, DeviceInfo device)
+        public bool WriteDb(string templateDb, string dbFileName, DeviceInfo device)
         {
-            if (!File.Exists(tempDb))
+            if (!File.Exists(templateDb))
             {
                 return false;
             }
@@ -152,7 +152,7 @@ namespace Obledex.ESIPaser
             {
                 // The template database is copied over any existing target, and every write below
                 // goes into that copy.
-                File.Copy(tempDb, dbFileName, true);
+                File.Copy(templateDb, dbFileName, true);
             }
             catch (Exception)
             { return false; }
@@ -1244,7 +1244,7 @@ namespace Obledex.ESIPaser
                     dataType.BitSize = int.Parse(typeNode.Value);
                     // The result is ignored as well. A malformed EnumInfo stops enum collection
                     // for this type, but the type is still kept.
-                    PasrserEnumInfo(dataType.enumInfo, dataTypeNode);
+                    ParseEnumInfo(dataType.enumInfo, dataTypeNode);
                     typeNode = dataTypeNode.SelectSingleNode("BaseType");
                     if (typeNode != null)
                     {
@@ -1270,7 +1270,7 @@ namespace Obledex.ESIPaser
             return true;
         }
 
-        private bool PasrserEnumInfo(Dictionary<string, string> enumInfo, XPathNavigator dataTypeNode)
+        private bool ParseEnumInfo(Dictionary<string, string> enumInfo, XPathNavigator dataTypeNode)
         {
             XPathNodeIterator l = dataTypeNode.Select("EnumInfo");
             while (l.MoveNext())
@@ -1278,19 +1278,19 @@ namespace Obledex.ESIPaser
                 if (l.Current != null)
                 {
                     // data
-                    XPathNavigator subItemNode = l.Current;
+                    XPathNavigator enumInfoNode = l.Current;
 
                     string text = string.Empty;
                     string enums = string.Empty;
 
-                    XPathNavigator nameOrEnumNameNode = subItemNode.SelectSingleNode("Text");
+                    XPathNavigator nameOrEnumNameNode = enumInfoNode.SelectSingleNode("Text");
                     if (nameOrEnumNameNode == null)
                     {
                         return false;
                     }
                     text = nameOrEnumNameNode.Value;
 
-                    nameOrEnumNameNode = subItemNode.SelectSingleNode("Enum");
+                    nameOrEnumNameNode = enumInfoNode.SelectSingleNode("Enum");
                     if (nameOrEnumNameNode == null)
                     {
                         return false;
@@ -1460,7 +1460,7 @@ namespace Obledex.ESIPaser
                 {
                     string[] sArray = new string[2];
                     string name = string.Empty;
-                    ulong? dateValue = null;
+                    ulong? defaultValue = null;
 
                     XPathNavigator xpathNavi = l.Current;
                     XPathNavigator nameOrNode = xpathNavi.SelectSingleNode("Name");
@@ -1470,13 +1470,13 @@ namespace Obledex.ESIPaser
                     nameOrNode = xpathNavi.SelectSingleNode("Info/DefaultValue");
                     if (nameOrNode != null)
                     {
-                        dateValue = ParseHexInt(nameOrNode.Value);
+                        defaultValue = ParseHexInt(nameOrNode.Value);
                     }
 
                     sArray[0] = name;
                     // A missing default value gives an empty string, because a null ulong? turns
                     // into "".
-                    sArray[1] = dateValue.ToString();
+                    sArray[1] = defaultValue.ToString();
                     subItemlist.Add(sArray);
                 }
             }
