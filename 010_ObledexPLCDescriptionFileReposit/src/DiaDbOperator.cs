@@ -116,7 +116,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             // Rows with no link in any of the four formats are removed. Because this query is lazy
             // and the loop removes through DB, the enumeration throws if RemoveDia removes from
             // this same list.
-            var all = _DIA_W_Device.Where(x => x.DdfDeviceId == null && x.EdsDeviceId == null && x.EsiDeviceId == null && x.IoddDeviceId == null); ;
+            var all = _DIA_W_Device.Where(x => x.DdfDeviceId == null && x.EdsDeviceId == null && x.EsiDeviceId == null && x.IoddDeviceId == null);
             foreach (var x in all)
             {
                 DB.RemoveDia(x.Id);
