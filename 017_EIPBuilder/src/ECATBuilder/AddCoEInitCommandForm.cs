@@ -476,13 +476,13 @@ namespace ECATBuilder
         private List<string[]> CreateobjSubItem(string objSubName, string objSubDefaultData)
         {
             List<string[]> objSubItemArry = new List<string[]>();
-            string[] temp1 = objSubName.Split(new char[] { ',' });
-            string[] temp2 = objSubDefaultData.Split(new char[] { ',' });
-            for (int i = 0; i < temp1.Length; i++)
+            string[] subNames = objSubName.Split(new char[] { ',' });
+            string[] subDefaults = objSubDefaultData.Split(new char[] { ',' });
+            for (int i = 0; i < subNames.Length; i++)
             {
                 string[] sufObjItem = new string[2];
-                sufObjItem[0] = temp1[i];
-                sufObjItem[1] = temp2[i];
+                sufObjItem[0] = subNames[i];
+                sufObjItem[1] = subDefaults[i];
                 objSubItemArry.Add(sufObjItem);
             }
             return objSubItemArry;

@@ -673,10 +673,10 @@ namespace EIPBuilder.UpDown.UpDownload
                         for (int index = 0; index < DeLenthDefine.TOTAL_LENGTH; index++)
                             temp[index] = 0;
 
-                        byte[] temp1 = BitConverter.GetBytes(count);
+                        byte[] countBytes = BitConverter.GetBytes(count);
                         // Only the low byte of the slot index goes into byte 1, so the index is
                         // taken modulo 256.
-                        temp[1] = temp1[0];
+                        temp[1] = countBytes[0];
 
                         /* LRC calculate */
                         DataExFileProcess m_DataExFileProcess = DataExFileProcess.GetInstance(TModuleInfo);
@@ -687,12 +687,12 @@ namespace EIPBuilder.UpDown.UpDownload
                         temp[(DeLenthDefine.TOTAL_LENGTH - 1)] = varify1;
 
                         List<byte[]> packstemp = Utility.DataHandling.FragmentPacket(temp, DeLenthDefine.AS300_MAX_TOTAL_LENGTH);
-                        int temp4 = 0;
-                        for (int temp3 = 0; temp3 < packstemp.Count; temp3++)
+                        int offset = 0;
+                        for (int piece = 0; piece < packstemp.Count; piece++)
                         {
                             AHPacketFactory mAHPacketFactory = new AHPacketFactory();
-                            mAHPacketFactory.Set4222FuncParams(Utility.CommSetInfo.GetStationNo(), AccessCode, 0x601, count * 0x1000 + temp4);
-                            byte[] packet = mAHPacketFactory.Pack(packstemp[temp3], packstemp[temp3].Length);
+                            mAHPacketFactory.Set4222FuncParams(Utility.CommSetInfo.GetStationNo(), AccessCode, 0x601, count * 0x1000 + offset);
+                            byte[] packet = mAHPacketFactory.Pack(packstemp[piece], packstemp[piece].Length);
                             bool result;
                             result = communication.RecvCommandPacket(packet, ref RecvCommandPackage, ref ErrorMessage);
                             if (!result) return false;
@@ -706,7 +706,7 @@ namespace EIPBuilder.UpDown.UpDownload
 
                             // The offset advances by the maximum piece size. This matches each
                             // piece's start, because only the last piece can be shorter.
-                            temp4 += DeLenthDefine.AS300_MAX_TOTAL_LENGTH;
+                            offset += DeLenthDefine.AS300_MAX_TOTAL_LENGTH;
                         }
 
                     }
@@ -721,12 +721,12 @@ namespace EIPBuilder.UpDown.UpDownload
                     byte[] temp = new byte[DeLenthDefine.TOTAL_LENGTH];
                     Array.Copy(DataList, DeLenthDefine.TOTAL_LENGTH * count, temp, 0, DeLenthDefine.TOTAL_LENGTH);
                     List<byte[]> packstemp = Utility.DataHandling.FragmentPacket(temp, DeLenthDefine.AS300_MAX_TOTAL_LENGTH);
-                    int temp4 = 0;
-                    for (int temp3 = 0; temp3 < packstemp.Count; temp3++)
+                    int offset = 0;
+                    for (int piece = 0; piece < packstemp.Count; piece++)
                     {
                         AHPacketFactory mAHPacketFactory = new AHPacketFactory();
-                        mAHPacketFactory.Set4222FuncParams(Utility.CommSetInfo.GetStationNo(), AccessCode, 0x601, count * 0x1000 + temp4);
-                        byte[] packet = mAHPacketFactory.Pack(packstemp[temp3], packstemp[temp3].Length);
+                        mAHPacketFactory.Set4222FuncParams(Utility.CommSetInfo.GetStationNo(), AccessCode, 0x601, count * 0x1000 + offset);
+                        byte[] packet = mAHPacketFactory.Pack(packstemp[piece], packstemp[piece].Length);
                         bool result;
                         result = communication.RecvCommandPacket(packet, ref RecvCommandPackage, ref ErrorMessage);
                         if (!result) return false;
@@ -738,7 +738,7 @@ namespace EIPBuilder.UpDown.UpDownload
                         result = HandleTableCheck(ref tRecvBuf);
                         if (!result) return false;
 
-                        temp4 += DeLenthDefine.AS300_MAX_TOTAL_LENGTH;
+                        offset += DeLenthDefine.AS300_MAX_TOTAL_LENGTH;
                     }
                     return true;
                 }
@@ -841,10 +841,10 @@ namespace EIPBuilder.UpDown.UpDownload
                         for (int index = 0; index < DeLenthDefine.TOTAL_LENGTH; index++)
                             temp[index] = 0;
 
-                        byte[] temp1 = BitConverter.GetBytes(count);
+                        byte[] countBytes = BitConverter.GetBytes(count);
                         // Byte 1 carries the slot index. The rest stays zero apart from the LRC at
                         // the last two bytes.
-                        temp[1] = temp1[0];
+                        temp[1] = countBytes[0];
 
                         /* LRC calculate */
                         DataExFileProcess m_DataExFileProcess = DataExFileProcess.GetInstance(TModuleInfo);
@@ -871,12 +871,12 @@ namespace EIPBuilder.UpDown.UpDownload
                     // Reads the count-th block from DataList. This is valid only while count is
                     // below UpDownloadBlockCount, which the branch above ensures.
                     Array.Copy(DataList, DeLenthDefine.TOTAL_LENGTH * count, temp, 0, DeLenthDefine.TOTAL_LENGTH);
-                    string temp3 = "";
-                    foreach (byte temp1 in temp)
+                    string bytesText = "";
+                    foreach (byte b in temp)
                     {
-                        temp3 = temp3 + " " + temp1.ToString();
+                        bytesText = bytesText + " " + b.ToString();
                     }
-                    Utility.MyLogger.Debug(Utility.NodeProtocol.EIP, "Step_Table_Write = "+temp3);           
+                    Utility.MyLogger.Debug(Utility.NodeProtocol.EIP, "Step_Table_Write = "+bytesText);           
                     SendCommandPackage = mAHPacketFactory.Pack(temp, DeLenthDefine.TOTAL_LENGTH);
                     return true;
                 }

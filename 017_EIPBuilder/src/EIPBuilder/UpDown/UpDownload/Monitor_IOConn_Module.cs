@@ -85,10 +85,10 @@ namespace EIPBuilder.UpDown.UpDownload
             BlockCount = 0;
 
             String projectPath = ProjectInfo.ProjectPath;
-            String str1 = projectPath + "\\" + TNodeInfo.CpuModule.CreateTime;
-            String realFile = str1 + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".dmp";
-            tempFilePath = str1 + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".temp";
-            noTagFilePath = str1 + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".NoTag";
+            String cpuFolder = projectPath + "\\" + TNodeInfo.CpuModule.CreateTime;
+            String realFile = cpuFolder + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".dmp";
+            tempFilePath = cpuFolder + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".temp";
+            noTagFilePath = cpuFolder + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".NoTag";
             // An existing .temp file is kept. It is copied from the .dmp only when missing,
             // because the check-code comparison reads the .temp file.
             if (!File.Exists(tempFilePath))
@@ -362,8 +362,8 @@ namespace EIPBuilder.UpDown.UpDownload
                     Buffer.BlockCopy(recvBuf, 9, VerifyCodeRecord, 0, 4 * MaxConn);
 
                     String projectPath = ProjectInfo.ProjectPath;
-                    String str1 = projectPath + "\\" + TNodeInfo.CpuModule.CreateTime;
-                    String realFile = str1 + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".temp";
+                    String cpuFolder = projectPath + "\\" + TNodeInfo.CpuModule.CreateTime;
+                    String realFile = cpuFolder + "\\" + TModuleInfo.CreateTime + "_P" + TPortInx + ".temp";
                     String[] slaveTagName = new String[MaxConn];
                     String[] slaveMapAddr = new String[MaxConn];
                     VerifyCodeFromFile = new uint[MaxConn];
