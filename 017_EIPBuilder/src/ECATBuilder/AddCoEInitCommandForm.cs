@@ -448,7 +448,7 @@ namespace ECATBuilder
                             inputType, 
                             value, 
                             "0x" + Convert.ToString(index, 16), this.drowColorCount1,type
-                        }, (TreeListNode)null);
+                        }, null);
                     // The "root" tag separates object rows from sub item rows. ShowTool uses it to
                     // pick the sub index, and the cell painter uses it to shade rows.
                     rootNode.Tag = "root";

@@ -202,7 +202,7 @@ namespace ECATBuilder
                     "0x" + v.ProductCode.ToString("X") + "(" + v.ProductCode.ToString() + ")",
                     "0x" + v.RevisionNo.ToString("X") + "(" + v.RevisionNo.ToString() + ")",
                     bIdExist,
-                    (object)v,
+                    v,
                     sDeviceIdx
                 }, null);
             }

@@ -112,23 +112,23 @@ namespace ECATBuilder
         // Find returns null when no object matches the node and index, and reading strName then
         // throws. ListFindObj has to be filled by FindObjList first, as the tab-change handler
         // does.
-        MyObj myObj = this.ListFindObj.Find((Predicate<MyObj>) (x =>
+        MyObj myObj = this.ListFindObj.Find(x =>
         {
-          if (x.index == (long) index)
+          if (x.index == index)
             return x.nodeID == slaveParaInfo.NodeId;
           return false;
-        }));
+        });
         string strName = myObj.strName;
         string strFlags = myObj.strFlags;
-        this.treeList_Parameter.AppendNode((object) new object[6]
+        this.treeList_Parameter.AppendNode(new object[6]
         {
           slaveParaInfo.NodeId,
-          "0x" + Convert.ToString((long) index, 16).ToUpper() + ":" + Convert.ToString((long) subIndex, 16).ToUpper().PadLeft(3, '0'),
+          "0x" + Convert.ToString(index, 16).ToUpper() + ":" + Convert.ToString(subIndex, 16).ToUpper().PadLeft(3, '0'),
           strName,
           strFlags,
           dataType,
           value
-        }, (TreeListNode) null);
+        }, null);
       }
     }
 
@@ -151,7 +151,7 @@ namespace ECATBuilder
 
     private void GetListFindObj(SlaveParaInfo info)
     {
-      List<Obledex.ESIPaser.EntityDataModel.ObjectType> objectList = new Obledex.ESIPaser.EntityController.ModelEsiOperator(info.dbPath, Obledex.ESIPaser.EntityController.RepositoryFactory.DbName.Base, (string) null, true).GetObjectList();
+      List<Obledex.ESIPaser.EntityDataModel.ObjectType> objectList = new Obledex.ESIPaser.EntityController.ModelEsiOperator(info.dbPath, Obledex.ESIPaser.EntityController.RepositoryFactory.DbName.Base, null, true).GetObjectList();
       foreach (Obledex.ESIPaser.EntityDataModel.ObjectType objectType in objectList)
       {
         MyObj myObj = new MyObj();
@@ -160,8 +160,8 @@ namespace ECATBuilder
         int index = string.IsNullOrWhiteSpace(objectType.Index) ? -1 : int.Parse(objectType.Index);
         if (index == -1)
           continue;
-        myObj.index = (long) index;
-        myObj.strName = Enumerable.FirstOrDefault<Obledex.ESIPaser.EntityDataModel.ObjectType_Name>((IEnumerable<Obledex.ESIPaser.EntityDataModel.ObjectType_Name>) objectType.ObjectType_Name).Name;
+        myObj.index = index;
+        myObj.strName = Enumerable.FirstOrDefault<Obledex.ESIPaser.EntityDataModel.ObjectType_Name>(objectType.ObjectType_Name).Name;
         myObj.strFlag_Access = objectType.Flags_Access;
         myObj.strFlag_PdoMapping = objectType.Flags_PdoMapping;
         string pdoFlags = string.Empty;
@@ -200,7 +200,7 @@ namespace ECATBuilder
             slaveParaInfo.SunIndex = objectMonitor.SunIndex;
             slaveParaInfo.DataType = objectMonitor.DataType;
             slaveParaInfo.Value = objectMonitor.Value;
-            slaveParaInfo.NodeId = (uint) nodeBase.NodeId.Value;
+            slaveParaInfo.NodeId = nodeBase.NodeId.Value;
             string path = ProjectInfo.ProjectPath + "\\~" + node.CpuModule.CreateTime + ".ini";
             slaveParaInfo.dbPath = ProjectInfo.GetEcatDbPath(path);
             slavesParaDataList.Add(slaveParaInfo);
@@ -238,7 +238,7 @@ namespace ECATBuilder
         {
           string dataType = e.Node.GetValue(MasterConfigForm.PARA_TYPE).ToString();
           MyLogger.Debug(NodeProtocol.ECAT, "dataType = " + dataType);
-          byte[] valueArray = (byte[]) null;
+          byte[] valueArray = null;
           if (!this.ValidParaDataAndToByteArray(inputValue, index, subIndex, dataType, ref valueArray))
           {
             this.SetValueIntoParameter(e.Node, (uint) e.Node.GetValue(MasterConfigForm.PARA_NODE_ID), index, subIndex, "-");
@@ -315,7 +315,7 @@ namespace ECATBuilder
             MyLogger.Debug(NodeProtocol.ECAT, "index = " + index.ToString() + ", subIndex = " + subIndex.ToString());
             string dataType = node.GetValue(MasterConfigForm.PARA_TYPE).ToString();
             MyLogger.Debug(NodeProtocol.ECAT, "dataType = " + dataType);
-            byte[] valueArray = (byte[]) null;
+            byte[] valueArray = null;
             if (!this.ValidParaDataAndToByteArray(value, index, subIndex, dataType, ref valueArray))
             {
               this.SetValueIntoParameter(node, (uint) node.GetValue(MasterConfigForm.PARA_NODE_ID), index, subIndex, "-");
@@ -323,7 +323,7 @@ namespace ECATBuilder
             else
             {
               ushort command = 2;
-              byteList = byteList.Concat<byte>((IEnumerable<byte>) this.CreateParaPacket((uint) node.GetValue(MasterConfigForm.PARA_NODE_ID), index, subIndex, dataType, command, valueArray)).ToList<byte>();
+              byteList = byteList.Concat<byte>(this.CreateParaPacket((uint) node.GetValue(MasterConfigForm.PARA_NODE_ID), index, subIndex, dataType, command, valueArray)).ToList<byte>();
             }
           }
         }
@@ -419,7 +419,7 @@ namespace ECATBuilder
         ushort command = 1;
         // A read request carries a zero-filled 16-byte value field.
         byte[] valueArray = new byte[16];
-        byteList = byteList.Concat<byte>((IEnumerable<byte>) this.CreateParaPacket((uint) node.GetValue(MasterConfigForm.PARA_NODE_ID), index, subIndex, dataTypeStr, command, valueArray)).ToList<byte>();
+        byteList = byteList.Concat<byte>(this.CreateParaPacket((uint) node.GetValue(MasterConfigForm.PARA_NODE_ID), index, subIndex, dataTypeStr, command, valueArray)).ToList<byte>();
       }
       return byteList;
     }
@@ -434,7 +434,7 @@ namespace ECATBuilder
       // A value containing '#' is taken as hexadecimal written with a three-character prefix; the
       // prefix is replaced with "0x". Any other value must parse as an unsigned decimal and is
       // turned into uppercase hex, for example "255" becomes "FF".
-      if (Enumerable.Contains<char>((IEnumerable<char>) value, '#'))
+      if (Enumerable.Contains<char>(value, '#'))
       {
         MyLogger.Debug(NodeProtocol.ECAT, "value.Contains('#')");
         value = value.Substring(3);
@@ -469,14 +469,14 @@ namespace ECATBuilder
     private void SetValueIntoParameter(TreeListNode node, uint nodeId, uint index, uint subIndex, string str)
     {
       NodeECAT nodeEcatFromNodeId = this.GetNodeECATFromNodeId(nodeId);
-      node.SetValue(MasterConfigForm.PARA_VALUE, (object) str);
+      node.SetValue(MasterConfigForm.PARA_VALUE, str);
       nodeEcatFromNodeId.InsertValue(index, subIndex, str);
       ProjectInfo.IsOperated = true;
     }
 
     private NodeECAT GetNodeECATFromNodeId(uint nodeId)
     {
-      NodeECAT nodeEcat = (NodeECAT) null;
+      NodeECAT nodeEcat = null;
       foreach (int nodeId1 in ProjectInfo.GetOperator().GetAllNodeId())
       {
         NodeInfo node = ProjectInfo.GetOperator().GetNode(nodeId1);
@@ -500,7 +500,7 @@ namespace ECATBuilder
     private byte[] CreateParaPacket(uint nodeId, uint index, uint subIndex, string dataType, ushort command, byte[] valueArray)
     {
       MemoryStream memoryStream = new MemoryStream();
-      BinaryWriter binaryWriter = new BinaryWriter((Stream) memoryStream);
+      BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
       int dataLength = 16;
       ushort flag = 1;
       binaryWriter.Write(DataHandling.ReverseBytes(nodeId));
@@ -528,7 +528,7 @@ namespace ECATBuilder
     {
       MyLogger.Trace(NodeProtocol.ECAT, "");
       errorMsg = string.Empty;
-      byte[] data = (byte[]) null;
+      byte[] data = null;
       ulong parameterNum = 0;
       if (!this.ECATComm.UploadParaData(ref data, ref parameterNum, ref errorMsg))
       {
@@ -538,31 +538,31 @@ namespace ECATBuilder
       }
       // The reply must be a whole number of fixed-size parameter records; SeperateData copies
       // exactly ONE_PARAMETER_DATA_LENGTH bytes per record and would throw on a short tail.
-      if ((long) data.Length % (long) ECATCommunication.ONE_PARAMETER_DATA_LENGTH != 0L)
+      if (data.Length % ECATCommunication.ONE_PARAMETER_DATA_LENGTH != 0L)
       {
         errorMsg = "Data length is not correct";
         MyLogger.Debug(NodeProtocol.ECAT, MultiLanguage.GetString("ECATSlave", "ResolvePara") + ": " + errorMsg);
         errorMsg = MultiLanguage.GetString("ECATSlave", "ResolvePara") + ": " + errorMsg;
         return false;
       }
-      MyLogger.Debug(NodeProtocol.ECAT, "parameterNum = " + (object) parameterNum);
+      MyLogger.Debug(NodeProtocol.ECAT, "parameterNum = " + parameterNum);
       List<Tuple<ushort, uint, uint>> paraList = this.UploadDataConvertToParaList(data);
       // total only grows between rounds; callers must reset both sw and total before the first
       // call, or the earlier operation's time counts against this one.
       this.total += this.sw.ElapsedMilliseconds;
       // A status of 0 on every returned row means the whole batch succeeded. An empty reply also
       // lands here, because Exists is false on an empty list.
-      if (!paraList.Exists((Predicate<Tuple<ushort, uint, uint>>) (s => s.Item1 != 0)))
+      if (!paraList.Exists(s => s.Item1 != 0))
       {
         MyLogger.Debug(NodeProtocol.ECAT, "all status = 0");
         MessageBox.Show("Success");
         return true;
       }
-      MyLogger.Debug(NodeProtocol.ECAT, "total = " + (object) this.total);
+      MyLogger.Debug(NodeProtocol.ECAT, "total = " + this.total);
       // No row reports status 1 and the time budget of 3000 ms per parameter is not yet used up: a
       // non-zero status that is not 1 is an error: the call returns false with "Error" as its
       // message, which the caller shows.
-      if (!paraList.Exists((Predicate<Tuple<ushort, uint, uint>>) (s => s.Item1 == 1)) && this.total < (long) parameterNum * 3000L)
+      if (!paraList.Exists(s => s.Item1 == 1) && this.total < (long) parameterNum * 3000L)
       {
         MyLogger.Debug(NodeProtocol.ECAT, "timeout");
         errorMsg = "Error";
@@ -592,7 +592,7 @@ namespace ECATBuilder
       foreach (byte[] buffer in this.SeperateData(realData))
       {
         MemoryStream input = new MemoryStream(buffer);
-        BinaryReader binaryReader = new BinaryReader((Stream) input);
+        BinaryReader binaryReader = new BinaryReader(input);
         // Fields are read raw and then byte-reversed below to match the order CreateParaPacket
         // wrote. The status is kept unreversed, and the checks against 0 and 1 in ReceiveData rely
         // on that.
@@ -605,13 +605,13 @@ namespace ECATBuilder
         ushort status = binaryReader.ReadUInt16();
         tupleList.Add(new Tuple<ushort, uint, uint>(status, rawIndex, rawSubIndex));
         MyLogger.Debug(NodeProtocol.ECAT, "***   Parse rceive data   ***");
-        MyLogger.Debug(NodeProtocol.ECAT, "nodeID = " + (object) DataHandling.ReverseBytes(rawNodeId));
-        MyLogger.Debug(NodeProtocol.ECAT, "index = " + (object) DataHandling.ReverseBytes(rawIndex));
-        MyLogger.Debug(NodeProtocol.ECAT, "subIndex = " + (object) DataHandling.ReverseBytes(rawSubIndex));
+        MyLogger.Debug(NodeProtocol.ECAT, "nodeID = " + DataHandling.ReverseBytes(rawNodeId));
+        MyLogger.Debug(NodeProtocol.ECAT, "index = " + DataHandling.ReverseBytes(rawIndex));
+        MyLogger.Debug(NodeProtocol.ECAT, "subIndex = " + DataHandling.ReverseBytes(rawSubIndex));
         MyLogger.Debug(NodeProtocol.ECAT, "data = " + BitConverter.ToString(data));
-        MyLogger.Debug(NodeProtocol.ECAT, "dataType = " + (object) rawDataType);
-        MyLogger.Debug(NodeProtocol.ECAT, "command = " + (object) command);
-        MyLogger.Debug(NodeProtocol.ECAT, "status = " + (object) status);
+        MyLogger.Debug(NodeProtocol.ECAT, "dataType = " + rawDataType);
+        MyLogger.Debug(NodeProtocol.ECAT, "command = " + command);
+        MyLogger.Debug(NodeProtocol.ECAT, "status = " + status);
         MyLogger.Debug(NodeProtocol.ECAT, "***   Parse rceive data   ***");
         bool isSuccess = status == 0;
         int dataLengthfromData = 0;
@@ -625,7 +625,7 @@ namespace ECATBuilder
         {
           ushort dataType = DataHandling.ReverseBytes(rawDataType);
           dataLengthfromData = Obledex.ESIPaser.Utility.DataLengthByDataType(dataType);
-          MyLogger.Debug(NodeProtocol.ECAT, " Utility.DataLengthByDataType(dataType): " + (object) dataLengthfromData);
+          MyLogger.Debug(NodeProtocol.ECAT, " Utility.DataLengthByDataType(dataType): " + dataLengthfromData);
           if (dataLengthfromData != 0)
           {
             byte[] hex = Obledex.ESIPaser.Utility.ReverseByteArray(dataLengthfromData, data);
@@ -656,7 +656,7 @@ namespace ECATBuilder
       for (int sourceIndex = 0; sourceIndex < realData.Length; sourceIndex += (int) ECATCommunication.ONE_PARAMETER_DATA_LENGTH)
       {
         byte[] destinationArray = new byte[(int) ECATCommunication.ONE_PARAMETER_DATA_LENGTH];
-        Array.Copy((Array) realData, (long) sourceIndex, (Array) destinationArray, 0L, (long) ECATCommunication.ONE_PARAMETER_DATA_LENGTH);
+        Array.Copy(realData, sourceIndex, destinationArray, 0L, ECATCommunication.ONE_PARAMETER_DATA_LENGTH);
         numArrayList.Add(destinationArray);
       }
       return numArrayList;
@@ -683,7 +683,7 @@ namespace ECATBuilder
       this.InitializeComponent();
       // The manager is replaced here with one that has no parent form; it overrides the one set up
       // in InitializeComponent.
-      this.splashScreenManager = new SplashScreenManager((Form) null, typeof (MyWaitForm), true, true);
+      this.splashScreenManager = new SplashScreenManager(null, typeof (MyWaitForm), true, true);
       this.NwForm = nwForm;
       this.NodeECAT = nodeECAT;
       this.comboBoxCycleTime.Text = this.NodeECAT.CycleTimeUs.ToString();
@@ -746,9 +746,9 @@ namespace ECATBuilder
         List<IOMappingInfo> list = TagForIsp.IoMappingDic.Values.ToList<IOMappingInfo>();
         // Entries are ordered by node id so that each slave's data occupies a contiguous range of
         // offsets.
-        List<IOMappingInfo> txList = Enumerable.ToList<IOMappingInfo>(Enumerable.OrderBy<IOMappingInfo, uint>(Enumerable.Where<IOMappingInfo>((IEnumerable<IOMappingInfo>) list, (Func<IOMappingInfo, bool>) (x => x.Type == Obledex.ESIPaser.PdoType.TxPdo)), (Func<IOMappingInfo, uint>) (y => y.NodeID)));
+        List<IOMappingInfo> txList = Enumerable.ToList<IOMappingInfo>(Enumerable.OrderBy<IOMappingInfo, uint>(Enumerable.Where<IOMappingInfo>(list, x => x.Type == Obledex.ESIPaser.PdoType.TxPdo), y => y.NodeID));
         this.CreateMasterIOMappingTreeList(txList);
-        List<IOMappingInfo> rxList = Enumerable.ToList<IOMappingInfo>(Enumerable.OrderBy<IOMappingInfo, uint>(Enumerable.Where<IOMappingInfo>((IEnumerable<IOMappingInfo>) list, (Func<IOMappingInfo, bool>) (x => x.Type == Obledex.ESIPaser.PdoType.RxPdo)), (Func<IOMappingInfo, uint>) (y => y.NodeID)));
+        List<IOMappingInfo> rxList = Enumerable.ToList<IOMappingInfo>(Enumerable.OrderBy<IOMappingInfo, uint>(Enumerable.Where<IOMappingInfo>(list, x => x.Type == Obledex.ESIPaser.PdoType.RxPdo), y => y.NodeID));
         this.CreateMasterIOMappingTreeList(rxList);
       }
     }
@@ -772,15 +772,15 @@ namespace ECATBuilder
           int size = iomappingInfo.BitLen / 8;
           string symbol = iomappingInfo.Symbol;
           string comment = iomappingInfo.Comment;
-          this.treeList_MasterIOMapping.AppendNode((object) new object[6]
+          this.treeList_MasterIOMapping.AppendNode(new object[6]
           {
-            (object) name,
-            (object) dataType,
-            (object) (direction + ": " + offset.ToString()),
-            (object) (size.ToString() + " bytes"),
-            (object) symbol,
-            (object) comment
-          }, (TreeListNode) null);
+            name,
+            dataType,
+            direction + ": " + offset.ToString(),
+            size.ToString() + " bytes",
+            symbol,
+            comment
+          }, null);
           offset += size;
         }
       }
@@ -831,7 +831,7 @@ namespace ECATBuilder
 
     private void InitializeComponent()
     {
-      this.components = (IContainer) new System.ComponentModel.Container();
+      this.components = new System.ComponentModel.Container();
       ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof (MasterConfigForm));
       this.tabPage_IOMapping = new TabPage();
       this.tableLayoutPanel2 = new TableLayoutPanel();
@@ -870,7 +870,7 @@ namespace ECATBuilder
       this.btnParaDownloadAll = new SimpleButton();
       this.btnParaUpload = new SimpleButton();
       this.cultureManager1 = new Infralution.Localization.CultureManager(this.components);
-      this.splashScreenManager = new SplashScreenManager((Form) this, typeof (MyWaitForm), true, true);
+      this.splashScreenManager = new SplashScreenManager(this, typeof (MyWaitForm), true, true);
       this.tabPage_IOMapping.SuspendLayout();
       this.tableLayoutPanel2.SuspendLayout();
       this.treeList_MasterIOMapping.BeginInit();
@@ -885,13 +885,13 @@ namespace ECATBuilder
       this.treeList_Parameter.BeginInit();
       this.tableLayoutPanel5.SuspendLayout();
       this.SuspendLayout();
-      this.tabPage_IOMapping.Controls.Add((Control) this.tableLayoutPanel2);
-      componentResourceManager.ApplyResources((object) this.tabPage_IOMapping, "tabPage_IOMapping");
+      this.tabPage_IOMapping.Controls.Add(this.tableLayoutPanel2);
+      componentResourceManager.ApplyResources(this.tabPage_IOMapping, "tabPage_IOMapping");
       this.tabPage_IOMapping.Name = "tabPage_IOMapping";
       this.tabPage_IOMapping.UseVisualStyleBackColor = true;
-      componentResourceManager.ApplyResources((object) this.tableLayoutPanel2, "tableLayoutPanel2");
-      this.tableLayoutPanel2.Controls.Add((Control) this.treeList_MasterIOMapping, 1, 1);
-      this.tableLayoutPanel2.Controls.Add((Control) this.lb_Variable, 1, 0);
+      componentResourceManager.ApplyResources(this.tableLayoutPanel2, "tableLayoutPanel2");
+      this.tableLayoutPanel2.Controls.Add(this.treeList_MasterIOMapping, 1, 1);
+      this.tableLayoutPanel2.Controls.Add(this.lb_Variable, 1, 0);
       this.tableLayoutPanel2.Name = "tableLayoutPanel2";
       this.treeList_MasterIOMapping.Columns.AddRange(new TreeListColumn[6]
       {
@@ -902,61 +902,61 @@ namespace ECATBuilder
         this.treeList_Symbol,
         this.treeList_Comment
       });
-      componentResourceManager.ApplyResources((object) this.treeList_MasterIOMapping, "treeList_MasterIOMapping");
+      componentResourceManager.ApplyResources(this.treeList_MasterIOMapping, "treeList_MasterIOMapping");
       this.treeList_MasterIOMapping.Name = "treeList_MasterIOMapping";
       this.treeList_MasterIOMapping.CustomDrawNodeCell += new CustomDrawNodeCellEventHandler(this.treeList_MasterIOMapping_CustomDrawNodeCell);
-      componentResourceManager.ApplyResources((object) this.treeList_Name, "treeList_Name");
+      componentResourceManager.ApplyResources(this.treeList_Name, "treeList_Name");
       this.treeList_Name.FieldName = "Name";
       this.treeList_Name.Name = "treeList_Name";
       this.treeList_Name.OptionsColumn.AllowEdit = false;
       this.treeList_Name.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_Datatype, "treeList_Datatype");
+      componentResourceManager.ApplyResources(this.treeList_Datatype, "treeList_Datatype");
       this.treeList_Datatype.FieldName = "Data Type";
       this.treeList_Datatype.Name = "treeList_Datatype";
       this.treeList_Datatype.OptionsColumn.AllowEdit = false;
       this.treeList_Datatype.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_Offset, "treeList_Offset");
+      componentResourceManager.ApplyResources(this.treeList_Offset, "treeList_Offset");
       this.treeList_Offset.FieldName = "Offset";
       this.treeList_Offset.Name = "treeList_Offset";
       this.treeList_Offset.OptionsColumn.AllowEdit = false;
       this.treeList_Offset.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_Size, "treeList_Size");
+      componentResourceManager.ApplyResources(this.treeList_Size, "treeList_Size");
       this.treeList_Size.FieldName = "Size";
       this.treeList_Size.Name = "treeList_Size";
       this.treeList_Size.OptionsColumn.AllowEdit = false;
       this.treeList_Size.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_Symbol, "treeList_Symbol");
+      componentResourceManager.ApplyResources(this.treeList_Symbol, "treeList_Symbol");
       this.treeList_Symbol.FieldName = "Symbol";
       this.treeList_Symbol.Name = "treeList_Symbol";
       this.treeList_Symbol.OptionsColumn.AllowEdit = false;
       this.treeList_Symbol.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_Comment, "treeList_Comment");
+      componentResourceManager.ApplyResources(this.treeList_Comment, "treeList_Comment");
       this.treeList_Comment.FieldName = "Comment";
       this.treeList_Comment.Name = "treeList_Comment";
       this.treeList_Comment.OptionsColumn.AllowEdit = false;
       this.treeList_Comment.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.lb_Variable, "lb_Variable");
+      componentResourceManager.ApplyResources(this.lb_Variable, "lb_Variable");
       this.lb_Variable.Name = "lb_Variable";
-      componentResourceManager.ApplyResources((object) this.tabPage_General, "tabPage_General");
-      this.tabPage_General.Controls.Add((Control) this.tableLayoutPanel1);
+      componentResourceManager.ApplyResources(this.tabPage_General, "tabPage_General");
+      this.tabPage_General.Controls.Add(this.tableLayoutPanel1);
       this.tabPage_General.Name = "tabPage_General";
       this.tabPage_General.UseVisualStyleBackColor = true;
       this.tabPage_General.Leave += new EventHandler(this.tabPage_Leave);
-      componentResourceManager.ApplyResources((object) this.tableLayoutPanel1, "tableLayoutPanel1");
-      this.tableLayoutPanel1.Controls.Add((Control) this.panel1, 0, 0);
+      componentResourceManager.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
+      this.tableLayoutPanel1.Controls.Add(this.panel1, 0, 0);
       this.tableLayoutPanel1.Name = "tableLayoutPanel1";
-      this.panel1.Controls.Add((Control) this.comboBoxCycleTime);
-      this.panel1.Controls.Add((Control) this.lb_General);
-      this.panel1.Controls.Add((Control) this.lb_ShowLocation);
-      this.panel1.Controls.Add((Control) this.lb_Location);
-      this.panel1.Controls.Add((Control) this.lb_UnitName);
-      this.panel1.Controls.Add((Control) this.lb_ShowModelName);
-      this.panel1.Controls.Add((Control) this.lb_CycTime);
-      this.panel1.Controls.Add((Control) this.lb_ModelName);
-      this.panel1.Controls.Add((Control) this.tB_UnitName);
-      componentResourceManager.ApplyResources((object) this.panel1, "panel1");
+      this.panel1.Controls.Add(this.comboBoxCycleTime);
+      this.panel1.Controls.Add(this.lb_General);
+      this.panel1.Controls.Add(this.lb_ShowLocation);
+      this.panel1.Controls.Add(this.lb_Location);
+      this.panel1.Controls.Add(this.lb_UnitName);
+      this.panel1.Controls.Add(this.lb_ShowModelName);
+      this.panel1.Controls.Add(this.lb_CycTime);
+      this.panel1.Controls.Add(this.lb_ModelName);
+      this.panel1.Controls.Add(this.tB_UnitName);
+      componentResourceManager.ApplyResources(this.panel1, "panel1");
       this.panel1.Name = "panel1";
-      componentResourceManager.ApplyResources((object) this.comboBoxCycleTime, "comboBoxCycleTime");
+      componentResourceManager.ApplyResources(this.comboBoxCycleTime, "comboBoxCycleTime");
       this.comboBoxCycleTime.Name = "comboBoxCycleTime";
       this.comboBoxCycleTime.Properties.Appearance.Font = (Font) componentResourceManager.GetObject("comboBoxCycleTime.Properties.Appearance.Font");
       this.comboBoxCycleTime.Properties.Appearance.Options.UseFont = true;
@@ -974,40 +974,40 @@ namespace ECATBuilder
       });
       this.comboBoxCycleTime.Properties.TextEditStyle = TextEditStyles.HideTextEditor;
       this.comboBoxCycleTime.TextChanged += new EventHandler(this.comboBoxCycleTime_TextChanged);
-      componentResourceManager.ApplyResources((object) this.lb_General, "lb_General");
+      componentResourceManager.ApplyResources(this.lb_General, "lb_General");
       this.lb_General.Name = "lb_General";
-      componentResourceManager.ApplyResources((object) this.lb_ShowLocation, "lb_ShowLocation");
+      componentResourceManager.ApplyResources(this.lb_ShowLocation, "lb_ShowLocation");
       this.lb_ShowLocation.Name = "lb_ShowLocation";
-      componentResourceManager.ApplyResources((object) this.lb_Location, "lb_Location");
+      componentResourceManager.ApplyResources(this.lb_Location, "lb_Location");
       this.lb_Location.Name = "lb_Location";
-      componentResourceManager.ApplyResources((object) this.lb_UnitName, "lb_UnitName");
+      componentResourceManager.ApplyResources(this.lb_UnitName, "lb_UnitName");
       this.lb_UnitName.Name = "lb_UnitName";
-      componentResourceManager.ApplyResources((object) this.lb_ShowModelName, "lb_ShowModelName");
+      componentResourceManager.ApplyResources(this.lb_ShowModelName, "lb_ShowModelName");
       this.lb_ShowModelName.Name = "lb_ShowModelName";
-      componentResourceManager.ApplyResources((object) this.lb_CycTime, "lb_CycTime");
+      componentResourceManager.ApplyResources(this.lb_CycTime, "lb_CycTime");
       this.lb_CycTime.Name = "lb_CycTime";
-      componentResourceManager.ApplyResources((object) this.lb_ModelName, "lb_ModelName");
+      componentResourceManager.ApplyResources(this.lb_ModelName, "lb_ModelName");
       this.lb_ModelName.Name = "lb_ModelName";
       this.tB_UnitName.BorderStyle = BorderStyle.FixedSingle;
-      componentResourceManager.ApplyResources((object) this.tB_UnitName, "tB_UnitName");
+      componentResourceManager.ApplyResources(this.tB_UnitName, "tB_UnitName");
       this.tB_UnitName.Name = "tB_UnitName";
-      this.tabControl.Controls.Add((Control) this.tabPage_General);
-      this.tabControl.Controls.Add((Control) this.tabPage_IOMapping);
-      this.tabControl.Controls.Add((Control) this.tabPage_Para);
-      componentResourceManager.ApplyResources((object) this.tabControl, "tabControl");
+      this.tabControl.Controls.Add(this.tabPage_General);
+      this.tabControl.Controls.Add(this.tabPage_IOMapping);
+      this.tabControl.Controls.Add(this.tabPage_Para);
+      componentResourceManager.ApplyResources(this.tabControl, "tabControl");
       this.tabControl.Name = "tabControl";
       this.tabControl.SelectedIndex = 0;
       this.tabControl.SelectedIndexChanged += new EventHandler(this.tabControl_SelectedIndexChanged);
-      this.tabPage_Para.Controls.Add((Control) this.tableLayoutPanel4);
-      componentResourceManager.ApplyResources((object) this.tabPage_Para, "tabPage_Para");
+      this.tabPage_Para.Controls.Add(this.tableLayoutPanel4);
+      componentResourceManager.ApplyResources(this.tabPage_Para, "tabPage_Para");
       this.tabPage_Para.Name = "tabPage_Para";
       this.tabPage_Para.UseVisualStyleBackColor = true;
-      componentResourceManager.ApplyResources((object) this.tableLayoutPanel4, "tableLayoutPanel4");
-      this.tableLayoutPanel4.Controls.Add((Control) this.tableLayoutPanel3, 0, 0);
-      this.tableLayoutPanel4.Controls.Add((Control) this.tableLayoutPanel5, 0, 1);
+      componentResourceManager.ApplyResources(this.tableLayoutPanel4, "tableLayoutPanel4");
+      this.tableLayoutPanel4.Controls.Add(this.tableLayoutPanel3, 0, 0);
+      this.tableLayoutPanel4.Controls.Add(this.tableLayoutPanel5, 0, 1);
       this.tableLayoutPanel4.Name = "tableLayoutPanel4";
-      componentResourceManager.ApplyResources((object) this.tableLayoutPanel3, "tableLayoutPanel3");
-      this.tableLayoutPanel3.Controls.Add((Control) this.treeList_Parameter, 1, 1);
+      componentResourceManager.ApplyResources(this.tableLayoutPanel3, "tableLayoutPanel3");
+      this.tableLayoutPanel3.Controls.Add(this.treeList_Parameter, 1, 1);
       this.tableLayoutPanel3.Name = "tableLayoutPanel3";
       this.treeList_Parameter.Columns.AddRange(new TreeListColumn[6]
       {
@@ -1018,60 +1018,60 @@ namespace ECATBuilder
         this.treeList_ParaType,
         this.treeList_ParaValue
       });
-      componentResourceManager.ApplyResources((object) this.treeList_Parameter, "treeList_Parameter");
+      componentResourceManager.ApplyResources(this.treeList_Parameter, "treeList_Parameter");
       this.treeList_Parameter.Name = "treeList_Parameter";
       this.treeList_Parameter.OptionsClipboard.AllowCopy = DefaultBoolean.True;
       this.treeList_Parameter.OptionsClipboard.CopyNodeHierarchy = DefaultBoolean.True;
       this.treeList_Parameter.CellValueChanged += new CellValueChangedEventHandler(this.treeList_Parameter_CellValueChanged);
-      componentResourceManager.ApplyResources((object) this.treeList_ParaNodeID, "treeList_ParaNodeID");
+      componentResourceManager.ApplyResources(this.treeList_ParaNodeID, "treeList_ParaNodeID");
       this.treeList_ParaNodeID.FieldName = "NodeID";
       this.treeList_ParaNodeID.Name = "treeList_ParaNodeID";
       this.treeList_ParaNodeID.OptionsColumn.AllowEdit = false;
       this.treeList_ParaNodeID.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_ParaIndex, "treeList_ParaIndex");
+      componentResourceManager.ApplyResources(this.treeList_ParaIndex, "treeList_ParaIndex");
       this.treeList_ParaIndex.FieldName = "Index";
       this.treeList_ParaIndex.Name = "treeList_ParaIndex";
       this.treeList_ParaIndex.OptionsColumn.AllowEdit = false;
       this.treeList_ParaIndex.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_ParaName, "treeList_ParaName");
+      componentResourceManager.ApplyResources(this.treeList_ParaName, "treeList_ParaName");
       this.treeList_ParaName.FieldName = "Name";
       this.treeList_ParaName.Name = "treeList_ParaName";
       this.treeList_ParaName.OptionsColumn.AllowEdit = false;
       this.treeList_ParaName.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_ParaFlags, "treeList_ParaFlags");
+      componentResourceManager.ApplyResources(this.treeList_ParaFlags, "treeList_ParaFlags");
       this.treeList_ParaFlags.FieldName = "Flags";
       this.treeList_ParaFlags.Name = "treeList_ParaFlags";
       this.treeList_ParaFlags.OptionsColumn.AllowEdit = false;
       this.treeList_ParaFlags.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_ParaType, "treeList_ParaType");
+      componentResourceManager.ApplyResources(this.treeList_ParaType, "treeList_ParaType");
       this.treeList_ParaType.FieldName = "Type";
       this.treeList_ParaType.Name = "treeList_ParaType";
       this.treeList_ParaType.OptionsColumn.AllowEdit = false;
       this.treeList_ParaType.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.treeList_ParaValue, "treeList_ParaValue");
+      componentResourceManager.ApplyResources(this.treeList_ParaValue, "treeList_ParaValue");
       this.treeList_ParaValue.FieldName = "Value";
       this.treeList_ParaValue.Name = "treeList_ParaValue";
       this.treeList_ParaValue.OptionsColumn.AllowSort = false;
-      componentResourceManager.ApplyResources((object) this.tableLayoutPanel5, "tableLayoutPanel5");
-      this.tableLayoutPanel5.Controls.Add((Control) this.btnParaDownloadAll, 2, 0);
-      this.tableLayoutPanel5.Controls.Add((Control) this.btnParaUpload, 3, 0);
+      componentResourceManager.ApplyResources(this.tableLayoutPanel5, "tableLayoutPanel5");
+      this.tableLayoutPanel5.Controls.Add(this.btnParaDownloadAll, 2, 0);
+      this.tableLayoutPanel5.Controls.Add(this.btnParaUpload, 3, 0);
       this.tableLayoutPanel5.Name = "tableLayoutPanel5";
-      componentResourceManager.ApplyResources((object) this.btnParaDownloadAll, "btnParaDownloadAll");
+      componentResourceManager.ApplyResources(this.btnParaDownloadAll, "btnParaDownloadAll");
       this.btnParaDownloadAll.Appearance.Font = (Font) componentResourceManager.GetObject("btnParaDownloadAll.Appearance.Font");
       this.btnParaDownloadAll.Appearance.Options.UseFont = true;
       this.btnParaDownloadAll.Name = "btnParaDownloadAll";
       this.btnParaDownloadAll.Click += new EventHandler(this.btnParaDownloadAll_Click);
-      componentResourceManager.ApplyResources((object) this.btnParaUpload, "btnParaUpload");
+      componentResourceManager.ApplyResources(this.btnParaUpload, "btnParaUpload");
       this.btnParaUpload.Appearance.Font = (Font) componentResourceManager.GetObject("btnParaUpload.Appearance.Font");
       this.btnParaUpload.Appearance.Options.UseFont = true;
       this.btnParaUpload.Name = "btnParaUpload";
       this.btnParaUpload.Click += new EventHandler(this.btnParaUpload_Click);
-      this.cultureManager1.ManagedControl = (Control) this;
+      this.cultureManager1.ManagedControl = this;
       this.cultureManager1.UICultureChanged += new Infralution.Localization.CultureManager.CultureChangedHandler(this.cultureManager1_UICultureChanged);
       this.splashScreenManager.ClosingDelay = 500;
-      componentResourceManager.ApplyResources((object) this, "$this");
+      componentResourceManager.ApplyResources(this, "$this");
       this.AutoScaleMode = AutoScaleMode.Font;
-      this.Controls.Add((Control) this.tabControl);
+      this.Controls.Add(this.tabControl);
       this.FormBorderStyle = FormBorderStyle.None;
       this.Name = "MasterConfigForm";
       this.Load += new EventHandler(this.tabControl_SelectedIndexChanged);

@@ -586,7 +586,7 @@ namespace EIPBuilder
 
             string tmpstr = "";
             //將傳入值轉換為16進位(FFFFFF -> hex)
-            tmpstr = System.Convert.ToString((long)System.Convert.ToUInt32(hexvalue, 16), 2);
+            tmpstr = System.Convert.ToString(System.Convert.ToUInt32(hexvalue, 16), 2);
 
             //將此數左補00滿32位元,便成2進位(binary):       
             string strTmp32 = tmpstr.PadLeft(32, '0');
@@ -1078,7 +1078,7 @@ namespace EIPBuilder
                         {
                             // FindProxtAssem returns bytes, so the result is converted to bits
                             // to match the other member sizes.
-                            bitsize = bitsize + (uint)FindProxtAssem(edsName, proxyKey, 7 + i * 2) * 8;
+                            bitsize = bitsize + FindProxtAssem(edsName, proxyKey, 7 + i * 2) * 8;
                         }
                         else
                         {
@@ -1087,7 +1087,7 @@ namespace EIPBuilder
                     }
                     else if (assemblyKeyList[7 + i * 2].Contains("ModuleMemberList"))
                     {
-                        bitsize = bitsize + (uint)FindProxtAssem(edsName, assemblyKeyList[7 + i * 2], 7 + i * 2) * 8;
+                        bitsize = bitsize + FindProxtAssem(edsName, assemblyKeyList[7 + i * 2], 7 + i * 2) * 8;
                     }
                     else
                     {
@@ -4112,7 +4112,7 @@ EIPBuilder.NetworkNode.ConnectionInfo connInfo, ref ushort key)
                     triggerMode = GetSupportTriggerMode(moduleEdsPath, key, rtuEdsPath);
                 else
                     triggerMode = GetSupportTriggerMode(rtuEdsPath, key);
-                string triggerBits = System.Convert.ToString((long)triggerMode, 2);
+                string triggerBits = System.Convert.ToString(triggerMode, 2);
                 if (triggerBits.Length > 3)
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show("BUG 取得支援的trigger mode發生錯誤");

@@ -559,7 +559,7 @@ namespace EIPBuilder
 							// SetData receives the block list with the new block already in it, so
 							// the block is added first and removed again if setup fails.
 							this.DeTable.Blocks.Add(RTUBlock);
-							if (!RTUBlock.SetData(PLCIp, (short)5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks, true))
+							if (!RTUBlock.SetData(PLCIp, 5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks, true))
 							{
 								this.DeTable.Blocks.RemoveAt(this.DeTable.Blocks.Count - 1);
 							}
@@ -584,7 +584,7 @@ namespace EIPBuilder
 									{
 										EIPBlock RTUBlock = new EIPBlock();
 										this.DeTable.Blocks.Add(RTUBlock);
-										if (!RTUBlock.SetData(PLCIp, (short)5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks,
+										if (!RTUBlock.SetData(PLCIp, 5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks,
                                                               false, RTU))
 										{
 											this.DeTable.Blocks.RemoveAt(this.DeTable.Blocks.Count - 1);
@@ -607,7 +607,7 @@ namespace EIPBuilder
 										{
 											EIPBlock RTUBlock = new EIPBlock();
 											this.DeTable.Blocks.Add(RTUBlock);
-											if (!RTUBlock.SetData(PLCIp, (short)5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks, true))
+											if (!RTUBlock.SetData(PLCIp, 5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks, true))
 											{
 												this.DeTable.Blocks.RemoveAt(this.DeTable.Blocks.Count - 1);
 											}
@@ -626,7 +626,7 @@ namespace EIPBuilder
 												{
 													if (RTU.Slot == 0)
 													{
-														RTUBlock.Port_Addr = (UInt16)0;
+														RTUBlock.Port_Addr = 0;
 													}
 													else
 													{
@@ -643,7 +643,7 @@ namespace EIPBuilder
 										{
 											EIPBlock RTUBlock = new EIPBlock();
 											this.DeTable.Blocks.Add(RTUBlock);
-											if (!RTUBlock.SetData(PLCIp, (short)5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks,
+											if (!RTUBlock.SetData(PLCIp, 5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks,
                                                                   false, RTU))
 											{
 												this.DeTable.Blocks.RemoveAt(this.DeTable.Blocks.Count - 1);
@@ -658,7 +658,7 @@ namespace EIPBuilder
 					{
 						EIPBlock SoftwareConnBlock = new EIPBlock();
 						this.DeTable.Blocks.Add(SoftwareConnBlock);
-						if (!SoftwareConnBlock.SetData(PLCIp, (short)5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks))
+						if (!SoftwareConnBlock.SetData(PLCIp, 5, true, this.TConnInfo, this.TEipOp, this.TModuleInfo, SoftwareConnCount, this.DeTable.Blocks))
 						{
 							this.DeTable.Blocks.RemoveAt(this.DeTable.Blocks.Count - 1);
 						}

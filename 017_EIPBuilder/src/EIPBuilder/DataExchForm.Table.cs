@@ -1032,7 +1032,7 @@ namespace EIPBuilder
                     {
                         DataGridViewTextBoxCell d = new DataGridViewTextBoxCell();
                         d.MaxInputLength = 40;
-                        DEGridView[index, i * 2] = (DataGridViewCell)d;
+                        DEGridView[index, i * 2] = d;
                         DEGridView[index, i * 2].Value = content;
                         DEGridView[index, i * 2].Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
                     }

@@ -384,12 +384,12 @@ namespace EIPBuilder
                                 item.WriteAmount = dataFp.ReverseBytes(uploadItem[i].o2t_size).ToString();
                                 // The raw field is compared with a byte-swapped constant. This is
                                 // equivalent to swapping the field and comparing with 0x0040.
-                                if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes((UInt16)0x0040))
+                                if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes(0x0040))
                                 {
                                     item.Multicast = "POINT_TO_POINT";
                                 }
                                 else
-                                    if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes((UInt16)0x0020))
+                                    if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes(0x0020))
                                     {
                                         item.Multicast = "MULTICAST";
                                     }
@@ -482,7 +482,7 @@ namespace EIPBuilder
                             {
                                 if (item.ProdCode == 0x0101 || item.ProdCode == 0x0102 || item.ProdCode == 0x0103 ||
                                     item.ProdCode == 0x0200 || item.ProdCode == 0x0201 || item.ProdCode == 0x0202 ||
-                                    item.ProdCode == 0x4000 || item.ProdCode == (UInt16)0x3200)
+                                    item.ProdCode == 0x4000 || item.ProdCode == 0x3200)
                                 {
                                     isRTUAioDio = true;
                                 }
@@ -600,12 +600,12 @@ namespace EIPBuilder
                                 }
                                 item.ReadAmount = dataFp.ReverseBytes(uploadItem[i].t2o_size).ToString();
                                 item.WriteAmount = dataFp.ReverseBytes(uploadItem[i].o2t_size).ToString();
-                                if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes((UInt16)0x0040))
+                                if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes(0x0040))
                                 {
                                     item.Multicast = "POINT_TO_POINT";
                                 }
                                 else
-                                    if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes((UInt16)0x0020))
+                                    if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes(0x0020))
                                     {
                                         item.Multicast = "MULTICAST";
                                     }
@@ -615,7 +615,7 @@ namespace EIPBuilder
                                     }
                                 // The trigger word is passed as hex text because hex2binary takes
                                 // a hex string. The result must be 1, 2 or 4.
-                                string triggerMode = Convert.ToString((int)dataFp.ReverseBytes(uploadItem[i].trigger_mode), 16);
+                                string triggerMode = Convert.ToString(dataFp.ReverseBytes(uploadItem[i].trigger_mode), 16);
                                 uint triggerModeUint = connectEds.hex2binary(triggerMode, 4, 6);
                                 switch (triggerModeUint)
                                 {
@@ -767,12 +767,12 @@ namespace EIPBuilder
                             {
                                 item.ReadAmount = dataFp.ReverseBytes(uploadItem[i].t2o_size).ToString();
                                 item.WriteAmount = dataFp.ReverseBytes(uploadItem[i].o2t_size).ToString();
-                                if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes((UInt16)0x0040))
+                                if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes(0x0040))
                                 {
                                     item.Multicast = "POINT_TO_POINT";
                                 }
                                 else
-                                    if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes((UInt16)0x0020))
+                                    if (uploadItem[i].t2o_cnxn_type == dataFp.ReverseBytes(0x0020))
                                     {
                                         item.Multicast = "MULTICAST";
                                     }

@@ -50,7 +50,7 @@ namespace EIPBuilder
             InitializeComponent();
             // The wait form is shown and closed around each connection switch. Both flags are
             // true, which lets it be reused across calls.
-            splashScreenManager1 = new DevExpress.XtraSplashScreen.SplashScreenManager((Form)null, typeof(MyWaitForm), true, true);
+            splashScreenManager1 = new DevExpress.XtraSplashScreen.SplashScreenManager(null, typeof(MyWaitForm), true, true);
 
             this.DeBlock = deBlock;
             this.ConfigDataLength = configArraySize;
@@ -644,7 +644,7 @@ namespace EIPBuilder
         private void Btn_OK_Click(object sender, EventArgs e)
         {
 
-            DeBlock.ConnectionKey = ((Dictionary<String, String>)AllConnKey2Name).First(n => n.Value == ComboBox_Connection.Text).Key;
+            DeBlock.ConnectionKey = AllConnKey2Name.First(n => n.Value == ComboBox_Connection.Text).Key;
             
 
             //抓取connection_number

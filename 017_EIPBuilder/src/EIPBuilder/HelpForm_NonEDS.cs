@@ -38,7 +38,7 @@ namespace EIPBuilder
             // Replaces the manager created in InitializeComponent with one that has no parent
             // form.
             this.splashScreenManager1 = new DevExpress.XtraSplashScreen
-                .SplashScreenManager((Form)null, typeof(EIPBuilder.EIP.MyWaitForm), true, true);
+                .SplashScreenManager(null, typeof(EIPBuilder.EIP.MyWaitForm), true, true);
             this.CfgSize = cfgSize;
             this.DeBlock = deBlock;
             this.modInfo = TModuleInfo;
@@ -444,10 +444,10 @@ namespace EIPBuilder
 
         private void CreateTotalData(ref string totalData, ushort size, ushort value)
         {
-            string bits = Convert.ToString((int)value, 2);
+            string bits = Convert.ToString(value, 2);
             // PadLeft never shortens a string. A value wider than size keeps all its bits and
             // shifts every later field to the left.
-            bits = bits.PadLeft((int)size, '0');
+            bits = bits.PadLeft(size, '0');
             totalData = bits + totalData;
         }
 

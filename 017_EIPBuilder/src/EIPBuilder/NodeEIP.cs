@@ -140,8 +140,8 @@ namespace EIPBuilder
 
             // Only the first byte of the Int16 is copied; on a little-endian machine that is the
             // low byte, i.e. the original byte value.
-            Buffer.BlockCopy(BitConverter.GetBytes((Int16)EnSupervisorMode), 0, res, 0, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes((Int16)SupervisorPrecedence), 0, res, 1, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(EnSupervisorMode), 0, res, 0, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(SupervisorPrecedence), 0, res, 1, 1);
             // BitConverter uses machine byte order, little-endian on the usual Windows hosts;
             // ExpandDLRParam reads it back the same way.
             Buffer.BlockCopy(BitConverter.GetBytes(BeaconInterval), 0, res, 2, 4);

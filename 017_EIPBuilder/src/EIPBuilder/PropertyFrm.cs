@@ -259,7 +259,7 @@ namespace EIPBuilder
 
 
             // The value is converted back to microseconds, for example 10 ms becomes 10000.
-            DeBlock.RPI = (UInt32)rpi * 1000;
+            DeBlock.RPI = rpi * 1000;
             DeBlock.Timeout = ComboBox_TimeOut.Text;
             #endregion
             //When click OK,command close this form.

@@ -126,7 +126,7 @@ namespace ECATBuilder.Communication
             MyLogger.Trace(NodeProtocol.ECAT, "");
 
             //Format header for sending.
-            UInt64 ParsetterNumber = (UInt64)(paraData.Length) / (UInt64)ONE_PARAMETER_DATA_LENGTH;
+            UInt64 ParsetterNumber = (UInt64)(paraData.Length) / ONE_PARAMETER_DATA_LENGTH;
             // The header carries the record count rather than a byte length, followed by 18 zero
             // bytes where other files keep a name.
             byte[] Header = FormatParaHeader(ParsetterNumber, paraData);
@@ -546,7 +546,7 @@ namespace ECATBuilder.Communication
 
             // The limit keeps size + 32 within int range, because the read loop casts addresses
             // and the size to int.
-            if (result == false || project_fileSize > (UInt64)(int.MaxValue - AH4212_HEADER_LENGRH))
+            if (result == false || project_fileSize > int.MaxValue - AH4212_HEADER_LENGRH)
             {
                 LastErrorMsg = Resource.Resx.MultiLanguage.GetString("ECATCom", "Fail4212");  // Failure 4212 .
                 MyLogger.Warn(NodeProtocol.ECAT, LastErrorMsg);

@@ -162,24 +162,24 @@ namespace EIPBuilder.NetworkNode
                 {
                     result.Status = JobStatusType.QIPSuccess;
                     result.QIPSWLED = (short)(qipPackage.ResponseBlock.Data[0] << 8 | qipPackage.ResponseBlock.Data[1]);
-                    result.QIPErrCode = (int)((qipPackage.ResponseBlock.Data[4] << 24) |
+                    result.QIPErrCode = (qipPackage.ResponseBlock.Data[4] << 24) |
                                         (qipPackage.ResponseBlock.Data[5] << 16) |
                                         (qipPackage.ResponseBlock.Data[6] << 8) |
-                                        (qipPackage.ResponseBlock.Data[7]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
-                    result.QIPWarnCode = (int)((qipPackage.ResponseBlock.Data[8] << 24) |
+                                        (qipPackage.ResponseBlock.Data[7]);//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
+                    result.QIPWarnCode = (qipPackage.ResponseBlock.Data[8] << 24) |
                                          (qipPackage.ResponseBlock.Data[9] << 16) |
                                          (qipPackage.ResponseBlock.Data[10] << 8) |
-                                         (qipPackage.ResponseBlock.Data[11]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
+                                         (qipPackage.ResponseBlock.Data[11]);//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
                     // The EIP LED and error fields come only with a response of 20 or more bytes.
                     // Otherwise they keep their default 0.
                     if (qipPackage.ResponseBlock.Data.Length >= 20)
                     {
                         result.EIPSWLED = (short)(qipPackage.ResponseBlock.Data[12] << 8 | qipPackage.ResponseBlock.Data[13]);
                         result.EIPNSMSLED = (short)(qipPackage.ResponseBlock.Data[14] << 8 | qipPackage.ResponseBlock.Data[15]);
-                        result.EIPErrCode = (int)((qipPackage.ResponseBlock.Data[16] << 24) |
+                        result.EIPErrCode = (qipPackage.ResponseBlock.Data[16] << 24) |
                                             (qipPackage.ResponseBlock.Data[17] << 16) |
                                             (qipPackage.ResponseBlock.Data[18] << 8) |
-                                            (qipPackage.ResponseBlock.Data[19]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
+                                            (qipPackage.ResponseBlock.Data[19]);//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
                     }
                     AddResult(result);
                 }
@@ -371,22 +371,22 @@ namespace EIPBuilder.NetworkNode
 
                 result.Status = JobStatusType.QIPSuccess;
                 result.QIPSWLED = (short)(qipPackageList[0].ResponseBlock.Data[0] << 8 | qipPackageList[0].ResponseBlock.Data[1]);
-                result.QIPErrCode = (int)((qipPackageList[0].ResponseBlock.Data[4] << 24) |
+                result.QIPErrCode = (qipPackageList[0].ResponseBlock.Data[4] << 24) |
                                             (qipPackageList[0].ResponseBlock.Data[5] << 16) |
                                             (qipPackageList[0].ResponseBlock.Data[6] << 8) |
-                                            (qipPackageList[0].ResponseBlock.Data[7]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
-                result.QIPWarnCode = (int)((qipPackageList[0].ResponseBlock.Data[8] << 24) |
+                                            (qipPackageList[0].ResponseBlock.Data[7]);//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
+                result.QIPWarnCode = (qipPackageList[0].ResponseBlock.Data[8] << 24) |
                                           (qipPackageList[0].ResponseBlock.Data[9] << 16) |
                                           (qipPackageList[0].ResponseBlock.Data[10] << 8) |
-                                          (qipPackageList[0].ResponseBlock.Data[11]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
+                                          (qipPackageList[0].ResponseBlock.Data[11]);//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
                 if (qipPackageList[0].ResponseBlock.Data.Length >= 20)
                 {
                     result.EIPSWLED = (short)(qipPackageList[0].ResponseBlock.Data[12] << 8 | qipPackageList[0].ResponseBlock.Data[13]);
                     result.EIPNSMSLED = (short)(qipPackageList[0].ResponseBlock.Data[14] << 8 | qipPackageList[0].ResponseBlock.Data[15]);
-                    result.EIPErrCode = (int)((qipPackageList[0].ResponseBlock.Data[16] << 24) |
+                    result.EIPErrCode = (qipPackageList[0].ResponseBlock.Data[16] << 24) |
                                                 (qipPackageList[0].ResponseBlock.Data[17] << 16) |
                                                 (qipPackageList[0].ResponseBlock.Data[18] << 8) |
-                                                (qipPackageList[0].ResponseBlock.Data[19]));//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
+                                                (qipPackageList[0].ResponseBlock.Data[19]);//bit2-8=Slot=2 ~ 8, bit10-16=Port=2 ~ 8
                 }
                 AddResult(result);
 

@@ -310,7 +310,7 @@ namespace EIPBuilder.Parameter
             switch (DataType)
             {
                 // The bool range is stored as int 0 to 1.
-                case 0xC1: Min = (int)0; break;
+                case 0xC1: Min = 0; break;
                 case 0xC2: Min = (SByte)(-128); break;
                 case 0xC3: Min = (Int16)(-32768); break;
                 case 0xC4: Min = Int32.MinValue; break;
@@ -336,7 +336,7 @@ namespace EIPBuilder.Parameter
             // as it was.
             switch (DataType)
             {
-                case 0xC1: Max = (int)1; break;
+                case 0xC1: Max = 1; break;
                 case 0xC2: Max = (SByte)127; break;
                 case 0xC3: Max = (Int16)32767; break;
                 case 0xC4: Max = Int32.MaxValue; break;

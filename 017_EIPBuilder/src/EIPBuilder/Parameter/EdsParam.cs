@@ -61,7 +61,7 @@ namespace EIPBuilder.Parameter
             InitializeComponent();
             // This replaces the wait-form manager built in InitializeComponent with one created
             // without a parent form.
-            this.splashScreenManager = new DevExpress.XtraSplashScreen.SplashScreenManager((Form)null, typeof(MyWaitForm), true, true);
+            this.splashScreenManager = new DevExpress.XtraSplashScreen.SplashScreenManager(null, typeof(MyWaitForm), true, true);
             LoadForm();
         }
         

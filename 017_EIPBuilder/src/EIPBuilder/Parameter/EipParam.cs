@@ -135,7 +135,7 @@ namespace EIPBuilder.Parameter
             IsEdsExsits = false;
           }
 
-          paraTreeView.Nodes.Add(((short)TV_CONNECTION).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "CONNECTION"));
+          paraTreeView.Nodes.Add(TV_CONNECTION.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "CONNECTION"));
         }
         else
         {
@@ -144,12 +144,12 @@ namespace EIPBuilder.Parameter
           if (File.Exists(EdsPath) == false)
           {
             IsEdsExsits = false;
-            paraTreeView.Nodes.Add(((short)TV_MODULE_STATUS).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "MODULE_STATUS"));
-            paraTreeView.Nodes.Add(((short)TV_CONNECTION).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "CONNECTION"));
+            paraTreeView.Nodes.Add(TV_MODULE_STATUS.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "MODULE_STATUS"));
+            paraTreeView.Nodes.Add(TV_CONNECTION.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "CONNECTION"));
           }
           else
           {
-            paraTreeView.Nodes.Add(((short)TV_MODULE_STATUS).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "MODULE_STATUS"));
+            paraTreeView.Nodes.Add(TV_MODULE_STATUS.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "MODULE_STATUS"));
             
             EdsParser eds = EdsParser.GetInstance();
             string str_MaxInst = "0";
@@ -159,18 +159,18 @@ namespace EIPBuilder.Parameter
             // A missing key yields the default "0" and hides the topic. A non-numeric value makes
             // int.Parse throw, and the catch below shows that error.
             if (int.Parse(str_MaxInst) > 0 && ModuleInfo.PortList.Count > 0)
-              paraTreeView.Nodes.Add(((short)TV_IP_SETTING).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "IP_SETTING"));
+              paraTreeView.Nodes.Add(TV_IP_SETTING.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "IP_SETTING"));
 
-            paraTreeView.Nodes.Add(((short)TV_CONNECTION).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "CONNECTION"));
+            paraTreeView.Nodes.Add(TV_CONNECTION.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "CONNECTION"));
             eds.ReadString(EdsPath, "Ethernet Link Class", "MaxInst", "0", out str_MaxInst);
 
             if (int.Parse(str_MaxInst) > 0)
-              paraTreeView.Nodes.Add(((short)TV_PORT_STATUS).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "PORT_STATUS"));
+              paraTreeView.Nodes.Add(TV_PORT_STATUS.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "PORT_STATUS"));
 
             eds.ReadString(EdsPath, "DLR Class", "MaxInst", "0", out str_MaxInst);
 
             if (int.Parse(str_MaxInst) > 0)
-              paraTreeView.Nodes.Add(((short)TV_DLR).ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "DLR"));
+              paraTreeView.Nodes.Add(TV_DLR.ToString(), Resource.Resx.MultiLanguage.GetString("EIPPara", "DLR"));
           }
         }
 

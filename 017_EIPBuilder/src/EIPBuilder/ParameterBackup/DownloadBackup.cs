@@ -338,7 +338,7 @@ namespace EIPBuilder.ParameterBackup
                 if (this._communication.qip.Unpack(recvPack, true))
                 {
                     UInt16 res = this._communication.qip.ResponseBlock.OperationResult;
-                    if(res.Equals((UInt16)ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
+                    if(res.Equals(ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
                         _isCheckStatus = true;
                     else
                         _isCheckStatus = false;
@@ -381,7 +381,7 @@ namespace EIPBuilder.ParameterBackup
                     this._switchMode.ErrorCount = GetErrorCount(br.ReadUInt16());
                     this._switchMode.ErrorLog = br.ReadUInt16();
 
-                    if (this._switchMode.Success.Equals((UInt16)ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
+                    if (this._switchMode.Success.Equals(ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
                         _isCheckStatus = true;
                     else
                         _isCheckStatus = false;
@@ -484,7 +484,7 @@ namespace EIPBuilder.ParameterBackup
         {
             try
             {
-                if (recvPack[ParamBackup.CPUModuleStatus] == (byte)1)
+                if (recvPack[ParamBackup.CPUModuleStatus] == 1)
                 {
                     if (XtraMessageBox.Show(MultiLanguage.GetString("ParamBackup", "StopCPU"),
                         MultiLanguage.GetString("Common", "WARNING")
@@ -675,7 +675,7 @@ namespace EIPBuilder.ParameterBackup
                 // For the controller, the packet size is the fixed BackupToPLC_MAX_Len. For the
                 // device, it is whatever GetPacketSize last stored.
                 if (!this._isToDevice)
-                    this._packSize = (UInt16)ParamBackup.BackupToPLC_MAX_Len;
+                    this._packSize = ParamBackup.BackupToPLC_MAX_Len;
                 packetList = EIPBuilder.Utility.DataHandling.FragmentPacket(file, this._packSize);
                 return true;
             }

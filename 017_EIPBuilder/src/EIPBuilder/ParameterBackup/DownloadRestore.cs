@@ -513,7 +513,7 @@ namespace EIPBuilder.ParameterBackup
                 if (_communication.qip.Unpack(recvPack, true))
                 {
                     UInt16 result = _communication.qip.ResponseBlock.OperationResult;
-                    if (result.Equals((UInt16)ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
+                    if (result.Equals(ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
                     {
                         _isCheckStatus = true;
                     }
@@ -557,7 +557,7 @@ namespace EIPBuilder.ParameterBackup
                     // bits.
                     _switchMode.ErrorCount =GetErrorCount (br.ReadUInt16());
                     _switchMode.ErrorLog=br.ReadUInt16();
-                    if (_switchMode.Success.Equals((UInt16)ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
+                    if (_switchMode.Success.Equals(ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
                     {
                         _isCheckStatus = true;
                     }
@@ -903,7 +903,7 @@ namespace EIPBuilder.ParameterBackup
                 byte[] paramBackupdata = DataHandling.StringToByteArray(_ini.ReadString("Backup", "Param", "", 1000000));
                 if (!_isToDevice)
                 {
-                    _packSize = (UInt16)ParamBackup.BackupToPLC_MAX_Len;
+                    _packSize = ParamBackup.BackupToPLC_MAX_Len;
                 }
                 packetList = DataHandling.FragmentPacket(paramBackupdata, _packSize);
                 return true;

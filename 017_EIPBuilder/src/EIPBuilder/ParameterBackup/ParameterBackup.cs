@@ -1146,7 +1146,7 @@ namespace EIPBuilder.ParameterBackup
                     ushort operationResult = _communication.qip.ResponseBlock.OperationResult;
                     // Success is judged from OperationResult alone. A failure code only clears
                     // _checkStatus and still returns true.
-                    if (operationResult.Equals((ushort)ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
+                    if (operationResult.Equals(ParamBackup.ReadDeviceStatusStartAddressCheckSuccess))
                     {
                         _checkStatus = true;
                     }

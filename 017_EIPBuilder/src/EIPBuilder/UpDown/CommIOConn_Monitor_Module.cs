@@ -305,7 +305,7 @@ switch (CurrentStep)
 					Array.Reverse(recvData, 7, 2);
 					UInt32 maxrack = BitConverter.ToUInt16(recvData, 7);
 
-					if (TModuleInfo.Rack > (Int64)maxrack)
+					if (TModuleInfo.Rack > maxrack)
 					{
 						ErrorMessage = Resource.Resx.MultiLanguage.GetString("IOConn", "RACK_OUTRANGE");
 						return 5;

@@ -46,7 +46,7 @@ namespace EIPBuilder.UpDown.Communication
                 if (driverType == CommSetInfo.DriverType.COM_PORT || driverType == CommSetInfo.DriverType.USB_PORT)
                 {
                     ModuleInfo masterModule = ProjectInfo.GetOperator().GetNode(nodeId.Value).CpuModule;
-                    byte[] desIp = System.Net.IPAddress.Parse(masterModule.PortList[(int)0].GetIPAddrStr()).GetAddressBytes();
+                    byte[] desIp = System.Net.IPAddress.Parse(masterModule.PortList[0].GetIPAddrStr()).GetAddressBytes();
                     BaseOperator Operator = ProjectInfo.GetOperator();
                     int destPort = DataHandling.GetPortNumber(Operator.GetMasterNode().CpuModule, 0);
                     QIPPacketFactory factory = new QIPPacketFactory();
@@ -180,7 +180,7 @@ namespace EIPBuilder.UpDown.Communication
                 return "";
             }
             string destHex;
-            byte[] desIp = System.Net.IPAddress.Parse(Operator.GetNode(nodeId).CpuModule.PortList[(int)0].GetIPAddrStr()).GetAddressBytes();
+            byte[] desIp = System.Net.IPAddress.Parse(Operator.GetNode(nodeId).CpuModule.PortList[0].GetIPAddrStr()).GetAddressBytes();
             destHex = BitConverter.ToString(desIp).Replace("-", string.Empty);
 
             // Layout, in order: station number, a fixed function and parameter block, the CPU TCP

@@ -189,7 +189,7 @@ namespace EIPBuilder.UpDown.UpDownload
             byte[] readRecord = new byte[process.deLenthDefine.TOTAL_LENGTH * 150];
             int readByteLength = ini.ReadMultiKey("IO_CONN", "MAP_DATA", ref readRecord);
 
-            int blockCount = (int)(readByteLength / process.deLenthDefine.TOTAL_LENGTH);
+            int blockCount = readByteLength / process.deLenthDefine.TOTAL_LENGTH;
             DataExFwPacket[] saveItem = new DataExFwPacket[blockCount];
 
             process.Unpack(readRecord, readByteLength, blockCount, ref saveItem, TModuleInfo, version);

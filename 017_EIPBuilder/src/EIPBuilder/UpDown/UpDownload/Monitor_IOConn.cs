@@ -99,7 +99,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 }
                 else
                 {
-                    return (ushort)7;
+                    return 7;
                 }
             }
             ushort num = IOConnOnLine();
@@ -124,7 +124,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     this.MonitorStep();
                     // A step that fails without setting step leaves it at 0, so that failure is simply
                     // retried on the next pass.
-                    if (this.step != (ushort)0)
+                    if (this.step != 0)
                     {
                         this.CloseConnection();
                         return this.step;
@@ -180,7 +180,7 @@ namespace EIPBuilder.UpDown.UpDownload
             Master_Form.UpdateAfterMonitor(MonitorStatus, BlockCount);
             System.Threading.Thread.Sleep(3000);
             // Resetting step to 0 here keeps IOConnOnLine looping.
-            step = (ushort)0;
+            step = 0;
             return true;
         }
 
@@ -329,7 +329,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     String tempString = "0x" + recvBuf[3].ToString("X2") + recvBuf[4].ToString("X2");
                     String exceptionStr = MultiLanguage.GetString("Exception", "error" + tempString);
                     ErrorMessage = MultiLanguage.GetString("IOConn", "ERROR_CODE") + tempString + " " + exceptionStr;
-                    step = (ushort)3;
+                    step = 3;
                     return false;
                 }
                 else
@@ -361,7 +361,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     String tempString = "0x" + recvBuf[3].ToString("X2") + recvBuf[4].ToString("X2");
                     String exceptionStr = MultiLanguage.GetString("Exception", "error" + tempString);
                     ErrorMessage = MultiLanguage.GetString("IOConn", "ERROR_CODE") + tempString + " " + exceptionStr;
-                    step = (ushort)3;
+                    step = 3;
                     return false;
                 }
                 else
@@ -455,7 +455,7 @@ namespace EIPBuilder.UpDown.UpDownload
                                 SR.Close();
                             }
                             ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL");
-                            step = (ushort)1;
+                            step = 1;
                             return false;
                         }
                     }
@@ -464,7 +464,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 {
 
                     ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL");
-                    step = (ushort)1;
+                    step = 1;
                     return false;
                 }
 
@@ -501,7 +501,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     String tempString = "0x" + recvBuf[3].ToString("X2") + recvBuf[4].ToString("X2");
                     String exceptionStr = MultiLanguage.GetString("Exception", "error" + tempString);
                     ErrorMessage = MultiLanguage.GetString("IOConn", "ERROR_CODE") + tempString + " " + exceptionStr;
-                    step = (ushort)3;
+                    step = 3;
                     return false;
                 }
 
@@ -513,7 +513,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 int dataSize = (recvBuf[7] * 0x100 + recvBuf[8]) * 0x2;
 
                 if (dataSize != MaxConn * 4)
-                    step = (ushort)3;
+                    step = 3;
                 for (int i = 0; i < dataSize; i++)
                 {
                     ResponsePureData.Add(recvBuf[headSize + i]);

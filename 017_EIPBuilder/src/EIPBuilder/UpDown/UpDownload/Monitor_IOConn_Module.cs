@@ -99,7 +99,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 }
                 else
                 {
-                    return (ushort)7;
+                    return 7;
                 }
             }
             ushort num = IOConnOnLine();
@@ -122,7 +122,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 {
                     this.MonitorStep();
                     // Failures that leave step at 0 are retried on the next pass.
-                    if (this.step != (ushort)0)
+                    if (this.step != 0)
                     {
                         this.CloseConnection();
                         return this.step;
@@ -170,7 +170,7 @@ namespace EIPBuilder.UpDown.UpDownload
             Master_Form.UpdateAfterMonitor(MonitorStatus, BlockCount);
             System.Threading.Thread.Sleep(3000);
             // Clearing step keeps IOConnOnLine repeating.
-            step = (ushort)0;
+            step = 0;
             return true;
         }
 
@@ -313,7 +313,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     String tempString = "0x" + recvBuf[3].ToString("X2") + recvBuf[4].ToString("X2");
                     String exceptionStr = MultiLanguage.GetString("Exception", "error" + tempString);
                     ErrorMessage = MultiLanguage.GetString("IOConn", "ERROR_CODE") + tempString + " " + exceptionStr;
-                    step = (ushort)3;
+                    step = 3;
                     return false;
                 }
                 else
@@ -345,7 +345,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     String tempString = "0x" + recvBuf[3].ToString("X2") + recvBuf[4].ToString("X2");
                     String exceptionStr = MultiLanguage.GetString("Exception", "error" + tempString);
                     ErrorMessage = MultiLanguage.GetString("IOConn", "ERROR_CODE") + tempString + " " + exceptionStr;
-                    step = (ushort)3;
+                    step = 3;
                     return false;
                 }
                 else
@@ -436,7 +436,7 @@ namespace EIPBuilder.UpDown.UpDownload
                                 SR.Close();
                             }
                             ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL");
-                            step = (ushort)1;
+                            step = 1;
                             return false;
                         }
                     }
@@ -445,7 +445,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 {
 
                     ErrorMessage = MultiLanguage.GetString("IOConnMonitor", "CONNECT_FAIL");
-                    step = (ushort)1;
+                    step = 1;
                     return false;
                 }
 
@@ -474,7 +474,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     String tempString = "0x" + recvBuf[3].ToString("X2") + recvBuf[4].ToString("X2");
                     String exceptionStr = MultiLanguage.GetString("Exception", "error" + tempString);
                     ErrorMessage = MultiLanguage.GetString("IOConn", "ERROR_CODE") + tempString + " " + exceptionStr;
-                    step = (ushort)3;
+                    step = 3;
                     return false;
                 }
 
@@ -488,7 +488,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 // monitoring with step 3.
                 if (ResponseDataByteSize != MaxConn * 4)
                 {
-                    step = (ushort)3;
+                    step = 3;
                     return false;
                 }
                 for (int i = 0; i < ResponseDataByteSize; i++)
