@@ -110,8 +110,7 @@ namespace EIPBuilder
                 int count = connectionFormat.Count;
                 // The connection name is taken as the third field from the end. A list with fewer
                 // than three fields throws, and the catch turns that into an empty name.
-                string connectionName = connectionFormat[count - 3];
-                return connectionName;
+                return connectionFormat[count - 3];
             }
             catch (System.Exception e)
             {
@@ -126,8 +125,7 @@ namespace EIPBuilder
             int count = connectionFormat.Count;
             string o2t_runIdle = connectionFormat[1];
             //change "0102 0203" to "0203"
-            ushort o2t = (ushort)hex2binary(o2t_runIdle.Substring(2, o2t_runIdle.Length - 2), 8, 10);
-            return o2t;
+            return (ushort)hex2binary(o2t_runIdle.Substring(2, o2t_runIdle.Length - 2), 8, 10);
         }
         public ushort GetO2T_RunIdle(string edsName, string connectionKey, string ownerEDSPath)
         {
@@ -148,8 +146,7 @@ namespace EIPBuilder
             int count = connectionFormat.Count;
             string o2t_runIdle = connectionFormat[1];
             //change "0102 0203" to "0203"
-            ushort o2t = (ushort)hex2binary(o2t_runIdle.Substring(2, o2t_runIdle.Length - 2), 8, 10);
-            return o2t;
+            return (ushort)hex2binary(o2t_runIdle.Substring(2, o2t_runIdle.Length - 2), 8, 10);
         }
 
         public ushort GetT2O_RunIdle(string edsName, string connectionKey, string ownerEDSPath)
@@ -168,8 +165,7 @@ namespace EIPBuilder
             int count = connectionFormat.Count;
             string t2o_runIdle = connectionFormat[1];
             //change "0102 0203" to "0102"
-            ushort t2o = (ushort)hex2binary(t2o_runIdle.Substring(2, t2o_runIdle.Length - 2), 12, 14);
-            return t2o;
+            return (ushort)hex2binary(t2o_runIdle.Substring(2, t2o_runIdle.Length - 2), 12, 14);
         }
         public ushort GetT2O_RunIdle(string edsName, string connectionKey)
         {
@@ -179,8 +175,7 @@ namespace EIPBuilder
             int count = connectionFormat.Count;
             string t2o_runIdle = connectionFormat[1];
             //change "0102 0203" to "0102"
-            ushort t2o = (ushort)hex2binary(t2o_runIdle.Substring(2, t2o_runIdle.Length - 2), 12, 14);
-            return t2o;
+            return (ushort)hex2binary(t2o_runIdle.Substring(2, t2o_runIdle.Length - 2), 12, 14);
         }
 
         //從Connection Key於Connection Manager中取得tag類型連線的Inst
@@ -820,8 +815,7 @@ namespace EIPBuilder
             int count = connectionFormat.Count;
             string connectionCharacters = connectionFormat[1];
             //xxxx xxxx xxxx xxxx xxxx x[10] xxx xxxxxxxx
-            uint Multicast = hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 21, 22);
-            return Multicast;
+            return hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 21, 22);
         }
         public uint GetSupportMulticast(string edsName, string connectionKey, string ownerEDSPath)
         {
@@ -840,8 +834,7 @@ namespace EIPBuilder
             int count = connectionFormat.Count;
             string connectionCharacters = connectionFormat[1];
             //xxxx xxxx xxxx xxxx xxxx x[10] xxx xxxxxxxx
-            uint Multicast = hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 21, 22);
-            return Multicast;
+            return hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 21, 22);
         }
         public bool GetConnIsListenOnly(string edsName, string connectionKey)
         {
@@ -866,8 +859,7 @@ namespace EIPBuilder
             string connectionCharacters = connectionFormat[0];
             // The result is a 3-bit mask from bits 16 to 18. The XML export reads bit 0 as cyclic,
             // bit 1 as change of state, and bit 2 as application trigger.
-            uint supportTriggerMode = hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 16, 18);
-            return supportTriggerMode;
+            return hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 16, 18);
         }
 
         public uint GetSupportTriggerMode(string edsName, string connectionKey, string ownerEDSPath)
@@ -885,8 +877,7 @@ namespace EIPBuilder
 
             int count = connectionFormat.Count;
             string connectionCharacters = connectionFormat[0];
-            uint supportTriggerMode = hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 16, 18);
-            return supportTriggerMode;
+            return hex2binary(connectionCharacters.Substring(2, connectionCharacters.Length - 2), 16, 18);
         }
 
         //user的整數值下 計算出能寫入正確位置 的值
@@ -2259,8 +2250,7 @@ namespace EIPBuilder
             edsParser.ReadStringList(edsName, "Params", paramKey, ref SomeStirngs);
 
             int count = SomeStirngs.Count;
-            string paraName = SomeStirngs[6];
-            return paraName;
+            return SomeStirngs[6];
         }
 
         public bool GetConnectionDefaultParams(string edsName, ref System.Collections.Generic.List<ParamSet> paramSets, string connectionKey)

@@ -956,8 +956,7 @@ namespace EIPBuilder
 
             // The chosen mode is passed through the EDS lookup, which returns the value actually
             // stored. An unknown text leaves 0 as the mode passed in.
-            UInt16 result = (connsEds.GetTriggerModeValue(eds, connectionKey, iTrigger));
-            return result;
+            return connsEds.GetTriggerModeValue(eds, connectionKey, iTrigger);
         }
 
         public void FinishUpload()

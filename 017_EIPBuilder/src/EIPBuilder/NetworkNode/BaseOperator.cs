@@ -146,8 +146,7 @@ namespace EIPBuilder.NetworkNode
             if(Nodes.Exists(n=>n.Id==nodeId) == false)
                 return null;
 
-            NodeInfo nodeInfo = Nodes.Find(n => n.Id == nodeId);
-            return nodeInfo;
+            return Nodes.Find(n => n.Id == nodeId);
         }
 
         /// <summary>
@@ -159,8 +158,7 @@ namespace EIPBuilder.NetworkNode
             if (Nodes.Exists(n => n.IsDrag == false) == false)
                 return null;
 
-            NodeInfo nodeInfo = Nodes.Find(n => n.IsDrag == false);
-            return nodeInfo;
+            return Nodes.Find(n => n.IsDrag == false);
         }
 
         public virtual NodeBase GetNodeBase(int nodeId)
@@ -533,8 +531,7 @@ namespace EIPBuilder.NetworkNode
                 return false;
 
             NodeInfo nodeInfo = Nodes.Find(n => n.Id == nodeId);
-            bool ret = nodeInfo.SetModuleBase(isRight, indexOfNode, obj);
-            return ret;
+            return nodeInfo.SetModuleBase(isRight, indexOfNode, obj);
         }
 
         public virtual bool RemoveModule(int nodeId, bool isRight, int slotIndex)
@@ -554,8 +551,7 @@ namespace EIPBuilder.NetworkNode
                     && GetConnectedPort(c) == port);
             }
 
-            bool ret = nodeInfo.RemoveModule(isRight, slotIndex);
-            return ret;
+            return nodeInfo.RemoveModule(isRight, slotIndex);
         }
 
         public virtual bool RemoveModule2(int nodeId, bool isRight, int slotIndex)
@@ -575,8 +571,7 @@ namespace EIPBuilder.NetworkNode
                     && GetConnectedPort2(c) == port);
             }
 
-            bool ret = nodeInfo.RemoveModuleList(isRight, slotIndex);
-            return ret;
+            return nodeInfo.RemoveModuleList(isRight, slotIndex);
         }
 
         public virtual bool SetModuleName(int nodeId, ModuleInfo moduleInfo, string newName)

@@ -453,8 +453,7 @@ namespace EIPBuilder.Parameter
                 Ini configFile = new Ini(ProjectInfo.GetEipExePath() + "\\reference\\EIPRef_" + curLang + ".ini");
                 // The default is "" and the buffer holds 500 characters, so longer values are cut
                 // off.
-                string refValue = configFile.ReadString(section, value, "", 500);
-                return refValue;
+                return configFile.ReadString(section, value, "", 500);
             }
             catch (Exception ex)
             {
