@@ -35,7 +35,7 @@ namespace EIPBuilder
             }
 
             // RW checkbox
-            if (e.ColumnIndex == GetColumnIndex(13))
+            if (e.ColumnIndex == GetColumnIndex(ColumnInfo.Tag))
             {
                 return;
             }

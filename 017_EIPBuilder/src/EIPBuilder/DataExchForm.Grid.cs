@@ -22,7 +22,7 @@ namespace EIPBuilder
         private void ShowTextBoxAtLength(bool isReadAmont, DataExBlock item, int rowIndex)
         {
             // repaint amount
-            int amountID = GetColumnIndex(7);
+            int amountID = GetColumnIndex(UIDefine.ATB_LENGTH);
             // A single new text cell is assigned to whichever branch runs, so the amount cell is
             // always replaced, never restyled in place.
             DataGridViewTextBoxCell tBoxAll = new DataGridViewTextBoxCell();
