@@ -641,7 +641,7 @@ namespace EIPBuilder
                 }
             }
         }
-        private void Example1()
+        private void Example_GetIPMode()
         {
             EncapsReply encapsReply = new EncapsReply();
             SessionInfo sessionInfo = new SessionInfo();
@@ -720,7 +720,7 @@ namespace EIPBuilder
         {
             
         }
-        private void Example3()
+        private void Example_Read4221()
         {
             byte[] remainedData;
             byte[] reqPacketBytes;
@@ -750,7 +750,7 @@ namespace EIPBuilder
             connector.Close();
 
         }
-        private void Example4()
+        private void Example_UnpackAhResponse()
         {
             byte[] reqBytes = { 0x01 };
             string ahadasResp = "004252008200010001000100000001010160821020000000000102000000000000000001030000000000000000010400000000000000000105000000000000000001060000000000000000010700000000000000000108000000000000000001090000000000000000010A0000000000000000010B0000000000000000010C0000000000000000";
@@ -773,13 +773,13 @@ namespace EIPBuilder
             
 
         }
-        private void Example5()
+        private void Example_ReadMultiKey()
         {
             Delta.IO.IniHelper iniHlp = new Delta.IO.IniHelper(@"c:\SCMProj.ini");
             Byte[] buf = new Byte[4096];
             iniHlp.ReadMultiKey("SLOT10", "GrpList", ref buf);
         }
-        private void Example6()
+        private void Example_ResourceText()
         {
             ResourceHelper resourceHelper = new ResourceHelper(@"EIPBuilder.HwConfigForm", this.GetType().Assembly);
             string text = resourceHelper.GetResourceValue("button1.Text");
