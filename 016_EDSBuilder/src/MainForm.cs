@@ -560,7 +560,7 @@ namespace EDS_Builder
                     List<KeyInfo> curConns = curSection.KeyList;
                     int curConn = DataHandling.CreateNewKeyName(curConns, "Connection");
 
-                    ConnSetForm connForm = new ConnSetForm(true, Convert.ToInt32(curConn));
+                    ConnSetForm connForm = new ConnSetForm(true, curConn);
                     result = connForm.ShowDialog();
                     if (result == DialogResult.OK)
                     {

@@ -147,7 +147,7 @@ namespace EDS_Builder.Format
                 return 0;
             }
 
-            string keyName = keyList[keyList.Count - 1].Name.ToString(); ;
+            string keyName = keyList[keyList.Count - 1].Name;
             // temp is the name without its trailing digits, so removing it from the full name
             // leaves only those digits.
             string temp = System.Text.RegularExpressions.Regex.Replace(keyName, "[0-9]+$", string.Empty, RegexOptions.None);
@@ -301,69 +301,69 @@ namespace EDS_Builder.Format
             switch (temp)
             {
                 case "11":
-                    param = ((int)0).ToString();
+                    param = 0.ToString();
                     break;
 
                 case "21":
-                    param = ((int)1).ToString();
+                    param = 1.ToString();
                     break;
 
                 case "41":
-                    param = ((int)2).ToString();
+                    param = 2.ToString();
                     break;
 
                 case "81":
-                    param = ((int)3).ToString();
+                    param = 3.ToString();
                     break;
 
                 case "12":
-                    param = ((int)4).ToString();
+                    param = 4.ToString();
                     break;
 
                 case "22":
-                    param = ((int)5).ToString();
+                    param = 5.ToString();
                     break;
 
                 case "42":
-                    param = ((int)6).ToString();
+                    param = 6.ToString();
                     break;
 
                 case "82":
-                    param = ((int)7).ToString();
+                    param = 7.ToString();
                     break;
 
 
                 case "14":
-                    param = ((int)8).ToString();
+                    param = 8.ToString();
                     break;
 
                 case "24":
-                    param = ((int)9).ToString();
+                    param = 9.ToString();
                     break;
 
                 case "44":
-                    param = ((int)10).ToString();
+                    param = 10.ToString();
                     break;
 
                 case "84":
-                    param = ((int)11).ToString();
+                    param = 11.ToString();
                     break;
 
 
                 case "18":
-                    param = ((int)12).ToString();
+                    param = 12.ToString();
                     break;
 
                 case "28":
-                    param = ((int)13).ToString();
+                    param = 13.ToString();
                     break;
 
                 case "48":
-                    param = ((int)14).ToString();
+                    param = 14.ToString();
                     break;
                 
                 case "88":
-                    param = ((int)15).ToString();
+                    param = 15.ToString();
                     break;
 
                 default:

@@ -39,7 +39,7 @@ namespace EDS_Builder.Format
             {
                 // Only keys marked Required in the format are created here; optional keys are left
                 // for the user to add.
-                foreach (var keyFormat in sectionFormat.KeyList.FindAll(x => x.Required).ToList())
+                foreach (var keyFormat in sectionFormat.KeyList.FindAll(x => x.Required))
                 {
                     // Skips a key that already exists in the first section of this name, so
                     // existing values are not overwritten.
@@ -189,7 +189,7 @@ namespace EDS_Builder.Format
         public List<SectionFormatInfo> GetRequiredFormat()
         {
             // Returns a new list, but the entries are shared with FormatList.
-            return Data.FormatList.FindAll(x => x.Required == true).ToList();
+            return Data.FormatList.FindAll(x => x.Required == true);
         }
 
         public List<SectionFormatInfo> GetAllFormat()
