@@ -65,7 +65,6 @@ namespace EDS_Builder
             else
             {
                 this.Text = MultiLanguage.GetString("EDSBuilder", "EDIT_ELEM");
-                EdsOperator edsData = new EdsOperator();
                 this.btn_DeleKey.Enabled = true;
             }
 

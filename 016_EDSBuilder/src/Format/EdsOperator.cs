@@ -160,9 +160,7 @@ namespace EDS_Builder.Format
 
         public SectionFormatInfo FindFormatSectionInfo(string section)
         {
-            SectionFormatInfo SFI;
-            SFI = Data.FormatList.FirstOrDefault(x => x.Section == section);
-            return SFI;
+            return Data.FormatList.FirstOrDefault(x => x.Section == section);
         }
 
         public KeyFormatInfo FindFormatKeyInfo(string section, string key)
