@@ -32,9 +32,9 @@ namespace EDS_Builder
 
                 if (Key.ToUpper().Contains("{N}"))
                 {
-                    string temp1 = Key.Replace("{N}", "");
-                    string temp2 = intputKey.Replace(temp1, "");
-                    if (intputKey.Contains(temp1) && IsNumeric(temp2))
+                    string fixedText = Key.Replace("{N}", "");
+                    string rest = intputKey.Replace(fixedText, "");
+                    if (intputKey.Contains(fixedText) && IsNumeric(rest))
                     {
                         return true;
                     }

@@ -474,19 +474,19 @@ namespace EDS_Builder
                 else
                 {
                     string editKey = "";
-                    foreach (KeyInfo section in secInfo.KeyList)
+                    foreach (KeyInfo key in secInfo.KeyList)
                     {
-                        if (edsData.HasFormat(SectionName, section.Name) == false && section.Name == comboBoxEdit_KeyName.SelectedItem.ToString())
+                        if (edsData.HasFormat(SectionName, key.Name) == false && key.Name == comboBoxEdit_KeyName.SelectedItem.ToString())
                         {
-                            editKey = section.Name;
+                            editKey = key.Name;
                             break;
                         }
                     }
 
                     textBox_Index.Text = editKey;
 
-                    List<ValueInfo> secList = edsData.FindValueList(SectionName, editKey);
-                    foreach (ValueInfo element in secList)
+                    List<ValueInfo> valueList = edsData.FindValueList(SectionName, editKey);
+                    foreach (ValueInfo element in valueList)
                     {
                         treeList.AppendNode(new object[] { "", element.Value, "" }, null);
                     }
@@ -518,15 +518,15 @@ namespace EDS_Builder
                     textBox_Index.Text = DataHandling.CreateNewKeyName(secInfo.KeyList, comboKey).ToString();
                     comboKey = comboKey + this.textBox_Index.Text;
                 }
-                KeyFormatInfo secFormat = edsData.FindFormatKeyInfo(SectionName, comboKey);
-                if (secFormat != null && secFormat.ValueList.Count == 1)
+                KeyFormatInfo keyFormat = edsData.FindFormatKeyInfo(SectionName, comboKey);
+                if (keyFormat != null && keyFormat.ValueList.Count == 1)
                 {
                     btn_AddKey.Enabled = false;
                 }
 
                 if (IsAdd)
                 {
-                    foreach (ValueFormatInfo element in secFormat.ValueList)
+                    foreach (ValueFormatInfo element in keyFormat.ValueList)
                     {
                         treeList.AppendNode(new object[] { element.Name, "", element.Comment }, null, element.Name);
                     }

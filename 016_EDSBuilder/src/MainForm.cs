@@ -182,8 +182,8 @@ namespace EDS_Builder
                         string keyName = key.Name;
                         List<ValueInfo> valueList = key.ValueList;
                         // With several values the key line is written alone and each value goes on
-                        // its own double-tabbed line. The value picked out by IsTheLastValueInList
-                        // ends with ',' and every other value with ';'.
+                        // its own double-tabbed line. The values picked out by IsNotLastValueInList
+                        // end with ',' and the last value with ';'.
                         if (XP.HasOnlyOneValue(valueList))
                         {
                             sw.WriteLine("\t" + keyName + " = " + valueList[0].Value + ";");
@@ -193,7 +193,7 @@ namespace EDS_Builder
                             sw.WriteLine("\t" + keyName + " = ");
                             for (int i = 0; i < valueList.Count; ++i)
                             {
-                                if (XP.IsTheLastValueInList(valueList[i], valueList))
+                                if (XP.IsNotLastValueInList(valueList[i], valueList))
                                     sw.WriteLine("\t\t" + valueList[i].Value + ",");
                                 else
                                     sw.WriteLine("\t\t" + valueList[i].Value + ";");
@@ -249,10 +249,10 @@ namespace EDS_Builder
             else if (key.Contains("Connection"))
             {
                 key = key.Replace("Connection", "");
-                int name;
+                int number;
                 // A key that contains "Connection" but has no numeric suffix is treated as an
                 // ordinary element instead of a connection.
-                if(int.TryParse(key, out name))
+                if(int.TryParse(key, out number))
                 {
                     ConnSetForm connForm = new ConnSetForm(false, Convert.ToInt32(key));
                     DialogResult result = connForm.ShowDialog();

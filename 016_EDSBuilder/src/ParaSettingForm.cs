@@ -27,7 +27,7 @@ namespace EDS_Builder
         private readonly bool IsAdd;
 
         private KeyInfo KeyInfo;
-        private int KeyName;
+        private int KeyIndex;
 
         #region 变量
 
@@ -39,11 +39,11 @@ namespace EDS_Builder
         /// <summary>
         ///     构造函数
         /// </summary>
-        public ParaSettingForm(bool isAdd, int keyName)
+        public ParaSettingForm(bool isAdd, int keyIndex)
         {
             this.InitializeComponent();
             this.IsAdd = isAdd;
-            this.KeyName = keyName;
+            this.KeyIndex = keyIndex;
 
             foreach (Control control in Controls)
                 this.AddControlsToControlList(control);
@@ -95,7 +95,7 @@ namespace EDS_Builder
             // A new key gets one "0" for each value defined in the "Params" format entry of the
             // same key name. These are then combined with that format into typed ValueInfo
             // objects.
-            var keyFormat = eds.FindFormatKeyInfo("Params", "Param" + this.KeyName);
+            var keyFormat = eds.FindFormatKeyInfo("Params", "Param" + this.KeyIndex);
             var numOfValuesInFormat = keyFormat.ValueList.Count;
             var paraValueArray = new string[numOfValuesInFormat];
 
@@ -104,9 +104,9 @@ namespace EDS_Builder
                 paraValueArray[i] = "0";
             }
 
-            valueList = eds.CombineValueListWithFormat(paraValueArray.ToList(), "Params", "Param" + this.KeyName);
+            valueList = eds.CombineValueListWithFormat(paraValueArray.ToList(), "Params", "Param" + this.KeyIndex);
 
-            this.KeyInfo = new KeyInfo("Param" + this.KeyName) {ValueList = valueList};
+            this.KeyInfo = new KeyInfo("Param" + this.KeyIndex) {ValueList = valueList};
         }
 
         #endregion
@@ -187,11 +187,11 @@ namespace EDS_Builder
                 }
                 else
                 {
-                    valueList = eds.FindValueList("Params", "Param" + this.KeyName);
+                    valueList = eds.FindValueList("Params", "Param" + this.KeyIndex);
                     this.textEdit_Index.Enabled = false;
                 }
 
-                this.textEdit_Index.Text = this.KeyName.ToString();
+                this.textEdit_Index.Text = this.KeyIndex.ToString();
 
                 foreach (var control in this.ControlList)
                 {
@@ -274,7 +274,7 @@ namespace EDS_Builder
                 {
                     // This throws on non-numeric text. The catch below then ends the save
                     // without writing anything and sets CanClose to false.
-                    this.KeyName = Convert.ToInt32(this.textEdit_Index.Text);
+                    this.KeyIndex = Convert.ToInt32(this.textEdit_Index.Text);
                     this.CanClose = true;
                 }
 
@@ -286,12 +286,12 @@ namespace EDS_Builder
                     // The new key is added to the section before the value list is looked up, so
                     // the lookup below finds the values of this key.
                     var section = eds.FindSection("Params");
-                    this.KeyInfo.Name = "Param" + this.KeyName;
+                    this.KeyInfo.Name = "Param" + this.KeyIndex;
                     eds.AddOrReplaceKey(section.Name, this.KeyInfo);
                 }
 
                 //对应数值名称相加的列表
-                var valueList = eds.FindValueList("Params", "Param" + this.KeyName);
+                var valueList = eds.FindValueList("Params", "Param" + this.KeyIndex);
 
                 //保存数据
                 foreach (var control in this.ControlList)

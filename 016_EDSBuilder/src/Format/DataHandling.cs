@@ -148,13 +148,13 @@ namespace EDS_Builder.Format
             }
 
             string keyName = keyList[keyList.Count - 1].Name;
-            // temp is the name without its trailing digits, so removing it from the full name
+            // prefix is the name without its trailing digits, so removing it from the full name
             // leaves only those digits.
-            string temp = System.Text.RegularExpressions.Regex.Replace(keyName, "[0-9]+$", string.Empty, RegexOptions.None);
+            string prefix = System.Text.RegularExpressions.Regex.Replace(keyName, "[0-9]+$", string.Empty, RegexOptions.None);
             try
             {
-                string temp1 = keyName.Replace(temp, "");
-                number = Convert.ToInt32(temp1) + 1;
+                string digits = keyName.Replace(prefix, "");
+                number = Convert.ToInt32(digits) + 1;
             }
             catch (Exception)
             {
@@ -296,9 +296,9 @@ namespace EDS_Builder.Format
         {
             string param = "";
 
-            string temp = O2T.ToString() + T2O.ToString();
+            string sizes = O2T.ToString() + T2O.ToString();
 
-            switch (temp)
+            switch (sizes)
             {
                 case "11":
                     param = 0.ToString();

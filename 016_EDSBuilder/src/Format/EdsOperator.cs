@@ -126,7 +126,7 @@ namespace EDS_Builder.Format
             return false;
         }
 
-        public bool IsTheLastValueInList(ValueInfo value, List<ValueInfo> valueList)
+        public bool IsNotLastValueInList(ValueInfo value, List<ValueInfo> valueList)
         {
             if ((valueList.Count > 0) && (valueList.IndexOf(value) != valueList.Count - 1))
             {
