@@ -108,7 +108,7 @@ namespace EniBuilder
                 }
                 // The station address becomes the key for later lookups: PreviousPort@PhysAddr and
                 // CopyLink@PhysAddr are matched against it.
-                slave.Address = (uint)it.StationAddress;
+                slave.Address = it.StationAddress;
                 slave.Name = it.Name;
                 dictSlaveToEnginveSlave.Add(it, slave);
             }
@@ -144,7 +144,7 @@ namespace EniBuilder
 
                     // The previous slave is the first configured slave with that address, and the
                     // port must exist on it. If either lookup fails, the generation stops.
-                    var prevSlave = dictSlaveToEnginveSlave.Values.FirstOrDefault(s => s.Address == (uint)slaveNode.PreviousPort.PhysAddr);
+                    var prevSlave = dictSlaveToEnginveSlave.Values.FirstOrDefault(s => s.Address == slaveNode.PreviousPort.PhysAddr);
                     if (prevSlave == null)
                         return false;
                     var port = prevSlave.Ports.FirstOrDefault(p => p.Name == prevPort);
