@@ -322,8 +322,7 @@ namespace FileManager.Ecat
         }
         void IInstall.treeList_ImportView_CustomNodeCellEdit(object sender, GetCustomNodeCellEditEventArgs e)
         {
-            // Column 5 is the BTN column in TreeColum_ECAT_Install.
-            if (Utility.DescrFilePath.ContainsKey("ECAT") && ((e.Column.AbsoluteIndex == 5)))
+            if (Utility.DescrFilePath.ContainsKey("ECAT") && ((e.Column.AbsoluteIndex == (int)TreeColum_ECAT_Install.BTN)))
             {
                 e.RepositoryItem = GetPictureBtnColumnEdit();
             }
