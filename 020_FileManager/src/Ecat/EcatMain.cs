@@ -95,8 +95,7 @@ namespace FileManager.Ecat
         }
         string[] IInstall.GetInstallOption()
         {
-            string[] choices = new[] { Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Install_Option1"), Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Install_Option2") };
-            return choices;
+            return new[] { Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Install_Option1"), Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Install_Option2") };
         }
         string IInstall.GetExtensionName()
         {
@@ -154,8 +153,6 @@ namespace FileManager.Ecat
                     var vendorid = esi.Vendor.Id.ToString();
                     foreach (var device in esi.Devices)
                     {
-                        Task task;
-                        Action task_action = null;
                         // The file name follows the cache key format, for example "2.4096.1.ini".
                         // The .db file shares the same base name.
                         string fullIniPath = Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\ESIIni\" + vendorid + "." + device.ProductCode + "." + device.RevisionNo + ".ini";
@@ -163,7 +160,7 @@ namespace FileManager.Ecat
                         // Each device is written on its own task. The loop variables are captured
                         // per iteration, which holds under C# 5 foreach semantics.
                         if (!File.Exists(fullIniPath))
-                            threads.Add(task = Task.Factory.StartNew(task_action = () =>
+                            threads.Add(Task.Factory.StartNew(() =>
                             {
                                 esi.WriteIni(fullIniPath, device);
                                 esi.WriteDb(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\ESIIni\" + @"schema.db", fullDbPath, device);
@@ -509,8 +506,7 @@ namespace FileManager.Ecat
 
         public override string[] GetActionOption()
         {
-            string[] choices = new[] { Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Action1"), Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Action2"), Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Action3") };
-            return choices;
+            return new[] { Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Action1"), Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Action2"), Resource.Resx.MultiLanguage.GetString("FileManager", "ESI_Action3") };
         }
         public override void OnWizardComplete()
         {
