@@ -68,9 +68,9 @@ namespace FileManager
             this.searchControl3.Properties.NullValuePrompt = Resource.Resx.MultiLanguage.GetString("FileManager", "SEARCH_TEXT");
 
             // Only the key of the first DescrFilePath entry is used to build the operator.
-            string path = Utility.DescrFilePath.FirstOrDefault().Key;
-            Factory c = new Factory(path);
-            FileOperator = c.CreateFileOperator();
+            string key = Utility.DescrFilePath.FirstOrDefault().Key;
+            Factory factory = new Factory(key);
+            FileOperator = factory.CreateFileOperator();
 
             // The operator reaches the form's controls only through these delegates, so every one
             // must be assigned before any wizard page that uses the operator is shown.

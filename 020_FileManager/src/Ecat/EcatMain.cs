@@ -299,23 +299,23 @@ namespace FileManager.Ecat
         /// </summary>
         void IInstall.SetImage(TreeListNode node, Image img)
         {
-            ECATInfo eif8 = null;
+            ECATInfo eif = null;
             foreach (var info in EcatParserTotalDevices)
             {
                 if (info.Value.VendorName == (string)node.GetValue((int)TreeColum_ECAT_Install.VENDOR) &&
                     info.Value.ProductCode == (string)node.GetValue((int)TreeColum_ECAT_Install.PROCODE) &&
                     info.Value.RevisionNo == (string)node.GetValue((int)TreeColum_ECAT_Install.REVNO))
-                    eif8 = info.Value;
+                    eif = info.Value;
             }
-            if (eif8 == null)
+            if (eif == null)
                 return;
             // The aspect ratio is kept. For example, a 300×198 picture gives a ratio of 2 and
             // becomes 150×99.
             double ratio = img.Size.Height / 99.0;
-            eif8.DeviceImage = new Bitmap(img, new Size((int)(img.Size.Width / ratio), (int)(img.Size.Height / ratio)));
+            eif.DeviceImage = new Bitmap(img, new Size((int)(img.Size.Width / ratio), (int)(img.Size.Height / ratio)));
             // Marks the picture so that IImgChange.ChangeImage writes it to disk.
-            eif8.ImgChanged = true;
-            node.SetValue((int)TreeColum_ECAT_Install.IMAGE, eif8.DeviceImage);
+            eif.ImgChanged = true;
+            node.SetValue((int)TreeColum_ECAT_Install.IMAGE, eif.DeviceImage);
         }
         void IInstall.treeList_ImportView_CustomNodeCellEdit(object sender, GetCustomNodeCellEditEventArgs e)
         {
@@ -485,20 +485,20 @@ namespace FileManager.Ecat
         /// </summary>
         void IImgChange.SetImage(TreeListNode node, Image img)
         {
-            ECATInfo eif8 = null;
+            ECATInfo eif = null;
             foreach (var info in EcatParserTotalDevices)
             {
                 if (info.Value.VendorName == (string)node.GetValue((int)TreeColum_ECAT_Install.VENDOR) &&
                     info.Value.ProductCode == (string)node.GetValue((int)TreeColum_ECAT_Install.PROCODE) &&
                     info.Value.RevisionNo == (string)node.GetValue((int)TreeColum_ECAT_Install.REVNO))
-                    eif8 = info.Value;
+                    eif = info.Value;
             }
-            if (eif8 == null)
+            if (eif == null)
                 return;
             double ratio = img.Size.Height / 99.0;
-            eif8.DeviceImage = new Bitmap(img, new Size((int)(img.Size.Width / ratio), (int)(img.Size.Height / ratio)));
-            eif8.ImgChanged = true;
-            node.SetValue((int)TreeColum_ECAT_Install.IMAGE, eif8.DeviceImage);
+            eif.DeviceImage = new Bitmap(img, new Size((int)(img.Size.Width / ratio), (int)(img.Size.Height / ratio)));
+            eif.ImgChanged = true;
+            node.SetValue((int)TreeColum_ECAT_Install.IMAGE, eif.DeviceImage);
         }
         #endregion
 

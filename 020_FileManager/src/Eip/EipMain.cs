@@ -528,8 +528,8 @@ namespace FileManager.Eip
                 string stringProdName;
                 string stringMajRev;
                 string stringMinRev;
-                string deviceClassification;
-                edsPaser.ReadString(file, "Device", "VendCode", "", out deviceClassification);
+                string stringVendCode;
+                edsPaser.ReadString(file, "Device", "VendCode", "", out stringVendCode);
                 edsPaser.ReadString(file, "Device", "VendName", "", out stringVendName);
                 edsPaser.ReadString(file, "Device", "ProdType", "", out stringProdType);
                 edsPaser.ReadString(file, "Device", "ProdTypeStr", "", out stringProdTypeStr);
@@ -550,7 +550,7 @@ namespace FileManager.Eip
                     continue;
                 }
                 int iVendorCode;
-                if (!Utility.IntTryParse(deviceClassification, out iVendorCode))
+                if (!Utility.IntTryParse(stringVendCode, out iVendorCode))
                 {
 
                     eipItem.ErrorMessage = Resource.Resx.MultiLanguage.GetString("FileManager", "ImportError") + ".";
@@ -602,14 +602,14 @@ namespace FileManager.Eip
                 // into 20 characters. Example: vendor 1, type 12, code 7, rev 2.3 gives
                 // "0001000C000700020003". Install, uninstall and image change all match entries by
                 // this key. Each field over 0xFFFF widens the key past 20 characters.
-                string tmp = iVendorCode.ToString("X4") + iProductTypeCode.ToString("X4") + iProductCode.ToString("X4") + iMajRev.ToString("X4") + iMinRev.ToString("X4");
+                string edsFileName = iVendorCode.ToString("X4") + iProductTypeCode.ToString("X4") + iProductCode.ToString("X4") + iMajRev.ToString("X4") + iMinRev.ToString("X4");
 
                 eipItem.VendorCode = iVendorCode;
                 eipItem.ProductTypeCode = iProductTypeCode;
                 eipItem.ProductCode = iProductCode;
                 eipItem.MajRev = iMajRev;
                 eipItem.MinRev = iMinRev;
-                eipItem.EdsFileName = tmp;
+                eipItem.EdsFileName = edsFileName;
 
                 // 確認是否為EDS file
                 List<string> sections = new List<string>();
