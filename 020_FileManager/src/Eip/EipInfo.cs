@@ -88,7 +88,7 @@ namespace FileManager.Eip
 
                 // The image is already square after padding, so one ratio fits both sides. For
                 // example, 48x32 is padded to 48x48, the ratio is 3 and the result is 16x16.
-                double scal_ratio = (double)img_size / ICON_IMAGE_SIZE;
+                double scal_ratio = img_size / ICON_IMAGE_SIZE;
                 // The int casts truncate, so a side can come out one pixel short of the target.
                 Bitmap img_resized = new Bitmap(img, new Size((int)(img.Size.Width / scal_ratio), (int)(img.Size.Height / scal_ratio)));
                 return img_resized;
@@ -168,7 +168,7 @@ namespace FileManager.Eip
                 // Scale by height only, so every network picture comes out NW_IMAGE_HEIGHT tall
                 // and keeps its aspect ratio. For example, a 200x300 file gives a ratio of about
                 // 3.03 and a 66x99 bitmap.
-                double scal_ratio = (double)theImage.Size.Height / EipInfo.NW_IMAGE_HEIGHT;
+                double scal_ratio = theImage.Size.Height / EipInfo.NW_IMAGE_HEIGHT;
                 this.NWimage = new Bitmap(theImage, new Size((int)(theImage.Size.Width / scal_ratio), (int)(theImage.Size.Height / scal_ratio)));
             }
             catch
