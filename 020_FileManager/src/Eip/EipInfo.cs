@@ -90,8 +90,7 @@ namespace FileManager.Eip
                 // example, 48x32 is padded to 48x48, the ratio is 3 and the result is 16x16.
                 double scal_ratio = img_size / ICON_IMAGE_SIZE;
                 // The int casts truncate, so a side can come out one pixel short of the target.
-                Bitmap img_resized = new Bitmap(img, new Size((int)(img.Size.Width / scal_ratio), (int)(img.Size.Height / scal_ratio)));
-                return img_resized;
+                return new Bitmap(img, new Size((int)(img.Size.Width / scal_ratio), (int)(img.Size.Height / scal_ratio)));
             }
             catch
             {
