@@ -690,7 +690,7 @@ namespace FileManager.Eip
             }
             // Scales the picture to 99 pixels high and keeps its aspect ratio, e.g. 200x300
             // becomes 66x99.
-            double scale = img.Size.Height / 99.0;
+            double scale = img.Size.Height / EipInfo.NW_IMAGE_HEIGHT;
             eipItem.NWimage = new Bitmap(img, new Size((int)(img.Size.Width / scale), (int)(img.Size.Height / scale)));
             eipItem.ImgChanged = true;
             node.SetValue((int)TreeColumInstall.IMAGE, eipItem.NWimage);
@@ -880,7 +880,7 @@ namespace FileManager.Eip
             {
                 return;
             }
-            double scale = img.Size.Height / 99.0;
+            double scale = img.Size.Height / EipInfo.NW_IMAGE_HEIGHT;
             eipItem.NWimage = new Bitmap(img, new Size((int)(img.Size.Width / scale), (int)(img.Size.Height / scale)));
             eipItem.ImgChanged = true;
             node.SetValue((int)TreeColumChangeImage.IMAGE, eipItem.NWimage);
