@@ -53,9 +53,9 @@ namespace FileManager.Eip
         /// </summary>
         public Bitmap CreateIconImage()
         {
-            string imgFilename = System.IO.Path.GetDirectoryName(this.SourceFilePath);
+            string edsFolder = System.IO.Path.GetDirectoryName(this.SourceFilePath);
             string eds_name = System.IO.Path.GetFileNameWithoutExtension(this.SourceFilePath);
-            var eds_full_name = imgFilename + "\\" + eds_name;
+            var eds_full_name = edsFolder + "\\" + eds_name;
 
             // The shared icon folder is searched by EdsFileName, .ico before .png. The directory
             // of SourceFilePath is not searched for icons.
@@ -129,9 +129,9 @@ namespace FileManager.Eip
         /// </summary>
         public void CreateNwImage()
         {
-            string imgFilename = System.IO.Path.GetDirectoryName(this.SourceFilePath);
+            string edsFolder = System.IO.Path.GetDirectoryName(this.SourceFilePath);
             string eds_name = System.IO.Path.GetFileNameWithoutExtension(this.SourceFilePath);
-            var eds_full_name = imgFilename + "\\" + eds_name;
+            var eds_full_name = edsFolder + "\\" + eds_name;
 
             //Find the image file (to find PNG or BMP)
             if (System.IO.File.Exists(eds_full_name + ".png"))
