@@ -806,7 +806,7 @@ namespace IPManager
                 dialog.Filter = "Text File (.csv) | *.csv";
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    file = dialog.FileName.ToString();
+                    file = dialog.FileName;
                     if (file != "")
                     {
                         using (StreamReader sr = new StreamReader(file))
@@ -861,7 +861,7 @@ namespace IPManager
             dialog.Filter = "Text File (.csv) | *.csv";
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                file = dialog.FileName.ToString();
+                file = dialog.FileName;
                 if (file != "")
                 {
                     // Writes the same MAC,IP,Port layout that import reads, with no header line,
@@ -1263,15 +1263,15 @@ namespace IPManager
                 // Rows whose five columns are all blank are skipped. The kept rows are renumbered
                 // 0, 1, 2 and so on, so the saved section names have no gaps even when rows were
                 // skipped.
-                if (!string.IsNullOrWhiteSpace(item.SubItems[0].Text.ToString() +
-                                                          item.SubItems[1].Text.ToString() +
-                                                          item.SubItems[2].Text.ToString() +
-                                                          item.SubItems[3].Text.ToString() +
-                                                          item.SubItems[4].Text.ToString()))
+                if (!string.IsNullOrWhiteSpace(item.SubItems[0].Text +
+                                                          item.SubItems[1].Text +
+                                                          item.SubItems[2].Text +
+                                                          item.SubItems[3].Text +
+                                                          item.SubItems[4].Text))
                 {
-                    ini.Write(i.ToString(), "MACAddress", item.SubItems[1].Text.ToString());
-                    ini.Write(i.ToString(), "IPAddress", item.SubItems[2].Text.ToString());
-                    ini.Write(i.ToString(), "Port", item.SubItems[3].Text.ToString());
+                    ini.Write(i.ToString(), "MACAddress", item.SubItems[1].Text);
+                    ini.Write(i.ToString(), "IPAddress", item.SubItems[2].Text);
+                    ini.Write(i.ToString(), "Port", item.SubItems[3].Text);
                     // Builds the index list that ReadMappingList reads back. For example three
                     // kept rows give "0,1,2,", and the trailing comma leaves an empty part that
                     // the reader skips.
