@@ -89,10 +89,9 @@ namespace IPManager
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 ExceptionMessage();
-                string get_Exception_message = ex.Message;
             }
         }
 
@@ -130,10 +129,9 @@ namespace IPManager
                 buffer = GetIPAddress(ipEdit.Text);
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 this.checkMessage();
-                string temp_msg = e.Message;
                 return false;
             }
 
@@ -146,8 +144,7 @@ namespace IPManager
         /// <param name="e"></param>
         private void InputBox_Shown(object sender, EventArgs e)
         {
-            string windowtitle = MultiLanguage.GetString("Manager", "mapping");
-            Text = windowtitle;
+            Text = MultiLanguage.GetString("Manager", "mapping");
         }
     }
 }

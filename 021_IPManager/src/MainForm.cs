@@ -124,8 +124,7 @@ namespace IPManager
             InitializeComponent();
             // The caption doubles as the server state. startBtn_Click compares it with this
             // localized string to choose between start and stop.
-            string button_text = MultiLanguage.GetString("Manager", "startServer");
-            startBtn.Text = button_text;
+            startBtn.Text = MultiLanguage.GetString("Manager", "startServer");
         }
 
         /// <summary>
@@ -168,7 +167,6 @@ namespace IPManager
 
         private void cultureManager1_UICultureChanged(CultureInfo newCulture)
         {
-            CultureInfo culture = Infralution.Localization.CultureManager.ApplicationUICulture;
         }
 
         /// <summary>
@@ -841,9 +839,8 @@ namespace IPManager
                     }
                 }
             }
-            catch (System.IO.IOException ex)
+            catch (System.IO.IOException)
             {
-                string storageNETExceptionMessage = ex.Message;
                 MessageBox.Show(MultiLanguage.GetString("Manager", "Inuse"), MultiLanguage.GetString("Manager", "Error"));
             }
         }
@@ -976,9 +973,8 @@ namespace IPManager
                     listView2.Select();
                 }
             }
-            catch (System.ArgumentOutOfRangeException ex)
+            catch (System.ArgumentOutOfRangeException)
             {
-                string EnumExceptionErrorMessage = ex.Message;
                 string errorMessgae = MultiLanguage.GetString("Manager", "delete");
                 MessageBox.Show(errorMessgae);
                 return;
@@ -1150,8 +1146,7 @@ namespace IPManager
             if (startBtn.Text == button_text)
             {
                 netInterface.Enabled = false;
-                string stop_text = MultiLanguage.GetString("Manager", "stopServer");
-                startBtn.Text = stop_text;
+                startBtn.Text = MultiLanguage.GetString("Manager", "stopServer");
                 // The adapter address is reread on every start, so a changed address on the
                 // adapter is picked up.
                 adapterIP = GetDefaultIp();
