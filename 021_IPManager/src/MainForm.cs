@@ -709,7 +709,7 @@ namespace IPManager
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Form1_Shown(object sender, EventArgs e)
+        private void MainForm_Shown(object sender, EventArgs e)
         {
             // DoEvents lets the window finish painting before the server starts. Starting from
             // Shown rather than Load means the adapter list is already filled and the button is
@@ -722,17 +722,17 @@ namespace IPManager
         /// 本機能否Ping Remote端
         /// </summary>
         /// <param name="IP"></param>
-        /// <param name="time"></param>
+        /// <param name="tries"></param>
         /// <returns></returns>
-        private bool PingHost(string IP, int time)
+        private bool PingHost(string IP, int tries)
         {
-            // Returns true at the first success. The time argument is the number of tries, each
+            // Returns true at the first success. The tries argument is the number of pings, each
             // with a 200 ms timeout, so 5 tries wait at most about 1 s. Unlike CheckAlive, an
             // exception from Send is not caught here and reaches the caller.
             bool result = false;
             Ping ping = new Ping();
 
-            for (int i = 0; i < time; i++)
+            for (int i = 0; i < tries; i++)
             {
                 PingReply reply = ping.Send(IP, 200);
                 if (reply.Status == IPStatus.Success)
@@ -1049,9 +1049,9 @@ namespace IPManager
             // The existing MACs are passed in so that InputBox can compare the typed MAC against
             // them.
             InputBox form = new InputBox(uiCulture);
-            foreach (ListViewItem macList in listView2.Items)
+            foreach (ListViewItem row in listView2.Items)
             {
-                form.macList.Add(macList.SubItems[1].Text);
+                form.macList.Add(row.SubItems[1].Text);
             }
             if (form.ShowDialog() == DialogResult.OK)
             {
@@ -1082,9 +1082,9 @@ namespace IPManager
                 // Prefills the MAC from column 2 of the request row, so a device already seen can
                 // be mapped with a double-click.
                 form.macEdit.Text = selectList[0].SubItems[2].Text;
-                foreach (ListViewItem macList in listView2.Items)
+                foreach (ListViewItem row in listView2.Items)
                 {
-                    form.macList.Add(macList.SubItems[1].Text);
+                    form.macList.Add(row.SubItems[1].Text);
                 }
                 if (form.ShowDialog() == DialogResult.OK)
                 {
@@ -1117,11 +1117,11 @@ namespace IPManager
                 form.macEdit.Text = selectList[0].SubItems[1].Text;
                 form.ipEdit.Text = selectList[0].SubItems[2].Text;
                 form.portEdit.Text = selectList[0].SubItems[3].Text;
-                foreach (ListViewItem macList in listView2.Items)
+                foreach (ListViewItem row in listView2.Items)
                 {
-                    if (selectList[0].SubItems[1].Text != macList.SubItems[1].Text)
+                    if (selectList[0].SubItems[1].Text != row.SubItems[1].Text)
                     {
-                        form.macList.Add(macList.SubItems[1].Text);
+                        form.macList.Add(row.SubItems[1].Text);
                     }
                 }
                 if (form.ShowDialog() == DialogResult.OK)
