@@ -119,7 +119,6 @@ namespace PingTest
 
         private void cultureManager1_UICultureChanged(CultureInfo newCulture)
         {
-            CultureInfo current = CultureManager.ApplicationUICulture;
         }
 
         /// <summary>
@@ -132,15 +131,14 @@ namespace PingTest
             {
                 userUICulture = Thread.CurrentThread.CurrentUICulture.Name;
             }
-            string userUICulture2 = userUICulture;
-            if (userUICulture2 != null)
+            if (userUICulture != null)
             {
-                if (userUICulture2 == "zh-TW")
+                if (userUICulture == "zh-TW")
                 {
                     CultureManager.ApplicationUICulture = new CultureInfo("zh-TW");
                     return;
                 }
-                if (userUICulture2 == "zh-CN")
+                if (userUICulture == "zh-CN")
                 {
                     CultureManager.ApplicationUICulture = new CultureInfo("zh-CN");
                     return;
