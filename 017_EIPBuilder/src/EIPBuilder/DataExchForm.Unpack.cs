@@ -176,9 +176,9 @@ namespace EIPBuilder
                 {
                     bool isSetSuccess = true;
                     string chassEDSPathName = "";
-                    // 65535 in RTU_index marks a record with no remote chassis. Such records are
+                    // NO_RTU in RTU_index marks a record with no remote chassis. Such records are
                     // set up directly unless the EDS name found is "RTU".
-                    if (uploadItem[i].RTU_index == 65535)
+                    if (uploadItem[i].RTU_index == DataExFileProcess.NO_RTU)
                     {
                         if (string.IsNullOrWhiteSpace(edsFileName) || !string.Equals(edsFileName, "RTU"))
                         {

@@ -192,7 +192,7 @@ namespace EIPBuilder.UpDown.UpDownload
                     #region All RTU
 
                     // An index of 0xFFFF marks a record that does not belong to a remote I/O node.
-                    if (dataItem[i].RTU_index != 0xFFFF)
+                    if (dataItem[i].RTU_index != DataExFileProcess.NO_RTU)
                     {
                         NodeInfo netInfo = new NodeInfo();
                         var isOK = DataHandling.FindRTUNodeInfo(ref netInfo, ip);
@@ -251,7 +251,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 var vendor = DataHandling.ReverseBytes(packet.vendor);
                 // The vendor is byte-swapped before it is compared with 799. Once the flag is set,
                 // later records do not clear it.
-                if (vendor == 799 && packet.RTU_index != 0xFFFF) DownloadRTUIo = true;
+                if (vendor == 799 && packet.RTU_index != DataExFileProcess.NO_RTU) DownloadRTUIo = true;
             }
         }
         string FindEDSFileName(string ip, DataExFwPacket packet)
