@@ -448,11 +448,11 @@ namespace EIPBuilder
                     {
                         // Light value 1 means every block reported OK; 2 means at least one block
                         // failed.
-                        TMainForm.ShowDataExTabOnlineLight(subDevName, 1);
+                        TMainForm.ShowDataExTabOnlineLight(subDevName, UIDefine.LIGHT_SUCCESS);
                     }
                     else
                     {
-                        TMainForm.ShowDataExTabOnlineLight(subDevName, 2);
+                        TMainForm.ShowDataExTabOnlineLight(subDevName, UIDefine.LIGHT_ERROR);
                     }
 
                 }

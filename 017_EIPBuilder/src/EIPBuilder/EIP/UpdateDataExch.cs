@@ -120,7 +120,7 @@ namespace EIPBuilder.EIP
                                             // * 2 below counts only the other blocks; for example,
                                             // 3 remaining blocks give 6.
                                             dataExForm.DeTable.Blocks.RemoveAll(x => x.RTUEdsName == moduleInfo.DescFilePath || x.AdapterEdsName == moduleInfo.DescFilePath);
-                                            int index = dataExForm.GetColumnIndex(5);
+                                            int index = dataExForm.GetColumnIndex(ColumnInfo.IpAddr);
                                             string rtuDescFilePath = "";
                                             string AdapterDescFilePath = "";
                                             string existRackEdsPath = "";
@@ -206,7 +206,7 @@ namespace EIPBuilder.EIP
                                         ConnectionInfo cInfo = FindConntInfo(dataExForm, moduleInfo);
                                         string ip = Utility.DataHandling.IpUintToStr(cInfo.PortIPAddr);
 
-                                        int index = dataExForm.GetColumnIndex(5);
+                                        int index = dataExForm.GetColumnIndex(ColumnInfo.IpAddr);
                                         string rtuDescFilePath = "";
                                         string AdapterDescFilePath = "";
                                         string existRackEdsPath = "";
