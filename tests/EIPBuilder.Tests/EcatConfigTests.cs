@@ -29,7 +29,7 @@ namespace EIPBuilder.Tests
         private static int NewLineWithDrive(Driver driver)
         {
             // The ENI generator that the build puts beside the program.
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "017_EIPBuilder", "bin", "Debug", "ENIBuilder")))
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "EIPBuilder", "bin", "Debug", "ENIBuilder")))
                 File.Copy(file, Path.Combine(driver.Folder, "ENIBuilder", Path.GetFileName(file)));
             Directory.CreateDirectory(Path.Combine(driver.Folder, "ENIBuilder", "ENI"));
             driver.ExpectFile(Path.Combine(driver.Folder, "Line.ecat"));

@@ -43,7 +43,7 @@ namespace EIPBuilder.Tests
                     Path.Combine(Driver.Folder, "ENIBuilder", "ESIIni", "2.4096.1.db"), esi.Devices[0]);
                 // The ENI generator (EniBuilder) that a save runs, as the build puts it beside the program.
                 Directory.CreateDirectory(Path.Combine(Driver.Folder, "ENIBuilder", "ENI"));
-                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "018_EniBuilder", "bin", "Debug")))
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "EniBuilder", "bin", "Debug")))
                     File.Copy(file, Path.Combine(Driver.Folder, "ENIBuilder", Path.GetFileName(file)));
                 // Communication Setting not yet filled, as at the program's start.
                 CommSetInfo.SetDriverName("");
