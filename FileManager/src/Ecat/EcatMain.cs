@@ -249,8 +249,9 @@ namespace FileManager.Ecat
                     if (File.Exists(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\EtherCATImage\" + vendorkey + ".png"))
                     {
                         using (FileStream fs = new FileStream(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\EtherCATImage\" + vendorkey + ".png", FileMode.Open, FileAccess.Read))
+                        using (Image loadedImage = Image.FromStream(fs))
                         {
-                            eif.DeviceImage = Image.FromStream(fs);
+                            eif.DeviceImage = new Bitmap(loadedImage);
                         }
                     }
                     // The parser leaves out devices already cached, by an earlier file too, and
@@ -668,8 +669,9 @@ namespace FileManager.Ecat
                 if (File.Exists(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\EtherCATImage\" + vendorkey + ".png"))
                 {
                     using (FileStream fs = new FileStream(Utility.DescrFilePath["ECAT"] + @"\ENIBuilder\EtherCATImage\" + vendorkey + ".png", FileMode.Open, FileAccess.Read))
+                    using (Image loadedImage = Image.FromStream(fs))
                     {
-                        eif.DeviceImage = Image.FromStream(fs);
+                        eif.DeviceImage = new Bitmap(loadedImage);
                     }
                 }
                 // Throws if the cache holds two entries with the same key.

@@ -79,8 +79,9 @@ namespace FileManager.Eip
             try
             {
                 using (FileStream fs = new FileStream(eds_full_name, FileMode.Open, FileAccess.Read))
+                using (Image loadedImage = Image.FromStream(fs))
                 {
-                    img = Image.FromStream(fs);
+                    img = new Bitmap(loadedImage);
                 }
                 //Pad the image to a square
                 img = this.PadImage(img);
@@ -160,8 +161,9 @@ namespace FileManager.Eip
 
                 // process the data
                 using (FileStream fs = new FileStream(eds_full_name, FileMode.Open, FileAccess.Read))
+                using (Image loadedImage = Image.FromStream(fs))
                 {
-                    theImage = Image.FromStream(fs);
+                    theImage = new Bitmap(loadedImage);
                 }
 
                 // Scale by height only, so every network picture comes out NW_IMAGE_HEIGHT tall

@@ -915,11 +915,12 @@ namespace FileManager.Eip
                         EipInfo eipItem = new EipInfo();
                         if (File.Exists(fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + edsFileName + ".png"))
                         {
-                            // The image is loaded from a stream that is closed at once, so the PNG
+                            // The image is copied out of a stream that is closed at once, so the PNG
                             // file stays free to be deleted or overwritten later.
                             using (FileStream fs = new FileStream(fileRoot + "\\EIP_EDS\\Image\\ProdNetIcon\\" + edsFileName + ".png", FileMode.Open, FileAccess.Read))
+                            using (Image loadedImage = Image.FromStream(fs))
                             {
-                                eipItem.NWimage = Image.FromStream(fs);
+                                eipItem.NWimage = new Bitmap(loadedImage);
                             }
                         }
                         eipItem.VendorName = vendorName;
