@@ -440,10 +440,11 @@ namespace Obledex.PLC.Network.ProjectConverter.HWCONFIG
                     return MyResult<bool>.Failure(Message.WrongCpuValue);
             }
 
-            // This also runs when the family-specific save returned a failure, so the file can be
-            // written a second time with whatever the Ini instance holds. The result reported is
-            // still the one from that save.
-            target_ini.SaveToFile();
+            // A failed family-specific save leaves the file as it was, not the partly rebuilt Ini.
+            if (saveResult.Result)
+            {
+                target_ini.SaveToFile();
+            }
             return saveResult;
         }
 

@@ -81,6 +81,21 @@ namespace ProjectConverter.Tests
         }
 
         [Fact]
+        public void AFailedSaveKeepsThePreviousFile()
+        {
+            var info = new IspSoftIniInfo { CPU = "AS332T" };
+            info.SlotInfoList.Add(new HwSlotInfo { BID = 1, SID = 0, ModuleId = 0x5801 });
+            var path = Path.Combine(_folder, "project.ini");
+            Assert.True(HwConfigConverter.SaveIspSoftIni(info, path).Result);
+            var before = File.ReadAllText(path);
+
+            // A used-device count beyond its items fails the save after the slots were cleared.
+            info.HardwareDevice.Count = 1;
+            Assert.False(HwConfigConverter.SaveIspSoftIni(info, path).Result);
+            Assert.Equal(before, File.ReadAllText(path));
+        }
+
+        [Fact]
         public void UnknownCpuGivesWrongCpuValue()
         {
             var path = Path.Combine(_folder, "project.ini");
