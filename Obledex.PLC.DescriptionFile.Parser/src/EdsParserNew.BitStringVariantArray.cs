@@ -528,7 +528,7 @@ namespace Obledex.PLC.DescriptionFile.Parser
                     else
                     {
                         item.ArrayElementType = result.ReturnValue;
-                        item.ArrayElementTypeField = Assembly_Array_ArrayElementType.BitStringVariantN;
+                        item.ArrayElementTypeField = Assembly_Array_ArrayElementType.ConstructedParamN;
                     }
                 }
                 else if (field.StartsWith("Param"))
