@@ -1068,17 +1068,14 @@ namespace Obledex.PLC.DescriptionFile.DdfParameter
             }
             catch (Exception ex)
             {
-                // When parsing fails, the failure is logged and the parameter is set back to its
-                // default. The caller still receives false.
+                // When parsing fails, the failure is logged and the caller receives false; Value
+                // is left unchanged, as for a value out of range.
                 Log.Write(Level.Debug,
                     $"{_moduleName} ParamN:{Param_N} {Parameter.Name}: {Message.SetParamValueFail}");
                 var value = hexValue.ConvertIEEE754HexStringToDouble();
                 var min = double.Parse(Min);
                 var max = double.Parse(Max);
                 WriteOutOfRangeLog(value.ToString(), min.ToString(), max.ToString());
-
-                // SetValue goes through InRange again, so the default itself is range-checked.
-                SetValue(_default);
                 return false;
             }
         }

@@ -41,6 +41,9 @@ namespace DescriptionFile.Tests
                 listener.Flush();
                 Assert.Contains(Message.OutOfRange, log.ToString());
                 Assert.Equal("10", speed.GetValue());
+                // A value too wide for u16 is refused and leaves the value as it was.
+                Assert.False(speed.SetValue("10000"));
+                Assert.Equal("10", speed.GetValue());
 
                 // The AssocPar rule hides Filter while Speed is 0.
                 Assert.True(filter.Visible);
