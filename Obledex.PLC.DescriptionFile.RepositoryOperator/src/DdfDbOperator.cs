@@ -467,7 +467,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             var prodSeries = string.Empty;
 
             // The target series is taken from the selected device's ProdSeries prefix. IFD devices
-            // have no expansion list, and any other prefix leaves prodSeries empty.
+            // and devices of any other series have no expansion list.
             if (deviceRow.ProdSeries.ToUpper().StartsWith("AS"))
             {
                 prodSeries = "AS";
@@ -476,14 +476,13 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             {
                 prodSeries = "AH";
             }
-            else if (deviceRow.ProdSeries.ToUpper().StartsWith("IFD"))
+            else
             {
                 return expansionProductList;
             }
 
             foreach (var device in Database.DDF_W_Devices)
             {
-                // An empty prodSeries matches every device, because Contains("") is always true.
                 if (!device.ProdSeries.Contains(prodSeries))
                 {
                     continue;
@@ -559,7 +558,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
             {
                 prodSeries = "AH";
             }
-            else if (deviceRow.ProdSeries.ToUpper().StartsWith("IFD"))
+            else
             {
                 return expansionProductList;
             }
@@ -2405,7 +2404,8 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
 
         private string GetProdSeriesByDeviceType(DeviceType deviceType)
         {
-            // Only these three device types have a series prefix. Any other type throws.
+            // Only these three device types have a series prefix. Any other type, such as the
+            // Unknown of a DVP device, gives an empty prefix, which every series starts with.
             switch (deviceType)
             {
                 case DeviceType.AH500:
@@ -2418,7 +2418,7 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
                     return "IFD";
 
                 default:
-                    throw new NotImplementedException();
+                    return string.Empty;
             }
         }
 

@@ -58,5 +58,20 @@ namespace DescriptionFile.Tests
                 }
             }
         }
+
+        [Fact]
+        public void NoExpansionListForADeviceOfAnotherSeries()
+        {
+            // Only AS and AH devices take expansion modules; a DVP device lists none.
+            Assert.True(FileManagerOperator.Install(FileTypeCode.DDF, _library.File("Dvp.ddf"), true));
+            try
+            {
+                Assert.Empty(DiaReader.GetDeviceViewProductList(ProtocolType.Modbus_RTU, "DVP-SAMPLE"));
+            }
+            finally
+            {
+                FileManagerOperator.Uninstall(FileManagerOperator.GetUninstalledList(FileTypeCode.DDF).Single().GetDeviceUnique);
+            }
+        }
     }
 }
