@@ -81,17 +81,14 @@ namespace Obledex.PLC.DescriptionFile.RepositoryOperator
         }
 
         /// <summary>
-        /// Despite its name, this only adds a row for the IODD id when none exists and never
-        /// removes anything, the same as ImportIoddDeviceId.
+        /// Removes the row for the IODD id, if there is one.
         /// </summary>
         public void RemoveIoddRow(long ioddDeivceId)
         {
             var device = _DIA_W_Device.FirstOrDefault(x => x.IoddDeviceId == ioddDeivceId);
-            if (device == null)
+            if (device != null)
             {
-                var autoId = _DIA_W_Device.GetAutoId();
-                DIA_W_Device d = new DIA_W_Device() { Id = autoId, IoddDeviceId = (int)ioddDeivceId };
-                _DIA_W_Device.Add(d);
+                _DIA_W_Device.Remove(device);
             }
         }
 
