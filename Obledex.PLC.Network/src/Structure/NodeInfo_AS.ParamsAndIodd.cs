@@ -67,9 +67,9 @@ namespace Obledex.PLC.Network.Structure
                                 {
                                     ddfParameterValue.SetValue(param.Value);
                                     // A stored value that is neither hex nor a decimal int is
-                                    // written unchanged and ends the whole load, so parameters
-                                    // after it in the block are not restored.
-                                    return true;
+                                    // written unchanged, and the load goes on with the next
+                                    // parameter of the block.
+                                    continue;
                                 }
                                 // A decimal text is rewritten as uppercase hex with a prefix, for
                                 // example "255" becomes "0xFF"; text already starting with "0x"
