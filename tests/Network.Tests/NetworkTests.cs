@@ -7,6 +7,7 @@ using Obledex.PLC.Define.Project;
 using Obledex.PLC.DescriptionFile.Manager;
 using Obledex.PLC.Network.Operator;
 using Obledex.PLC.Network.Structure;
+using Obledex.PLC.Network.Structure.Connector;
 using Obledex.PLC.ProjectFile.V0003;
 using Xunit;
 
@@ -279,6 +280,16 @@ namespace Network.Tests
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void SerialConnectorWaitsAndRetriesAsItsSourceIsSet()
+        {
+            foreach (var mode in new[] { UartConnectorSource.Modes.RTU, UartConnectorSource.Modes.ASCII })
+            {
+                var connector = (Obledex.PLC.Common.Communication.Connector.ModbusMaster)new UartConnectorSource { PortName = "COM1", Mode = mode, TimeoutMs = 200, RetryCount = 1 }.GenerateConnector();
+                Assert.Equal((200, 1), (connector.TimeoutMs, connector.RetryCount));
             }
         }
 

@@ -11,7 +11,7 @@ namespace Obledex.PLC.Common.Communication.Connector
     /// </summary>
     internal sealed class ModbusAsciiConnector : ModbusSerialConnector
     {
-        internal ModbusAsciiConnector(byte slaveId, SerialPort port) : base(slaveId, port)
+        internal ModbusAsciiConnector(byte slaveId, SerialPort port, int timeoutMs, int retryCount) : base(slaveId, port, timeoutMs, retryCount)
         {
         }
 

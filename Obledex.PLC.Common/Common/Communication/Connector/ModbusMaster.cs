@@ -9,9 +9,6 @@ namespace Obledex.PLC.Common.Communication.Connector
     /// </summary>
     public abstract class ModbusMaster : IConnector
     {
-        /// <summary>Answer wait of the serial links, which take no timeout setting.</summary>
-        protected const int SERIAL_TIMEOUT_MS = 1000;
-
         protected ModbusMaster(byte slaveId, int timeoutMs, int retryCount)
         {
             SlaveId = slaveId;
@@ -31,14 +28,14 @@ namespace Obledex.PLC.Common.Communication.Connector
             return new ModbusTcpConnector(slaveId, ipAddress, port, timeoutMs, retryCount);
         }
 
-        public static ModbusMaster GetModbusRTU(byte slaveId, string portName, int baudRate, Parity parity, StopBits stopBits)
+        public static ModbusMaster GetModbusRTU(byte slaveId, string portName, int baudRate, Parity parity, StopBits stopBits, int timeoutMs, int retryCount)
         {
-            return new ModbusRtuConnector(slaveId, new SerialPort(portName, baudRate, parity, 8, stopBits));
+            return new ModbusRtuConnector(slaveId, new SerialPort(portName, baudRate, parity, 8, stopBits), timeoutMs, retryCount);
         }
 
-        public static ModbusMaster GetModbusASCII(byte slaveId, string portName, int baudRate, int dataBits, Parity parity, StopBits stopBits)
+        public static ModbusMaster GetModbusASCII(byte slaveId, string portName, int baudRate, int dataBits, Parity parity, StopBits stopBits, int timeoutMs, int retryCount)
         {
-            return new ModbusAsciiConnector(slaveId, new SerialPort(portName, baudRate, parity, dataBits, stopBits));
+            return new ModbusAsciiConnector(slaveId, new SerialPort(portName, baudRate, parity, dataBits, stopBits), timeoutMs, retryCount);
         }
 
         public abstract void Open();

@@ -13,7 +13,7 @@ namespace Obledex.PLC.Common.Communication.Connector
         /// <summary>Silence that ends a frame, well above 3.5 characters at any usual baud rate.</summary>
         private const int FRAME_GAP_MS = 50;
 
-        internal ModbusRtuConnector(byte slaveId, SerialPort port) : base(slaveId, port)
+        internal ModbusRtuConnector(byte slaveId, SerialPort port, int timeoutMs, int retryCount) : base(slaveId, port, timeoutMs, retryCount)
         {
         }
 

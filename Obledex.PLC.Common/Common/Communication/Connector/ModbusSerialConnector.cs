@@ -16,8 +16,8 @@ namespace Obledex.PLC.Common.Communication.Connector
         private readonly SerialPort port;
         private Stream stream;
 
-        protected ModbusSerialConnector(byte slaveId, SerialPort port)
-            : base(slaveId, SERIAL_TIMEOUT_MS, 0)
+        protected ModbusSerialConnector(byte slaveId, SerialPort port, int timeoutMs, int retryCount)
+            : base(slaveId, timeoutMs, retryCount)
         {
             this.port = port;
         }

@@ -375,8 +375,8 @@ namespace Obledex.PLC.Network.Structure.Connector
             System.IO.Ports.Parity parity = Parity.ToSystem_IO_Parity();
             Common.Communication.Connector.IConnector connector = Mode switch
             {
-                Modes.ASCII => Common.Communication.Connector.ModbusMaster.GetModbusASCII((byte)this.SlaveID, this.PortName, this.BaudRate, this.DataBits, parity, stopBits),
-                Modes.RTU => Common.Communication.Connector.ModbusMaster.GetModbusRTU((byte)this.SlaveID, this.PortName, this.BaudRate, parity, stopBits),
+                Modes.ASCII => Common.Communication.Connector.ModbusMaster.GetModbusASCII((byte)this.SlaveID, this.PortName, this.BaudRate, this.DataBits, parity, stopBits, this.TimeoutMs, this.RetryCount),
+                Modes.RTU => Common.Communication.Connector.ModbusMaster.GetModbusRTU((byte)this.SlaveID, this.PortName, this.BaudRate, parity, stopBits, this.TimeoutMs, this.RetryCount),
                 _ => throw new NotImplementedException($"Unknown Mode"),
             };
 
