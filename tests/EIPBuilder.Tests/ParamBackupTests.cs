@@ -112,6 +112,18 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void AFailedBackupKeepsTheEarlierBackupFile()
+        {
+            string file = Path.Combine(driver.Folder, "3_kept.par");
+            string earlier = "[Backup]\nProductCode=00DC0001000000000000000000000001\nVersion=1.3.0.0\nID=3\nFileSize=2\nParam=ABCD\n";
+            File.WriteAllText(file, earlier);
+            ParamBackupForm page = OpenPage("9999", file);
+
+            Assert.Contains("The password does not match.", Click("btn_Upload", page));
+            Assert.Equal(earlier, File.ReadAllText(file));
+        }
+
+        [Fact]
         public void RestoreOfAnotherVersionsBackupFailsTheCompatibilityCheck()
         {
             string file = Path.Combine(driver.Folder, "3_other.par");

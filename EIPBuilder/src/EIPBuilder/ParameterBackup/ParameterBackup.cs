@@ -162,23 +162,15 @@ namespace EIPBuilder.ParameterBackup
                 return false;
             }
 
-            // The old file is loaded before it is deleted. This is so that values from an earlier
-            // backup, such as the product code and version read later, are read from a fresh
-            // parser and not from a missing file.
+            // The old file is loaded into the parser, and the upload writes its values over it.
+            // The file is replaced only when every step succeeded, so a failed upload keeps the
+            // earlier backup as it was.
             _iniFileParser = new IniFileParser(_tModuleInfo.ParamBackup.BackupPath);
             _iniFileParser.LoadFile();
-
-            if (File.Exists(_tModuleInfo.ParamBackup.BackupPath))
-            {
-                File.Delete(_tModuleInfo.ParamBackup.BackupPath);
-            }
 
             try
             {
                 bool result = UploadStep();
-                // Saving runs even when an upload step fails, so the values read up to that point
-                // still get written to the new file.
-                _iniFileParser.SaveToFile();
                 if (!result)
                 {
                     message.ErrorMessage = _errorMessage;
@@ -186,6 +178,11 @@ namespace EIPBuilder.ParameterBackup
                 }
                 else
                 {
+                    if (File.Exists(_tModuleInfo.ParamBackup.BackupPath))
+                    {
+                        File.Delete(_tModuleInfo.ParamBackup.BackupPath);
+                    }
+                    _iniFileParser.SaveToFile();
                     message.ErrorMessage = "";
                     return true;
 
