@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Commgr;
 using DevExpress.XtraEditors;
@@ -27,7 +28,7 @@ namespace EIPBuilder.Tests
         }
 
         /// <summary>Runs the test with the stand-ins; each start opens the builder on the HW project (also for the other online tests).</summary>
-        internal static void OnLine(Action<Func<Driver>, PlcServer, CommgrServer> test)
+        internal static void OnLine(Action<Func<Driver>, PlcServer, CommgrServer> test, string plcFile = "eip-line.json")
         {
             string isp = Path.Combine(Path.GetTempPath(), "isp-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(isp);
@@ -35,7 +36,7 @@ namespace EIPBuilder.Tests
             ProjectInfo.IsOpenFromHw = true;
             ProjectInfo.IspProjectPath = isp;
             ProjectInfo.IspProjectName = "PLC1";
-            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Plc", "eip-line.json")))
+            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Plc", plcFile)))
             using (CommgrServer commgr = new CommgrServer(new Dictionary<string, string> { { "127.0.0.1:502", "127.0.0.1:" + plc.Start(0) } }))
             {
                 int port = commgr.Start(0);
@@ -121,6 +122,26 @@ namespace EIPBuilder.Tests
                     Assert.Equal(new object[] { "192.168.1.1", "Connection1", 10000u, "4", "2" }, new object[] { row.IpAddress, row.ConnectionKey, row.RPI, row.ReadAmount, row.WriteAmount });
                 }
             });
+        }
+
+        [Fact]
+        public void AnUploadedTableGoesBackToItsConnectionOnDownload()
+        {
+            // The PLC's one connection is the second of its table (Data/Plc/eip-gap.json); the first is unused.
+            OnLine((start, plc, commgr) =>
+            {
+                using (Driver driver = start())
+                {
+                    UpDown(driver, "Menu_Uploader_ItemClick", "PLC1 (P0)");
+                    driver.Messages.Clear();
+                    UpDown(driver, "Menu_Downloader_ItemClick", "PLC1 (P0)");
+                    Assert.Equal(Resource.Resx.MultiLanguage.GetString("UpDownForm", "ALL_DONE"), driver.Messages.Single());
+                    // The verify codes (area 0x0610, a long word a connection) that the PLC took over from the download.
+                    object ah = typeof(PlcServer).GetProperty("AH", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plc);
+                    var memory = (Dictionary<uint, Dictionary<uint, ushort>>)ah.GetType().BaseType.GetField("memory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ah);
+                    Assert.Equal(new ushort[] { 0, 0, 0, 1 }, Enumerable.Range(0, 4).Select(i => memory[0x0610].TryGetValue((uint)i, out ushort word) ? word : (ushort)0));
+                }
+            }, "eip-gap.json");
         }
 
         [Fact]

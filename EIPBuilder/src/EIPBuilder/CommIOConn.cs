@@ -367,10 +367,12 @@ namespace EIPBuilder
                     break;
 
                 case Step_Table_Write:
-                    // Blocks past the end of the stored table, or every block when the project has
-                    // no table, are written as empty blocks, but only for connections whose verify
-                    // code is nonzero; connections with a zero verify code are skipped.
-                    if (this.RWCountTemp >= this.UpDownloadBlockCount || DataList == null)
+                    // Connections that the stored table holds no block for (its connection table
+                    // index), or every one when the project has no table, are written as empty
+                    // blocks, but only when their verify code is nonzero; connections with a zero
+                    // verify code are skipped.
+                    int block = DataList == null ? -1 : DataExFileProcess.BlockOf(DataList, this.UpDownloadBlockCount, this.DeLenthDefine.TOTAL_LENGTH, RWCountTemp);
+                    if (block < 0)
                     {
                         if (VerifyCodeRecord[RWCountTemp] != 0)
                         {
@@ -428,10 +430,8 @@ namespace EIPBuilder
                         TMPData = new byte[this.DeLenthDefine.TOTAL_LENGTH];
 
                         // Block n is taken from offset TOTAL_LENGTH*n in DataList; for example,
-                        // with TOTAL_LENGTH 40, block 3 starts at byte 120. This branch runs only
-                        // while RWCountTemp is below UpDownloadBlockCount, so the copy stays
-                        // inside DataList.
-                        Array.Copy(DataList, (this.DeLenthDefine.TOTAL_LENGTH * RWCountTemp), TMPData, 0, this.DeLenthDefine.TOTAL_LENGTH);
+                        // with TOTAL_LENGTH 40, block 3 starts at byte 120.
+                        Array.Copy(DataList, (this.DeLenthDefine.TOTAL_LENGTH * block), TMPData, 0, this.DeLenthDefine.TOTAL_LENGTH);
                         
                         SendCommandPackage = Msg_4222.Pack(TMPData, this.DeLenthDefine.TOTAL_LENGTH);
 

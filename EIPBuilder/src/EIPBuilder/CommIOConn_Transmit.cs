@@ -275,9 +275,11 @@ namespace EIPBuilder
                     SendCommandPackage = factoryVerifyCode.Pack(null, 0);
                     break;
                 case Step_Table_Write:
-                    // Any index past the project's data is treated as a clear candidate. Indexes
-                    // whose verify code is 0 on the module are skipped with RW_IO_Pass.
-                    if (RWCountTemp >= UpDownloadBlockCount || DataList == null) //RWCountTemp == UpDownloadBlockCount 為正常情況
+                    // Any index the project's data holds no block for (its connection table index)
+                    // is treated as a clear candidate. Indexes whose verify code is 0 on the
+                    // module are skipped with RW_IO_Pass.
+                    int block = DataList == null ? -1 : DataExFileProcess.BlockOf(DataList, UpDownloadBlockCount, deLenthDefine.TOTAL_LENGTH, RWCountTemp);
+                    if (block < 0)
                     {
                         if (VerifyCodeRecord[RWCountTemp] != 0)
                         {
@@ -312,7 +314,7 @@ namespace EIPBuilder
                         AHPacketFactory factoryTableWrite = new AHPacketFactory();
                         factoryTableWrite.Set4253FuncParams(CommSetInfo.GetStationNo(), RackId, SlotId, 0x601, RWCountTemp * 4096, deLenthDefine.TOTAL_LENGTH / 2);
                         byte[] data = new byte[deLenthDefine.TOTAL_LENGTH];
-                        Array.Copy(DataList, deLenthDefine.TOTAL_LENGTH * RWCountTemp, data, 0, deLenthDefine.TOTAL_LENGTH);
+                        Array.Copy(DataList, deLenthDefine.TOTAL_LENGTH * block, data, 0, deLenthDefine.TOTAL_LENGTH);
                         SendCommandPackage = factoryTableWrite.Pack(data, deLenthDefine.TOTAL_LENGTH);
                     }
                     break;

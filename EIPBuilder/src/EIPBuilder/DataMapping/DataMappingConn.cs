@@ -659,9 +659,11 @@ namespace EIPBuilder.DataMapping
         {            
             try
             {
-                // Slots past the blocks held in the file are cleared only if the controller still
-                // holds a nonzero code for them. Slots already empty are skipped.
-                if (count >= UpDownloadBlockCount)//Write Null
+                // Slots that the file holds no block for (its connection table index) are cleared
+                // only if the controller still holds a nonzero code for them. Slots already empty
+                // are skipped.
+                int block = DataExFileProcess.BlockOf(DataList, UpDownloadBlockCount, 500, count);
+                if (block < 0)//Write Null
                 {
                     if (VerifyCodeRecord[count] != 0)
                     {
@@ -717,9 +719,7 @@ namespace EIPBuilder.DataMapping
                 else
                 {
                     byte[] tempArray = new byte[500];
-                    // This needs DataList to hold at least 500 * (count + 1) bytes, which holds
-                    // whenever count is below UpDownloadBlockCount.
-                    Array.Copy(DataList, 500 * count, tempArray, 0, 500);
+                    Array.Copy(DataList, 500 * block, tempArray, 0, 500);
                     List<byte[]> listValues = DataHandling.FragmentPacket(tempArray, 500);
                     int writeAddress = 0; ;
                     for (int i = 0; i < listValues.Count;i++ )
@@ -838,9 +838,11 @@ namespace EIPBuilder.DataMapping
         {
             try
             {
-                // A slot with no data in the file gets a zero block that carries only the slot
-                // index and the LRC, so the controller's table entry is cleared.
-                if (count >= UpDownloadBlockCount)//Write Null
+                // A slot with no data in the file (no block with its connection table index) gets
+                // a zero block that carries only the slot index and the LRC, so the controller's
+                // table entry is cleared.
+                int block = DataExFileProcess.BlockOf(DataList, UpDownloadBlockCount, 500, count);
+                if (block < 0)//Write Null
                 {
                     if (VerifyCodeRecord[count] != 0)
                     {
@@ -885,9 +887,7 @@ namespace EIPBuilder.DataMapping
                             0x0601,
                             count * 0x1000);
                     byte[] sendArray = new byte[500];
-                    // Requires count < UpDownloadBlockCount so that the 500-byte source range lies
-                    // inside DataList.
-                    Array.Copy(DataList, 500 * count, sendArray, 0, 500);
+                    Array.Copy(DataList, 500 * block, sendArray, 0, 500);
                     string str = "";
                     foreach (byte a in sendArray)
                     {

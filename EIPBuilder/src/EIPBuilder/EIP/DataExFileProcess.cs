@@ -263,6 +263,22 @@ namespace EIPBuilder.EIP
         }
 
         /// <summary>
+        /// The record of a table's bytes whose connection table index (byte 1) is index, or -1 when
+        /// none is: an uploaded table holds only the connections in use, one after another.
+        /// </summary>
+        public static int BlockOf(byte[] table, int blockCount, int blockLength, int index)
+        {
+            for (int block = 0; block < blockCount; block++)
+            {
+                if (table[blockLength * block + 1] == index)
+                {
+                    return block;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
         /// The verify code, IP and adapter name of each record of the table file, at the record's
         /// connection table index.
         /// </summary>

@@ -663,9 +663,10 @@ namespace EIPBuilder.UpDown.UpDownload
         {
             try
             {
-                // The slot is beyond the file's blocks but used on the controller, so a zeroed
+                // The file holds no block for the slot, but the controller uses it, so a zeroed
                 // block is sent in its place to clear it.
-                if (count >= this.UpDownloadBlockCount)
+                int block = DataExFileProcess.BlockOf(DataList, UpDownloadBlockCount, DeLenthDefine.TOTAL_LENGTH, count);
+                if (block < 0)
                 {
                     if (VerifyCodeRecord[count] != 0)
                     {
@@ -719,7 +720,7 @@ namespace EIPBuilder.UpDown.UpDownload
                 else
                 {
                     byte[] temp = new byte[DeLenthDefine.TOTAL_LENGTH];
-                    Array.Copy(DataList, DeLenthDefine.TOTAL_LENGTH * count, temp, 0, DeLenthDefine.TOTAL_LENGTH);
+                    Array.Copy(DataList, DeLenthDefine.TOTAL_LENGTH * block, temp, 0, DeLenthDefine.TOTAL_LENGTH);
                     List<byte[]> packstemp = Utility.DataHandling.FragmentPacket(temp, DeLenthDefine.AS300_MAX_TOTAL_LENGTH);
                     int offset = 0;
                     for (int piece = 0; piece < packstemp.Count; piece++)
@@ -830,7 +831,8 @@ namespace EIPBuilder.UpDown.UpDownload
         {
             try
             {
-                if (count >= this.UpDownloadBlockCount)
+                int block = DataExFileProcess.BlockOf(DataList, UpDownloadBlockCount, DeLenthDefine.TOTAL_LENGTH, count);
+                if (block < 0)
                 {
                     if (VerifyCodeRecord[count] != 0)
                     {
@@ -868,9 +870,9 @@ namespace EIPBuilder.UpDown.UpDownload
                     AHPacketFactory mAHPacketFactory = new AHPacketFactory();
                     mAHPacketFactory.Set4222FuncParams(Utility.CommSetInfo.GetStationNo(), AccessCode, 0x601, count * 0x1000);
                     byte[] temp = new byte[DeLenthDefine.TOTAL_LENGTH];
-                    // Reads the count-th block from DataList. This is valid only while count is
-                    // below UpDownloadBlockCount, which the branch above ensures.
-                    Array.Copy(DataList, DeLenthDefine.TOTAL_LENGTH * count, temp, 0, DeLenthDefine.TOTAL_LENGTH);
+                    // Reads the slot's block from DataList, the one whose connection table index
+                    // is count.
+                    Array.Copy(DataList, DeLenthDefine.TOTAL_LENGTH * block, temp, 0, DeLenthDefine.TOTAL_LENGTH);
                     string bytesText = "";
                     foreach (byte b in temp)
                     {

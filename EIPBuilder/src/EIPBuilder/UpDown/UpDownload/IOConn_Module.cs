@@ -564,10 +564,11 @@ namespace EIPBuilder.UpDown.UpDownload
             try
             {
                 pass = false;
-                // Connections below UpDownloadBlockCount have a block in DataList and are sent
-                // from it; connections beyond it are either cleared with a blank block or skipped
-                // when the device already holds nothing.
-                if (count >= UpDownloadBlockCount)
+                // A connection with a block in DataList (the one whose connection table index is
+                // count) is sent from it; any other is either cleared with a blank block or
+                // skipped when the device already holds nothing.
+                int block = DataExFileProcess.BlockOf(DataList, UpDownloadBlockCount, deLenthDefine.TOTAL_LENGTH, count);
+                if (block < 0)
                 {
                     // A nonzero device check code with no local block means the device holds a
                     // connection the project no longer has, so an empty block is written over it.
@@ -620,9 +621,9 @@ namespace EIPBuilder.UpDown.UpDownload
                         count * 0x1000,
                         deLenthDefine.TOTAL_LENGTH / 2);
                 byte[] Data2 = new byte[deLenthDefine.TOTAL_LENGTH];
-                // Block count is the connection index, so block i starts at TOTAL_LENGTH * i; e.g.
-                // with a 100-byte block, connection 3 is bytes 300 to 399 of DataList.
-                Array.Copy(DataList, (deLenthDefine.TOTAL_LENGTH * count), Data2, 0, deLenthDefine.TOTAL_LENGTH);
+                // Block i starts at TOTAL_LENGTH * i; e.g. with a 100-byte block, block 3 is bytes
+                // 300 to 399 of DataList.
+                Array.Copy(DataList, (deLenthDefine.TOTAL_LENGTH * block), Data2, 0, deLenthDefine.TOTAL_LENGTH);
 
                 SendCommandPackage = PacketFactory2.Pack(Data2, deLenthDefine.TOTAL_LENGTH);
 
