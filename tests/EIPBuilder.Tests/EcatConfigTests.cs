@@ -280,6 +280,39 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void AnInitCommandOpenedWithEditShowsItsDataAndOkKeepsIt()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                NewLineWithDrive(driver);
+                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_InitCmd");
+                // New: Controlword with the data 1000.
+                driver.Expect("AddCoEInitCommandForm", f =>
+                {
+                    TreeList objects = Field<TreeList>(f, "treeList_CoEObjectDic");
+                    objects.FocusedNode = objects.Nodes.First(n => n.GetValue(0).ToString() == "0x6040");
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(objects, new object[] { EventArgs.Empty });
+                    Field<TextBox>(f, "tB_Data").Text = "1000";
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Field<Button>(slave, "btnInitCmdNew").PerformClick();
+                // Edit on it, then OK.
+                string shown = null;
+                TreeList commands = Field<TreeList>(slave, "treeList_InitCmd");
+                commands.FocusedNode = commands.Nodes.Last();
+                driver.Expect("AddCoEInitCommandForm", f =>
+                {
+                    shown = Field<TextBox>(f, "tB_Data").Text;
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Field<Button>(slave, "btnInitCmdEdit").PerformClick();
+                Assert.Equal("1000", shown);
+                Assert.Equal("1000", Field<TreeList>(slave, "treeList_InitCmd").Nodes.Last().GetValue(3));
+            }
+        }
+
+        [Fact]
         public void SaveWritesTagsAndIoMappingOfThePdoEntriesWithAnAddedOne()
         {
             using (Driver driver = new Driver(NodeProtocol.ECAT))

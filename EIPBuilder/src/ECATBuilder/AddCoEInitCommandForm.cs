@@ -287,6 +287,13 @@ namespace ECATBuilder
                     }
                     this.cB_Value.SelectedItem = this.ShowEnumValue(indexInfo, this.EditInitData);
                 }
+                else
+                {
+                    // The stored data is little-endian hex; the box shows its value, as the command
+                    // list does, and OK compares the box against it.
+                    this.EditInitData = Obledex.ESIPaser.Utility.GetValueFromDataType(this.MyDataType, this.EditInitData).ToString();
+                    this.tB_Data.Text = this.EditInitData;
+                }
             }
             else
             {
