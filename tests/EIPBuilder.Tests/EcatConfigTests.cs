@@ -313,6 +313,29 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void TheDevicesInitCommandWhoseObjectHasNoTypeOpensWithEditAndOkKeepsIt()
+        {
+            using (Driver driver = new Driver(NodeProtocol.ECAT))
+            {
+                NewLineWithDrive(driver);
+                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
+                ShowTab(slave, "tabPage_InitCmd");
+                // Modes of operation (0x6060), which the drive's dictionary does not describe.
+                string shown = null;
+                TreeList commands = Field<TreeList>(slave, "treeList_InitCmd");
+                commands.FocusedNode = commands.Nodes.Single();
+                driver.Expect("AddCoEInitCommandForm", f =>
+                {
+                    shown = Field<TextBox>(f, "tB_Data").Text;
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Field<Button>(slave, "btnInitCmdEdit").PerformClick();
+                Assert.Equal("08", shown);
+                Assert.Equal("08", Field<TreeList>(slave, "treeList_InitCmd").Nodes.Single().GetValue(3));
+            }
+        }
+
+        [Fact]
         public void SaveWritesTagsAndIoMappingOfThePdoEntriesWithAnAddedOne()
         {
             using (Driver driver = new Driver(NodeProtocol.ECAT))

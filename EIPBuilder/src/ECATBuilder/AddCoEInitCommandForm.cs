@@ -194,7 +194,7 @@ namespace ECATBuilder
 
                 // The decimal and hex choice applies only to types whose name starts with "U".
                 // Every other type hides both radio buttons.
-                if (MyDataType.Substring(0,1) != "U")
+                if (!MyDataType.StartsWith("U"))
                 {
                     this.rB_Dec.Visible = false;
                     this.rB_Hex.Visible = false;
@@ -703,7 +703,7 @@ namespace ECATBuilder
             //Check Radio Button
             try
             {
-                if (this.MyDataType.Substring(0, 1) == "U")
+                if (this.MyDataType.StartsWith("U"))
                 {
                     if (rB_Dec.Checked)
                     {
