@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Commgr;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
@@ -113,6 +114,22 @@ namespace EIPBuilder.Tests
                 string[][] rows = online.Scan(false);
                 Assert.Equal(new[] { "1001 (auto)", "1002 (auto)" }, rows.Select(r => r[1]).ToArray());
                 Assert.All(rows, r => Assert.Equal(new[] { "Test Coupler", "Test Vendor", "0x1000(4096)", "0x1(1)" }, new[] { r[0], r[2], r[3], r[4] }));
+            }
+        }
+
+        [Fact]
+        public void ScanNamesASlaveByTheDeviceOfItsVendor()
+        {
+            using (Online online = new Online())
+            {
+                // Another vendor's device with the coupler's product code and revision, cached before it.
+                string cache = Path.Combine(online.Driver.Folder, "ESICache.xml");
+                XElement esi = XElement.Load(cache);
+                esi.Element("Devices").AddFirst(new XElement("Device", new XElement("VendorID", 3), new XElement("ProductCode", 4096),
+                    new XElement("RevisionNo", 1), new XElement("Name", "TD-50"), new XElement("DeviceIdx", 1)));
+                esi.Save(cache);
+                online.CommSetting(2);
+                Assert.All(online.Scan(false), r => Assert.Equal("Test Coupler", r[0]));
             }
         }
 

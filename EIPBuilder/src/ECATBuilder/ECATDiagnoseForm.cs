@@ -206,8 +206,8 @@ namespace ECATBuilder
                 return false;
             }
 
-            // Devices match on product code and revision only, not vendor; the first match fills
-            // model and device index.
+            // Devices match on vendor, product code and revision; the first match fills model and
+            // device index.
             XPathNodeIterator xniDevices = xnav.Select("ESICache/Devices/Device");
             while (xniDevices.MoveNext())
             {
@@ -216,7 +216,7 @@ namespace ECATBuilder
                     XPathNavigator xnavDevice = xniDevices.Current;
 
                     XPathNavigator xnav1 = xnavDevice.SelectSingleNode("ProductCode");
-                    if (xnav1 != null && xnav1.Value == productCode.ToString())
+                    if (xnav1 != null && xnav1.Value == productCode.ToString() && xnavDevice.SelectSingleNode("VendorID")?.Value == vendorId.ToString())
                     {
                         xnav1 = xnavDevice.SelectSingleNode("RevisionNo");
                         if (xnav1 != null && xnav1.Value == revisionNo.ToString())

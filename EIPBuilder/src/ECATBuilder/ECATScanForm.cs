@@ -52,8 +52,8 @@ namespace ECATBuilder
         /// <summary>
         /// Looks up a scanned device in ESICache.xml under the project path. It returns false if no
         /// Vendor entry matches vendorId. Otherwise it returns true at the first Device whose
-        /// ProductCode and RevisionNo both match. The ref outputs keep the caller's defaults for
-        /// any field the cache lacks.
+        /// VendorID, ProductCode and RevisionNo all match. The ref outputs keep the caller's
+        /// defaults for any field the cache lacks.
         /// </summary>
         bool IsEsiFileExist(uint vendorId, uint productCode, uint revisionNo, ref string vendorName, ref string modelName, ref string deviceIdx)
         {
@@ -100,9 +100,8 @@ namespace ECATBuilder
                     return false;
                 }
 
-                // Device entries are matched only on ProductCode and RevisionNo, not on vendor, so
-                // a device from another vendor with the same codes can match once any vendor has
-                // been found.
+                // Device entries are matched on VendorID, ProductCode and RevisionNo, so a device
+                // of another vendor with the same codes does not match.
                 iter = nav.Select("ESICache/Devices/Device");
                 while (iter.MoveNext())
                 {
@@ -110,7 +109,7 @@ namespace ECATBuilder
                     {
                         XPathNavigator d = iter.Current;
                         XPathNavigator n = d.SelectSingleNode("ProductCode");
-                        if (n != null)
+                        if (n != null && d.SelectSingleNode("VendorID")?.Value == vendorId.ToString())
                         {
                             if (n.Value == productCode.ToString())
                             {
