@@ -94,6 +94,26 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void TheUploadWindowOpensOnTheProjectOfAnAhMotionCpu()
+        {
+            OnLine((start, plc, commgr) =>
+            {
+                File.WriteAllText(Path.Combine(ProjectInfo.IspProjectPath, "PLC1.ini"), "[PRJ_DATA]\nDEVICE_LABEL=PLC1\n[SLOT00]\nMODULE_ID=0x60C3\n");
+                using (Driver driver = start())
+                {
+                    string[] roots = null;
+                    driver.Expect("UpDownForm", f =>
+                    {
+                        roots = Control<TreeList>(f, "treeList1").Nodes.Select(n => (string)n.GetValue(0)).ToArray();
+                        f.Close();
+                    });
+                    driver.Menu("Menu_Uploader_ItemClick");
+                    Assert.Equal(new[] { "PLC1" }, roots);
+                }
+            });
+        }
+
+        [Fact]
         public void DownloadedTableComesBackOnUploadIntoANewProject()
         {
             OnLine((start, plc, commgr) =>

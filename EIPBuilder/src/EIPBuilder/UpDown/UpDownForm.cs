@@ -428,8 +428,9 @@ namespace EIPBuilder.UpDown
             treeListColumn2.Caption = Resource.Resx.MultiLanguage.GetString("UpDownForm", "STATUS");
             treeListColumn3.Caption = Resource.Resx.MultiLanguage.GetString("UpDownForm", "COMMENT");
 
-            // The root stays null when there is no master and no node IDs, or when the master is
-            // neither AH500 nor AS300 series. A null root is still used as a dictionary key below.
+            // The root is the project name, or the master's name for an AH500 or AS300 series
+            // master. It stays null here when there is no master and no node IDs, or when the
+            // master is of another series, and then takes the project name below.
             TreeListNode deviceNode = null;
 
             var master = Operator.GetMasterNode();
@@ -444,6 +445,10 @@ namespace EIPBuilder.UpDown
                         || EIPBuilder.EIP.EIPCommon.IsAS300Series(master.CpuModule.DeltaModuleId))
             {
                 deviceNode = treeList1.AppendNode(new object[] { master.CpuModule.Name }, null);
+            }
+            if (deviceNode == null)
+            {
+                deviceNode = treeList1.AppendNode(new object[] { EIPBuilder.Utility.ProjectInfo.ProjectName }, null);
             }
             #endregion Initial TreeList
 
@@ -477,8 +482,6 @@ namespace EIPBuilder.UpDown
             }
             #endregion Caculator
 
-            // If deviceNode is null, this will throw on the first item because parentNode.Nodes is
-            // read.
             RecursiveAddNodes(itemList, deviceNode);
 
             treeList1.EndUnboundLoad();
