@@ -148,9 +148,9 @@ namespace EIPBuilder.EIP
                     foreach (PortInfo portItem in node.CpuModule.PortList)
                     {
                         ConnectionInfo connectItem = Operator.GetConnection(portItem);
-                        // A port is free when it has no connection record or its record has LineId
-                        // -1.
-                        if (connectItem == null || connectItem.LineId == -1)
+                        // A port is free when its connection record has LineId -1. A port without a
+                        // record cannot take a line, since AddConnection wires the record.
+                        if (connectItem != null && connectItem.LineId == -1)
                         {
                             if (netCombo.SelectedIndex == 0 && !isAddNetwork)
                             {
