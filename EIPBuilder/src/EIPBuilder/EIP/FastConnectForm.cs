@@ -179,7 +179,7 @@ namespace EIPBuilder.EIP
                                 foreach (PortInfo portItem in moduleItem.PortList)
                                 {
                                     ConnectionInfo connectItem = Operator.GetConnection(portItem);
-                                    if (connectItem == null || connectItem.LineId == -1)
+                                    if (connectItem != null && connectItem.LineId == -1)
                                     {
                                         if (netCombo.SelectedIndex == 0 && !isAddNetwork)
                                         {
@@ -213,7 +213,7 @@ namespace EIPBuilder.EIP
                                 foreach (PortInfo portItem in moduleItem.PortList)
                                 {
                                     ConnectionInfo connectItem = Operator.GetConnection(portItem);
-                                    if (connectItem == null || connectItem.LineId == -1)
+                                    if (connectItem != null && connectItem.LineId == -1)
                                     {
                                         if (netCombo.SelectedIndex == 0 && !isAddNetwork)
                                         {
