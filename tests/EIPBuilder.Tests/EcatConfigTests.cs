@@ -287,6 +287,22 @@ namespace EIPBuilder.Tests
                 NewLineWithDrive(driver);
                 SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
                 ShowTab(slave, "tabPage_InitCmd");
+                TreeList commands = Field<TreeList>(slave, "treeList_InitCmd");
+                // Edit on a command, then OK: the data box's text and the command's data after.
+                (string, object) EditAndOk(Func<TreeListNode> command)
+                {
+                    commands.FocusedNode = command();
+                    string shown = null;
+                    driver.Expect("AddCoEInitCommandForm", f =>
+                    {
+                        shown = Field<TextBox>(f, "tB_Data").Text;
+                        Field<Button>(f, "btnOk").PerformClick();
+                    });
+                    Field<Button>(slave, "btnInitCmdEdit").PerformClick();
+                    return (shown, command().GetValue(3));
+                }
+                // The drive's own Modes of operation (0x6060), which its dictionary does not describe.
+                Assert.Equal(("08", (object)"08"), EditAndOk(() => commands.Nodes.Single()));
                 // New: Controlword with the data 1000.
                 driver.Expect("AddCoEInitCommandForm", f =>
                 {
@@ -297,41 +313,7 @@ namespace EIPBuilder.Tests
                     Field<Button>(f, "btnOk").PerformClick();
                 });
                 Field<Button>(slave, "btnInitCmdNew").PerformClick();
-                // Edit on it, then OK.
-                string shown = null;
-                TreeList commands = Field<TreeList>(slave, "treeList_InitCmd");
-                commands.FocusedNode = commands.Nodes.Last();
-                driver.Expect("AddCoEInitCommandForm", f =>
-                {
-                    shown = Field<TextBox>(f, "tB_Data").Text;
-                    Field<Button>(f, "btnOk").PerformClick();
-                });
-                Field<Button>(slave, "btnInitCmdEdit").PerformClick();
-                Assert.Equal("1000", shown);
-                Assert.Equal("1000", Field<TreeList>(slave, "treeList_InitCmd").Nodes.Last().GetValue(3));
-            }
-        }
-
-        [Fact]
-        public void TheDevicesInitCommandWhoseObjectHasNoTypeOpensWithEditAndOkKeepsIt()
-        {
-            using (Driver driver = new Driver(NodeProtocol.ECAT))
-            {
-                NewLineWithDrive(driver);
-                SlaveConfigForm slave = driver.Form.GetNWForm().EcatSlaveForm;
-                ShowTab(slave, "tabPage_InitCmd");
-                // Modes of operation (0x6060), which the drive's dictionary does not describe.
-                string shown = null;
-                TreeList commands = Field<TreeList>(slave, "treeList_InitCmd");
-                commands.FocusedNode = commands.Nodes.Single();
-                driver.Expect("AddCoEInitCommandForm", f =>
-                {
-                    shown = Field<TextBox>(f, "tB_Data").Text;
-                    Field<Button>(f, "btnOk").PerformClick();
-                });
-                Field<Button>(slave, "btnInitCmdEdit").PerformClick();
-                Assert.Equal("08", shown);
-                Assert.Equal("08", Field<TreeList>(slave, "treeList_InitCmd").Nodes.Single().GetValue(3));
+                Assert.Equal(("1000", (object)"1000"), EditAndOk(() => commands.Nodes.Last()));
             }
         }
 
