@@ -6,7 +6,7 @@ namespace Obledex.ESIPaser.EntityDataModel
     /// <summary>
     /// A data type with its array, comment, enum, sub-item and property rows.
     /// </summary>
-    public class DataTypeType
+    public partial class DataTypeType
     {
         /// <summary>
         /// Collections start empty so items can be added before the entity is saved or loaded.

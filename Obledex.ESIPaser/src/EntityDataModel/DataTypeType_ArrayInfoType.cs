@@ -3,7 +3,7 @@ namespace Obledex.ESIPaser.EntityDataModel
     /// <summary>
     /// Array bounds of one data type, kept as text.
     /// </summary>
-    public class DataTypeType_ArrayInfoType
+    public partial class DataTypeType_ArrayInfoType
     {
         public long id { get; set; }
         /// <summary>

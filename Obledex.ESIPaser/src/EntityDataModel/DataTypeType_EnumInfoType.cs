@@ -6,7 +6,7 @@ namespace Obledex.ESIPaser.EntityDataModel
     /// <summary>
     /// One enum entry of a data type, with its comments and texts.
     /// </summary>
-    public class DataTypeType_EnumInfoType
+    public partial class DataTypeType_EnumInfoType
     {
         /// <summary>
         /// Child collections start empty so new entries can take comments and texts at once.
