@@ -132,6 +132,8 @@ namespace Network.Tests
             var ahNode = network.Node.AddNode(DeviceId("0x0005032")).Value;
             Assert.True(CpuParameter(network.Node.GetNodeOperator(asNode), 12).SetValue("12C"));
             Assert.True(network.Connection.AddConnection(CpuPort(network, asNode, 3, ProtocolType.TcpIp), CpuPort(network, ahNode, 2, ProtocolType.TcpIp)));
+            // The host's network view gives the line its colour.
+            network.Line.GetLineInfo(network.Line.GetAllLineId().Single()).Color = System.Drawing.Color.Red;
             var networkFile = Newtonsoft.Json.JsonConvert.SerializeObject(new ProjectNetwork
             {
                 Nodes = network.Project.GetProjectNodeList(),
@@ -147,6 +149,7 @@ namespace Network.Tests
             Assert.Equal(network.Line.GetAllLineId().Single(), line);
             Assert.Equal(network.Connection.GetAllConnectionId(), loaded.Connection.GetAllConnectionId());
             Assert.Equal(ProtocolType.ModbusTcp, loaded.Line.GetLineProtocol(line));
+            Assert.Equal(System.Drawing.Color.Red, loaded.Line.GetLineInfo(line).Color);
             Assert.Equal(new Guid?[] { asNode, ahNode }, loaded.Connection.GetConnectPortList(line).Select(x => x.NodeId));
         }
 

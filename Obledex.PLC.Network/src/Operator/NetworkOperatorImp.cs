@@ -781,7 +781,7 @@ namespace Obledex.PLC.Network.Operator
                 // when its connection is restored.
                 foreach (var line in pn.Lines)
                 {
-                    AddLine(line.Protocol, line.Id);
+                    GetLineInfo(AddLine(line.Protocol, line.Id)).Color = line.Color;
                 }
                 foreach (var conn in pn.Connections)
                 {
