@@ -131,6 +131,8 @@ namespace Network.Tests
             var asNode = network.Node.AddNode(DeviceId("0x0003032")).Value;
             var ahNode = network.Node.AddNode(DeviceId("0x0005032")).Value;
             Assert.True(CpuParameter(network.Node.GetNodeOperator(asNode), 12).SetValue("12C"));
+            var ahRack = network.Node.GetNodeOperator(ahNode).GetAllRackId().Single();
+            Assert.True(new NodeOperatorAH(network.Node.GetNodeOperator(ahNode).NodeInfoShell, (caption, text) => true).AddModuleToSlot(ahRack, 3, DeviceId("0x0006221"), true).Result);
             Assert.True(network.Connection.AddConnection(CpuPort(network, asNode, 3, ProtocolType.TcpIp), CpuPort(network, ahNode, 2, ProtocolType.TcpIp)));
             // The host's network view gives the line its colour.
             network.Line.GetLineInfo(network.Line.GetAllLineId().Single()).Color = System.Drawing.Color.Red;
@@ -145,6 +147,7 @@ namespace Network.Tests
             loaded.Project.LoadProjectNetworkList(new System.Collections.Generic.List<ProjectNetwork> { Newtonsoft.Json.JsonConvert.DeserializeObject<ProjectNetwork>(networkFile, settings) });
             Assert.Equal(new[] { asNode, ahNode }, loaded.Node.GetAllNodeId());
             Assert.Equal("012C", CpuParameter(loaded.Node.GetNodeOperator(asNode), 12).Value);
+            Assert.Equal("AHPS05-5A,AHCPU530-EN,AH04AD-5A", Names(loaded.Node.GetNodeOperator(ahNode), ahRack));
             var line = loaded.Line.GetAllLineId().Single();
             Assert.Equal(network.Line.GetAllLineId().Single(), line);
             Assert.Equal(network.Connection.GetAllConnectionId(), loaded.Connection.GetAllConnectionId());

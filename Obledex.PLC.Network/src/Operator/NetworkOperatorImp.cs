@@ -588,9 +588,9 @@ namespace Obledex.PLC.Network.Operator
                         var nid = AddNode(deviceId, pnd.Guid);
                         var node = GetNodeInfo(nid);
                         node.Remark = pnd.Remark;
-                        // Only nodes saved with IsNeedRack false, the virtual-rack kind, have
-                        // their modules restored here. GetProjectNodeList writes IsNeedRack as
-                        // true only for NodeInfo_AH.
+                        // Nodes saved with IsNeedRack false, the virtual-rack kind, have their
+                        // modules restored here. GetProjectNodeList writes IsNeedRack as true only
+                        // for NodeInfo_AH, whose entity racks the node restores itself (below).
                         if (!pnd.IsNeedRack)
                         {
                             //virtualrack(AS300/AH00COPM/AH00EMPM/A2)
@@ -773,6 +773,10 @@ namespace Obledex.PLC.Network.Operator
                                     }
                                 }
                             }
+                        }
+                        else
+                        {
+                            node.LoadNodeProjectAndReturnMessage(pnd, null);
                         }
                     }
                 }
