@@ -674,9 +674,8 @@ namespace Obledex.PLC.Network.Structure
                     return MyResult<BuildingBlock>.Failure(resultForInsert.ErrorMessage);
                 }
 
-                // forReal is passed as the notify flag of InsertModule, so a non-real paste
-                // inserts without the completion notification; the clone is still inserted either
-                // way.
+                // forReal is passed on to InsertModule, which with false only runs its checks and
+                // returns the empty id, so a non-real paste inserts nothing.
                 var installResult = rackInfoDst.InsertModule(moduleInfo, dstModule, direction, forReal);
                 if (!installResult.Result)
                 {
