@@ -1114,7 +1114,7 @@ namespace Obledex.PLC.DescriptionFile.DdfParameter
             }
             if (Type == "fl64")
             {
-                return hexValue.PadLeft(8, '0');
+                return hexValue.PadLeft(16, '0');
             }
             return hexValue;
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using Obledex.PLC.Define.Enum;
 using Obledex.PLC.DescriptionFile.DdfParameter;
 using Obledex.PLC.DescriptionFile.Manager;
+using Obledex.PLC.DescriptionFile.Structure;
 using Obledex.PLC.Language;
 using Xunit;
 
@@ -58,6 +59,11 @@ namespace DescriptionFile.Tests
                 Assert.Equal("1.10", creator.CurrentDdfVersion);
                 Assert.Equal("200", creator.GetDdfParameterValuesList().Single(x => x.Param_N == 2).Max);
                 Assert.False(creator.ChangeDdfVersion("2.00"));
+
+                // A fl64 value fills four words however short its hex, so the word swap keeps them.
+                var fl64 = new DdfParameterValue(new ParameterInfo { Type = "fl64", Size = "4", Field = "1", Default = "0", Min = "*", Max = "*" }, "Sample", false);
+                Assert.True(fl64.SetValue("1"));
+                Assert.Equal("0001000000000000", fl64.GetCommunicationValue(true));
             }
             finally
             {
