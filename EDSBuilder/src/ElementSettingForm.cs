@@ -90,7 +90,8 @@ namespace EDS_Builder
                 if (IsAdd)
                 {
                     SectionFormatInfo secFormatInfo = edsData.FindFormatSectionInfo(SectionName);
-                    foreach (KeyFormatInfo element in secFormatInfo.KeyList)
+                    // A section without a format offers only the user-defined key.
+                    foreach (KeyFormatInfo element in secFormatInfo == null ? new List<KeyFormatInfo>() : secFormatInfo.KeyList)
                     {
                         if (element.Key.Contains("{N}") == false && element.ValueList.Count == 1)
                         {//只有一個Value的Key，edsData中沒有資料時才新增到ComboBox

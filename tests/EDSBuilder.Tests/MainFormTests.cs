@@ -205,6 +205,34 @@ namespace EDSBuilder.Tests
         }
 
         [Fact]
+        public void AddAUserKeyToASectionWithoutFormat()
+        {
+            if (!Start())
+                return;
+            window.Dialogs.Then<AddSection>(f =>
+            {
+                Window.Field<ComboBoxEdit>(f, "comboBoxEdit_Section").Text = "Capacity";
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.Click("barButtonItem_AddSection");
+            window.WaitForDialogs();
+
+            string offered = null;
+            window.Dialogs.Then<ElementSettingForm>(f =>
+            {
+                offered = Window.Field<ComboBoxEdit>(f, "comboBoxEdit_KeyName").Text;
+                Window.Field<TextEdit>(f, "textBox_Index").Text = "MaxIOProducers";
+                Window.Field<TreeList>(f, "treeList").Nodes[0].SetValue(1, "4");
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.Click("barButtonItem_Add");
+            window.WaitForDialogs();
+            Assert.Equal("User Define", offered);
+            Assert.Equal(new[] { "MaxIOProducers=4" }, window.RightRows());
+            Assert.Empty(window.Dialogs.Unexpected);
+        }
+
+        [Fact]
         public void AddAndEditAParameter()
         {
             if (!Start())
