@@ -174,6 +174,10 @@ namespace EDS_Builder
                         string editKey = textBox_Index.Text;
                         if (string.IsNullOrWhiteSpace(editKey) == false)
                         {
+                            if (edsData.FindValueList(SectionName, editKey) == null)
+                            {//A new name typed in the key box renames the edited key
+                                edsData.FindKey(SectionName, comboBoxKey).Name = editKey;
+                            }
                             List<ValueInfo> oldValueList = edsData.FindValueList(SectionName, editKey);
                             oldValueList.Clear();
                         }

@@ -205,7 +205,7 @@ namespace EDSBuilder.Tests
         }
 
         [Fact]
-        public void AddAUserKeyToASectionWithoutFormat()
+        public void AddAndRenameAUserKeyOfASectionWithoutFormat()
         {
             if (!Start())
                 return;
@@ -229,6 +229,17 @@ namespace EDSBuilder.Tests
             window.WaitForDialogs();
             Assert.Equal("User Define", offered);
             Assert.Equal(new[] { "MaxIOProducers=4" }, window.RightRows());
+
+            // A new name in the key box renames the key.
+            window.Dialogs.Then<ElementSettingForm>(f =>
+            {
+                Window.Field<TextEdit>(f, "textBox_Index").Text = "MaxIOConsumers";
+                Window.Field<TreeList>(f, "treeList").Nodes[0].SetValue(1, "6");
+                Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
+            });
+            window.DoubleClickRight("MaxIOProducers");
+            window.WaitForDialogs();
+            Assert.Equal(new[] { "MaxIOConsumers=6" }, window.RightRows());
             Assert.Empty(window.Dialogs.Unexpected);
         }
 
