@@ -265,9 +265,8 @@ namespace EDS_Builder
                 }
                 else
                 {
-                    // The key passed here has already had "Connection" stripped out, so the form
-                    // receives the shortened name.
-                    ElementSettingForm elementForm = new ElementSettingForm(false, section, key);
+                    // The form gets the key's own name, not the one with "Connection" stripped out.
+                    ElementSettingForm elementForm = new ElementSettingForm(false, section, GetUiFocusedKey());
                     DialogResult result = elementForm.ShowDialog();
                     if (result == DialogResult.OK)
                     {

@@ -221,25 +221,25 @@ namespace EDSBuilder.Tests
             window.Dialogs.Then<ElementSettingForm>(f =>
             {
                 offered = Window.Field<ComboBoxEdit>(f, "comboBoxEdit_KeyName").Text;
-                Window.Field<TextEdit>(f, "textBox_Index").Text = "MaxIOProducers";
+                Window.Field<TextEdit>(f, "textBox_Index").Text = "MaxMsgConnections";
                 Window.Field<TreeList>(f, "treeList").Nodes[0].SetValue(1, "4");
                 Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
             });
             window.Click("barButtonItem_Add");
             window.WaitForDialogs();
             Assert.Equal("User Define", offered);
-            Assert.Equal(new[] { "MaxIOProducers=4" }, window.RightRows());
+            Assert.Equal(new[] { "MaxMsgConnections=4" }, window.RightRows());
 
             // A new name in the key box renames the key.
             window.Dialogs.Then<ElementSettingForm>(f =>
             {
-                Window.Field<TextEdit>(f, "textBox_Index").Text = "MaxIOConsumers";
+                Window.Field<TextEdit>(f, "textBox_Index").Text = "MaxIOConnections";
                 Window.Field<TreeList>(f, "treeList").Nodes[0].SetValue(1, "6");
                 Window.Field<SimpleButton>(f, "btn_Ok").PerformClick();
             });
-            window.DoubleClickRight("MaxIOProducers");
+            window.DoubleClickRight("MaxMsgConnections");
             window.WaitForDialogs();
-            Assert.Equal(new[] { "MaxIOConsumers=6" }, window.RightRows());
+            Assert.Equal(new[] { "MaxIOConnections=6" }, window.RightRows());
             Assert.Empty(window.Dialogs.Unexpected);
         }
 
