@@ -21,6 +21,10 @@ namespace EIPBuilder.Tests
             {
                 driver.ExpectFile(Path.Combine(driver.Folder, "Plant.ecat"));
                 driver.Menu("Menu_New_ItemClick");
+                // A 1-bit input after the Statusword: the inputs after it start an eighth of a byte later.
+                string ini = Path.Combine(driver.Folder, "ENIBuilder", "ESIIni", "3.8193.1.ini");
+                File.WriteAllText(ini, File.ReadAllText(ini).Replace("TxPdo_0_Entry_0,TxPdo_0_Entry_1", "TxPdo_0_Entry_0,TxPdo_0_Entry_2,TxPdo_0_Entry_1")
+                    + "\n[TxPdo_0_Entry_2]\nIndex=24829\nSubIndex=1\nBitLen=1\nName=Enabled\nDataType=BOOL\n");
                 TreeNode drive = driver.Form.GetProdListForm().GetProductList().Nodes.Find("0_381931", true).First();
                 driver.Form.AddStation(drive);
                 driver.Form.AddStation(drive);
@@ -42,10 +46,12 @@ namespace EIPBuilder.Tests
                 Assert.StartsWith("Master Topology", pages[0]);
                 Assert.Contains("Cycle Time 2000 us", pages[0]);
                 Assert.Contains("TD-100[1002].RxPDO 1.Target position DINT OUT: 8 8 4", pages[0]);
+                Assert.Contains("TD-100[1002].TxPDO 1.Statusword UINT IN: 6.125 6.125 2", pages[0]);
                 for (int i = 1; i <= 2; i++)
                 {
                     Assert.StartsWith("Slave - TD-100[100" + i + "] Unit Name TD-100[100" + i + "] Description Test Drive Vendor Test Drives", pages[i]);
                     Assert.Contains("TD-100[100" + i + "].TxPDO 1.Statusword UINT IN: 0 0 2", pages[i]);
+                    Assert.Contains("TD-100[100" + i + "].TxPDO 1.Position actual value DINT IN: 2.125 2.125 4", pages[i]);
                 }
             }
         }

@@ -341,17 +341,17 @@ namespace ECATBuilder
             string tmpValue = string.Empty;
 
             // Each entry's offset is the running sum of the byte lengths before it. For example,
-            // lengths 2, 1 and 4 give offsets 0, 2 and 3.
-            int offset1 = 0;
+            // lengths 2, 0.125 and 4 give offsets 0, 2 and 2.125.
+            float offset1 = 0;
 
             foreach (IOMappingInfo ioMappinglnfo in readIOMappingList)
             {
                 var tagName = ioMappinglnfo.DeviceName + "[" + ioMappinglnfo.NodeID + "]." + ioMappinglnfo.Name;
                 var dataType = ioMappinglnfo.DataType;
                 var TagAttrName = ioMappinglnfo.Type == PdoType.Input ? "IN" : "OUT";
-                // Integer division, so 16 bits gives 2 bytes and anything under 8 bits gives 0,
-                // which adds nothing to the offset.
-                var TagAttrLen = ioMappinglnfo.BitLen / 8;               // bit to byte
+                // Float division, so 16 bits gives 2 bytes and 1 bit gives 0.125, as the slave's
+                // I/O mapping shows them.
+                var TagAttrLen = ioMappinglnfo.BitLen / 8f;              // bit to byte
                 var varName = ioMappinglnfo.Symbol;
                 var varComment = ioMappinglnfo.Comment;
 
@@ -376,7 +376,7 @@ namespace ECATBuilder
                 var tagName = ioMappinglnfo.DeviceName + "[" + ioMappinglnfo.NodeID + "]." + ioMappinglnfo.Name;
                 var dataType = ioMappinglnfo.DataType;
                 var TagAttrName = ioMappinglnfo.Type == PdoType.Input ? "IN" : "OUT";
-                var TagAttrLen = ioMappinglnfo.BitLen / 8;               // bit to byte
+                var TagAttrLen = ioMappinglnfo.BitLen / 8f;              // bit to byte
                 var varName = ioMappinglnfo.Symbol;
                 var varComment = ioMappinglnfo.Comment;
 
@@ -446,9 +446,9 @@ namespace ECATBuilder
                                 {
                                     var intEntryIndex = DeviceIni.ReadInteger(strEntrySS, "Index", -1);
                                     var intEntrySubIndex = DeviceIni.ReadInteger(strEntrySS, "SubIndex", -1);
-                                    // Converted to whole bytes by integer division, so an 8-bit
-                                    // entry counts 1 and a 1-bit entry counts 0.
-                                    var intEntrySSBitLen = DeviceIni.ReadInteger(strEntrySS, "BitLen", 0) / 8;
+                                    // Converted to bytes by float division, so an 8-bit entry
+                                    // counts 1 and a 1-bit entry counts 0.125.
+                                    var intEntrySSBitLen = DeviceIni.ReadInteger(strEntrySS, "BitLen", 0) / 8f;
                                     var strEntrySSDataType = DeviceIni.ReadString(strEntrySS, "DataType", "", 500);
                                     var strEntrySSName = DeviceIni.ReadString(strEntrySS, "name", "", 500);
                                     var tagName = DeviceType + "[" + NodeId + "]." +
