@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Commgr;
@@ -159,6 +160,10 @@ namespace EIPBuilder.Tests
                 Assert.StartsWith("Failed to download the project", online.Driver.Messages.Last());
                 online.Driver.Menu("Menu_Downloader_ItemClick");
                 Assert.Equal(new[] { "The PLC is running. Stop it and continue?", "Download completed." }, online.Driver.Messages.Skip(online.Driver.Messages.Count - 2));
+                // The ENI download again, by a caller that leaves out its optional text callback.
+                Type comm = typeof(EIP.MainForm).Assembly.GetType("ECATBuilder.Communication.ECATCommunication");
+                object[] args = { File.ReadAllBytes(Path.Combine(ProjectInfo.ProjectPath, ProjectInfo.ProjectName + ProjectInfo.ECAT_ENI_EXT)), 0, CancellationToken.None, null };
+                Assert.True((bool)comm.GetMethod("DownloadEni").Invoke(Activator.CreateInstance(comm), args));
 
                 // A new project, without slaves, then the upload.
                 online.Driver.Menu("Menu_Close_ItemClick");

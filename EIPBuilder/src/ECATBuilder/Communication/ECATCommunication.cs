@@ -220,9 +220,8 @@ namespace ECATBuilder.Communication
         }
 
         /// <summary>
-        /// Downloads an ENI image, which must already include its 32-byte header. setText is called
-        /// without a null check, so callers must pass it even though it is declared optional. On
-        /// failure the reason is available from GetLastError.
+        /// Downloads an ENI image, which must already include its 32-byte header. setText, when
+        /// given, gets the text of each step. On failure the reason is available from GetLastError.
         /// </summary>
         public bool DownloadEni(byte[] totalData, ref int PrograssBarVal, CancellationToken token, Action<string> setText = null)
         {
@@ -231,7 +230,7 @@ namespace ECATBuilder.Communication
             //Step Stop before programming.
             LastErrorMsg = string.Empty;
 
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "Ready") + " ...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "Ready") + " ...");
 
             if (token.IsCancellationRequested == true)
             {
@@ -262,7 +261,7 @@ namespace ECATBuilder.Communication
             }
             //Step 6: Send data .
             PrograssBarVal = 60;
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "Transfer") + " ...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "Transfer") + " ...");
             int preProgVal = PrograssBarVal;
 
             List<byte[]> dividedData = DataHandling.FragmentPacket(totalData, 980);
@@ -298,7 +297,7 @@ namespace ECATBuilder.Communication
             }
 
             //Step Compare restore NO.
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "CheckFlashQuantity") + " ...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "CheckFlashQuantity") + " ...");
             uint restoreNo = 0;
             uint totalDataLength = (UInt32)totalData.Length;
             if ((totalData.Length % 2) != 0)
@@ -331,7 +330,7 @@ namespace ECATBuilder.Communication
             }
 
             //Step Release access code .
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "ReleaseAccessCode") + " ...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "ReleaseAccessCode") + " ...");
             result = ReleaseAccessCode();
             if (result == false)
             {
@@ -411,7 +410,7 @@ namespace ECATBuilder.Communication
 
             //Step Stop before programming.
             LastErrorMsg = string.Empty;
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "ReadyPro") + " ...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "ReadyPro") + " ...");
             if (token.IsCancellationRequested == true)
             {
                 LastErrorMsg = Resource.Resx.MultiLanguage.GetString("ECATCom", "UserStop"); // "User stop .";
@@ -442,7 +441,7 @@ namespace ECATBuilder.Communication
 
             //Step 6: Send data .
             PrograssBarVal = 10;
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "Transfer") + " ...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "Transfer") + " ...");
             int preProgVal = PrograssBarVal;
 
             List<byte[]> dividedData = DataHandling.FragmentPacket(totalData, 980);
@@ -478,7 +477,7 @@ namespace ECATBuilder.Communication
             }
 
             //Step Compare restore NO.
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "CheckFlashQuantity") + " ..."); 
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "CheckFlashQuantity") + " ..."); 
             uint restoreNo = 0;
             uint totalDataLength = (UInt32)totalData.Length;
             if ((totalData.Length % 2) != 0)
@@ -509,7 +508,7 @@ namespace ECATBuilder.Communication
             }
 
             //Step Release access code .
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "ReleaseAccessCode") + " ...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "ReleaseAccessCode") + " ...");
 
             result = ReleaseAccessCode();
             if (result == false)
@@ -540,7 +539,7 @@ namespace ECATBuilder.Communication
                 return false;
             }
 
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "GetHeader") + "...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "GetHeader") + "...");
             UInt64 project_fileSize = 0;
             bool result = Parse4211Header(PROGRAM_TYPE_PROJECT_FILE, ref project_fileSize);
 
@@ -561,7 +560,7 @@ namespace ECATBuilder.Communication
                 return false;
             }
 
-            setText(Resource.Resx.MultiLanguage.GetString("ECATCom", "TransferUp") + "...");
+            setText?.Invoke(Resource.Resx.MultiLanguage.GetString("ECATCom", "TransferUp") + "...");
             // The read starts at 0, so the buffer also gets the header. Callers must skip the
             // first 32 bytes to reach the payload.
             getData = new byte[project_fileSize + AH4212_HEADER_LENGRH];
