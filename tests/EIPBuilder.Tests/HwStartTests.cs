@@ -280,6 +280,26 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
+        public void RowTakesTheDefaultOfEachConfigurationParameter()
+        {
+            using (Driver driver = new Driver(NodeProtocol.EIP))
+            {
+                Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
+                // The adapter's connection with a configuration assembly of two 8-bit parameters, defaults 1 and 2.
+                string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds");
+                File.WriteAllText(eds, File.ReadAllText(eds)
+                    .Replace("[Assembly]", "Param2 = 0,,,0x0000,0xC6,1,\"Gain\",\"\",\"\",0,255,1,,,,,,,,,;\nParam3 = 0,,,0x0000,0xC6,1,\"Mode\",\"\",\"\",0,255,2,,,,,,,,,;\n"
+                        + "[Assembly]\nAssem102 = \"Config\",,2,0x0000,,,8,Param2,8,Param3;")
+                    .Replace(",,\n                \"Exclusive Owner\"", "2,Assem102,\n                \"Exclusive Owner\""));
+                BaseOperator op = ProjectInfo.GetOperator();
+                int line = op.AddLine();
+                Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0) && op.AddConnection(line, driver.Form.AddStation(new TreeNode { Tag = eds }), ModuleType.CPU, 0));
+                driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
+                Assert.Equal(new byte[] { 1, 2, 0 }, Table(driver).DeTable.Blocks.Single().ConfigData.Take(3));
+            }
+        }
+
+        [Fact]
         public void AsRtuReservedRangeAskedEditedAndSaved()
         {
             // An AH RTU of the ISP project uses X0-X499 and D0-D99 of the CPU: the default X range (32) no longer fits.

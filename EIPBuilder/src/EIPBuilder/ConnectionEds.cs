@@ -2286,12 +2286,10 @@ namespace EIPBuilder
                         int count3T_O = connectionFormat_T_O.Count;
                         int assemBitSize = (count3T_O - 6) / 2;
 
-                        // A single ParamSet is reused across the loop. Each Param member resets
-                        // its Params list and adds the same object to paramSets again, so every
-                        // entry ends up sharing the last list.
-                        ParamSet p = new ParamSet();
+                        // Each member gets its own ParamSet, so every entry keeps its own list.
                         for (int i = 0; i < assemBitSize; i++)
                         {
+                            ParamSet p = new ParamSet();
                             string strParams = connectionFormat_T_O[7 + i * 2];
                             string strB = connectionFormat_T_O[6 + i * 2];
 
@@ -2490,6 +2488,7 @@ namespace EIPBuilder
 
                         for (int i = 0; i < assemBitSize; i++)
                         {
+                            p = new ParamSet();
                             string strParams = connectionFormat_T_O[7 + i * 2];
                             string strB = connectionFormat_T_O[6 + i * 2];
 
@@ -2634,6 +2633,7 @@ namespace EIPBuilder
 
                         for (int i = 0; i < assemBitSize; i++)
                         {
+                            p = new ParamSet();
                             //EX:"ProxyParam0x019F1Low 0x80"
                             if (connectionFormat_A_T_O[7 + i * 2].Contains("Proxy"))
                             {
@@ -2668,6 +2668,7 @@ namespace EIPBuilder
 
                                     for (int j = 0; j < proxied_assemBitSize; j++)
                                     {
+                                        p = new ParamSet();
                                         string strParams = connectionFormat2[7 + j * 2];
                                         string strB = connectionFormat2[6 + j * 2];
                                         if (strParams.Contains("Param"))
