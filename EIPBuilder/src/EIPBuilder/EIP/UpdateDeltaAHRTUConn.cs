@@ -162,8 +162,8 @@ namespace EIPBuilder.EIP
         /// </summary>
         public static void WriteDeltaAHRTUToDlhwFile(bool callByLoadFile, EIPBuilder.NetworkNode.ModuleInfo moduleInfo, DataExFileProcess fp, DataExFwPacket[] uploadItem, EIPBuilder.NetworkNode.BaseOperator Operator)
         {
-            // Any exception stops the rest of the processing with no message. Files already
-            // written stay written.
+            // Any exception stops the rest of the processing and is shown in a message box.
+            // Files already written stay written.
             try
             {
                 DataExchTag.AddTagToDataExchTagDic();
@@ -827,8 +827,9 @@ namespace EIPBuilder.EIP
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.ToString());
             }
         }
     }
