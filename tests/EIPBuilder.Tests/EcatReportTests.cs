@@ -1,7 +1,10 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
 using EIPBuilder.Utility;
 using UglyToad.PdfPig;
 using Xunit;
@@ -28,6 +31,10 @@ namespace EIPBuilder.Tests
                 TreeNode drive = driver.Form.GetProdListForm().GetProductList().Nodes.Find("0_381931", true).First();
                 driver.Form.AddStation(drive);
                 driver.Form.AddStation(drive);
+                // The master's I/O mapping tab counts the 1-bit input as the report does.
+                TreeList mapping = (TreeList)typeof(ECATBuilder.MasterConfigForm).GetField("treeList_MasterIOMapping", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(driver.Form.GetNWForm().EcatMasterForm);
+                Assert.Contains(mapping.Nodes.Cast<TreeListNode>(), n => (string)n.GetValue(0) == "TD-100[1002].TxPDO 1.Statusword" && (string)n.GetValue(2) == "IN: 6.125");
 
                 driver.Expect("PrintForm", f =>
                 {

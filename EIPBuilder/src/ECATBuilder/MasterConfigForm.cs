@@ -762,14 +762,14 @@ namespace ECATBuilder
       else
       {
         // Offsets run per list, so inputs (TxPdo) and outputs (RxPdo) each start at 0. Size is in
-        // whole bytes, so bit lengths under 8 give 0 and do not advance the offset.
-        int offset = 0;
+        // bytes as a float, so a 1-bit entry gives 0.125, as the slave's I/O mapping shows it.
+        float offset = 0;
         foreach (IOMappingInfo iomappingInfo in list)
         {
           string name = iomappingInfo.DeviceName + "[" + iomappingInfo.NodeID.ToString() + "]." + iomappingInfo.Name;
           string dataType = iomappingInfo.DataType;
           string direction = iomappingInfo.Type == Obledex.ESIPaser.PdoType.TxPdo ? "IN" : "OUT";
-          int size = iomappingInfo.BitLen / 8;
+          float size = iomappingInfo.BitLen / 8f;
           string symbol = iomappingInfo.Symbol;
           string comment = iomappingInfo.Comment;
           this.treeList_MasterIOMapping.AppendNode(new object[6]
