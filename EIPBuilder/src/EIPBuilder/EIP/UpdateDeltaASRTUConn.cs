@@ -329,8 +329,10 @@ namespace EIPBuilder.EIP
                     }
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                XtraMessageBox.Show(ex.ToString());
+            }
         }
     }
 }
