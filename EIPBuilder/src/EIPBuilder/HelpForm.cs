@@ -195,14 +195,15 @@ namespace EIPBuilder
                             // required to be combo parameters (see the selection handler).
                             node.SetValue(TreeList_in.Columns["Address"].AbsoluteIndex,  datas.paramInfo_addr.ValueArray[(UInt16)datas.paramInfo_addr.CurrValue]);
 
-                            i += 2;
-
                         }
                         catch (Exception e)
                         {
                             MessageBox.Show(e.ToString() + "i = " + i);
 
                         }
+                        // A row that failed still takes its two bytes, so the rows after it read
+                        // their own.
+                        i += 2;
 
 
 
