@@ -166,21 +166,27 @@ namespace EIPBuilder.Tests
             Application.DoEvents();
         }
 
-        [Fact]
-        public void RefreshReadsTheIpSettingsAndSetWritesThemToTheDevice()
+        /// <summary>A new project with the station at 127.0.0.4 on a line, and its page as a click on the station in online mode shows it.</summary>
+        private EipParam OpenPage(out int station)
         {
             driver.ExpectFile(Path.Combine(driver.Folder, "Online.eip"));
             driver.Menu("Menu_New_ItemClick");
             BaseOperator op = ProjectInfo.GetOperator();
-            int station = driver.Form.AddStation(driver.Form.GetProdListForm().GetProductList().Nodes.Find("Test Adapter", true).First());
+            station = driver.Form.AddStation(driver.Form.GetProdListForm().GetProductList().Nodes.Find("Test Adapter", true).First());
             int line = op.AddLine();
             op.AddConnection(line, station, ModuleType.CPU, 0);
             op.SetConnectionPortIp(station, ModuleType.CPU, 0, DataHandling.IpStrToUint("127.0.0.4"));
-            // What a click on the station does in online mode.
             driver.Form.GetNWForm().ShowBottomTab_EipOnline(op.GetNode(station), op.GetCpuModule(station), op.GetLine(line));
             EipParam page = Driver.Find<EipParam>(driver.Form.GetNWForm()).Single();
             Driver.Find<XtraTabControl>(driver.Form.GetNWForm()).Single().SelectedTabPage = (XtraTabPage)page.Parent;
             Application.DoEvents();
+            return page;
+        }
+
+        [Fact]
+        public void RefreshReadsTheIpSettingsAndSetWritesThemToTheDevice()
+        {
+            EipParam page = OpenPage(out int station);
             // The parameter grid fills the page beside the topic list.
             DevExpress.XtraTreeList.TreeList tree = Driver.Find<DevExpress.XtraTreeList.TreeList>(page).Single();
             Assert.True(tree.Width > page.Width / 2);
@@ -201,6 +207,33 @@ namespace EIPBuilder.Tests
             Click(page, "barButtonItem_Refresh");
             Assert.Equal(new object[] { "Static", "127.0.0.4", "255.0.0.0", "127.0.0.100", "press-7" }, Enumerable.Range(0, 5).Select(value).ToArray());
             Assert.Empty(driver.Messages);
+        }
+
+        [Fact]
+        public void OverUsbARefusedReadIsShown()
+        {
+            // Opened from the HW configuration with a USB driver: the requests go through the COMMGR to the
+            // controller, a CPU at unit 0 that refuses to pass them on (an exception answer).
+            using (PlcServer plc = PlcServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "as02lc.json")))
+            using (CommgrServer commgr = new CommgrServer(new Dictionary<string, string> { { "0.0.0.0:502", "127.0.0.1:" + plc.Start(0) } }))
+            {
+                File.WriteAllText(Path.Combine(driver.Folder, "EIPConfig.ini"), "[COMMGR]\nPORT=" + commgr.Start(0) + "\n[COMMGR_DRIVER]\n1=USB,USB_PORT\n");
+                CommSetInfo.SetDriverName("USB");
+                ProjectInfo.IsOpenFromHw = true;
+                try
+                {
+                    EipParam page = OpenPage(out int station);
+                    TreeView topics = Driver.Find<TreeView>(page).Single();
+                    topics.SelectedNode = topics.Nodes["0"];
+                    Click(page, "barButtonItem_Refresh");
+                    Assert.StartsWith("Test Adapter (", driver.Messages.Single());
+                }
+                finally
+                {
+                    ProjectInfo.IsOpenFromHw = false;
+                    CommSetInfo.SetDriverName("");
+                }
+            }
         }
     }
 }

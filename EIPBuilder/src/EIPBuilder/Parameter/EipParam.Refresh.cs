@@ -65,7 +65,8 @@ namespace EIPBuilder.Parameter
 
                 // Collects the serial-path failures. Each failure adds one entry with Tag "0", and
                 // the Location names the section that failed. The Ethernet path reports its
-                // failures in message boxes instead and adds nothing here.
+                // failures in message boxes instead; only a failed module status read adds here.
+                // The entries are shown together in one box at the end.
                 List<MessageWindow.ConnectionMessage> MessageAll = new List<MessageWindow.ConnectionMessage>();
 
                 //Device description from EDS file
@@ -1100,6 +1101,11 @@ namespace EIPBuilder.Parameter
                     }
                 }
 
+                if (MessageAll.Count > 0)
+                {
+                    XtraMessageBox.Show(string.Join(Environment.NewLine, MessageAll.Select(cm => cm.Location + ": " + cm.Description).ToArray()),
+                        MultiLanguage.GetString("Common", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
                 // Reached on every path through the try block that does not return first. The
                 // early returns above close the form themselves.
                 splashScreenManager.CloseWaitForm();
