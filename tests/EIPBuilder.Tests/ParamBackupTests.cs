@@ -210,7 +210,7 @@ namespace EIPBuilder.Tests
         }
 
         [Fact]
-        public void OverUsbARefusedReadIsShown()
+        public void OverUsbARefusedReadIsShownAndARefusedAddressIsNotStored()
         {
             // Opened from the HW configuration with a USB driver: the requests go through the COMMGR to the
             // controller, a CPU at unit 0 that refuses to pass them on (an exception answer).
@@ -227,6 +227,16 @@ namespace EIPBuilder.Tests
                     topics.SelectedNode = topics.Nodes["0"];
                     Click(page, "barButtonItem_Refresh");
                     Assert.StartsWith("Test Adapter (", driver.Messages.Single());
+
+                    // A new address that the controller refuses is reported and not taken for the station's port.
+                    topics.SelectedNode = topics.Nodes["1"];
+                    DevExpress.XtraTreeList.TreeList tree = Driver.Find<DevExpress.XtraTreeList.TreeList>(page).Single();
+                    string[] settings = { "Static", "127.0.0.9", "255.0.0.0", "127.0.0.254", "eipdevice" };
+                    for (int row = 0; row < 5; row++)
+                        tree.Nodes[0].Nodes[row].SetValue(1, settings[row]);
+                    Click(page, "barButtonItem_Set");
+                    Assert.Contains("could not be written", driver.Messages.Last());
+                    Assert.Equal("127.0.0.4", ProjectInfo.GetOperator().GetCpuModule(station).PortList[0].GetIPAddrStr());
                 }
                 finally
                 {

@@ -396,8 +396,8 @@ namespace EIPBuilder.Parameter
                                     byte[] buffer = null;
                                     SendData(send_buffer, send_buffer.Length);
                                     // A failed receive is only added to m_list_cm, and the loop
-                                    // continues. That list is shown at the end of this method, and
-                                    // the reply contents are never checked.
+                                    // continues. That list is shown at the end of this method. Of
+                                    // the reply contents only the address write's status is checked.
                                     if (!ReceiveData(ref buffer, true))
                                     {
                                         ConnectionMessage m_cmGenMsg = new ConnectionMessage();
@@ -429,6 +429,17 @@ namespace EIPBuilder.Parameter
                                     {
                                         ConnectionMessage m_cmGenMsg = new ConnectionMessage();
                                         m_cmGenMsg.Description = ErrorMessage;
+                                        m_cmGenMsg.Location = paramLocation + MultiLanguage.GetString("EIPPara", "IP_SETTING");
+                                        m_cmGenMsg.Category = topLevelCategory;
+                                        m_cmGenMsg.Tag = "0";
+                                        m_list_cm.Add(m_cmGenMsg);
+                                    }
+                                    else if (buffer[buffer.Length - 1] != 0 || buffer[buffer.Length - 2] != 0)
+                                    {
+                                        // The reply ends with its status, as on the Ethernet path:
+                                        // a refused address is reported and not stored.
+                                        ConnectionMessage m_cmGenMsg = new ConnectionMessage();
+                                        m_cmGenMsg.Description = treeList.Nodes[i].GetDisplayText(MultiLanguage.GetString("EIPPara", "PARAM_NAME")) + MultiLanguage.GetString("EIPPara", "WRITE_ERR_CUT");
                                         m_cmGenMsg.Location = paramLocation + MultiLanguage.GetString("EIPPara", "IP_SETTING");
                                         m_cmGenMsg.Category = topLevelCategory;
                                         m_cmGenMsg.Tag = "0";
