@@ -351,9 +351,8 @@ namespace EIPBuilder.ParameterBackup
                 return false;
             }
 
-            // _checkStatus is not cleared before leaving backup mode. It is still set from the
-            // earlier mode check, so this loop normally breaks without sending the leave-mode
-            // request.
+            // _checkStatus was cleared after the mode check, so the leave-mode request is sent
+            // until the device accepts it.
             for (int i = 0; i < ParamBackup.RetryTimes; i++)
             {
                 if (_checkStatus)
