@@ -285,17 +285,29 @@ namespace EIPBuilder.Tests
             using (Driver driver = new Driver(NodeProtocol.EIP))
             {
                 Assert.True(Driver.Pump(() => driver.Form.GetNWForm().Visible));
-                // The adapter's connection with a configuration assembly of two 8-bit parameters, defaults 1 and 2.
+                // The adapter's connection with a configuration assembly of six 16-bit parameters, as the row's setting
+                // dialog reads them: the addresses of its 2 input rows, their values, its output row's address and value.
+                // The first input row's default address 5 is not in its list.
                 string eds = Path.Combine(ProjectInfo.GetEdsPath(), "0388000C567800010001.eds");
+                int[] defaults = { 5, 2, 10, 20, 1, 30 };
                 File.WriteAllText(eds, File.ReadAllText(eds)
-                    .Replace("[Assembly]", "Param2 = 0,,,0x0000,0xC6,1,\"Gain\",\"\",\"\",0,255,1,,,,,,,,,;\nParam3 = 0,,,0x0000,0xC6,1,\"Mode\",\"\",\"\",0,255,2,,,,,,,,,;\n"
-                        + "[Assembly]\nAssem102 = \"Config\",,2,0x0000,,,8,Param2,8,Param3;")
+                    .Replace("[Assembly]", string.Concat(defaults.Select((d, n) => "Param" + (n + 2) + " = 0,,,0x0000,0xC7,2,\"P" + n + "\",\"\",\"\",0,65535," + d + ",,,,,,,,,;\n"
+                        + (new[] { 0, 1, 4 }.Contains(n) ? "Enum" + (n + 2) + " = 1,\"D0\",2,\"D1\";\n" : "")))
+                        + "[Assembly]\nAssem102 = \"Config\",,12,0x0000,,,16,Param2,16,Param3,16,Param4,16,Param5,16,Param6,16,Param7;")
                     .Replace(",,\n                \"Exclusive Owner\"", "2,Assem102,\n                \"Exclusive Owner\""));
                 BaseOperator op = ProjectInfo.GetOperator();
                 int line = op.AddLine();
                 Assert.True(op.AddConnection(line, 0, ModuleType.CPU, 0) && op.AddConnection(line, driver.Form.AddStation(new TreeNode { Tag = eds }), ModuleType.CPU, 0));
                 driver.Form.CreateNWDEForm(op.GetNode(0), op.GetCpuModule(0), op.GetConnection(0, ModuleType.CPU, 0));
-                Assert.Equal(new byte[] { 1, 2, 0 }, Table(driver).DeTable.Blocks.Single().ConfigData.Take(3));
+                DataExchForm table = Table(driver);
+                byte[] config = { 5, 0, 2, 0, 10, 0, 20, 0, 1, 0, 30, 0 };
+                Assert.Equal(config.Concat(new byte[] { 0 }), table.DeTable.Blocks.Single().ConfigData.Take(13));
+                // The Help button and OK: the first row fails to show, and each row keeps its own address and value.
+                driver.Expect("HelpForm", f => Driver.Find<Button>(f).First(b => b.Name == "Btn_OK").PerformClick());
+                DataGridView grid = Driver.Find<DataGridView>(table).Single();
+                grid.GetType().GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(table.GetColumnIndex(ColumnInfo.SetSlaveModule), 0) });
+                Assert.Equal(config, table.DeTable.Blocks.Single().ConfigData.Take(12));
             }
         }
 
