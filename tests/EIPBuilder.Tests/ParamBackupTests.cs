@@ -228,14 +228,15 @@ namespace EIPBuilder.Tests
                     Click(page, "barButtonItem_Refresh");
                     Assert.StartsWith("Test Adapter (", driver.Messages.Single());
 
-                    // A new address that the controller refuses is reported and not taken for the station's port.
+                    // New settings that the controller refuses are reported, each of its three writes (mode, address, host
+                    // name), and the address is not taken for the station's port.
                     topics.SelectedNode = topics.Nodes["1"];
                     DevExpress.XtraTreeList.TreeList tree = Driver.Find<DevExpress.XtraTreeList.TreeList>(page).Single();
                     string[] settings = { "Static", "127.0.0.9", "255.0.0.0", "127.0.0.254", "eipdevice" };
                     for (int row = 0; row < 5; row++)
                         tree.Nodes[0].Nodes[row].SetValue(1, settings[row]);
                     Click(page, "barButtonItem_Set");
-                    Assert.Contains("could not be written", driver.Messages.Last());
+                    Assert.Equal(3, driver.Messages.Last().Split('\n').Count(line => line.Contains("could not be written")));
                     Assert.Equal("127.0.0.4", ProjectInfo.GetOperator().GetCpuModule(station).PortList[0].GetIPAddrStr());
                 }
                 finally

@@ -397,11 +397,20 @@ namespace EIPBuilder.Parameter
                                     SendData(send_buffer, send_buffer.Length);
                                     // A failed receive is only added to m_list_cm, and the loop
                                     // continues. That list is shown at the end of this method. Of
-                                    // the reply contents only the address write's status is checked.
+                                    // the reply contents only the status is checked, for each write.
                                     if (!ReceiveData(ref buffer, true))
                                     {
                                         ConnectionMessage m_cmGenMsg = new ConnectionMessage();
                                         m_cmGenMsg.Description = ErrorMessage;
+                                        m_cmGenMsg.Location = paramLocation + MultiLanguage.GetString("EIPPara", "IP_SETTING");
+                                        m_cmGenMsg.Category = topLevelCategory;
+                                        m_cmGenMsg.Tag = "0";
+                                        m_list_cm.Add(m_cmGenMsg);
+                                    }
+                                    else if (buffer[buffer.Length - 1] != 0 || buffer[buffer.Length - 2] != 0)
+                                    {
+                                        ConnectionMessage m_cmGenMsg = new ConnectionMessage();
+                                        m_cmGenMsg.Description = treeList.Nodes[i].GetDisplayText(MultiLanguage.GetString("EIPPara", "PARAM_NAME")) + MultiLanguage.GetString("EIPPara", "WRITE_ERR_CUT");
                                         m_cmGenMsg.Location = paramLocation + MultiLanguage.GetString("EIPPara", "IP_SETTING");
                                         m_cmGenMsg.Category = topLevelCategory;
                                         m_cmGenMsg.Tag = "0";
@@ -493,6 +502,15 @@ namespace EIPBuilder.Parameter
                                     {
                                         ConnectionMessage m_cmGenMsg = new ConnectionMessage();
                                         m_cmGenMsg.Description = ErrorMessage;
+                                        m_cmGenMsg.Location = paramLocation + MultiLanguage.GetString("EIPPara", "IP_SETTING");
+                                        m_cmGenMsg.Category = topLevelCategory;
+                                        m_cmGenMsg.Tag = "0";
+                                        m_list_cm.Add(m_cmGenMsg);
+                                    }
+                                    else if (buffer[buffer.Length - 1] != 0 || buffer[buffer.Length - 2] != 0)
+                                    {
+                                        ConnectionMessage m_cmGenMsg = new ConnectionMessage();
+                                        m_cmGenMsg.Description = treeList.Nodes[i].GetDisplayText(MultiLanguage.GetString("EIPPara", "PARAM_NAME")) + MultiLanguage.GetString("EIPPara", "WRITE_ERR_CUT");
                                         m_cmGenMsg.Location = paramLocation + MultiLanguage.GetString("EIPPara", "IP_SETTING");
                                         m_cmGenMsg.Category = topLevelCategory;
                                         m_cmGenMsg.Tag = "0";
