@@ -238,6 +238,14 @@ namespace EIPBuilder.Tests
                     Click(page, "barButtonItem_Set");
                     Assert.Equal(3, driver.Messages.Last().Split('\n').Count(line => line.Contains("could not be written")));
                     Assert.Equal("127.0.0.4", ProjectInfo.GetOperator().GetCpuModule(station).PortList[0].GetIPAddrStr());
+
+                    // So is a refused ring setting.
+                    topics.SelectedNode = topics.Nodes["4"];
+                    string[] ring = { "Enable", "0", "400", "1960", "0" };
+                    for (int row = 0; row < 5; row++)
+                        tree.Nodes[2].Nodes[row].SetValue(1, ring[row]);
+                    Click(page, "barButtonItem_Set");
+                    Assert.Contains("Failed to write the parameters to the device.", driver.Messages.Last());
                 }
                 finally
                 {

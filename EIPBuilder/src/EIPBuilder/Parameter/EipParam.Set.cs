@@ -559,6 +559,16 @@ namespace EIPBuilder.Parameter
                                     m_cmGenMsg.Tag = "0";
                                     m_list_cm.Add(m_cmGenMsg);
                                 }
+                                else if (temp_buffer[temp_buffer.Length - 1] != 0 || temp_buffer[temp_buffer.Length - 2] != 0)
+                                {
+                                    // A refused ring setting is reported, as on the Ethernet path.
+                                    ConnectionMessage m_cmGenMsg = new ConnectionMessage();
+                                    m_cmGenMsg.Description = MultiLanguage.GetString("EIPPara", "WRITE_ERR");
+                                    m_cmGenMsg.Location = paramLocation + MultiLanguage.GetString("EIPPara", "DLR_INFO");
+                                    m_cmGenMsg.Category = topLevelCategory;
+                                    m_cmGenMsg.Tag = "0";
+                                    m_list_cm.Add(m_cmGenMsg);
+                                }
                                 break;
                         }
                         #endregion
